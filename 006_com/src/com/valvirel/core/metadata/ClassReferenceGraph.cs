@@ -1,0 +1,190 @@
+using System.Xml.Xsl;
+using com.valvirel.core.common;
+using com.valvirel.core.util;
+
+namespace com.valvirel.core.metadata {
+	/// <summary>
+	/// Orders hierarchy roots so classes with the deepest reference chains come first; a subclass
+	/// shares its root's slot and edges.
+	/// </summary>
+	public sealed class ClassReferenceGraph : SortableBase {
+
+		private readonly ClassMetaData[] classes;
+
+		private readonly int[] depth;          // indexed by classes
+		private readonly int[] edgeStart;      // indexed by classes
+		private readonly int[] edgeCount;      // indexed by classes
+
+		public static void sort(ClassMetaData[] classes) {
+			new ClassReferenceGraph(classes).sort();
+		}
+
+		private ClassReferenceGraph(ClassMetaData[] src) {
+			int len = src.Length;
+			int i;
+			ClassMetaData cmd;
+			// the classes pointed to by the array
+			classes = new ClassMetaData[len];
+			// Only classes with no persistent superclass get a slot, so size counts roots, not all
+			// entries of src.
+			for (i = 0; i < len; i++) {
+				cmd = src[i];
+                if (cmd.pcSuperMetaData == null) {
+					classes[size++] = cmd;
+				}
+			}
+			// start work arrays at the same size as classes
+			depth = new int[size];
+			edgeStart = new int[size];
+			edgeCount = new int[size];
+		}
+
+		public override int compare(int a, int b) {
+			// Reversed so a greater depth sorts earlier; equal depths fall back to ascending class
+			// index, keeping the order stable.
+			int c = depth[b] - depth[a];
+			return c != 0 ? c : classes[a].index - classes[b].index;
+		}
+
+		public override void swap(int i1, int i2) {
+			int t1 = depth[i1];
+			depth[i1] = depth[i2];
+			depth[i2] = t1;
+			ClassMetaData t2 = classes[i1];
+			classes[i1] = classes[i2];
+			classes[i2] = t2;
+		}
+
+		public override void sort() {
+			ClassReferenceGraph _this = this;
+			int i;
+			// Cycle flags are reset for every root before any traversal can set them again.
+			for (i = size - 1; i >= 0; --i) {
+				classes[i].setReferenceGraphCycle(false);
+			}
+			int[] visited = new int[size];
+			int[] edges = _this.findEdges();
+			for (i = 0; i < size; i++) {
+				_this.topsort(i, edges, visited, 0);
+			}
+			base.sort();
+			// Runs after base.sort so each class records its final sorted position.
+			for (i = (size - 1); i >= 0; --i) {
+				classes[i].setReferenceGraphIndex(i);
+			}
+		}
+
+		private void dumpGraph() {
+			for (int i = 0; i < size; ++i) {
+				ClassMetaData cmd = classes[i];
+				java.lang.System.@out.println((("[" + i) + "] = " + cmd.qname) +
+					" depth " + depth[i] + " cycle " +
+					(cmd.referenceGraphCycle ? "true" : "false"));
+			}
+			java.lang.System.@out.println("---");
+		}
+
+		private void dumpEdges(int[] edges) {
+			for (int i = 0; i < size; ++i) {
+				java.lang.StringBuffer sb = new java.lang.StringBuffer();
+				sb.append((("[" + i) + "] = " + classes[i].qname) + " edges");
+				for (int j = 0; j < edgeCount[i]; j++) {
+					sb.append(' ');
+					sb.append(edges[edgeStart[i] + j]);
+				}
+				java.lang.System.@out.println(sb);
+			}
+			java.lang.System.@out.println("---");
+		}
+
+		private int topsort(int index, int[] edges, int[] visited, int pathlen) {
+
+			// check for cycles
+			if (visited[index] > 0) {
+				// visited holds path positions, so every slot at or beyond the repeated one lies
+				// on the cycle; all of them are flagged.
+				int start = visited[index];
+				for (int i = size - 1; i >= 0; --i) {
+					if (visited[i] >= start) {
+						classes[i].setReferenceGraphCycle(true);
+					}
+				}
+				return 0;
+			}
+
+			// check for class with no references
+			int n = edgeCount[index];
+			// A class with no outgoing references keeps depth 0, and so does any class that closes
+			// a cycle.
+			if (n == 0)
+				return 0;
+
+			// visit referenced classes bumping depth
+			visited[index] = ++pathlen;
+			int max = 0;
+			int nxt;
+			while (n > 0) {
+				--n;
+				nxt = topsort(edges[edgeStart[index] + n], edges, visited,
+					pathlen);
+				max = nxt > max ? nxt : max;
+			}
+			// One more than the deepest child, e.g. a chain A to B to C gives C 0, B 1, A 2.
+			++max;
+			if (depth[index] < max)
+				depth[index] = max;
+			// Cleared on the way out, so a class reached again through a different path is walked
+			// again rather than reported as a cycle.
+			visited[index] = 0;
+			return max;
+		}
+
+		private int[] findEdges() {
+			ClassReferenceGraph _this = this;
+			IntArray edges = new IntArray(size);
+			for (int i = 0; i < size; i++) {
+				// Each root owns one contiguous run of the flat edges array: edgeStart[i] is where
+				// it begins and edgeCount[i] how long it is.
+				int s = edgeStart[i] = edges.size();
+				_this.findEdges(classes[i], edges);
+				edgeCount[i] = edges.size() - s;
+			}
+			return edges.toArray();
+		}
+
+		private void findEdges(ClassMetaData cmd, IntArray edges) {
+			ClassReferenceGraph _this = this;
+			// find edges generated by this class
+			FieldMetaData[] fmds = cmd.fields;
+			for (int i = fmds.Length - 1; i >= 0; --i) {
+				FieldMetaData fmd = fmds[i];
+				if (!fmd.isDirectRef())
+					continue;
+                // A referenced subclass is mapped to its root slot, so an edge always points to a
+                // root.
+                edges.add(_this.indexOf(fmd.typeMetaData));
+			}
+			// find edges generated by subclasses
+			if (cmd.pcSubclasses != null) {
+				for (int i = cmd.pcSubclasses.Length - 1; i >= 0; --i) {
+					_this.findEdges(cmd.pcSubclasses[i], edges);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Returns -1 when the root is not among the sorted classes.
+		/// </summary>
+		private int indexOf(ClassMetaData cmd) {
+			while (cmd.pcSuperMetaData != null) {
+				cmd = cmd.pcSuperMetaData;
+			}
+			for (int i = size - 1; i >= 0; --i) {
+				if (classes[i] == cmd) {
+					return i;
+				}
+			}
+			return -1;
+		}
+	}
+}

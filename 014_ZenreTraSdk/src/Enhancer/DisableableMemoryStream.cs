@@ -1,0 +1,172 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+
+namespace ZenreTra.Sdk.Enhancer
+{
+	/// <summary>
+	/// Wraps another MemoryStream and forwards every member to it, except that writes are dropped
+	/// while Disabled is true.
+	/// </summary>
+	internal class DisableableMemoryStream: System.IO.MemoryStream
+	{
+		MemoryStream orig;
+		/// <summary>
+		/// While true, Write and WriteByte silently discard data; reads, seeks and SetLength still
+		/// reach the wrapped stream.
+		/// </summary>
+		bool disabled = false;
+
+		internal DisableableMemoryStream(MemoryStream orig)
+		{
+			this.orig = orig;
+		}
+
+		public bool Disabled
+		{
+			get{return disabled;}
+			set{disabled = value;}
+		}
+
+		#region Members
+		
+		public override bool CanRead
+		{
+			get	{ return orig.CanRead; }
+		}
+		
+		public override bool CanSeek
+		{
+			get	{ return orig.CanSeek; }
+		}
+		
+		public override bool CanWrite
+		{
+			get	{ return orig.CanWrite; }
+		}
+		
+		public override int Capacity
+		{
+			get { return orig.Capacity; }
+			set	{ orig.Capacity = value; }
+		}
+		
+		public override long Length
+		{
+			get	{ return orig.Length; }
+		}
+		
+		/// <summary>
+		/// Only the getter is overridden, so setting Position runs the base MemoryStream setter on
+		/// this wrapper's own empty buffer, not on the wrapped stream.
+		/// </summary>
+		public override long Position
+		{
+			get	{ return orig.Position; }
+		}
+		
+		public override IAsyncResult BeginRead(byte[] buffer, int offset, int count, AsyncCallback callback, object state)
+		{
+			return orig.BeginRead(buffer, offset, count, callback, state);
+		}
+		
+		public override IAsyncResult BeginWrite(byte[] buffer, int offset, int count, AsyncCallback callback, object state)
+		{
+			return orig.BeginWrite(buffer, offset, count, callback, state);
+		}
+		
+		/// <summary>
+		/// Closing the wrapper closes the wrapped stream as well.
+		/// </summary>
+		public override void Close()
+		{
+			orig.Close();
+		}
+
+		public override int EndRead(IAsyncResult result)
+		{
+			return orig.EndRead(result);
+		}
+		
+		public override void EndWrite(IAsyncResult result)
+		{
+			orig.EndWrite(result);
+		}
+		
+		public override void Flush()
+		{
+			orig.Flush ();
+		}
+		
+		/// <summary>
+		/// Equality and hash code come from the wrapped stream, so the wrapper compares equal to
+		/// the stream it wraps.
+		/// </summary>
+		public override  bool Equals(object o)
+		{
+			return orig.Equals(o);
+		}
+		
+		public override byte[] GetBuffer()
+		{
+			return orig.GetBuffer();
+		}
+		
+		public override int GetHashCode()
+		{
+			return orig.GetHashCode();
+		}
+
+		public override int Read([In, Out] byte[] buffer, int offset, int count) 
+		{
+			return orig.Read(buffer, offset, count);
+		}
+		
+		public override int ReadByte()
+		{
+			return orig.ReadByte();
+		}
+		
+		public override long Seek(long offset, SeekOrigin loc)
+		{
+			return orig.Seek(offset, loc); 
+		}
+		
+		public override void SetLength(long len)
+		{
+			orig.SetLength(len);
+		}
+		
+		public override byte[] ToArray()
+		{
+			return orig.ToArray();
+		}
+		
+		public override string ToString()
+		{
+			return orig.ToString();
+		}
+		
+		/// <summary>
+		/// Discarded writes do not advance Position or change Length of the wrapped stream.
+		/// </summary>
+		public override void Write(byte[] data, int offset, int count)
+		{
+			if (!Disabled)
+				orig.Write(data, offset, count);
+		}
+		
+		public override void WriteByte(byte value)
+		{
+			if (!Disabled)
+				orig.WriteByte(value);
+		}
+		
+		public override void WriteTo(Stream str)
+		{
+			orig.WriteTo(str);
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,12 @@
+namespace ZenreTra.Sdk.Reflector {
+	/// <summary>
+	/// Values match the handler kind encoding, so a raw kind can be cast directly to this enum.
+	/// </summary>
+	public enum ExceptionHandlerType {
+		Fault = 0x0,
+		Catch = 0x1,
+		Finally = 0x2,
+		Filter = 0x3,
+	}
+
+}
