@@ -1,11 +1,11 @@
 using System;
 using System.Collections;
 
-using OA;
 using OpenAccess.SPI;
 using OpenAccess.SPI.dataobjects;
 using OpenAccess.RT;
 using OpenAccess.Exceptions;
+using InvalidOperationException = OpenAccess.Exceptions.InvalidOperationException;
 
 namespace OpenAccess
 {        
@@ -94,7 +94,7 @@ namespace OpenAccess
 				}
 				else if(root is IteratorWrapper) 
 				{
-					firstObject = ((IteratorWrapper) root).CurrentNoCheck as PersistenceCapable;
+					firstObject = ((IteratorWrapper) root).get_CurrentNoCheck() as PersistenceCapable;
 					
 				}
 				// just some enumeration

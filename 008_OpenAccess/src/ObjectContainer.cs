@@ -14,12 +14,9 @@ using OpenAccess.SPI.dataobjects;
 using OpenAccess.SPI.Search;
 using OpenAccess.Exceptions;
 using OpenAccess.RT;
-using OpenAccess.RT.Primitives;
-using OpenAccess.Query;
 using OpenAccess.Reflect;
 using OpenAccess.Util;
 using OpenAccess.RT.Offline;
-using com.valvirel._ioa.conn;
 
 namespace OpenAccess {
     /// <summary>
@@ -927,7 +924,7 @@ namespace OpenAccess {
                         }
                     }
                 } else {
-                    osm.setRepository(this);
+                    ((com.valvirel.spi.OfflineStateManager)osm).setRepository(this);
                     containedObjects[oid] = osm;
                 }
             }

@@ -41,7 +41,7 @@ namespace OpenAccess {
                 }
                 // Each value must be a DisconnectedStateManager; any other value throws
                 // InvalidCastException.
-                if (!skipRemoved || !((DisconnectedStateManager)enumerator.Value).isDeleted(null)) {
+                if (!skipRemoved || !((StateManager)enumerator.Value).isDeleted(null)) {
                     return true;
                 }
             }
@@ -54,7 +54,7 @@ namespace OpenAccess {
 
         public Object Current {
             get {
-                return ((DisconnectedStateManager)enumerator.Value).getPersistenceCapable();
+                return ((com.valvirel.spi.ExtendedStateManager)enumerator.Value).getPersistenceCapable();
             }
         }
 

@@ -77,7 +77,7 @@ namespace OpenAccess.Config
 				{
 					try
 					{
-						this.valvirelNode = ConfigFileReader.GetRaldeVexNode(this.runtime, this.configFileName, ref r, deleteFile);
+						this.valvirelNode = (XmlElement)ConfigFileReader.GetRaldeVexNode(this.runtime, this.configFileName, ref r, deleteFile);
 					}
 					catch (Exception x)
 					{

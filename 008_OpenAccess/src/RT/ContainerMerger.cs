@@ -428,7 +428,7 @@ namespace OpenAccess.RT
 					// After a commit the copy's state is left as fillCopy sets it; without a
 					// commit it is marked clean.
 					if (!wasCommitted) {
-						sm.setClean();
+						((com.valvirel.spi.OfflineStateManager)sm).setClean();
 					}
 				}
 				i++;

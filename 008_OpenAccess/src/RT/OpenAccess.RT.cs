@@ -11,6 +11,10 @@ namespace OpenAccess.RT
 		internal const sbyte DIRTY = 4;
 		internal const sbyte DELETED = 5;
 		internal const sbyte PROXY_DELETED = 6;
+		// DisconnectedStateManager names NEW, DELETED and PROXY_DELETED so.
+		internal const sbyte INSERT = NEW;
+		internal const sbyte DELETE = DELETED;
+		internal const sbyte PDELETE = PROXY_DELETED;
 
 		internal const short INV = -1;
 		internal const short NONE = (short) 0;

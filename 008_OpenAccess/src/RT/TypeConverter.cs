@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Globalization;
 using System.ComponentModel.Design;
 using OpenAccess.SPI.dataobjects;
-using CLOIDNL= OpenAccess.SPI.dataobjects.ContainerLOID_NL_ITEM;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using OpenAccess.Config;

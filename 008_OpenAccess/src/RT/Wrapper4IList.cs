@@ -4,10 +4,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Reflection;
 using OpenAccess.SPI.dataobjects;
-using OpenAccess.SPI.dataobjects.Exceptions;
-using OpenAccess.SPI.dataobjects.Exceptions.EM;
-using OpenAccess.SPI.gd;
-using OpenAccess.RT.logging;
 using System.Collections.Generic;
 
 namespace OpenAccess.RT

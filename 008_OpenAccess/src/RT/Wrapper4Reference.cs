@@ -5,10 +5,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Reflection;
 using OpenAccess.SPI.dataobjects;
-using OpenAccess.SPI.dataobjects.Exceptions;
-using OpenAccess.SPI.dataobjects.Exceptions.EM;
-using OpenAccess.SPI.gd;
-using OpenAccess.RT.logging;
 
 namespace OpenAccess.RT
 {

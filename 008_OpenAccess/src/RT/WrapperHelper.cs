@@ -1,9 +1,5 @@
 using System;
 using OpenAccess.SPI.dataobjects;
-using OpenAccess.SPI.dataobjects.Exceptions;
-using OpenAccess.SPI.dataobjects.Exceptions.EM;
-using OpenAccess.SPI.gd;
-using OpenAccess.RT.logging;
 
 namespace OpenAccess.RT
 {

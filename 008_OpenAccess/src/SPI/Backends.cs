@@ -5,7 +5,6 @@ using System.IO;
 using System.Reflection;
 using System.Security;
 using OpenAccess.Config;
-using OpenAccess.Config.ConfigSrv;
 using OpenAccess.SPI;
 using OpenAccess.SPI.Util;
 using System.Xml;

@@ -11,7 +11,6 @@ using OpenAccess;
 using OpenAccess.RT;
 using OpenAccess.SPI;
 using OpenAccess.SPI.dataobjects;
-using OpenAccess.ORdbms.Relational;
 using OpenAccess.RT.Offline;
 using OpenAccess.Util;
 

@@ -3,6 +3,8 @@ using System.Collections;
 using System.Reflection;
 using com.valvirel.spi;
 using java.util;
+using Stack = System.Collections.Stack;
+using ArrayList = System.Collections.ArrayList;
 using OpenAccess.SPI.dataobjects;
 using OpenAccess.RT;
 using OpenAccess.RT.Offline;

@@ -5,7 +5,7 @@ using System.Reflection;
 using java.lang;
 using OpenAccess;
 using java.io;
-using vjowrap = com.valvirel.core.jdo.BindingSupportImpl;
+using vjowrap = OpenAccess.RT.BindingSupportImpl;
 
 namespace OpenAccess.RT {
 

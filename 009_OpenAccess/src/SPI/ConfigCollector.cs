@@ -10,6 +10,7 @@ using System.ComponentModel;
 using com.valvirel.spi;
 using OpenAccess.Exceptions;
 using OpenAccess.RT;
+using Message = OpenAccess.RT.Message;
 
 namespace OpenAccess.SPI {
 	/// <summary>

@@ -13,7 +13,7 @@ namespace OpenAccess.Reflect
     /// <summary>
     /// Reflection abstraction for constructors, paired with Reflect.Class.
     /// </summary>
-    [System.CLSCompliant(false)]
+    [CLSCompliant(false)]
     public interface Constructor
     {
       odbc.Class getDeclaringClass();

@@ -37,7 +37,7 @@ public sealed class RuntimeClass : Class
     public Field[] allFields = null;
     public Field[] allDeclaredFields = null;
 
-    private static MetaDataHelper helper = new MetaDataHelper();
+    private static MetaDataHelper helper = new RuntimeMetaDataHelper();
 
     public RuntimeClass(java.lang.Class del) 
     {

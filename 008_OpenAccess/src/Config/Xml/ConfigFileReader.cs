@@ -5,6 +5,7 @@ namespace OpenAccess.Config.Xml
 	using System.IO;
 	using System.Configuration;
 	using OpenAccess.Exceptions;
+	using ConfigurationException = OpenAccess.Exceptions.ConfigurationException;
 
 	internal class ConfigFileReader
 	{

@@ -78,7 +78,7 @@ namespace OpenAccess.RT.Design
             // preselected.
             if (forceNewComponent)//we dialog has been called from inside since an addNew
                //component was pressed, so the appended component should be selected
-               formParams.SelectedComponentIndex=formParams.Components.Count-1;
+               formParams.SelectedComponentIndex=((ArrayList)formParams.Components).Count-1;
             // now fire off the dialog
             ovDialog.SetData(formParams);
             while (dr== DialogResult.Retry)

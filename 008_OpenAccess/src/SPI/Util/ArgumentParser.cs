@@ -125,12 +125,12 @@ namespace OpenAccess.SPI.Util
 					}
 					else
 					{
-						Problem ("Invalid type " + type.ToString(), "-" + a);
+						Problem ("Invalid type " + type.ToString(), a);
 					}
 				}
 				else
 				{
-					Problem ("Unknown command line parameter.", "-" + a);
+					Problem ("Unknown command line parameter.", a);
 				}
 			}
 		}

@@ -2,6 +2,7 @@ using System.Xml;
 using OpenAccess.Config.Connection;
 using OpenAccess.Config.References;
 using OpenAccess.Config.Sql;
+using OpenAccess.Config.BackendConfiguration.Sql;
 using OpenAccess.Config.Xml;
 using OpenAccess.Exceptions;
 

@@ -2,14 +2,11 @@ using System;
 using System.Xml;
 using System.Xml.XPath;
 using System.Collections;
-using OpenAccess.Runtime;
-using OpenAccess.SPI.Schema;
 using OpenAccess.SPI.Util;
 using OpenAccess.Config;
 using OpenAccess.Config.Xml;
 using OpenAccess.Config.Connection;
 using OpenAccess.Config.References;
-using OpenAccess.Utils;
 using OpenAccess.Exceptions;
 
 namespace OpenAccess.Config.Connection

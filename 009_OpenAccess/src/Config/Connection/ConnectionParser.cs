@@ -2,8 +2,6 @@ using System;
 using System.Xml;
 using System.Xml.XPath;
 using System.Collections;
-using OpenAccess.Runtime;
-using OpenAccess.SPI.Schema;
 using OpenAccess.SPI.Util;
 
 using OpenAccess.Config;

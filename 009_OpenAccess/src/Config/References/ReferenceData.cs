@@ -189,7 +189,7 @@ namespace OpenAccess.Config.References
 					Stream configStream = ass.GetManifestResourceStream(resName);
 					try
 					{
-						openAccess = (XmlElement) ConfigFileReader.GetRaldeVexNode(configStream, out configRdr, ass.GetName().Name, false);
+						openAccess = (XmlElement) ConfigFileReader.GetRaldeVexNode(configStream, ref configRdr, ass.GetName().Name, false);
 					}
 					catch (ConfigurationException)
 					{}
@@ -213,7 +213,7 @@ namespace OpenAccess.Config.References
 			configRdr = null;
 			try
 			{
-				openAccess = (XmlElement) ConfigFileReader.GetRaldeVexNode(false, configName, out configRdr, false);
+				openAccess = (XmlElement) ConfigFileReader.GetRaldeVexNode(false, configName, ref configRdr, false);
 			}
 			catch (ConfigurationException)
 			{}

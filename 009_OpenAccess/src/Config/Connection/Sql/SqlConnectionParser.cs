@@ -7,11 +7,9 @@ using OpenAccess.Config.Xml;
 using OpenAccess.Config.Connection;
 using OpenAccess.Config.Sql;
 using OpenAccess.Config.References;
-using OpenAccess.SPI.Schema;
 
 using OpenAccess.Exceptions;
 using OpenAccess.SPI.Util;
-using OpenAccess.Utils;
 
 namespace OpenAccess.Config.Connection.Sql
 {

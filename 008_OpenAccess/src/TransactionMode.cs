@@ -1,0 +1,11 @@
+namespace OpenAccess {
+
+    /// <summary>
+    /// The concurrency control of a transaction (<see cref="ITransactionProperties.Concurrency"/>).
+    /// </summary>
+    public enum TransactionMode {
+        OPTIMISTIC,
+        PESSIMISTIC,
+        NOLOCK
+    }
+}
