@@ -4,6 +4,8 @@
 set -o pipefail
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
+# Mono keeps the registry (the licence key) in files; the tests get their own folder.
+export MONO_REGISTRY_PATH=${MONO_REGISTRY_PATH:-/tmp/backend-registry}
 dotnet build Backend.sln -nologo -v quiet -clp:ErrorsOnly || exit 1
 OUT=${BackendOut:-$PWD/}out
 if [ -z "$BACKEND_MYSQL" ] && command -v mysqld >/dev/null; then

@@ -10,23 +10,9 @@ using System.Security.Cryptography;
 
 using Method = System.Reflection.Emit.MethodBuilder;
 
-using PersistenceCapable = OpenAccess.PersistenceCapable;
-using FieldFlags         = OpenAccess.FieldFlags;
-using ReferenceType      = OpenAccess.ReferenceType;
-
-using ClassMetadata      = OpenAccess.ClassMetadata;
-using ComponentDesc      = OpenAccess.ComponentDesc;
-using StateManager       = OpenAccess.StateManager;
-
-using ObjectReferenceConsumer = OpenAccess.ObjectReferenceConsumer;
-using IObjectReference = OpenAccess.IObjectReference;
-
 using ZenreTra.Sdk.Reflector;
 using OpenAccess.Sdk.Enhancer;
-using ZenreTra.Utils;
-using ZenreTra.Diagnostics;
 using OpenAccess.Enhancer;
-using OpenAccess.SpecializedCollections;
 
 
 namespace ZenreTra.Sdk.Enhancer {
@@ -96,7 +82,7 @@ namespace ZenreTra.Sdk.Enhancer {
             // keep pe attributes
             System.Reflection.Module[] mods = inAssembly.GetLoadedModules();
 			PortableExecutableKinds peKind;
-			ImageFileMachine ifm;
+			System.Reflection.ImageFileMachine ifm;
 			// The PE kind and machine of the first module are kept and passed to Save, so the
 			// output keeps the bitness and platform flags of the input.
 			mods[0].GetPEKind(out peKind, out ifm);

@@ -18,10 +18,12 @@ namespace ZenreTra.Sdk.Enhancer
         int numErrors;
 
         // dbgInfos can be null in console mode
-        SymbolInfo dbgInfos;
+        // The list is handed back to the parent domain; the symbol reader and the loader stay in
+        // the enhancing domain (neither can be serialized, set or not).
+        [NonSerialized] SymbolInfo dbgInfos;
 
         Assembly inAssembly;
-        AssemblyLoader assemblyLoader;
+        [NonSerialized] AssemblyLoader assemblyLoader;
 
         // All the errors are stored here
         ArrayList errors = new ArrayList();

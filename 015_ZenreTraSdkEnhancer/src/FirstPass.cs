@@ -6,6 +6,7 @@ using System.Collections;
 using ZenreTra.Sdk.Reflector;
 using OpenAccess.SPI;
 using MethodBody = ZenreTra.Sdk.Reflector.MethodBody;
+using ExceptionHandler = ZenreTra.Sdk.Reflector.ExceptionHandler;
 
 namespace ZenreTra.Sdk.Enhancer
 {

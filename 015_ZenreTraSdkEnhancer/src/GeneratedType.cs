@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 using OpenAccess;
 using OpenAccess.Sdk.Enhancer;
 using ZenreTra.Sdk.Reflector;
-using OpenAccess.SPI.ConfigCollector;
+using static OpenAccess.SPI.ConfigCollector;
 
 namespace ZenreTra.Sdk.Enhancer
 {
@@ -494,6 +494,23 @@ namespace ZenreTra.Sdk.Enhancer
 
 		internal GeneratedMethod AddMethod(string name, int attr, Type returnType, Type[] parameterTypes) {
 			return AddMethod(name, attr, returnType, parameterTypes, false);
+		}
+
+		/// <summary>
+		/// Callers name the flag word of the overloads above with MethodAttributes members; as in
+		/// the original build, the numeric value is the flag word (so Private | UnmanagedExport |
+		/// SpecialName, 0x809, makes a public static accessor).
+		/// </summary>
+		internal GeneratedMethod AddMethod(string name, MethodAttributes attr, Type returnType, Type[] parameterTypes, bool justByName) {
+			return AddMethod(name, (int)attr, returnType, parameterTypes, justByName);
+		}
+
+		internal GeneratedMethod AddMethod(string name, MethodAttributes attr, Type returnType, Type[] parameterTypes) {
+			return AddMethod(name, (int)attr, returnType, parameterTypes, false);
+		}
+
+		internal ConstructorBuilder AddConstructor(TypeBuilder builder, MethodAttributes attr, Type[] parameterTypes) {
+			return AddConstructor(builder, (int)attr, parameterTypes);
 		}
 
 		/// <summary>

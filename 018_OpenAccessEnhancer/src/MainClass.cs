@@ -3,7 +3,6 @@ namespace OpenAccess.Enhancer {
    using System.IO;
    using SPI.Util;
    using ZenreTra.Sdk.Enhancer;
-   using ZenreTra.iTransparent.Sdk.Context;
    using OpenAccess.Sdk.Enhancer;
    // Enhancer front end. 
    // The command line options are described by the ToolProperties class.
@@ -63,7 +62,7 @@ namespace OpenAccess.Enhancer {
       /// </summary>
       static bool ScanArgs(String[] args) {
          try {
-            argParser.Parse(args, toolProps);
+            argParser.Parse(args, new object[] { toolProps });
          }
          catch(ArgumentException e) {
             errStream.WriteLine("\nError: " + e.Message);

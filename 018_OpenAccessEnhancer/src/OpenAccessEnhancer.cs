@@ -7,10 +7,7 @@ namespace OpenAccess.Enhancer {
   using Microsoft.Build.Framework;
   using Microsoft.Build.Utilities;
   using OpenAccess.Sdk.Enhancer;
-  using OpenAccess.Sdk.Internal;
   using ZenreTra.Sdk.Enhancer;
-  using ZenreTra.Sdk.Internal;
-  using ZenreTra.iTransparent.Sdk.Context;
 
 /// <summary>
 /** OpenAccessEnhancer
@@ -258,7 +255,7 @@ Summary:
       set { 
         fwpath = value;
         if (!fwpath.EndsWith("\\") && !fwpath.EndsWith("/")) {
-          fwpath += "\\";
+          fwpath += Path.DirectorySeparatorChar;
         }
       }
     }

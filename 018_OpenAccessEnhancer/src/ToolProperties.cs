@@ -6,7 +6,7 @@ namespace OpenAccess.Enhancer {
    class ToolProperties {
 
       [ArgumentAttribute("The assembly with [Persistent] classes", "filename")]
-      internal String Assembly {
+      public String Assembly {
          get {
             return assemblyFileName;
          }
@@ -16,7 +16,7 @@ namespace OpenAccess.Enhancer {
       }
 
       [ArgumentAttribute("The configuration file name", "filename")]
-      internal String Config {
+      public String Config {
          get {
             return conf;
          }
@@ -26,7 +26,7 @@ namespace OpenAccess.Enhancer {
       }
 
       [ArgumentAttribute("Run this tool in debug mode (default: false)")]
-      internal bool Debug {
+      public bool Debug {
          get {
             return debug;
          }
@@ -40,7 +40,7 @@ namespace OpenAccess.Enhancer {
       /// reading reports whether the level is nonzero.
       /// </summary>
       [ArgumentAttribute("Be more verbose (default: false)")]
-      internal bool Verbose {
+      public bool Verbose {
          get {
             return verbose != 0;
          }
@@ -57,7 +57,7 @@ namespace OpenAccess.Enhancer {
       /// handed to the enhancer.
       /// </summary>
       [ArgumentAttribute("Verbose mode (default: 0)")]
-      internal int VerboseMode {
+      public int VerboseMode {
          get {
             return verbose;
          }
@@ -80,7 +80,7 @@ namespace OpenAccess.Enhancer {
       }
 
       [ArgumentAttribute("List of referenced assemblies", "filelist")]
-      internal System.Collections.ArrayList Reference {
+      public System.Collections.ArrayList Reference {
          get {
             return referencedAssemblies;
          }

@@ -13,6 +13,7 @@ using OpenAccess.SPI;
 using System.Reflection.Emit;
 using Label = System.Reflection.Emit.Label;
 using Module = System.Reflection.Module;
+using IAssemblyProvider = ZenreTra.Sdk.Reflector.IAssemblyProvider;
 
 
 namespace ZenreTra.Sdk.Enhancer

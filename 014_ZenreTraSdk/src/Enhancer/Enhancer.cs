@@ -5,9 +5,6 @@ using System.IO;
 using System.Reflection;
 using System.Resources;
 using OpenAccess.SPI;
-using OpenAccess.CodeGen;
-using OpenAccess.Provider ;
-using OpenAccess.Schema;
 using System.Windows.Forms;
 
 namespace ZenreTra.Sdk.Enhancer
@@ -108,6 +105,8 @@ namespace ZenreTra.Sdk.Enhancer
 				{
 					mypath = @"\\" + mypath ;
 				}
+				// The lines above read a Windows file URL; elsewhere the folder is taken as it is.
+				if(Path.DirectorySeparatorChar == '/') mypath = Path.GetDirectoryName(new Uri(this.GetType().Assembly.CodeBase).LocalPath);
 				ads.ApplicationBase = mypath ;
 				ads.ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
 			

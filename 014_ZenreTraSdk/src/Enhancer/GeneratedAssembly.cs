@@ -205,5 +205,85 @@ namespace ZenreTra.Sdk.Enhancer
 			if (tb != null) return tb;
 			return retType;
 		}
+
+		/// <summary>
+		/// Records the generic parameter builders of a type under its canonical name, so that
+		/// members and bodies can map the original parameters (looked up by name, e.g. "T") to them.
+		/// </summary>
+		public void RegisterGenericParameter(string typeName, GenericTypeParameterBuilder[] genParams, string[] names)
+		{
+			RegisterGenericParameter(typeName, null, genParams, names);
+		}
+
+		/// <summary>
+		/// Method parameters are kept apart from those of the type, under the type and method name.
+		/// </summary>
+		public void RegisterGenericParameter(string typeName, string methodName, GenericTypeParameterBuilder[] genParams, string[] names)
+		{
+			Hashtable byName = new Hashtable();
+			for (int i = 0; i < names.Length; i++)
+			{
+				byName[names[i]] = genParams[i];
+			}
+			genericParamsByClassNames[GenericKey(typeName, methodName)] = byName;
+		}
+
+		/// <summary>
+		/// A parameter of the method shadows one of its type with the same name; null when neither
+		/// declares it.
+		/// </summary>
+		public Type LookupGenericTypeParameterBuilder(string name, string typeName, string methodName)
+		{
+			Hashtable byName;
+			if (methodName != null)
+			{
+				byName = (Hashtable) genericParamsByClassNames[GenericKey(typeName, methodName)];
+				if (byName != null && byName[name] != null)
+					return (Type) byName[name];
+			}
+			byName = (Hashtable) genericParamsByClassNames[GenericKey(typeName, null)];
+			if (byName != null)
+				return (Type) byName[name];
+			return null;
+		}
+
+		/// <summary>
+		/// The arguments of a generic instantiation, each mapped to its builder where one exists.
+		/// </summary>
+		public Type[] GetGenericArguments(Type t)
+		{
+			Type[] args = t.GetGenericArguments();
+			Type[] result = new Type[args.Length];
+			for (int i = 0; i < args.Length; i++)
+			{
+				Type arg = args[i];
+				Type builder = null;
+				if (arg.IsGenericParameter)
+				{
+					string methodName = (arg.DeclaringMethod != null) ? arg.DeclaringMethod.Name : null;
+					builder = LookupGenericTypeParameterBuilder(arg.ToString(), Util.CanonicalFullName(arg.DeclaringType), methodName);
+				}
+				else
+				{
+					builder = GetBuilderByType(arg);
+				}
+				result[i] = (builder != null) ? builder : arg;
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// The name of a generic parameter in member keys, told apart from type names: "!T" for a
+		/// parameter of a type, "!!T" for one of a method.
+		/// </summary>
+		public string GetTypeString(Type genericParameter)
+		{
+			return (genericParameter.DeclaringMethod != null ? "!!" : "!") + genericParameter.Name;
+		}
+
+		private static string GenericKey(string typeName, string methodName)
+		{
+			return (methodName == null) ? typeName : typeName + "::" + methodName;
+		}
 	}
 }

@@ -5,11 +5,7 @@ using System.Reflection;
 
 
 using ZenreTra.Sdk.Reflector;
-using ZenreTra.Sdk.Emitter;
-using ZenreTra.Sdk.Enhancer.Meta;
-using SD = ZenreTra.Sdk.Enhancer.Meta.MetadataConstants;
 
-using Opcode = ZenreTra.Sdk.Emitter.Opcode;
 
 
 namespace ZenreTra.Sdk.Enhancer {

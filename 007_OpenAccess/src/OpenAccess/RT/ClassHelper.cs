@@ -24,10 +24,15 @@ namespace OpenAccess.RT
     private static java.util.HashMap cache = new java.util.HashMap();
     /// <summary>
     /// Invoked with each newly wrapped class so its static initializer runs before the class is
-    /// handed out. It is never assigned in this class, so it must be set before the first cache
-    /// miss.
+    /// handed out.
     /// </summary>
-    private static MethodInfo __invokeStaticInitializer;
+    private static MethodInfo __invokeStaticInitializer =
+      typeof(ClassHelper).GetMethod("InvokeStaticInitializer", BindingFlags.NonPublic | BindingFlags.Static);
+
+    private static void InvokeStaticInitializer(Object cls)
+    {
+      RuntimeHelpers.RunClassConstructor(((java.lang.Class)cls).ToType().TypeHandle);
+    }
     private static int loadCount;
 
 

@@ -106,6 +106,16 @@ namespace OpenAccess.SPI.Util
 						bool v = GetBoolValue (a, argValue);
 						prop.SetValue (target, v, null);
 					}
+					else if (type == typeof(int) || type == typeof(long))
+					{
+						AssertArgValue (a, argValue);
+						long v;
+						if (!long.TryParse (argValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out v))
+						{
+							Problem ("Illegal argument value '" + argValue + "'.", a);
+						}
+						prop.SetValue (target, Convert.ChangeType (v, type, CultureInfo.InvariantCulture), null);
+					}
 					else if (type == typeof(ArrayList))
 					{
 						ArrayList list;

@@ -12,6 +12,8 @@ using OpenAccess.RT;
 
 namespace OpenAccess.Sdk.Enhancer
 {
+	using Util = ZenreTra.Sdk.Enhancer.Util;
+
 	/// <summary>
 	/// <code>PersistentBuilder</code> handles the generation of persistent-capable classes
 	/// from user-supplied (precompiled) class files.
@@ -2677,13 +2679,13 @@ namespace OpenAccess.Sdk.Enhancer
 				return false;
 				
 			// user forced the field into the default fetch group
-			if (f.DFG == ConfigCollector.DFG.ForceIn)
+			if (f.DFG == ConfigCollector.DFG.Included)
 			{
 				return true;
 			}
 			
 			// user forced the field out of the default fetch group
-			if (f.DFG == ConfigCollector.DFG.ForceOut)
+			if (f.DFG == ConfigCollector.DFG.Excluded)
 			{
 				return false;
 			}
