@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using com.valvirel.core.logging;
 using com.valvirel.core.common;
-using OpenAccess.RT.Adonet2Generic.ProviderWrappers;
 
 namespace OpenAccess.RT.Adonet2Generic.Impl
 {

@@ -9,7 +9,6 @@ using java.util;
 using OpenAccess.Config.Sql;
 
 using OpenAccess.RT.sql;
-using OpenAccess.RT.Adonet2Generic.ProviderWrappers;
 
 namespace OpenAccess.RT.Adonet2Generic.Impl
 {
@@ -77,7 +76,7 @@ namespace OpenAccess.RT.Adonet2Generic.Impl
 			get;
 		}
 
-		Object GetLastInsertId(IDataReader r);
+		Object GetLastInsertId(IDbCommand command);
 
 		/// <summary> If the DB supports inserting generated keys then return true.
 		/// For MySQL this is only the case if there is an identity column.

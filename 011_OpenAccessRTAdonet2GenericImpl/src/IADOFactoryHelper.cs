@@ -21,5 +21,58 @@ namespace OpenAccess.RT.Adonet2Generic.Impl
 				return new OpenAccess.RT.sql.SQLException(exc);
 			return exc;
 		}
+
+		/// <summary>
+		/// Runs a metadata query on the connection, in its current transaction, with the values bound
+		/// as text parameters under the factory's own parameter names, and returns every row, a
+		/// database null as null.
+		/// </summary>
+		internal static System.Collections.ArrayList ReadRows(IADOFactory factory, ConnectionImp conImp, String sql, object[] values)
+		{
+			System.Data.IDbCommand command = null;
+			System.Data.IDataReader rs = null;
+			try
+			{
+				command = conImp.ADO.CreateCommand();
+				command.CommandText = sql;
+				command.Transaction = conImp.CurrentTransaction;
+				for (int i = 0; i < values.Length; i++)
+				{
+					command.Parameters.Add(factory.CreateParameter(i, values[i] == null ? DBNull.Value : values[i], System.Data.DbType.String, -1));
+				}
+				rs = command.ExecuteReader();
+				System.Collections.ArrayList rows = new System.Collections.ArrayList();
+				while (rs.Read())
+				{
+					object[] row = new object[rs.FieldCount];
+					rs.GetValues(row);
+					for (int c = 0; c < row.Length; c++)
+					{
+						if (row[c] == DBNull.Value)
+							row[c] = null;
+					}
+					rows.Add(row);
+				}
+				return rows;
+			}
+			catch (Exception exc)
+			{
+				throw factory.MapException(exc);
+			}
+			finally
+			{
+				// Dispose failures are swallowed so that they cannot hide the result or the error.
+				try
+				{
+					if (rs != null)
+						rs.Dispose();
+					if (command != null)
+						command.Dispose();
+				}
+				catch (Exception)
+				{
+				}
+			}
+		}
 	}
 }

@@ -9,10 +9,10 @@ using System.Globalization;
 
 
 using SQLException = OpenAccess.RT.sql.SQLException;
-using SQLSyntaxErrorException = OpenAccess.RT.sql.SQLSyntaxErrorException;
 using ResultSet = OpenAccess.RT.sql.ResultSet;
 using java.util;
 using Map = System.Collections.IDictionary;
+using ArrayList = System.Collections.ArrayList;
 using MySql.Data.MySqlClient;
 
 namespace OpenAccess.RT.Adonet2Generic.Impl{
@@ -88,7 +88,7 @@ namespace OpenAccess.RT.Adonet2Generic.Impl{
 		}
 		bool IADOFactory.HasRows(IDataReader rdr){
 			// The cast throws InvalidCastException for a reader that is not a MySqlDataReader. The
-			// same applies to GetLastInsertId.
+			// same applies to GetLastInsertId, which needs a MySqlCommand.
 			return ((MySqlDataReader)rdr).HasRows;
 		}
 		public string MapConnectionString(OpenAccess.Config.Sql.ConnectionString conString)
@@ -144,7 +144,13 @@ namespace OpenAccess.RT.Adonet2Generic.Impl{
 		public Exception MapException(Exception exc) {
 			if(exc is MySqlException) {
 				MySqlException mysqlexc = (MySqlException)exc;
-				return new SQLException(mysqlexc.Message,"",mysqlexc.Number);
+				// A server error met while logging in (1045 access denied, 1049 unknown database)
+				// comes wrapped in a driver exception numbered 0; the server's number is the one
+				// that tells.
+				int number = mysqlexc.Number;
+				if (number == 0 && mysqlexc.InnerException is MySqlException)
+					number = ((MySqlException)mysqlexc.InnerException).Number;
+				return new SQLException(mysqlexc.Message,"",number);
 			}
 			
 			return IADOFactoryHelper.MapException(exc);
@@ -561,7 +567,9 @@ namespace OpenAccess.RT.Adonet2Generic.Impl{
 						}
 
 
-						tuple[12] = rs.GetString(rs.GetOrdinal("Default"));
+						// A column without a default has NULL here, which GetString refuses.
+						int defaultIdx = rs.GetOrdinal("Default");
+						tuple[12] = rs.IsDBNull(defaultIdx) ? null : rs.GetString(defaultIdx);
 						tuple[13] = "0";
 						tuple[14] = "0";
 						// CHAR_OCTET_LENGTH simply copies COLUMN_SIZE.
@@ -1219,8 +1227,8 @@ namespace OpenAccess.RT.Adonet2Generic.Impl{
 		  result.AddRow(row);
 		}
 
-		object IADOFactory.GetLastInsertId(IDataReader r) {
-			return ((MySqlDataReader)r).LastInsertId;
+		object IADOFactory.GetLastInsertId(IDbCommand command) {
+			return ((MySqlCommand)command).LastInsertedId;
 		}	
 
 		bool IADOFactory.UpdateNeedsReader() {

@@ -4,6 +4,7 @@ using System.Data;
 
 namespace OpenAccess.RT.Adonet2Generic.Impl
 {
+	using Blob=global::OpenAccess.RT.sql.Blob;
 	
 	/// <summary> This class provide a db agnostic layer for all PreparedStatements of
 	/// OA. PreparedStatements are easier to use and avoid some nasty problems
@@ -408,7 +409,7 @@ namespace OpenAccess.RT.Adonet2Generic.Impl
 				if (factory.UpdateNeedsReader())
 				{
 					reader = command.ExecuteReader(CommandBehavior.Default);
-					setLastInsertId(factory.GetLastInsertId(reader));
+					setLastInsertId(factory.GetLastInsertId(command.ADO));
 					if (factory.HasRows(reader))
 					{
 						conImp.OpenReader(reader, command);

@@ -5,6 +5,8 @@ using OpenAccess.RT.sql;
 
 namespace OpenAccess.RT.Adonet2Generic.Impl
 {
+	using Array=global::OpenAccess.RT.sql.Array;
+	using Blob=global::OpenAccess.RT.sql.Blob;
 	/// <summary>
 	/// Adapts an IDataReader to the ResultSet interface. Column numbers are 1-based, as callers
 	/// pass them, and each getter shifts them to the reader's 0-based index. Every getter records

@@ -262,7 +262,28 @@ namespace OpenAccess.RT
       private static string toNetClassName(string name)
       {
         // Java writes nested classes as Outer$Inner, and .NET writes them as Outer+Inner.
-        return handleArray(name.Replace('$', '+'));
+        return handleArray(javaLangName(name.Replace('$', '+')));
+      }
+
+      /// <summary>
+      /// The names J# gives the primitives, String and Object name no .NET type: map them.
+      /// </summary>
+      private static string javaLangName(string name)
+      {
+        switch (name)
+        {
+          case "boolean": return "System.Boolean";
+          case "byte": return "System.SByte";
+          case "char": return "System.Char";
+          case "short": return "System.Int16";
+          case "int": return "System.Int32";
+          case "long": return "System.Int64";
+          case "float": return "System.Single";
+          case "double": return "System.Double";
+          case "java.lang.String": return "System.String";
+          case "java.lang.Object": return "System.Object";
+        }
+        return name;
       }
 
 
@@ -293,7 +314,7 @@ namespace OpenAccess.RT
             // The trailing ';' is cut off only if one is present. 'L' is skipped, so "[Lx.Y;"
             // yields "x.Y".
             int l = ((dotNetClsName.IndexOf(';') == -1)) ? dotNetClsName.Length : (dotNetClsName.Length - 1);
-            dotNetClsName = dotNetClsName.Substring(i2 + 1, l - (i2 + 1));
+            dotNetClsName = javaLangName(dotNetClsName.Substring(i2 + 1, l - (i2 + 1)));
             break;
           default:
             throw new java.lang.RuntimeException("illegal classname: " + dotNetClsName);

@@ -21,14 +21,14 @@ namespace OpenAccess.SPI.Util
 		public static readonly Type[] DotNetNullableTypes = new Type[] {
 			typeof(bool?), typeof(byte?), typeof(sbyte?), typeof(char?), typeof(short?), typeof(ushort?),
 			typeof(int?), typeof(uint?), typeof(long?), typeof(ulong?), typeof(float?), typeof(double?),
-			typeof(decimal?), typeof(DateTime?), typeof(Guid?), typeof(TimeSpan?)
+			typeof(decimal?), typeof(DateTime?), typeof(Guid?)
 		};
 
 		/// <summary>
 		/// .NET value types without a Java counterpart, and their nullable forms.
 		/// </summary>
 		public static readonly Type[] DotNetValueTypes = Append(new Type[] {
-			typeof(DateTime), typeof(decimal), typeof(Guid), typeof(TimeSpan),
+			typeof(DateTime), typeof(decimal), typeof(Guid),
 			typeof(sbyte), typeof(ushort), typeof(uint), typeof(ulong)
 		}, DotNetNullableTypes);
 
@@ -77,12 +77,13 @@ namespace OpenAccess.SPI.Util
 		}
 
 		/// <summary>
-		/// A closed generic class becomes its generic type definition; any other class stays.
+		/// A closed generic class becomes its generic type definition; any other class stays, and
+		/// so does a nullable type, which is known by its closed form.
 		/// </summary>
 		public static OpenAccess.Reflect.Class GetGenericTypeDefinition(OpenAccess.Reflect.Class cls)
 		{
 			Type t = cls == null ? null : cls.ToType();
-			if (t != null && t.IsGenericType && !t.IsGenericTypeDefinition)
+			if (t != null && t.IsGenericType && !t.IsGenericTypeDefinition && Nullable.GetUnderlyingType(t) == null)
 				return OpenAccess.RT.ClassHelper.FromType(t.GetGenericTypeDefinition());
 			return cls;
 		}

@@ -1,3 +1,4 @@
+using System;
 using OpenAccess.Config;
 
 namespace OpenAccess.RT
@@ -45,6 +46,15 @@ namespace OpenAccess.RT
         public com.valvirel.spi.ClassMetaData GetOfflineClassMetaData(OpenAccess.SPI.dataobjects.PersistenceCapable pc)
         {
             throw BindingSupport.notImplemented("GetOfflineClassMetaData");
+        }
+
+        /// <summary>
+        /// The id of the object of type t whose id has the string form oidString, as the class's
+        /// own id builder reads it; null when t is not a registered persistent class.
+        /// </summary>
+        public IObjectId ObjectId(Type t, string oidString)
+        {
+            return Cast2IObjectId(PersistentClassesRegistry.getInstance().newObjectIdInstance(ClassHelper.FromType(t), oidString));
         }
 
         public IObjectId Cast2IObjectId(object o)

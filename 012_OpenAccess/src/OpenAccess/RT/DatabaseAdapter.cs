@@ -6,9 +6,7 @@ using System.Xml;
 using OpenAccess.SPI;
 using OpenAccess.Config;
 using OpenAccess.Config.Sql;
-using OpenAccess.Schema.Support;
 using OpenAccess.Config.References;
-using com.valvirel.core.jdo.tools.reveng;
 using java.util;
 using OpenAccess.SPI.Util;
 using ArrayList = System.Collections.ArrayList;
@@ -254,6 +252,15 @@ namespace OpenAccess.RT {
             }
         }
 
+        /// <summary>
+        /// The class id the model gives the persistent type t; opens the database when it is not
+        /// open yet.
+        /// </summary>
+        public int GetClassId(Type t) {
+            AssertPersistenceManagerFactory(null, null);
+            return ((com.valvirel.core.jdo.PersistenceManagerFactoryBase)pmf).getClassID(ClassHelper.FromType(t));
+        }
+
         public bool IsOpened {
             get { return pmf != null; }
         }
@@ -381,7 +388,7 @@ namespace OpenAccess.RT {
         public object toExternalForm(object pm, object o) {
             if (o == null) return null;
             try {
-                OpenAccess.RT.tracked.BlobImp blob = (OpenAccess.RT.tracked.BlobImp)((OpenAccess.AbstractBlob)((OpenAccess.Blob)o).GetImplementation());
+                OpenAccess.RT.tracked.BlobImp blob = (OpenAccess.RT.tracked.BlobImp)((OpenAccess.Blob)o).GetImplementation();
                 return blob.getValues();
             } catch (OpenAccessException) {
                 throw;
@@ -612,7 +619,7 @@ namespace OpenAccess.RT {
     #endregion
 
     #region FetchPlanImpl
-    sealed class FetchPlanImpl : FetchPlan {
+    sealed class FetchPlanImpl : OpenAccess.FetchPlan {
 
         private com.valvirel.spi.ExtendedPersistenceManager del;
 
@@ -624,23 +631,23 @@ namespace OpenAccess.RT {
 
         #region FetchPlan Members
 
-        public override FetchPlan Add(string groupName) {
+        public override OpenAccess.FetchPlan Add(string groupName) {
             ((PersistenceManager)del).getFetchPlan().addGroup(groupName);
             return this;
         }
-        public override FetchPlan Remove(string groupName) {
+        public override OpenAccess.FetchPlan Remove(string groupName) {
             ((PersistenceManager)del).getFetchPlan().removeGroup(groupName);
             return this;
         }
-        public override FetchPlan Set(string groupName) {
+        public override OpenAccess.FetchPlan Set(string groupName) {
             ((PersistenceManager)del).getFetchPlan().setGroup(groupName);
             return this;
         }
-        public override FetchPlan Set(string[] groupNames) {
+        public override OpenAccess.FetchPlan Set(string[] groupNames) {
             ((PersistenceManager)del).getFetchPlan().setGroups(groupNames);
             return this;
         }
-        public override FetchPlan Clear() {
+        public override OpenAccess.FetchPlan Clear() {
             ((PersistenceManager)del).getFetchPlan().clearGroups();
             return this;
         }

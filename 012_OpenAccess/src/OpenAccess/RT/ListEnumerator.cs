@@ -6,8 +6,6 @@ using com.valvirel.core.storagemanager;
 using com.valvirel.core.metadata;
 using OpenAccess;
 using com.valvirel.core.jdo.query;
-using com.valvirel.core.index;
-using OpenAccess.Backend;
 
 namespace OpenAccess.RT {
 	/// <summary>

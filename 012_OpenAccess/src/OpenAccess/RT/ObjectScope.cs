@@ -10,7 +10,6 @@ using com.valvirel.core.metadata;
 using com.valvirel.spi;
 using OpenAccess;
 using OpenAccess.SPI.dataobjects;
-using OpenAccess.SPI.dataobjects.hollow;
 
 namespace OpenAccess.RT{
 	/// <summary>

@@ -36,7 +36,7 @@ public sealed class TransactionProperties : ITransactionProperties 	{
 		// Settings only take effect in Begin, so a change during an active transaction is refused,
 		// not silently deferred.
 		if (txn != null && txn.IsActive) {
-			throw new TransactionException("Transaction properties cannot be modified for active transactions.", null, OpenAccessException.Failure.Transaction);
+			throw new TransactionException("Transaction properties cannot be modified for active transactions.", null, OpenAccessException.Failure.TransactionActive);
 		}
 	}
 

@@ -12,7 +12,6 @@ using com.valvirel.core.metadata;
 using OpenAccess.SPI.dataobjects;
 using com.ms.vjsharp.lang;
 using com.ms.vjsharp.cor;
-using OpenAccess.Implementation;
 
 
 /// <summary>

@@ -50,7 +50,7 @@ public sealed class TrackedJDOGenieQueueFactory : com.valvirel.core.jdo.sco.Valv
  {
       com.valvirel.core.common.StatesReturned  stateFetched;
       stateFetched = stateManager.fetchField((com.valvirel.core.metadata.FieldMetaData)fmd, false);
-      com.valvirel.core.jdo.StateManagerInternal  sm;
+      com.valvirel.core.common.State  sm;
       sm = stateFetched.@get(stateFetched.getDirectOID());
       object[]  valueArray;
       valueArray = (object[])sm.getInternalObjectField(((com.valvirel.core.metadata.FieldMetaData)fmd).stateFieldNo);

@@ -1,6 +1,4 @@
 using OpenAccess;
-using OpenAccess.Boot;
-using OpenAccess.Runtime;
 using OpenAccess.Sdk.IDEMetaData;
 using java.util;
 using js = com.ms.vjsharp.lang;

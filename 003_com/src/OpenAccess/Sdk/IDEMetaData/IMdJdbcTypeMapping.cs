@@ -1,6 +1,4 @@
 using OpenAccess;
-using OpenAccess.Boot;
-using OpenAccess.Runtime;
 using js = com.ms.vjsharp.lang;
 
 namespace OpenAccess.Sdk.IDEMetaData {

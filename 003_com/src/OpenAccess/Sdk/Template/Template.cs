@@ -1,8 +1,6 @@
 using System;
 using System.Text;
 using OpenAccess;
-using OpenAccess.Boot;
-using OpenAccess.Runtime;
 using java.io;
 using java.util;
 using vjsharp = com.ms.vjsharp.lang;
@@ -15,7 +13,7 @@ namespace OpenAccess.Sdk.Template {
     /// open, or one #foreach holding at most one #if at a time. The merge state lives in fields, so
     /// an instance must not merge on two threads at once.
     /// </summary>
-    public class Template {
+    public partial class Template {
         private readonly bool debug;
         private string template;
         public bool openIf;

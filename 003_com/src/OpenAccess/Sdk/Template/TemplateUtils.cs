@@ -1,8 +1,6 @@
 using System;
 using System.Text;
 using OpenAccess;
-using OpenAccess.Boot;
-using OpenAccess.Runtime;
 using java.io;
 using java.util;
 using vjsharp = com.ms.vjsharp.lang;
@@ -13,7 +11,7 @@ namespace OpenAccess.Sdk.Template {
     /// Static helpers that merge the one ".vm" template in a directory with data, first mapping
     /// "$type" markers in string values through types.properties.
     /// </summary>
-    public class TemplateUtils {
+    public partial class TemplateUtils {
         private static Properties extraMapping;
         private TemplateUtils() {
         }

@@ -6,10 +6,8 @@ using System.Collections;
 using EnvDTE;
 
 using OpenAccess.RT;
-using OpenAccess.Sdk.API;
 using OpenAccess.Util;
 using OpenAccess.Sdk.Addin;
-using OpenAccess.Sdk.Addin.API;
 
 namespace OpenAccess.Sdk.CodeModelWrapper
 {

@@ -9,7 +9,7 @@ namespace OpenAccess.Sdk.CodeModelWrapper
 	/// </summary>
 	public sealed class DesigntimeClass :OpenAccess.Reflect.Class {
 		/// <java-modifiers>private</java-modifiers>
-		private static java.util.HashMap cache; // className -> DesigntimeClass or null
+		private static java.util.HashMap cache = new java.util.HashMap(); // className -> DesigntimeClass or null
 		public readonly OpenAccess.Sdk.CodeModelWrapper.Class del; // The wrapped class
 
 		/// <java-modifiers>private</java-modifiers>

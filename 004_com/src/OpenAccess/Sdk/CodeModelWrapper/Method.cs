@@ -7,7 +7,7 @@ namespace OpenAccess.Sdk.CodeModelWrapper {
     /// Wraps either a code model function or a reflected method; exactly one of the two backing
     /// references is non-null.
     /// </summary>
-    public sealed class Method {
+    public sealed partial class Method {
         private readonly EnvDTE.CodeFunction codeFunctionBehind;
         private readonly java.lang.reflect.Method methodBehind;
 

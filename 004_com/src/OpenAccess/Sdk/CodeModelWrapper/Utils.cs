@@ -7,7 +7,7 @@ namespace OpenAccess.Sdk.CodeModelWrapper
 	using EnvDTE;
 	using EnvDTE80;
 
-	public class Utils
+	public partial class Utils
 	{
 		public const string APP_ID = "applicationidentity";
 

@@ -41,7 +41,7 @@ namespace OpenAccess.RT.sql
 			updateCounts = null;
 		}
 
-		public override int[] getUpdateCounts()
+		public virtual int[] getUpdateCounts()
 		{
 		
 			return updateCounts;

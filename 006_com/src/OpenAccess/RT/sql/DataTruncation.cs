@@ -27,27 +27,27 @@ namespace OpenAccess.RT.sql
 			"transfer size(" + transferSize + ")");
 		}
 
-		public override int getIndex()
+		public virtual int getIndex()
 		{
 			return index;
 		}
 
-		public override bool getParameter()
+		public virtual bool getParameter()
 		{
 			return parameter;
 		}
 
-		public override bool getRead()
+		public virtual bool getRead()
 		{
 			return read;
 		}
 
-		public override int getDataSize()
+		public virtual int getDataSize()
 		{
 			return dataSize;
 		}
 
-		public override int getTransferSize()
+		public virtual int getTransferSize()
 		{
 			return transferSize;
 		}

@@ -10,6 +10,21 @@ namespace OpenAccess.RT.sql
 	[com.ms.vjsharp.cor.JavaInterface]
 	public interface PreparedStatement : Statement
 	{
+		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
+		ResultSet executeQuery();
+		
+		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
+		int executeUpdate();
+		
+		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
+		System.Boolean execute();
+		
+		/// <summary>
+		/// Adds the parameters bound so far to the batch run by executeBatch.
+		/// </summary>
+		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
+		void  addBatch();
+		
 		/// <summary>
 		/// Unlike the plain null setter below, this one also carries length, scale and unicode flag
 		/// so the driver can type the null parameter to match the column.

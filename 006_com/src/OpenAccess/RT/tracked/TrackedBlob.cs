@@ -15,11 +15,11 @@ namespace OpenAccess.RT.tracked
 		public TrackedBlob(com.valvirel.spi.BlobAdapter content) : base(content, false)
 		{
 		}
-		public override void makeTransient()
+		public void makeTransient()
 		{
 			((BlobImp)((OpenAccess.AbstractBlob)this).GetImplementation()).makeTransient();
 		}
-		public override void reset()
+		public void reset()
 		{
 			((BlobImp)((OpenAccess.AbstractBlob)this).GetImplementation()).reset();
 		}
@@ -27,7 +27,7 @@ namespace OpenAccess.RT.tracked
 		/// Returns null while the implementation has no SCO context, i.e. before it is attached to
 		/// an owner.
 		/// </summary>
-		public override object getOwner()
+		public object getOwner()
 		{
             object o = null;
             BlobImp imp = (BlobImp)base.GetImplementation();
@@ -40,18 +40,18 @@ namespace OpenAccess.RT.tracked
 	    /// Returns null rather than a copy, so a cloned value never shares tracking state with this
 	    /// one.
 	    /// </summary>
-	    public override object MemberwiseClone()
+	    public new object MemberwiseClone()
 	    {
 			return null;
 		}
-		public override void makeDirty()
+		public void makeDirty()
 		{
 			((BlobImp)((OpenAccess.AbstractBlob)this).GetImplementation()).makeDirty();
 		}
-		public override void providedData(object data)
+		public void providedData(object data)
 		{
 		}
-		public override void release()
+		public void release()
 		{
 			((BlobImp)((OpenAccess.AbstractBlob)this).GetImplementation()).release();
 		}

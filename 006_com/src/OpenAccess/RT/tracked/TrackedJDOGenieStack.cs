@@ -12,7 +12,7 @@ using com.valvirel.core.jdo.sco;
 /// that they work in distributed environments such as J2EE client apps.
 /// </summary>
 [Serializable()]
-public sealed class TrackedJDOGenieStack : Stack, TrackedDotnetCollection, ValvirelManagedSCOCollection, java.util.Collection
+public sealed class TrackedJDOGenieStack : System.Collections.Stack, TrackedDotnetCollection, ValvirelManagedSCOCollection, java.util.Collection
 {
     /// <summary>
     /// Inverse-upkeep modes. These fields are not serialized, so a deserialized copy reads managed

@@ -56,6 +56,20 @@ namespace com.valvirel.spi
 		bool isReadAfterDelete();
 
 		/// <summary>
+		/// Whether the manager holds changes not yet flushed, and the instances that hold them.
+		/// </summary>
+		bool isDirty();
+
+		java.util.List valvirelAllDirtyInstances();
+
+		/// <summary>
+		/// The datastore transaction's locking mode (the DATASTORE_TX_LOCKING_* values).
+		/// </summary>
+		int getDatastoreTxLocking();
+
+		void setDatastoreTxLocking(int mode);
+
+		/// <summary>
 		/// Checks the seals of the read and written objects; the two lock flags are passed through,
 		/// and failures are collected into errors.
 		/// </summary>

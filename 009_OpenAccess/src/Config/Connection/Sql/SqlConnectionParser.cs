@@ -47,17 +47,18 @@ namespace OpenAccess.Config.Connection.Sql
 			// expected when no credentials are known.
 			if (username == null) username = String.Empty;
 			if (userPwd == null) userPwd = String.Empty;
+			String port = connectionData.Port != null && connectionData.Port.Length > 0 ? "Port=" + connectionData.Port : "";
 			ConnectionString cs;
 			// With integrated security the user and password are left out entirely.
 			if (connectionData.IntegratedSecurity)
 			{
-				cs = new ConnectionString(String.Format(CultureInfo.InvariantCulture, "Server={0};Database={1};Backend={2};Integrated Security=true;{3};{4};",
-					serverName, connectionData.DatabaseName, connectionData.Backend, connectionData.ConnectionParams, connectionData.Driver.Length > 0 ? "Driver=" + connectionData.Driver : ""));
+				cs = new ConnectionString(String.Format(CultureInfo.InvariantCulture, "Server={0};Database={1};Backend={2};Integrated Security=true;{3};{4};{5};",
+					serverName, connectionData.DatabaseName, connectionData.Backend, connectionData.ConnectionParams, connectionData.Driver.Length > 0 ? "Driver=" + connectionData.Driver : "", port));
 			}
 			else
 			{
-				cs = new ConnectionString(String.Format(CultureInfo.InvariantCulture, "Server={0};Database={1};User={2};Password={3};Backend={4};Integrated Security=false;{5};{6};",
-					serverName, connectionData.DatabaseName, username, userPwd, connectionData.Backend, connectionData.ConnectionParams, connectionData.Driver.Length > 0 ? "Driver=" + connectionData.Driver : ""));
+				cs = new ConnectionString(String.Format(CultureInfo.InvariantCulture, "Server={0};Database={1};User={2};Password={3};Backend={4};Integrated Security=false;{5};{6};{7};",
+					serverName, connectionData.DatabaseName, username, userPwd, connectionData.Backend, connectionData.ConnectionParams, connectionData.Driver.Length > 0 ? "Driver=" + connectionData.Driver : "", port));
 			}
 			return cs.ToString();
 		}

@@ -94,7 +94,7 @@ namespace OpenAccess.RT.Metadata
                     {
                         JdoExtension newExt = pkgs[i].extensions[j] = new JdoExtension();
                         newExt.parent = pkgs[i];
-                        newExt.key = JdoExtension.VENDOR_INTERFACE;
+                        newExt.key = JdoExtensionKeys.VENDOR_INTERFACE;
                         newExt.value = ifcs[j].name;
                     }
                 }
@@ -435,7 +435,7 @@ namespace OpenAccess.RT.Metadata
             {
                 JdoExtension myExtension = new JdoExtension();
                 myExtension.parent = jdoField;
-                myExtension.key = JdoExtension.DEPEDENT;
+                myExtension.key = JdoExtensionKeys.DEPENDENT;
                 myExtension.value = "true";
                 AddExtension(myExtension);
             }
@@ -482,7 +482,7 @@ namespace OpenAccess.RT.Metadata
             }
             JdoExtension myExtension = new JdoExtension();
             myExtension.parent = jdoField;
-            myExtension.key = JdoExtension.SERIALIZED;
+            myExtension.key = JdoExtensionKeys.SERIALIZED;
             myExtension.value = externalizer;
             AddExtension(myExtension);
             jdoField.persistenceModifier = (int)JdoField.MODIFIER_NONE; // dealt via extension

@@ -454,6 +454,25 @@ namespace com.valvirel.core.metadata
 			this.pkDefaultValue = pkDefaultValue;
 		}
 		
+		/// <summary>
+		/// The default of a primitive or struct pk field is the default value of its type (0 for
+		/// an int); a field of a reference type defaults to null.
+		/// </summary>
+		private void  initPkFieldDefaultValue()
+		{
+			System.Type t = type.ToType();
+			pkDefaultValue = t.IsValueType ? System.Activator.CreateInstance(t) : null;
+		}
+		
+		/// <summary>
+		/// The comparator of a sorted collection or map field; null (the natural ordering of the
+		/// elements) unless one was set for the field.
+		/// </summary>
+		public virtual java.util.Comparator getComparator()
+		{
+			return comparator;
+		}
+		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;java/io/IOException;")]
 		public virtual void  writeExternal(java.io.ObjectOutput out_Renamed)
 		{

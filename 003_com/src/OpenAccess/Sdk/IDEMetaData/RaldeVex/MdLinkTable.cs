@@ -1,7 +1,4 @@
 using OpenAccess;
-using OpenAccess.Boot;
-using OpenAccess.Runtime;
-using OpenAccess.Sdk.Utils;
 using java.util;
 using vjsharp = com.ms.vjsharp.lang;
 using vjcor = com.ms.vjsharp.cor;

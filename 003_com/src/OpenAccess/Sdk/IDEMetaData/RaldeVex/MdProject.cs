@@ -1,9 +1,5 @@
 using OpenAccess;
-using OpenAccess.Boot;
-using OpenAccess.Runtime;
-using OpenAccess.implementation;
 using System.Xml;
-using OpenAccess.Sdk.Utils;
 using java.util;
 using vjsharp = com.ms.vjsharp.lang;
 using vjcor = com.ms.vjsharp.cor;

@@ -1,5 +1,4 @@
 using System;
-using OpenAccess.Schema;
 namespace com.valvirel.core.common
 {
 	/// <summary>

@@ -1890,7 +1890,7 @@ namespace com.valvirel.core.jdo
 			for (int i = 0; i < fields.Length; i++)
 			{
 				FieldMetaData fmd = fields[i];
-				if (fmd.dr)
+				if (fmd.isMaster())
 				{
 					checkOneToManyMaster(i);
 				}
@@ -1898,7 +1898,7 @@ namespace com.valvirel.core.jdo
 				{
 					checkOneToManyDetail(i);
 				}
-				else if (fmd.dt)
+				else if (fmd.isManyToMany())
 				{
 					checkManyToMany(i);
 				}

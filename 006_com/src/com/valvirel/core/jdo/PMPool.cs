@@ -6,6 +6,7 @@ using com.valvirel.core.common;
 using com.valvirel.core.logging;
 using com.valvirel.core.metric;
 using com.valvirel.spi;
+using BindingSupportImpl = com.valvirel.core.common.BindingSupportImpl;
 
 namespace com.valvirel.core.jdo
 {

@@ -7,6 +7,7 @@ using com.valvirel.spi;
 using OpenAccess.SPI.dataobjects;
 using OpenAccess.RT;
 using OpenAccess.RT.sql;
+using BindingSupportImpl = com.valvirel.core.common.BindingSupportImpl;
 
 namespace com.valvirel.core.jdo
 {
@@ -206,6 +207,12 @@ namespace com.valvirel.core.jdo
 		public abstract com.valvirel.core.common.OID getInternalOID(OpenAccess.SPI.dataobjects.PersistenceCapable pc);
 		
 		public abstract PCStateMan getInternalSM(OpenAccess.SPI.dataobjects.PersistenceCapable pc);
+
+		public abstract PCStateMan getInternalSM(com.valvirel.core.common.OID oid);
+
+		public abstract object newObjectIdInstance(OpenAccess.Reflect.Class pcClass, System.Object key);
+
+		public abstract void  retrieve(System.Object o, bool useFetchPlan);
 		
 		public abstract bool isActive();
 		
@@ -450,6 +457,44 @@ namespace com.valvirel.core.jdo
 		public BlobAdapter makeBlob(short flags)
 		{
 			throw BindingSupportImpl.getInstance().notImplemented("makeBlob");
+		}
+
+		/// <summary>
+		/// The object as a persistent class instance; an object of a class that is not
+		/// enhanced is refused.
+		/// </summary>
+		public OpenAccess.SPI.dataobjects.PersistenceCapable cast2persistent(Object o)
+		{
+			OpenAccess.SPI.dataobjects.PersistenceCapable pc = o as OpenAccess.SPI.dataobjects.PersistenceCapable;
+			if (pc == null)
+			{
+				throw BindingSupportImpl.getInstance().objectNotEnhanced(o);
+			}
+			return pc;
+		}
+
+		/// <summary>
+		/// Copies the fields of an offline copy into the managed instance pc: a new instance is
+		/// filled by the copy, an existing one gets the copy's fields replaced in, through the
+		/// filling state manager the copy hands out for that.
+		/// </summary>
+		public void  updateFromCopy(OpenAccess.SPI.dataobjects.PersistenceCapable pc, OfflineStateManager cpy, ObjectRepositoryMerger merger, bool isNew)
+		{
+			PCStateMan pcsm = getInternalSM(pc);
+			if (isNew)
+			{
+				cpy.FillNewObject(pc, merger, pcsm);
+				return;
+			}
+			OpenAccess.SPI.dataobjects.StateManager filler = cpy.BeginFillFields(pcsm, pc, merger);
+			try
+			{
+				pc.OpenAccessEnhancedReplaceFields(cpy.getManagedFields());
+			}
+			finally
+			{
+				cpy.EndFillFields(filler);
+			}
 		}
 
 		public ExtendedTransaction getTransactionNoAssert()

@@ -21,7 +21,6 @@ namespace com.valvirel.core.jdo
 	using com.valvirel.core.version;
 	using com.valvirel.core.cluster;
 	using com.valvirel.core.server;
-	using com.valvirel.core.common.exceptions;
 	using com.valvirel.core.metric;
 
 	/// <summary>
@@ -246,7 +245,7 @@ namespace com.valvirel.core.jdo
 				// on the factory replace slots only in the factory's array and never in managers
 				// already handed out.
 				LifecycleListenerManager[] newListeners = new LifecycleListenerManager[listeners.Length];
-				Array.Copy(listeners, 0, newListeners, 0, listeners.Length);
+				System.Array.Copy(listeners, 0, newListeners, 0, listeners.Length);
 				pm.setListeners(newListeners);
 			} else {
 				pm.setListeners((LifecycleListenerManager[])null);

@@ -201,7 +201,7 @@ namespace com.valvirel.core.jdo {
         /// User metric arrays stay null when none are configured; every user-metric accessor then
         /// fails, and addMetrics and sampleMetrics skip them.
         /// </summary>
-        public virtual void initMetrics(ConfigInfo config) {
+        public override void initMetrics(ConfigInfo config) {
             int cnt = config.userBaseMetrics.size();
             if (cnt > 0) {
                 int i;

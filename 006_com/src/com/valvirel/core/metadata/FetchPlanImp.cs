@@ -92,7 +92,7 @@ namespace com.valvirel.core.metadata
             // This setter does not call checkMods, so it also works on a locked plan.
             if (fetchDepth == 0)
             {
-                throw BindingSupportImpl.getInstance().@internal("MaxFetchDepth may not be 0");
+                throw com.valvirel.core.common.BindingSupportImpl.getInstance().@internal("MaxFetchDepth may not be 0");
             }
             if (fetchDepth == - 1)
             {

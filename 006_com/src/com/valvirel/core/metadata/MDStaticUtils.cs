@@ -16,6 +16,81 @@ namespace com.valvirel.core.metadata
         private static readonly IntObjectHashMap CODE_TYPE_MAP;
         private static readonly java.util.Map TYPE_NAME_MAP;
 
+        /// <summary>
+        /// Registers the simple types with their names and type codes: 1-8 the primitives, 9-16
+        /// their wrappers, 17-21 String, BigDecimal, BigInteger, Date and Locale, 22-40 the
+        /// collection types, 43-49 the .NET value types and 70-83 the .NET nullable types.
+        /// </summary>
+        static MDStaticUtils()
+        {
+            TYPE_MAP = new java.util.HashMap();
+            TYPE_CODE_MAP = new java.util.HashMap();
+            CODE_TYPE_MAP = new IntObjectHashMap();
+            TYPE_NAME_MAP = new java.util.HashMap();
+            ClassHelper ch = ClassHelper.get();
+            put("boolean", ch.FromClass(java.lang.Boolean.TYPE), 1);
+            put("byte", ch.FromClass(java.lang.Byte.TYPE), 2);
+            put("short", ch.FromClass(java.lang.Short.TYPE), 3);
+            put("int", ch.FromClass(java.lang.Integer.TYPE), 4);
+            put("long", ch.FromClass(java.lang.Long.TYPE), 5);
+            put("float", ch.FromClass(java.lang.Float.TYPE), 6);
+            put("double", ch.FromClass(java.lang.Double.TYPE), 7);
+            put("char", ch.FromClass(java.lang.Character.TYPE), 8);
+            put("java.lang.Boolean", "Boolean", ch.FromClass(Class.FromType(typeof(java.lang.Boolean))), 9);
+            put("java.lang.Byte", "Byte", ch.FromClass(Class.FromType(typeof(java.lang.Byte))), 10);
+            put("java.lang.Short", "Short", ch.FromClass(Class.FromType(typeof(java.lang.Short))), 11);
+            put("java.lang.Integer", "Integer", ch.FromClass(Class.FromType(typeof(java.lang.Integer))), 12);
+            put("java.lang.Long", "Long", ch.FromClass(Class.FromType(typeof(java.lang.Long))), 13);
+            put("java.lang.Float", "Float", ch.FromClass(Class.FromType(typeof(java.lang.Float))), 14);
+            put("java.lang.Double", "Double", ch.FromClass(Class.FromType(typeof(java.lang.Double))), 15);
+            put("java.lang.Character", "Character", ch.FromClass(Class.FromType(typeof(java.lang.Character))), 16);
+            put("java.lang.String", "String", ch.FromClass(Class.FromType(typeof(string))), 17);
+            put("java.math.BigDecimal", "BigDecimal", ch.FromClass(Class.FromType(typeof(java.math.BigDecimal))), 18);
+            put("java.math.BigInteger", "BigInteger", ch.FromClass(Class.FromType(typeof(java.math.BigInteger))), 19);
+            put("java.util.Date", "Date", ch.FromClass(Class.FromType(typeof(java.util.Date))), 20);
+            put("java.util.Locale", "Locale", ch.FromClass(Class.FromType(typeof(java.util.Locale))), 21);
+            put("java.util.Collection", ch.FromClass(Class.FromType(typeof(java.util.Collection))), 22);
+            put("java.util.Set", ch.FromClass(Class.FromType(typeof(java.util.Set))), 23);
+            put("java.util.HashSet", ch.FromClass(Class.FromType(typeof(java.util.HashSet))), 24);
+            put("java.util.TreeSet", ch.FromClass(Class.FromType(typeof(java.util.TreeSet))), 25);
+            put("java.util.SortedSet", ch.FromClass(Class.FromType(typeof(java.util.SortedSet))), 26);
+            put("java.util.List", ch.FromClass(Class.FromType(typeof(java.util.List))), 27);
+            put("java.util.ArrayList", ch.FromClass(Class.FromType(typeof(java.util.ArrayList))), 28);
+            put("java.util.LinkedList", ch.FromClass(Class.FromType(typeof(java.util.LinkedList))), 29);
+            put("java.util.Vector", ch.FromClass(Class.FromType(typeof(java.util.Vector))), 30);
+            put("java.util.Map", ch.FromClass(Class.FromType(typeof(java.util.Map))), 31);
+            put("java.util.HashMap", ch.FromClass(Class.FromType(typeof(java.util.HashMap))), 32);
+            put("java.util.TreeMap", ch.FromClass(Class.FromType(typeof(java.util.TreeMap))), 33);
+            put("java.util.SortedMap", ch.FromClass(Class.FromType(typeof(java.util.SortedMap))), 34);
+            put("java.util.Hashtable", ch.FromClass(Class.FromType(typeof(java.util.Hashtable))), 35);
+            putDotNetCollectionType("ICollection", "System.Collections.Generic.ICollection`1", 36);
+            putDotNetCollectionType("IList", "System.Collections.Generic.IList`1", 37);
+            putDotNetCollectionType("List", "System.Collections.Generic.List`1", 38);
+            putDotNetCollectionType("IDictionary", "System.Collections.Generic.IDictionary`2", 39);
+            putDotNetCollectionType("Dictionary", "System.Collections.Generic.Dictionary`2", 40);
+            put("System.DateTime", "DateTime", ch.FromClass(Class.FromType(typeof(DateTime))), 43);
+            put("System.UInt32", "uint", ch.FromClass(Class.FromType(typeof(uint))), 44);
+            put("System.UInt64", "ulong", ch.FromClass(Class.FromType(typeof(ulong))), 45);
+            put("System.UInt16", "ushort", ch.FromClass(Class.FromType(typeof(ushort))), 46);
+            put("System.Byte", "ubyte", ch.FromClass(Class.FromType(typeof(byte))), 47);
+            put("System.Decimal", "decimal", ch.FromClass(Class.FromType(typeof(decimal))), 48);
+            put("System.Guid", "Guid", ch.FromClass(Class.FromType(typeof(Guid))), 49);
+            putDotNetNullableType("System.Nullable`1[[System.Boolean", 70);
+            putDotNetNullableType("System.Nullable`1[[System.SByte", 71);
+            putDotNetNullableType("System.Nullable`1[[System.Int16", 72);
+            putDotNetNullableType("System.Nullable`1[[System.Int32", 73);
+            putDotNetNullableType("System.Nullable`1[[System.Int64", 74);
+            putDotNetNullableType("System.Nullable`1[[System.Single", 75);
+            putDotNetNullableType("System.Nullable`1[[System.Double", 76);
+            putDotNetNullableType("System.Nullable`1[[System.Char", 77);
+            putDotNetNullableType("System.Nullable`1[[System.DateTime", 78);
+            putDotNetNullableType("System.Nullable`1[[System.UInt32", 79);
+            putDotNetNullableType("System.Nullable`1[[System.UInt64", 80);
+            putDotNetNullableType("System.Nullable`1[[System.UInt16", 81);
+            putDotNetNullableType("System.Nullable`1[[System.Byte", 82);
+            putDotNetNullableType("System.Nullable`1[[System.Decimal", 83);
+        }
+
         [JavaFlags(0x19)]
         public static bool isDotNetNullableType(int type)
         {
@@ -236,10 +311,13 @@ namespace com.valvirel.core.metadata
         [JavaFlags(0x19)]
         public static int toTypeCode(OpenAccess.Reflect.Class cls)
         {
-            // The class is reduced to its generic type definition first, so a closed generic is
-            // looked up by its open form.
-            cls = OpenAccess.SPI.Util.DotNetMetaDataHelper.GetGenericTypeDefinition(cls);
+            // A closed generic registered as such (the nullables) is found as it is; any other
+            // closed generic is looked up by its generic type definition.
             Integer num = (Integer) TYPE_CODE_MAP.get(cls);
+            if (num == null)
+            {
+                num = (Integer) TYPE_CODE_MAP.get(OpenAccess.SPI.Util.DotNetMetaDataHelper.GetGenericTypeDefinition(cls));
+            }
             // -1 means the class has no registered code.
             return ((num != null) ? num.intValue() : -1);
         }

@@ -1,12 +1,8 @@
 using System;
-using javax.transaction;
 using com.valvirel.core;
 using com.valvirel.core.util.classhelper;
 using com.valvirel.core.common;
-using com.valvirel.core.storage;
 using OpenAccess.Reflect;
-using javax.jdo;
-using javax.jdo.listener;
 using java.io;
 using java.util;
 using OpenAccess;
@@ -55,7 +51,7 @@ namespace com.valvirel.core.metadata {
 		/**
 		 * A set of all types that can be persisted.
 		 */
-		public static Set BASIC_TYPES;
+		public static Set BASIC_TYPES = new HashSet();
 
 		/// <summary>
 		/// This holds the ids handed out by generateClassId since the last clear. The hashing
@@ -341,12 +337,17 @@ namespace com.valvirel.core.metadata {
 		 * Determine if a type is persistent allowing for unspecified collections.
 		 */
 		public virtual bool isDefaultPersistentType(OpenAccess.Reflect.Class type, Map classMap) {
-			// Lookups use the generic type definition, so a constructed generic type matches
+			// A closed generic listed as such (the nullables) is persistent as it is; other
+			// lookups use the generic type definition, so a constructed generic type matches
 			// entries stored for its definition.
+			if (PM_PERSISTENT_TYPES.contains(type) || isTypeRegistered(type)) return true;
 			type = ClassHelper.get().GetGenericTypeDefinition(type);
             if (PM_PERSISTENT_TYPES.contains(type) ||
                 classMap.containsKey(type) ||
                 isTypeRegistered(type) || externalizedTypes.contains(type)) return true;
+			// The .NET collections and dictionaries the runtime tracks (those with an SCO
+			// factory: IList, ArrayList, IDictionary, IList<T> ...) are persistent too.
+			if (com.valvirel.core.jdo.sco.ValvirelSCOFactoryRegistry.getDefaultMapping(type) != null) return true;
 
 			// Only one array level is unwrapped, and externalizedTypes is not consulted for the
 			// element. For a two-dimensional array, the element checked is the inner array type.
@@ -450,8 +451,10 @@ namespace com.valvirel.core.metadata {
 					else if (type.getComponentType() != null) return 8;
 					else if (classMap.containsKey(type)) return type.isInterface() ? 6 : 5;
 					else if (collectionInterface.isAssignableFrom(type)) return 7;
-                    else if (type.IsDotNetDictionary()) return 9;
-                    else if (type.IsDotNetCollection()) return 7;
+                    // The .NET collection tests know the generic interfaces by their definitions
+                    // (IList`1 ...), so a constructed IList<T> is tested as its definition.
+                    else if (ClassHelper.get().GetGenericTypeDefinition(type).IsDotNetDictionary()) return 9;
+                    else if (ClassHelper.get().GetGenericTypeDefinition(type).IsDotNetCollection()) return 7;
 					else if (mapInterface.isAssignableFrom(type)) return 9;
 					else if (type.isInterface() || type == ClassHelper.get().FromClass(java.lang.Class.FromType(typeof(object)))) return 6;
 					else if (!mapInterface.isAssignableFrom(type) && !collectionInterface.isAssignableFrom(type) && !isPersistentType(type, classMap)) return 12;
@@ -548,6 +551,17 @@ namespace com.valvirel.core.metadata {
 		 */
 		public static OpenAccess.Reflect.Class getGenericElementType(OpenAccess.Reflect.Field field) {
 		    return getType(field, 0);
+		}
+
+		/**
+		 * The generic type argument at index of the field's type, or null if the type is not
+		 * generic or has fewer arguments.
+		 */
+		private static OpenAccess.Reflect.Class getType(OpenAccess.Reflect.Field field, int index) {
+			Type t = field.getType().ToType();
+			if (!t.IsGenericType) return null;
+			Type[] args = t.GetGenericArguments();
+			return index < args.Length ? ClassHelper.get().FromClass(java.lang.Class.FromType(args[index])) : null;
 		}
 
 		/**
@@ -667,7 +681,7 @@ namespace com.valvirel.core.metadata {
                 this.tmp[this.pos++] = (byte)x;
             }
 
-            public override byte[] digest() {
+            public byte[] digest() {
                 byte[] r = this.sha1.ComputeHash(this.tmp, 0, this.pos);
                 // Rewinding without zeroing is enough, because bytes past pos are never hashed.
                 this.pos = 0;

@@ -46,7 +46,7 @@ namespace OpenAccess.Sdk.Addin.ToolWindow
 			// the life of the process.
 			if( outputWindowPane == null )
 			{
-				OutputWindow outputWindow = (OutputWindow) applicationObject.Windows.Item(Constants.vsWindowKindOutput).Object;
+				OutputWindow outputWindow = (OutputWindow) applicationObject.Windows.Item(EnvDTE.Constants.vsWindowKindOutput).Object;
 				outputWindowPane = outputWindow.OutputWindowPanes.Add("OpenAccess Tool Window Debug");
 			}
 			

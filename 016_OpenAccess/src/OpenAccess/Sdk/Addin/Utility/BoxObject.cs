@@ -31,7 +31,7 @@ namespace OpenAccess.Sdk.Addin.Utility
         {
             if (codeElement != null)
             {
-                if (displayMode == BoxObjectNameDisplayMode.ShowSimpleName)
+                if (displayMode == BoxObjectNameDisplayMode.ShortName)
                     return codeElement.Name;
                 else
                     return codeElement.FullName;

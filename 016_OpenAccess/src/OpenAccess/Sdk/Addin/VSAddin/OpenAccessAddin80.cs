@@ -566,7 +566,7 @@ namespace OpenAccess.Sdk.Addin.VSAddin
             
             // The main window handle is the wizard's parent window. The two one-element arrays are
             // just placeholders for the ref parameters.
-            int windowHandle = addin.ApplicationObject.MainWindow.HWnd;
+            int windowHandle = addin.ApplicationObject.MainWindow.HWnd.ToInt32();
             object[] tmpArray0 = new Object[1];
             object[] tmpArray1 = new Object[1];
             wizardResult wizResult = wizardResult.wizardResultCancel;
@@ -680,7 +680,7 @@ namespace OpenAccess.Sdk.Addin.VSAddin
 
             try
             {
-                int windowHandle = addin.ApplicationObject.MainWindow.HWnd;
+                int windowHandle = addin.ApplicationObject.MainWindow.HWnd.ToInt32();
                 object[] tmpArray1 = new Object[1];
                 wizardResult wizResult = wizardResult.wizardResultCancel;
 
@@ -761,7 +761,7 @@ namespace OpenAccess.Sdk.Addin.VSAddin
                             };
 
             // Unlike addDataFormCEH, design time is not changed around this wizard.
-            int windowHandle = addin.ApplicationObject.MainWindow.HWnd;
+            int windowHandle = addin.ApplicationObject.MainWindow.HWnd.ToInt32();
             object[] tmpArray1 = new Object[1];
             wizardResult wizResult = wizardResult.wizardResultCancel;
 

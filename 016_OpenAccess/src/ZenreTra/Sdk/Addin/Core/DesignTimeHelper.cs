@@ -202,7 +202,7 @@ namespace ZenreTra.Sdk.Addin.Core
           bool enhancing = false;
           // Boolean.Parse throws on anything other than "true" or "false"; unlike the second
           // lookup this one is not guarded.
-          enhancing = p.Globals.get_VariableExists(propertyEnhancing) && Boolean.Parse((string)p.Globals.get_VariableValue(propertyEnhancing));
+          enhancing = p.Globals.get_VariableExists(propertyEnhancing) && Boolean.Parse((string)p.Globals[propertyEnhancing]);
 
           if (!enhancing)
           {
@@ -210,7 +210,7 @@ namespace ZenreTra.Sdk.Addin.Core
             {
               // Falls back to a second global variable name; a missing or unparsable value simply
               // leaves enhancing false.
-              enhancing = p.Globals.get_VariableExists("Valvirel.Enhancing") && Boolean.Parse((string)p.Globals.get_VariableValue("Valvirel.Enhancing"));
+              enhancing = p.Globals.get_VariableExists("Valvirel.Enhancing") && Boolean.Parse((string)p.Globals["Valvirel.Enhancing"]);
             }
             catch (Exception)
             {

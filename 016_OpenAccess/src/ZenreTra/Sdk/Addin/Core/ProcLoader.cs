@@ -6,15 +6,7 @@ using System.Reflection;
 using System.Reflection.Emit;
 using System.Reflection;
 
-using ZenreTra.Sdk.Addin.PackageContent;
-using ZenreTra.Sdk.Addin.Framework;
-using ZenreTra.Sdk.Addin.Application;
-using ZenreTra.Sdk.Addin.Storage;
-using ZenreTra.Sdk.Addin.DataObjects;
 using ZenreTra.Sdk.Addin.VersionInfo;
-using ZenreTra.Sdk.Addin.Popups;
-using ZenreTra.Sdk.Addin.Constants;
-using ZenreTra.Sdk.Addin.Tools;
 using OpenAccess.Config.References;
 using System.Runtime.CompilerServices;
 

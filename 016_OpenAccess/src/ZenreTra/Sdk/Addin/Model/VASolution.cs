@@ -63,6 +63,12 @@ namespace ZenreTra.Sdk.Addin.Model
 			// this is strange, event handler need to be stored for lifetime of object,
 			// otherwise they are no longer triggered.
 			solutionEvents = applicationObject.Events.SolutionEvents;
+			solutionEvents.Opened += new _dispSolutionEvents_OpenedEventHandler(SolutionOpened);
+			solutionEvents.BeforeClosing += new _dispSolutionEvents_BeforeClosingEventHandler(SolutionBeforeClosing);
+			solutionEvents.AfterClosing += new _dispSolutionEvents_AfterClosingEventHandler(SolutionAfterClosing);
+			solutionEvents.ProjectAdded += new _dispSolutionEvents_ProjectAddedEventHandler(ProjectAdded);
+			solutionEvents.ProjectRemoved += new _dispSolutionEvents_ProjectRemovedEventHandler(ProjectRemoved);
+			solutionEvents.ProjectRenamed += new _dispSolutionEvents_ProjectRenamedEventHandler(ProjectRenamed);
 
 			// Starts with an empty project cache bound to whatever solution is open at
 			// construction time.

@@ -10,16 +10,15 @@ namespace com.valvirel.core.jdbc.fetch
 	using com.valvirel.core.jdbc.sql;
 	using com.valvirel.core.jdbc.sql.exp;
 	using com.valvirel.core.metadata;
-	using com.valvirel.core.metadata.query;
 	using com.valvirel.core.server;
-	using OpenAccess.RT.cor;
+	using com.ms.vjsharp.lang;
 	using OpenAccess.RT.sql;
 	
 	/// <summary> Storage for 1 or more FetchOp's. FetchSpec also creates FetchResult's,
 	/// these can be passed into a FetchSpec created down the line to fetch
 	/// a state of a related object.
 	/// </summary>
-	public class FetchSpec
+	public partial class FetchSpec
 	{
 		/// <summary> Use this position index in the addSelectExp method to indicate that you
 		/// just want to add the field to the end of the fetch list.

@@ -32,9 +32,9 @@ namespace com.valvirel.core.jdbc.sql {
       case java.sql.Types.CLOB: return new JdbcTypeMapping("TEXT", 0, 0, 2, 1, this.clobStringConverterFactory);
       case java.sql.Types.LONGVARCHAR: return new JdbcTypeMapping("TEXT", 0, 0, 2, 1, null);
       // Binary and image columns use the converter factory for null byte arrays.
-      case java.sql.Types.VARBINARY: return new JdbcTypeMapping("VARBINARY", 255, 0, 2, 1, MsSqlDriver.nullBytesAsBinaryConverterFactory);
+      case java.sql.Types.VARBINARY: return new JdbcTypeMapping("VARBINARY", 255, 0, 2, 1, this.nullBytesAsBinaryConverterFactory);
       case java.sql.Types.LONGVARBINARY:
-      case java.sql.Types.BLOB: return new JdbcTypeMapping("IMAGE", 0, 0, 2, 1, MsSqlDriver.nullBytesAsBinaryConverterFactory);
+      case java.sql.Types.BLOB: return new JdbcTypeMapping("IMAGE", 0, 0, 2, 1, this.nullBytesAsBinaryConverterFactory);
       default: return base.getTypeMapping(jdbcType);
       }
     }
@@ -103,6 +103,18 @@ namespace com.valvirel.core.jdbc.sql {
     }
     public override bool isCustomizeForServerRequired() {
       bool result = true; return result;
+    }
+    /// <summary>
+    /// SQL Server 7 has no scope_identity(), so @@identity is used there. The version is read
+    /// once.
+    /// </summary>
+    public override void customizeForServer(OpenAccess.RT.sql.Connection con) {
+      if (this.identityFetchCalculated)
+        return;
+      String version = this.getMsSqlVersion(con);
+      if (version != null && com.ms.vjsharp.lang.StringImpl.indexOf(version, " 7.00") >= 0)
+        this.identityFetch = IDENTITY_FETCH;
+      this.identityFetchCalculated = true;
     }
     private String getMsSqlVersion(OpenAccess.RT.sql.Connection con) {
       String version = null;

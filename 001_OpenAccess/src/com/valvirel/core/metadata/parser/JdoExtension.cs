@@ -60,6 +60,83 @@ public sealed class JdoExtension : JdoElement, JdoExtensionKeys
     public JdoElement parent;
 
     /// <summary>
+    ///  Fill the key maps: each JdoExtensionKeys constant with the key string used for it in
+    ///  mapping documents.
+    /// </summary>
+    static JdoExtension()
+    {
+        object[] keys = {
+            JdoExtensionKeys.ORDERED, "ordered",
+            JdoExtensionKeys.READ_ONLY, "read-only",
+            JdoExtensionKeys.PROPERTY, "property",
+            JdoExtensionKeys.FIELD_NAME, "field-name",
+            JdoExtensionKeys.FETCH_GROUP, "fetch-group",
+            JdoExtensionKeys.NEXT_FETCH_GROUP, "next-fetch-group",
+            JdoExtensionKeys.NEXT_KEY_FETCH_GROUP, "next-key-fetch-group",
+            JdoExtensionKeys.DEPENDENT, "dependent",
+            JdoExtensionKeys.KEYS_DEPENDENT, "keys-dependent",
+            JdoExtensionKeys.AUTOSET, "autoset",
+            JdoExtensionKeys.CACHE_STRATEGY, "cache-strategy",
+            JdoExtensionKeys.REFS_IN_DEFAULT_FETCH_GROUP, "refs-in-default-fetch-group",
+            JdoExtensionKeys.ORDERING, "ordering",
+            JdoExtensionKeys.DELETE_ORPHANS, "delete-orphans",
+            JdoExtensionKeys.NULL_IF_NOT_FOUND, "null-if-not-found",
+            JdoExtensionKeys.VENDOR_INTERFACE, "interface",
+            JdoExtensionKeys.CONSTRAINT_DEP, "constraint-dep",
+            JdoExtensionKeys.MANAGED, "managed",
+            JdoExtensionKeys.SCO_FACTORY, "sco-factory",
+            JdoExtensionKeys.EXTERNALIZER, "externalizer",
+            JdoExtensionKeys.NULL_INDICATOR, "null-indicator",
+            JdoExtensionKeys.FIELD, "field",
+            JdoExtensionKeys.NULL_VALUE, "null-value",
+            JdoExtensionKeys.DEFAULT_FETCH_GROUP, "default-fetch-group",
+            JdoExtensionKeys.EMBEDDED, "embedded",
+            JdoExtensionKeys.COLLECTION, "collection",
+            JdoExtensionKeys.MAP, "map",
+            JdoExtensionKeys.ARRAY, "array",
+            JdoExtensionKeys.KEY_TYPE, "key-type",
+            JdoExtensionKeys.VALUE_TYPE, "value-type",
+            JdoExtensionKeys.ELEMENT_TYPE, "element-type",
+            JdoExtensionKeys.EMBEDDED_ONLY, "embedded-only",
+            JdoExtensionKeys.ALIAS, "alias",
+            JdoExtensionKeys.JDBC_LENGTH, "db-length",
+            JdoExtensionKeys.JDBC_SCALE, "db-scale",
+            JdoExtensionKeys.JDBC_NULLS, "db-nulls",
+            JdoExtensionKeys.JDBC_COLUMN, "db-column",
+            JdoExtensionKeys.JDBC_COLUMN_NAME, "db-column-name",
+            JdoExtensionKeys.JDBC_CONSTRAINT, "db-constraint",
+            JdoExtensionKeys.JDBC_TYPE, "db-type",
+            JdoExtensionKeys.JDBC_PRIMARY_KEY, "db-primary-key",
+            JdoExtensionKeys.JDBC_SQL_TYPE, "db-sql-type",
+            JdoExtensionKeys.JDBC_CONVERTER, "db-converter",
+            JdoExtensionKeys.JDBC_INDEX, "db-index",
+            JdoExtensionKeys.JDBC_REF, "db-ref",
+            JdoExtensionKeys.JDBC_OWNER_REF, "db-owner-ref",
+            JdoExtensionKeys.JDBC_KEY, "db-key",
+            JdoExtensionKeys.JDBC_KEY_GENERATOR, "db-key-generator",
+            JdoExtensionKeys.JDBC_VALUE, "db-value",
+            JdoExtensionKeys.JDBC_SEQUENCE, "db-sequence",
+            JdoExtensionKeys.JDBC_LINK_TABLE, "db-link-table",
+            JdoExtensionKeys.JDBC_OPTIMISTIC_LOCKING, "db-optimistic-locking",
+            JdoExtensionKeys.JDBC_TABLE_NAME, "db-table-name",
+            JdoExtensionKeys.JDBC_USE_JOIN, "db-use-join",
+            JdoExtensionKeys.JDBC_USE_SUBCLASS_JOIN, "db-use-subclass-join",
+            JdoExtensionKeys.JDBC_UNIQUE, "db-unique",
+            JdoExtensionKeys.JDBC_CLUSTERED, "db-clustered",
+            JdoExtensionKeys.JDBC_CLASS_ID, "db-class-id",
+            JdoExtensionKeys.JDBC_INHERITANCE, "db-inheritance",
+            JdoExtensionKeys.JDBC_DO_NOT_CREATE_TABLE, "db-do-not-create-table",
+            JdoExtensionKeys.INVERSE, "inverse" };
+        STR_KEY_MAP = new java.util.HashMap();
+        KEY_STR_MAP = new com.valvirel.core.util.IntObjectHashMap();
+        for (int i = 0; i < keys.Length; i += 2)
+        {
+            STR_KEY_MAP.put(keys[i + 1], new java.lang.Integer((int)keys[i]));
+            KEY_STR_MAP.put((int)keys[i], keys[i + 1]);
+        }
+    }
+
+    /// <summary>
     ///  Create a deep copy of this extension. The new extension will have its
     ///  parent set to <code>pe</code>. The new nested extensions will have
     ///  their parent set to this new extension.

@@ -21,7 +21,10 @@ public sealed class JdoField : JdoElement
     /// Keys synchronize4 skips when merging vendor extensions onto a field. The constructor adds to
     /// it each time, but it is a set, so repeats are no-ops.
     /// </summary>
-    private static readonly java.util.Set VENDOR_IGNORE_SET;
+    private static readonly java.util.Set VENDOR_IGNORE_SET = new java.util.HashSet();
+
+    /// <summary>persistenceModifier of a field that is not persistent (MDStatics PERSISTENCE_MODIFIER_NONE).</summary>
+    public const int MODIFIER_NONE = 3;
 
     public string name;
     public string origName;

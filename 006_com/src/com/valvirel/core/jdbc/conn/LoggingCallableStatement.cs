@@ -230,57 +230,57 @@ namespace com.valvirel.core.jdbc.conn {
 		/// reaches cstat through them.
 		/// </summary>
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setURL(System.String parameterName, java.net.URL val) {
+		public void setURL(System.String parameterName, java.net.URL val) {
 			this.cstat.setURL(parameterName, val);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setNull(System.String parameterName, int sqlType) {
+		public void setNull(System.String parameterName, int sqlType) {
 			this.cstat.setNull(parameterName, sqlType);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setBoolean(System.String parameterName, bool x) {
+		public void setBoolean(System.String parameterName, bool x) {
 			this.cstat.setBoolean(parameterName, x);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setByte(System.String parameterName, sbyte x) {
+		public void setByte(System.String parameterName, sbyte x) {
 			this.cstat.setByte(parameterName, x);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setShort(System.String parameterName, short x) {
+		public void setShort(System.String parameterName, short x) {
 			this.cstat.setShort(parameterName, x);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setInt(System.String parameterName, int x) {
+		public void setInt(System.String parameterName, int x) {
 			this.cstat.setInt(parameterName, x);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setLong(System.String parameterName, long x) {
+		public void setLong(System.String parameterName, long x) {
 			this.cstat.setLong(parameterName, x);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setFloat(System.String parameterName, float x) {
+		public void setFloat(System.String parameterName, float x) {
 			this.cstat.setFloat(parameterName, x);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setDouble(System.String parameterName, double x) {
+		public void setDouble(System.String parameterName, double x) {
 			this.cstat.setDouble(parameterName, x);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setBigDecimal(System.String parameterName, java.math.BigDecimal x) {
+		public void setBigDecimal(System.String parameterName, java.math.BigDecimal x) {
 			this.cstat.setBigDecimal(parameterName, x);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setString(System.String parameterName, System.String x) {
+		public void setString(System.String parameterName, System.String x) {
 			this.cstat.setString(parameterName, x);
 		}
 		
@@ -294,73 +294,73 @@ namespace com.valvirel.core.jdbc.conn {
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setBytes(System.String parameterName, sbyte[] x) {
+		public void setBytes(System.String parameterName, sbyte[] x) {
 			this.cstat.setBytes(parameterName, x);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setDate(System.String parameterName, OpenAccess.RT.sql.Date x) {
+		public void setDate(System.String parameterName, OpenAccess.RT.sql.Date x) {
 			this.cstat.setDate(parameterName, x);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setTime(System.String parameterName, OpenAccess.RT.sql.Time x) {
+		public void setTime(System.String parameterName, OpenAccess.RT.sql.Time x) {
 			this.cstat.setTime(parameterName, x);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setTimestamp(System.String parameterName, OpenAccess.RT.sql.Timestamp x) {
+		public void setTimestamp(System.String parameterName, OpenAccess.RT.sql.Timestamp x) {
 			this.cstat.setTimestamp(parameterName, x);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setAsciiStream(System.String parameterName, java.io.InputStream x, int length) {
+		public void setAsciiStream(System.String parameterName, java.io.InputStream x, int length) {
 			// length is forwarded as given and is not checked against the stream here.
 			this.cstat.setAsciiStream(parameterName, x, length);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setBinaryStream(System.String parameterName, java.io.InputStream x, int length) {
+		public void setBinaryStream(System.String parameterName, java.io.InputStream x, int length) {
 			this.cstat.setBinaryStream(parameterName, x, length);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setObject(System.String parameterName, System.Object x, int targetSqlType, int scale) {
+		public void setObject(System.String parameterName, System.Object x, int targetSqlType, int scale) {
 			this.cstat.setObject(parameterName, x, targetSqlType, scale);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setObject(System.String parameterName, System.Object x, int targetSqlType) {
+		public void setObject(System.String parameterName, System.Object x, int targetSqlType) {
 			this.cstat.setObject(parameterName, x, targetSqlType);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setObject(System.String parameterName, System.Object x) {
+		public void setObject(System.String parameterName, System.Object x) {
 			this.cstat.setObject(parameterName, x);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setCharacterStream(System.String parameterName, java.io.Reader reader, int length) {
+		public void setCharacterStream(System.String parameterName, java.io.Reader reader, int length) {
 			this.cstat.setCharacterStream(parameterName, reader, length);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setDate(System.String parameterName, OpenAccess.RT.sql.Date x, java.util.Calendar cal) {
+		public void setDate(System.String parameterName, OpenAccess.RT.sql.Date x, java.util.Calendar cal) {
 			this.cstat.setDate(parameterName, x, cal);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setTime(System.String parameterName, OpenAccess.RT.sql.Time x, java.util.Calendar cal) {
+		public void setTime(System.String parameterName, OpenAccess.RT.sql.Time x, java.util.Calendar cal) {
 			this.cstat.setTime(parameterName, x, cal);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setTimestamp(System.String parameterName, OpenAccess.RT.sql.Timestamp x, java.util.Calendar cal) {
+		public void setTimestamp(System.String parameterName, OpenAccess.RT.sql.Timestamp x, java.util.Calendar cal) {
 			this.cstat.setTimestamp(parameterName, x, cal);
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setNull(System.String parameterName, int sqlType, System.String typeName) {
+		public void setNull(System.String parameterName, int sqlType, System.String typeName) {
 			this.cstat.setNull(parameterName, sqlType, typeName);
 		}
 		
@@ -570,7 +570,7 @@ namespace com.valvirel.core.jdbc.conn {
 		}
 		
 		[com.ms.vjsharp.cor.JavaThrownExceptions("1;OpenAccess/RT/sql/SQLException;")]
-		public override void setString(int parameterIndex, System.String x) {
+		public void setString(int parameterIndex, System.String x) {
 			// This form calls cstat without a cast, while the four-argument form below goes
 			// through PreparedStatement. Both reach the same object.
 			this.cstat.setString(parameterIndex, x);

@@ -163,6 +163,97 @@ namespace com.valvirel.core.jdbc.conn {
         public virtual void clearBatch() {
             statement.clearBatch();
         }
+        /// <summary>
+        /// Create the event for a statement action and post it, or return null when the event
+        /// store does not want events of this level (fine for executes, finer for the rest).
+        /// </summary>
+        [com.ms.vjsharp.cor.JavaFlags(4)]
+        public virtual com.valvirel.core.jdbc.logging.JdbcStatementEvent logEvent(string sql, int type, bool finer) {
+            if (pes == null || !(finer ? pes.isFiner() : pes.isFine())) {
+                return null;
+            }
+            com.valvirel.core.jdbc.logging.JdbcStatementEvent ev = createEvent(sql, type);
+            pes.log(ev);
+            return ev;
+        }
+        [com.ms.vjsharp.cor.JavaFlags(4)]
+        public virtual com.valvirel.core.jdbc.logging.JdbcStatementEvent createEvent(string sql, int type) {
+            return new com.valvirel.core.jdbc.logging.JdbcStatementEvent(0, this, sql, type);
+        }
+        [com.ms.vjsharp.cor.JavaThrownExceptions(@"1;OpenAccess/RT/sql/SQLException;")]
+        public virtual OpenAccess.RT.sql.ResultSet executeQuery(string sql) {
+            com.valvirel.core.jdbc.logging.JdbcStatementEvent ev = logEvent(sql, com.valvirel.core.jdbc.logging.JdbcLogEvent.STAT_EXEC_QUERY, false);
+            try {
+                OpenAccess.RT.sql.ResultSet rs = statement.executeQuery(sql);
+                if (ev != null) {
+                    ev.updateResultSetID(rs);
+                }
+                return rs;
+            }
+            finally {
+                if (ev != null) {
+                    ev.updateTotalMs();
+                }
+            }
+        }
+        [com.ms.vjsharp.cor.JavaThrownExceptions(@"1;OpenAccess/RT/sql/SQLException;")]
+        public virtual int executeUpdate(string sql) {
+            com.valvirel.core.jdbc.logging.JdbcStatementEvent ev = logEvent(sql, com.valvirel.core.jdbc.logging.JdbcLogEvent.STAT_EXEC_UPDATE, false);
+            try {
+                int a = statement.executeUpdate(sql);
+                if (ev != null) {
+                    ev.setUpdateCount(a);
+                }
+                return a;
+            }
+            finally {
+                if (ev != null) {
+                    ev.updateTotalMs();
+                }
+            }
+        }
+        [com.ms.vjsharp.cor.JavaThrownExceptions(@"1;OpenAccess/RT/sql/SQLException;")]
+        public virtual bool execute(string sql) {
+            com.valvirel.core.jdbc.logging.JdbcStatementEvent ev = logEvent(sql, com.valvirel.core.jdbc.logging.JdbcLogEvent.STAT_EXEC, false);
+            try {
+                bool a = statement.execute(sql);
+                if (ev != null) {
+                    ev.setHasResultSet(a);
+                }
+                return a;
+            }
+            finally {
+                if (ev != null) {
+                    ev.updateTotalMs();
+                }
+            }
+        }
+        [com.ms.vjsharp.cor.JavaThrownExceptions(@"1;OpenAccess/RT/sql/SQLException;")]
+        public virtual int[] executeBatch() {
+            com.valvirel.core.jdbc.logging.JdbcStatementEvent ev = logEvent(getSql(), com.valvirel.core.jdbc.logging.JdbcLogEvent.STAT_EXEC_BATCH, false);
+            try {
+                int[] a = statement.executeBatch();
+                if (ev != null) {
+                    ev.setUpdateCounts(a);
+                }
+                return a;
+            }
+            finally {
+                if (ev != null) {
+                    ev.updateTotalMs();
+                }
+            }
+        }
+        [com.ms.vjsharp.cor.JavaThrownExceptions(@"1;OpenAccess/RT/sql/SQLException;")]
+        public virtual void setMaxRows(int max) {
+            logEvent(java.lang.Integer.toString(max), com.valvirel.core.jdbc.logging.JdbcLogEvent.STAT_MAX_ROWS, true);
+            statement.setMaxRows(max);
+        }
+        [com.ms.vjsharp.cor.JavaThrownExceptions(@"1;OpenAccess/RT/sql/SQLException;")]
+        public virtual void close() {
+            logEvent(null, com.valvirel.core.jdbc.logging.JdbcLogEvent.STAT_CLOSE, true);
+            statement.close();
+        }
         [com.ms.vjsharp.cor.JavaFlags(4)]
         public virtual string getSql() {
             string a = null;

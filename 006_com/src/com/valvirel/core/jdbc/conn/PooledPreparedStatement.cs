@@ -66,6 +66,59 @@ namespace com.valvirel.core.jdbc.conn {
             return a;
         }
         [com.ms.vjsharp.cor.JavaThrownExceptions(@"1;OpenAccess/RT/sql/SQLException;")]
+        public virtual OpenAccess.RT.sql.ResultSet executeQuery() {
+            com.valvirel.core.jdbc.logging.JdbcStatementEvent ev = logEvent(sql, com.valvirel.core.jdbc.logging.JdbcLogEvent.STAT_EXEC_QUERY, false);
+            try {
+                OpenAccess.RT.sql.ResultSet rs = statement.executeQuery();
+                if (ev != null) {
+                    ev.updateResultSetID(rs);
+                }
+                return rs;
+            }
+            finally {
+                if (ev != null) {
+                    ev.updateTotalMs();
+                }
+            }
+        }
+        [com.ms.vjsharp.cor.JavaThrownExceptions(@"1;OpenAccess/RT/sql/SQLException;")]
+        public virtual int executeUpdate() {
+            com.valvirel.core.jdbc.logging.JdbcStatementEvent ev = logEvent(sql, com.valvirel.core.jdbc.logging.JdbcLogEvent.STAT_EXEC_UPDATE, false);
+            try {
+                int a = statement.executeUpdate();
+                if (ev != null) {
+                    ev.setUpdateCount(a);
+                }
+                return a;
+            }
+            finally {
+                if (ev != null) {
+                    ev.updateTotalMs();
+                }
+            }
+        }
+        [com.ms.vjsharp.cor.JavaThrownExceptions(@"1;OpenAccess/RT/sql/SQLException;")]
+        public virtual bool execute() {
+            com.valvirel.core.jdbc.logging.JdbcStatementEvent ev = logEvent(sql, com.valvirel.core.jdbc.logging.JdbcLogEvent.STAT_EXEC, false);
+            try {
+                bool a = statement.execute();
+                if (ev != null) {
+                    ev.setHasResultSet(a);
+                }
+                return a;
+            }
+            finally {
+                if (ev != null) {
+                    ev.updateTotalMs();
+                }
+            }
+        }
+        [com.ms.vjsharp.cor.JavaThrownExceptions(@"1;OpenAccess/RT/sql/SQLException;")]
+        public virtual void addBatch() {
+            logEvent(sql, com.valvirel.core.jdbc.logging.JdbcLogEvent.STAT_ADD_BATCH, true);
+            statement.addBatch();
+        }
+        [com.ms.vjsharp.cor.JavaThrownExceptions(@"1;OpenAccess/RT/sql/SQLException;")]
         public virtual void setURL(int parameterIndex, java.net.URL x) {
             statement.setURL(parameterIndex, x);
         }

@@ -4,14 +4,10 @@ using com.ms.vjsharp.lang;
 
 namespace com.valvirel.core.jdbc.fetch
 {
-	using ClassMetaDataImp = com.valvirel.core.jdbc.metadata.ClassMetaDataImp;
 	using JdbcRefField = com.valvirel.core.jdbc.metadata.JdbcRefField;
 	using JdbcField = com.valvirel.core.jdbc.metadata.JdbcField;
 	using JdbcCollectionField = com.valvirel.core.jdbc.metadata.JdbcCollectionField;
 	using JdbcMapField = com.valvirel.core.jdbc.metadata.JdbcMapField;
-	using JdbcDataStore = com.valvirel.core.jdbc.metadata.JdbcDataStore;
-	using JdbcClassMapping = com.valvirel.core.jdbc.metadata.JdbcClassMapping;
-	using JdbcClassMappingImp = com.valvirel.core.jdbc.metadata.JdbcClassMappingImp;
 	using SelectExp = com.valvirel.core.jdbc.sql.exp.SelectExp;
 	using StringBuffer = java.lang.StringBuffer;
 

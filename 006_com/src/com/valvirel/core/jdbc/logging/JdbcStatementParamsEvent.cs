@@ -75,9 +75,9 @@ namespace com.valvirel.core.jdbc.logging
 				{
 					int len = values.Length;
 					Object[] t = new Object[len * 2];
-					Array.Copy(values, 0, t, 0, len);
+					System.Array.Copy(values, 0, t, 0, len);
 					int[] t2 = new int[len * 2];
-					Array.Copy(sqlTypes, 0, t2, 0, len);
+					System.Array.Copy(sqlTypes, 0, t2, 0, len);
 					values = t;
 					sqlTypes = t2;
 				}
@@ -96,9 +96,9 @@ namespace com.valvirel.core.jdbc.logging
 			{
 				if (size == values.Length) return ;
 				Object[] t = new Object[size];
-				Array.Copy(values, 0, t, 0, size);
+				System.Array.Copy(values, 0, t, 0, size);
 				int[] t2 = new int[size];
-				Array.Copy(sqlTypes, 0, t2, 0, size);
+				System.Array.Copy(sqlTypes, 0, t2, 0, size);
 				values = t;
 				sqlTypes = t2;
 			}

@@ -62,6 +62,10 @@ namespace com.valvirel.core.jdbc.metadata {
 
 				//mapping from built-in driver
 				bm = builtIn[i];
+				// A driver may leave a slot empty for a type it does not support.
+				if (bm == null) {
+					continue;
+				}
 				jdbcType = bm.getJdbcType();
 				// A data store mapping that matches this type and database takes the built-in
 				// values via copyFrom and is used in place of the built-in one; only the first
@@ -101,6 +105,37 @@ namespace com.valvirel.core.jdbc.metadata {
                     otm.copyFrom(bj);
                 }
                 javaTypeMappings.put(otm.getJavaType(), otm);
+            }
+
+            // The .NET codes outside the standard list (-11 for Guid, 2009 for ulong) are asked
+            // of the driver when a program type maps to them; a driver without the type leaves it
+            // unmapped, and a field of that type is reported as having no type mapping.
+            java.util.Iterator it = javaTypeMappings.values().iterator();
+            while (it.hasNext()) {
+                jdbcType = ((JdbcJavaTypeMapping)it.next()).getJdbcType();
+                if (jdbcType < FIRST_TYPE || jdbcType > LAST_TYPE || jdbcType == 0
+                        || typeMappings[jdbcType - FIRST_TYPE] != null) {
+                    continue;
+                }
+                try {
+                    m = sqlDriver.getTypeMapping(jdbcType);
+                } catch (java.lang.RuntimeException) {
+                    m = null;
+                }
+                if (m == null) {
+                    continue;
+                }
+                m.setDatabase(database);
+                m.setJdbcType(jdbcType);
+                for (j = 0; j < dsTypeCount; j++) {
+                    JdbcTypeMapping otm = (JdbcTypeMapping)dsTypeMappings.get(j);
+                    if (otm.match(jdbcType, database)) {
+                        otm.copyFrom(m);
+                        m = otm;
+                        break;
+                    }
+                }
+                typeMappings[jdbcType - FIRST_TYPE] = m;
             }
         }
 

@@ -56,7 +56,7 @@ namespace com.valvirel.core.jdbc.sql {
                 // -11 is the GUID type code. GUIDs are stored as text in VARCHAR(40) through the
                 // GUID converter.
                 case -11:
-                    mapping = new com.valvirel.core.jdbc.metadata.JdbcTypeMapping("VARCHAR", 40, 0, 2, 2, ((com.valvirel.core.jdbc.sql.JdbcConverterFactory)(this.guidConverterFactory)));
+                    mapping = new com.valvirel.core.jdbc.metadata.JdbcTypeMapping("VARCHAR", 40, 0, 2, 2, ((com.valvirel.core.jdbc.JdbcConverterFactory)(this.guidConverterFactory)));
                     break;
                     
                 case 6:
@@ -75,17 +75,17 @@ namespace com.valvirel.core.jdbc.sql {
                 // converter.
                 case 2005:
                 case -1:
-                    mapping = new com.valvirel.core.jdbc.metadata.JdbcTypeMapping("LONGTEXT", 0, 0, 2, 1, ((com.valvirel.core.jdbc.sql.JdbcConverterFactory)(this.asciiStreamConverterFactory)));
+                    mapping = new com.valvirel.core.jdbc.metadata.JdbcTypeMapping("LONGTEXT", 0, 0, 2, 1, ((com.valvirel.core.jdbc.JdbcConverterFactory)(this.asciiStreamConverterFactory)));
                     break;
                     
                 case -4:
                 case 2004:
-                    mapping = new com.valvirel.core.jdbc.metadata.JdbcTypeMapping("LONGBLOB", 0, 0, 2, 1, ((com.valvirel.core.jdbc.sql.JdbcConverterFactory)(this.bytesConverterFactory)));
+                    mapping = new com.valvirel.core.jdbc.metadata.JdbcTypeMapping("LONGBLOB", 0, 0, 2, 1, ((com.valvirel.core.jdbc.JdbcConverterFactory)(this.bytesConverterFactory)));
                     break;
                     
                 // VARBINARY maps to TINYBLOB, which holds at most 255 bytes.
                 case -3:
-                    mapping = new com.valvirel.core.jdbc.metadata.JdbcTypeMapping("TINYBLOB", 0, 0, 2, 1, ((com.valvirel.core.jdbc.sql.JdbcConverterFactory)(this.bytesConverterFactory)));
+                    mapping = new com.valvirel.core.jdbc.metadata.JdbcTypeMapping("TINYBLOB", 0, 0, 2, 1, ((com.valvirel.core.jdbc.JdbcConverterFactory)(this.bytesConverterFactory)));
                     break;
                     
                 default:
@@ -102,7 +102,7 @@ namespace com.valvirel.core.jdbc.sql {
         public override java.util.HashMap getJavaTypeMappings() {
             java.util.HashMap mappings = base.getJavaTypeMappings();
             com.valvirel.core.jdbc.sql.conv.DateTimestampConverter.Factory dateFactory = new com.valvirel.core.jdbc.sql.conv.DateTimestampConverter.Factory();
-            ((com.valvirel.core.jdbc.metadata.JdbcJavaTypeMapping)(mappings.@get(((object)(com.valvirel.core.util.classhelper.ClassHelper.@get().FromClass(java.lang.Class.FromType(typeof(java.util.Date)))))))).setConverterFactory(((com.valvirel.core.jdbc.sql.JdbcConverterFactory)(dateFactory)));
+            ((com.valvirel.core.jdbc.metadata.JdbcJavaTypeMapping)(mappings.@get(((object)(com.valvirel.core.util.classhelper.ClassHelper.@get().FromClass(java.lang.Class.FromType(typeof(java.util.Date)))))))).setConverterFactory(((com.valvirel.core.jdbc.JdbcConverterFactory)(dateFactory)));
             return mappings;
         }
         
@@ -114,6 +114,15 @@ namespace com.valvirel.core.jdbc.sql {
         public override bool isCustomizeForServerRequired() {
             bool result = true;
             return result;
+        }
+        
+        /// <summary>
+        /// Reads the server version, which decides whether reference constraints are generated.
+        /// </summary>
+        [com.ms.vjsharp.cor.JavaThrownExceptionsAttribute("1;OpenAccess/RT/sql/SQLException;")]
+        public override void customizeForServer(OpenAccess.RT.sql.Connection con) {
+            this.rawVersion = this.getVersion(con);
+            this.extractVersionInfo(this.rawVersion);
         }
         
         /// <summary>
@@ -196,9 +205,9 @@ namespace com.valvirel.core.jdbc.sql {
         
         [com.ms.vjsharp.cor.JavaFlagsAttribute(4)]
         public override void appendTableType(com.valvirel.core.jdbc.metadata.JdbcTable t, com.valvirel.core.util.CharBuf s) {
-            // TYPE = InnoDB selects the storage engine that enforces foreign keys and
-            // transactions.
-            s.append(" TYPE = InnoDB");
+            // ENGINE = InnoDB selects the storage engine that enforces foreign keys and
+            // transactions (servers from 5.5 on reject the older TYPE = spelling).
+            s.append(" ENGINE = InnoDB");
         }
         
         /// <summary>

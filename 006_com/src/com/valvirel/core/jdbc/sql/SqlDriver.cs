@@ -136,6 +136,21 @@ namespace com.valvirel.core.jdbc.sql
             return driver;
         }
 
+        /// <summary>
+        /// Create the JDBC driver by class name. The class is loaded through loader, or by name
+        /// when loader is null, and a failure is a runtime exception.
+        /// </summary>
+        public static Driver createJdbcDriver(string driverName, java.lang.ClassLoader loader)
+        {
+            try {
+                java.lang.Class cls = java.lang.Class.forName(driverName, true, loader);
+                return (Driver)System.Activator.CreateInstance(cls.ToType());
+            } catch (System.Exception x) {
+                throw BindingSupportImpl.getInstance().runtime(
+                    "Unable to load JDBC driver '" + driverName + "': " + x.Message, x as java.lang.Throwable);
+            }
+        }
+
         //* ==========================================================================
 
         /// <summary>
@@ -284,11 +299,9 @@ namespace com.valvirel.core.jdbc.sql
         /// </para>
         /// </remarks>
         public virtual JdbcTypeMapping getTypeMapping(int jdbcType) {
-            // The base getTypeMapping has no case for 16 (BOOLEAN), although JDBC_TYPES lists it.
-            // getTypeMappings therefore raises the internal error below unless a subclass handles
-            // that type.
             switch (jdbcType) {
                 case -7:    // BIT
+                case 16:    // BOOLEAN
                 case -6:    // TINYINT
                 case 5:     // SMALLINT
                 case 4:     // INTEGER
@@ -2437,6 +2450,24 @@ namespace com.valvirel.core.jdbc.sql
                 return true;
             }
             return false;
+		}
+
+		/// <summary>
+		/// A column the database has in its primary key but the model no longer has is the
+		/// sequence column of a list link table that became a set. Its removal blocks direct
+		/// column changes, as the rows must be merged.
+		/// </summary>
+		public virtual bool isDropSequenceColumn(TableDiff tableDiff, JdbcColumn dropColumn)
+		{
+			JdbcTable dbTable = tableDiff.getDbTable();
+			if (dbTable == null || dbTable.pk == null)
+				return false;
+			for (int i = 0; i < dbTable.pk.Length; i++)
+			{
+				if (dbTable.pk[i].name.Equals(dropColumn.name, System.StringComparison.OrdinalIgnoreCase))
+					return true;
+			}
+			return false;
 		}
 		
 		private ArrayList checkAllTables(

@@ -88,7 +88,7 @@ namespace com.valvirel.core.jdo.sco
         /// <summary>
         /// Read-only view of the local contents; empty if nothing was ever added or loaded.
         /// </summary>
-        public override Collection getInserted(PersistenceContext sm)
+        public Collection getInserted(PersistenceContext sm)
         {
             if (backingSet == null)
                 return Collections.EMPTY_SET;
@@ -100,7 +100,7 @@ namespace com.valvirel.core.jdo.sco
         /// Data supplied by the state manager is taken only once. It is ignored if data is already
         /// present or the set was cleared, so a later fetch cannot overwrite a clear.
         /// </summary>
-        public override void providedData(Object data)
+        public void providedData(Object data)
         {
             if (!(providedSetData != null || cleared))
             {
@@ -230,7 +230,7 @@ namespace com.valvirel.core.jdo.sco
         /// elements) goes out as inserted, with status 1. A HashSet removes duplicates of items
         /// that were already stored.
         /// </summary>
-        public override CollectionDiff getCollectionDiff(PersistenceContext pm)
+        public CollectionDiff getCollectionDiff(PersistenceContext pm)
         {
             if (resolved)
             {
@@ -285,7 +285,7 @@ namespace com.valvirel.core.jdo.sco
         /// Reuses the caller's array when it is long enough, so values may be longer than
         /// valueCount. Only the first valueCount entries are valid.
         /// </summary>
-        public override CollectionData fillCollectionData(CollectionData collectionData)
+        public CollectionData fillCollectionData(CollectionData collectionData)
         {
             checkData(true);
 
@@ -310,7 +310,7 @@ namespace com.valvirel.core.jdo.sco
         /// Unresolved data is loaded before the links are cut, because no data can be fetched once
         /// sm is null.
         /// </summary>
-        public override void makeTransient()
+        public void makeTransient()
         {
             if (providedSetData != null)
                 resolve();
@@ -321,7 +321,7 @@ namespace com.valvirel.core.jdo.sco
             fmd = null;
         }
 
-        public override void release()
+        public void release()
         {
             this.owner = null;
             sm = null;
@@ -330,13 +330,13 @@ namespace com.valvirel.core.jdo.sco
             fmd = null;
         }
 
-        public override void makeDirty()
+        public void makeDirty()
         {
             if (sm != null)
                 sm.makeDirty(owner, fmd.getManagedFieldNo());
         }
 
-        public override Object getOwner()
+        public Object getOwner()
         {
             return owner;
         }
@@ -345,7 +345,7 @@ namespace com.valvirel.core.jdo.sco
         /// Turns the set back into the raw, unresolved form after a save, and clears the cleared
         /// flag in every branch.
         /// </summary>
-        public override void reset()
+        public void reset()
         {
             // Resolved: the contents become the new provided data. Persistent elements are stored
             // as internal OIDs, so every such element must have a state manager.

@@ -19,6 +19,15 @@ namespace com.valvirel.core.util.classhelper
 		public ClassHelper()
 		{
 		}
+		/// <summary>	The implementation in use, created on first call.	</summary>
+		public static ClassHelper get()
+		{
+			if (impl == null)
+			{
+				impl = new com.valvirel.core.util.classhelper.dotnet11.ClassHelperImpl();
+			}
+			return impl;
+		}
 		/// <summary>	Switch design time mode on or off and drop the current implementation.	</summary>
 		public static void setDesignTime(bool _designTime)
 		{

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using InsideVSNet.WizardLibrary;
 using OpenAccess.Sdk.Addin.Model;
-using ZenreTra.Sdk;
 using ZenreTra.Sdk.Addin.Model;
 
 namespace OpenAccess.Sdk.Addin.Wizards.EnableProject

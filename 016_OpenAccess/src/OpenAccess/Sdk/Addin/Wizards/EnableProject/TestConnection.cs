@@ -6,9 +6,6 @@ using System.Windows.Forms;
 using System.Data;
 
 using OpenAccess;
-using OpenAccess.SchemaTool;
-using OpenAccess.PersistenceCapable;
-using OpenAccess.Utils;
 using OpenAccess.Exceptions;
 using ZenreTra.Sdk.Addin.Wizards.EnableProject;
 using ZenreTra.Sdk.Addin.Model;

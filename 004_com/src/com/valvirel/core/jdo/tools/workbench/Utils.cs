@@ -11,7 +11,7 @@ namespace com.valvirel.core.jdo.tools.workbench
 	/// <summary>
 	/// Summary description for Utils.
 	/// </summary>
-	public class Utils
+	public partial class Utils
 	{
 		public static readonly bool JDK13;
 

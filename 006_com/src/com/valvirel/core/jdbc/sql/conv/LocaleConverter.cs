@@ -11,10 +11,26 @@ namespace com.valvirel.core.jdbc.sql.conv
 {
 	/// <summary>
 	/// Writes a locale as language plus country, and adds the variant only when the column can hold
-	/// 6 or more characters. It has no get override.
+	/// 6 or more characters; get splits the text the same way.
 	/// </summary>
 	public class LocaleConverter : JdbcConverterBase
 	{
+		[JavaThrownExceptions("2;OpenAccess/RT/sql/SQLException;OpenAccess/RT/JDOFatalDataStoreException;")]
+		public override Object get(ResultSet rs, int index, JdbcColumn col)
+		{
+			String s = rs.getString(index);
+			if (s == null)
+			{
+				return null;
+			}
+			// Two chars of language, two of country, the rest (blank padded) is the variant.
+			s = s.TrimEnd();
+			String language = s.Length < 2 ? s : s.Substring(0, 2);
+			String country = s.Length < 4 ? (s.Length < 2 ? "" : s.Substring(2)) : s.Substring(2, 2);
+			String variant = s.Length > 4 ? s.Substring(4).Trim() : "";
+			return new java.util.Locale(language, country, variant);
+		}
+
 		[JavaThrownExceptions("2;OpenAccess/RT/sql/SQLException;OpenAccess/RT/JDOFatalDataStoreException;")]
 		public override void set(PreparedStatement ps, int index, JdbcColumn col, Object value)
 		{
@@ -47,7 +63,7 @@ namespace com.valvirel.core.jdbc.sql.conv
 
 		public override Class getValueType()
 		{
-			Class result = ClassHelper.get().FromClass(java.lang.Class.FromType(typeof(java.util.Locale)));
+			Class result = com.valvirel.core.util.classhelper.ClassHelper.get().FromClass(java.lang.Class.FromType(typeof(java.util.Locale)));
 			return result;
 		}
 

@@ -12,12 +12,12 @@ namespace com.valvirel.core.jdo.sco.detached {
     {
         private PersistenceCapable owner;
         private int fieldNo;
-        private com.valvirel.core.jdo.sco.ValvirelStateManager stateManager;
+        private com.valvirel.core.jdo.ValvirelStateManager stateManager;
         /// <summary>
         /// A null originalData gives an empty list. Elements keep their given order, and duplicates
         /// and nulls are kept as they are.
         /// </summary>
-        public DetachSCOLinkedList(PersistenceCapable owner, com.valvirel.core.jdo.sco.ValvirelStateManager stateManager, com.valvirel.core.common.ValvirelFieldMetaData fmd, Object[] originalData) {
+        public DetachSCOLinkedList(PersistenceCapable owner, com.valvirel.core.jdo.ValvirelStateManager stateManager, com.valvirel.core.common.ValvirelFieldMetaData fmd, Object[] originalData) {
             this.owner = owner;
             this.fieldNo = fmd.getManagedFieldNo();
             this.stateManager = stateManager;
@@ -176,7 +176,7 @@ namespace com.valvirel.core.jdo.sco.detached {
             this.makeDirty();
         }
 
-        public override void makeDirty()
+        public void makeDirty()
         {
             // This does nothing after makeTransient or release has cleared owner and stateManager,
             // or if either was null at construction.
@@ -185,13 +185,13 @@ namespace com.valvirel.core.jdo.sco.detached {
             }
         }
 
-        public override void makeTransient()
+        public void makeTransient()
         {
             this.owner = null;
             this.stateManager = null;
         }
 
-        public override void release()
+        public void release()
         {
             this.makeTransient();
         }

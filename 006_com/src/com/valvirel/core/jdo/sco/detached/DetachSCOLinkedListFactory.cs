@@ -14,25 +14,25 @@ namespace com.valvirel.core.jdo.sco.detached {
         /// Only the first valueCount entries of collectionData.values are converted by
         /// Utils.getObjectsById. isElementTypePC decides how the elements are treated.
         /// </summary>
-        public virtual com.valvirel.core.jdo.sco.ValvirelSimpleSCO createSCOCollection(PersistenceCapable owner, com.valvirel.core.jdo.sco.ValvirelPMInternal pm, com.valvirel.core.jdo.sco.ValvirelStateManager stateManager, com.valvirel.core.common.ValvirelFieldMetaData fmd, com.valvirel.core.jdo.sco.CollectionData collectionData) {
+        public virtual com.valvirel.core.jdo.sco.ValvirelSimpleSCO createSCOCollection(PersistenceCapable owner, com.valvirel.core.jdo.ValvirelPMInternal pm, com.valvirel.core.jdo.ValvirelStateManager stateManager, com.valvirel.core.common.ValvirelFieldMetaData fmd, com.valvirel.core.jdo.sco.CollectionData collectionData) {
             com.valvirel.core.jdo.sco.ValvirelSimpleSCO retValue = new com.valvirel.core.jdo.sco.detached.DetachSCOLinkedList(owner, stateManager, fmd, com.valvirel.core.common.Utils.getObjectsById(collectionData.values, collectionData.valueCount, pm, (com.valvirel.core.metadata.FieldMetaData)fmd, fmd.isElementTypePC()));
             return retValue;
         }
 
-        public virtual com.valvirel.core.jdo.sco.ValvirelSimpleSCO createSCOCollection(PersistenceCapable owner, com.valvirel.core.jdo.sco.ValvirelPMInternal pm, com.valvirel.core.jdo.sco.ValvirelStateManager stateManager, com.valvirel.core.common.ValvirelFieldMetaData fmd) {
+        public virtual com.valvirel.core.jdo.sco.ValvirelSimpleSCO createSCOCollection(PersistenceCapable owner, com.valvirel.core.jdo.ValvirelPMInternal pm, com.valvirel.core.jdo.ValvirelStateManager stateManager, com.valvirel.core.common.ValvirelFieldMetaData fmd) {
             // A detached collection is always built from existing data, so this overload with no
             // data always throws.
             throw com.valvirel.core.common.BindingSupportImpl.getInstance().notImplemented("This method should not be called for \'Detached\' collection/map\'s");
         }
 
-        public virtual com.valvirel.core.jdo.sco.ValvirelSimpleSCO createSCOCollection(PersistenceCapable owner, com.valvirel.core.jdo.sco.ValvirelPMInternal pm, com.valvirel.core.jdo.sco.ValvirelStateManager stateManager, com.valvirel.core.common.ValvirelFieldMetaData fmd, java.util.Collection collection) {
+        public virtual com.valvirel.core.jdo.sco.ValvirelSimpleSCO createSCOCollection(PersistenceCapable owner, com.valvirel.core.jdo.ValvirelPMInternal pm, com.valvirel.core.jdo.ValvirelStateManager stateManager, com.valvirel.core.common.ValvirelFieldMetaData fmd, java.util.Collection collection) {
             // toArray copies the source collection, so later changes to that collection do not
             // reach the list.
             com.valvirel.core.jdo.sco.ValvirelSimpleSCO retValue = new com.valvirel.core.jdo.sco.detached.DetachSCOLinkedList(owner, stateManager, fmd, ((Object[])collection.toArray()));
             return retValue;
         }
 
-        public virtual com.valvirel.core.jdo.sco.ValvirelSimpleSCO createSCOCollection(PersistenceCapable owner, com.valvirel.core.jdo.sco.ValvirelPMInternal pm, com.valvirel.core.jdo.sco.ValvirelStateManager stateManager, com.valvirel.core.common.ValvirelFieldMetaData fmd, System.Collections.ICollection collection) {
+        public virtual com.valvirel.core.jdo.sco.ValvirelSimpleSCO createSCOCollection(PersistenceCapable owner, com.valvirel.core.jdo.ValvirelPMInternal pm, com.valvirel.core.jdo.ValvirelStateManager stateManager, com.valvirel.core.common.ValvirelFieldMetaData fmd, System.Collections.ICollection collection) {
             // A .NET ICollection source is not accepted here; this overload always throws.
             throw com.valvirel.core.common.BindingSupportImpl.getInstance().@internal("");
         }

@@ -42,7 +42,7 @@ namespace com.valvirel.core.jdo.sco.detached {
             this.stateManager = stateManager;
         }
 
-        public override OpenAccess.Reflect.Class getJavaType()
+        public OpenAccess.Reflect.Class getJavaType()
         {
             // This reports java.util.TreeMap as the type, not this subclass.
             OpenAccess.Reflect.Class _tmp10 = com.valvirel.core.util.classhelper.ClassHelper.get().FromClass(java.lang.Class.FromType(typeof(java.util.TreeMap)));
@@ -82,18 +82,18 @@ namespace com.valvirel.core.jdo.sco.detached {
             }
         }
 
-        public override Object getOwner()
+        public Object getOwner()
         {
             return this.owner;
         }
 
-        public override void makeTransient()
+        public void makeTransient()
         {
             this.owner = null;
             this.stateManager = null;
         }
 
-        public override void makeDirty()
+        public void makeDirty()
         {
             if (((this.stateManager != null) && (this.owner != null))) {
                 this.stateManager.makeDirty(this.owner, this.fieldNo);
@@ -109,7 +109,7 @@ namespace com.valvirel.core.jdo.sco.detached {
             return obj;
         }
 
-        public override void release()
+        public void release()
         {
             this.owner = null;
             this.stateManager = null;

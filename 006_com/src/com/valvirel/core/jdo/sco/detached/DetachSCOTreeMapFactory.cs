@@ -10,7 +10,7 @@ namespace com.valvirel.core.jdo.sco.detached {
     [JavaInterfaces("2;com/valvirel/core/jdo/sco/ValvirelSCOMapFactory;java/io/Serializable;")]
     public class DetachSCOTreeMapFactory : com.valvirel.core.jdo.sco.ValvirelSCOMapFactory, java.io.Serializable
     {
-        public virtual com.valvirel.core.jdo.sco.ValvirelSimpleSCO createSCOHashMap(PersistenceCapable owner, com.valvirel.core.jdo.sco.ValvirelPMInternal pm, com.valvirel.core.jdo.sco.ValvirelStateManager stateManager, com.valvirel.core.common.ValvirelFieldMetaData fmd, com.valvirel.core.jdo.sco.MapData mapData) {
+        public virtual com.valvirel.core.jdo.sco.ValvirelSimpleSCO createSCOHashMap(PersistenceCapable owner, com.valvirel.core.jdo.ValvirelPMInternal pm, com.valvirel.core.jdo.ValvirelStateManager stateManager, com.valvirel.core.common.ValvirelFieldMetaData fmd, com.valvirel.core.jdo.sco.MapData mapData) {
             // mapData.keys and mapData.values are replaced in place, so the caller's MapData is
             // changed. Keys use isKeyTypePC and values use isElementTypePC.
             mapData.keys = com.valvirel.core.common.Utils.getObjectsById(mapData.keys, mapData.entryCount, pm, (com.valvirel.core.metadata.FieldMetaData)fmd, fmd.isKeyTypePC());
@@ -19,21 +19,21 @@ namespace com.valvirel.core.jdo.sco.detached {
             return retValue;
         }
 
-        public virtual com.valvirel.core.jdo.sco.ValvirelSimpleSCO createSCOHashMap(PersistenceCapable owner, com.valvirel.core.jdo.sco.ValvirelPMInternal pm, com.valvirel.core.jdo.sco.ValvirelStateManager stateManager, com.valvirel.core.common.ValvirelFieldMetaData fmd) {
+        public virtual com.valvirel.core.jdo.sco.ValvirelSimpleSCO createSCOHashMap(PersistenceCapable owner, com.valvirel.core.jdo.ValvirelPMInternal pm, com.valvirel.core.jdo.ValvirelStateManager stateManager, com.valvirel.core.common.ValvirelFieldMetaData fmd) {
             // With no initial data this returns null instead of throwing, unlike the collection
             // factories.
             com.valvirel.core.jdo.sco.ValvirelSimpleSCO retValue = null;
             return retValue;
         }
 
-        public virtual com.valvirel.core.jdo.sco.ValvirelSimpleSCO createSCOHashMap(PersistenceCapable owner, com.valvirel.core.jdo.sco.ValvirelPMInternal pm, com.valvirel.core.jdo.sco.ValvirelStateManager stateManager, com.valvirel.core.common.ValvirelFieldMetaData fmd, java.util.Map map) {
+        public virtual com.valvirel.core.jdo.sco.ValvirelSimpleSCO createSCOHashMap(PersistenceCapable owner, com.valvirel.core.jdo.ValvirelPMInternal pm, com.valvirel.core.jdo.ValvirelStateManager stateManager, com.valvirel.core.common.ValvirelFieldMetaData fmd, java.util.Map map) {
             // The map's contents are copied by putAll before the state manager is set, so building
             // the map does not mark the field as modified.
             com.valvirel.core.jdo.sco.ValvirelSimpleSCO retValue = new com.valvirel.core.jdo.sco.detached.DetachSCOTreeMap(owner, stateManager, fmd, map);
             return retValue;
         }
 
-        public virtual com.valvirel.core.jdo.sco.ValvirelSimpleSCO createSCOHashMap(PersistenceCapable owner, com.valvirel.core.jdo.sco.ValvirelPMInternal pm, com.valvirel.core.jdo.sco.ValvirelStateManager stateManager, com.valvirel.core.common.ValvirelFieldMetaData fmd, System.Collections.IDictionary map) {
+        public virtual com.valvirel.core.jdo.sco.ValvirelSimpleSCO createSCOHashMap(PersistenceCapable owner, com.valvirel.core.jdo.ValvirelPMInternal pm, com.valvirel.core.jdo.ValvirelStateManager stateManager, com.valvirel.core.common.ValvirelFieldMetaData fmd, System.Collections.IDictionary map) {
             // A .NET IDictionary source is not accepted here; this overload always throws.
             throw com.valvirel.core.common.BindingSupportImpl.getInstance().@internal("");
         }

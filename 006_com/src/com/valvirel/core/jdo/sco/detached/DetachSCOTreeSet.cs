@@ -122,20 +122,20 @@ namespace com.valvirel.core.jdo.sco.detached {
             return retVal;
         }
 
-        public override void makeDirty()
+        public void makeDirty()
         {
             if (((this.stateManager != null) && (this.owner != null))) {
                 this.stateManager.makeDirty(this.owner, this.fieldNo);
             }
         }
 
-        public override void makeTransient()
+        public void makeTransient()
         {
             this.owner = null;
             this.stateManager = null;
         }
 
-        public override void release()
+        public void release()
         {
             this.makeTransient();
         }

@@ -10,15 +10,11 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Field
 
     using OpenAccess.Sdk;
     using OpenAccess.Sdk.Addin;
-    using OpenAccess.Sdk.Addin.UserControls.VoaHelpers;
     using OpenAccess.Sdk.Addin.UserControls.Voa.MdWrapper;
-    using OpenAccess.Sdk.Addin.VSProjectSystemUtility;
     using OpenAccess.Sdk.Addin.Model;
     using OpenAccess.Sdk.IDEMetaData;
-    using OpenAccess.Sdk.VtClsMetaData;
 
     using ZenreTra.Sdk.Addin.Core;
-    using ZenreTra.Sdk.Addin.Core.VSSafeNativeMethods;
 
     #endregion
 

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using OpenAccess.Sdk.Addin.Model;
-using OpenAccess.Sdk.Addin.UserControls.Voa.Type;
-using OpenAccess.Sdk.Addin.UserControls.Voa.Type.Dialogs.ElementDialog;
 using OpenAccess.Sdk.IDEMetaData;
 
 using XmlCategory = ZenreTra.Sdk.Addin.Core.AddinDefs.AttributeCategory;

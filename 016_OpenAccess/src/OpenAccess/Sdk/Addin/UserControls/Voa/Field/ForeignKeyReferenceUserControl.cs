@@ -5,17 +5,13 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Resources;
 using System.Windows.Forms;
-using OpenAccess.Sdk.Addin.ProjectObserver;
 
 using OpenAccess.Sdk.IDEMetaData;
-using OpenAccess.Sdk.Addin.CodeModel;
 using OpenAccess.Sdk.Addin.Model;
 using OpenAccess.Sdk.Addin.Utility;
 using OpenAccess.Sdk.Addin.UserControls.Voa.MdWrapper;
-using OpenAccess.Sdk.Database.Profile;
 
 using ZenreTra.Sdk.Addin.Exceptions;
-using ZenreTra.Win32;
 
 using VSLangProj2;
 using VSLangProj80;

@@ -5,11 +5,8 @@ using System.ComponentModel;
 using java.util;
 using System.Windows.Forms;
 
-using OpenAccess.Sdk.Addin.Commands;
 using OpenAccess.Sdk.Addin.UserControls.Voa.MdWrapper;
 using OpenAccess.Sdk.IDEMetaData;
-using OpenAccess.Sdk.Utils;
-using OpenAccess.Sdk.Addin.Helpers;
 using OpenAccess.Sdk.Addin.Model;
 using ZenreTra.Sdk.Addin.Exceptions;
 

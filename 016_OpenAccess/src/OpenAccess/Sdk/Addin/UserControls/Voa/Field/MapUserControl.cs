@@ -4,7 +4,6 @@ using System.ComponentModel;
 using java.util;
 using System.Windows.Forms;
 
-using OpenAccess.Sdk.Addin.Commands;
 using OpenAccess.Sdk.Addin.UserControls.Voa.MdWrapper;
 using OpenAccess.Sdk.Addin.Utils;
 using ZenreTra.Sdk.Addin.Core;

@@ -233,7 +233,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Field
 
 			if ((mdField.getInverseStr() == null) || bFakeOne2ManyField)
 			{
-				ArrayList arr = getPossibleManyToManyInverseFields();
+				System.Collections.ArrayList arr = getPossibleManyToManyInverseFields();
 
 				bool bNotSet = true;
 				
@@ -242,7 +242,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Field
 				{
 					IMdField candidateField = (IMdField)enum0.Current;
 					inverseField = candidateField._getInverseField();
-					bool fake = inverseField is FakeOne2ManyField;
+					bool fake = inverseField is OpenAccess.Sdk.IDEMetaData.FakeOne2ManyField;
 					// The first candidate is taken if it has no inverse, a fake inverse, or
 					// already points back at this field. Any fake inverse on that candidate is
 					// cleared first.
@@ -265,9 +265,9 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Field
 			return true;
 		}
 
-		private ArrayList getPossibleManyToManyInverseFields()
+		private System.Collections.ArrayList getPossibleManyToManyInverseFields()
 		{
-			ArrayList ret = new ArrayList();
+			System.Collections.ArrayList ret = new System.Collections.ArrayList();
 			
 			IMdClass mdclass = mdField._getMdClass();
 

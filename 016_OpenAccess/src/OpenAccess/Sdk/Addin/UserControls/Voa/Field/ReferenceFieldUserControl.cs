@@ -6,13 +6,11 @@ using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
 
-using OpenAccess.Sdk.Addin.CodeGeneration;
 using OpenAccess.Sdk.Addin.Model;
 using OpenAccess.Sdk.Addin.UserControls.Voa.MdWrapper;
 using OpenAccess.Sdk.IDEMetaData;
 
 using ZenreTra.Sdk.Addin.Core;
-using Microsoft.VisualStudio.VCProjectEngine;
 
 #endregion
 

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using ZenreTra.Sdk.Addin.NHibernate.Domain.Mapping;
 using OpenAccess.Sdk.Addin.UserControls.Voa.MdWrapper;
 using System.Resources;
 using OpenAccess.Sdk.IDEMetaData;

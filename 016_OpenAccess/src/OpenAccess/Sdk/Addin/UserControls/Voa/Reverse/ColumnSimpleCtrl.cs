@@ -5,17 +5,14 @@ using System.Data;
 using System.Windows.Forms;
 
 using com.valvirel.core.jdo.tools.workbench.classgeneration.codegen;
-using com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.columns;
 using com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type;
-using com.valvirel.core.jdo.tools.workbench.classgeneration.io.input;
-using com.valvirel.core.jdo.tools.workbench.classgeneration.io.input.reverse;
 
 namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
 {
     /// <summary>
     /// Summary description for ColumnSimpleCtrl.
     /// </summary>
-    class ColumnSimpleCtrl : System.Windows.Forms.UserControl
+    partial class ColumnSimpleCtrl : System.Windows.Forms.UserControl
     {
         private System.Windows.Forms.TextBox textBoxFieldName;
         private OpenAccess.Sdk.Addin.UserControls.Voa.MdWrapper.MdTextBox textBoxFieldNameWrapper;

@@ -56,9 +56,9 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
 				// that name even when it is a reference or list.
 				if (field.getJdbcColumn() != null)
 					return field.getJdbcColumn().name;
-				if (field.getAction() == com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.action_ADD_REF)
+				if (field.getAction() == com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.ACTION_REFERENCE)
 					return field.getName();
-				if (field.getAction() == com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.action_ADD_LIST)
+				if (field.getAction() == com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.ACTION_LINK_TABLE)
 					return field.getName();
 				// Every branch after the column check returns the field name; the action checks do
 				// not change the result.
@@ -81,7 +81,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
 		/// Get the field that holds the mapping for a field; for some field types this is the matching reference field.
 		internal static com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField GetMappingField(com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField field)
         {
-			if (field.getAction() == com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.action_ADD_LIST)
+			if (field.getAction() == com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.ACTION_LINK_TABLE)
 			{
 				// A many-to-many list with no own join table holds its mapping on the referenced
 				// field; a list with a table maps itself.
@@ -154,7 +154,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
 		internal static com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type.GenType GetLinkTableValueType(com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField linkField)
         {
             // A wrong action is only logged; the method still goes on and reads the type.
-            if (linkField.getAction() != com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.action_ADD_LIST)
+            if (linkField.getAction() != com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.ACTION_LINK_TABLE)
 				Error("Wrong field type, expected link table field", linkField);
 			
 			com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type.GenType type = linkField.getGenType();
@@ -176,7 +176,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
 		/// Set the type of value for a LinkTable
 		internal static bool SetLinkTableValueType(com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField linkField, com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type.GenType newtype)
         {
-            if (linkField.getAction() != com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.action_ADD_LIST)
+            if (linkField.getAction() != com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.ACTION_LINK_TABLE)
 				Error("Wrong field type, expected link table field", linkField);
 			
 			com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type.GenType type = linkField.getGenType();
@@ -210,7 +210,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
 		/// Get the key type for MapTable
 		internal static com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type.GenType GetMapTableKeyType(com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField mapField)
         {
-            if (mapField.getAction() != com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.action_ADD_MAP)
+            if (mapField.getAction() != com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.ACTION_MAP)
 				Error("Wrong field type, expected map field", mapField);
 			
 			com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type.GenType type = mapField.getGenType();
@@ -230,7 +230,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
 		/// Set the key type for a MapTable
 		internal static bool SetMapTableKeyType(com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField mapField, com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type.GenType newtype)
         {
-            if (mapField.getAction() != com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.action_ADD_MAP)
+            if (mapField.getAction() != com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.ACTION_MAP)
 				Error("Wrong field type, expected map field", mapField);
 			
 			com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type.GenType type = mapField.getGenType();
@@ -263,7 +263,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
 		/// Get the type for MapTable value
 		internal static com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type.GenType GetMapTableValueType(com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField mapField)
         {
-            if (mapField.getAction() != com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.action_ADD_MAP)
+            if (mapField.getAction() != com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.ACTION_MAP)
 				Error("Wrong field type, expected map field", mapField);
 			
 			com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type.GenType type = mapField.getGenType();
@@ -283,7 +283,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
 		/// Set the value type for a MapTable
 		internal static bool SetMapTableValueType(com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField mapField, com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type.GenType newtype)
         {
-			if (mapField.getAction() != com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.action_ADD_MAP)
+			if (mapField.getAction() != com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.ACTION_MAP)
 				Error("Wrong field type, expected map field", mapField);
 			
 			com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type.GenType type = mapField.getGenType();
@@ -318,7 +318,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
 		internal static com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField GetLinkTableInverseField(com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField field)
         {
 			// For other actions a warning is printed and the reference field is still returned.
-			if (field.getAction() != com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.action_ADD_REF && field.getAction() != com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.action_ADD_LIST)
+			if (field.getAction() != com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.ACTION_REFERENCE && field.getAction() != com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.ACTION_LINK_TABLE)
 				Error("Wrong field type, expected reference or link table field", field);
 			
 			return field.getRefField();
@@ -330,7 +330,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
             // The new field is named "ref" with no column; callers are expected to rename and
             // place it.
             com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField field = new com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField(clazz, "ref", null);
-			field.setAction(com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.action_ADD_REF);
+			field.setAction(com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.GenField.ACTION_REFERENCE);
 
 			return field;
 		}

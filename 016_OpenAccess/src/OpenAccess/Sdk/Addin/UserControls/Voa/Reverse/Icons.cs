@@ -48,7 +48,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
 				if (tlevel2.isLocked())
 					return 11;
 				
-				if (tlevel2.getAction() == GenField.action_ADD_REF)
+				if (tlevel2.getAction() == GenField.ACTION_REFERENCE)
 				{
 					// A reference table whose field makes many-to-many shares the many-to-many
 					// list icon 4.
@@ -71,13 +71,13 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
 			{
 				GenField field = (GenField)node;
 
-				if (field.getAction() == GenField.action_ADD_REF)
+				if (field.getAction() == GenField.ACTION_REFERENCE)
 					return 1;
 				
-				if (field.getAction() == GenField.action_ADD_MAP)
+				if (field.getAction() == GenField.ACTION_MAP)
 					return 5;
 				
-				if (field.getAction() == GenField.action_ADD_LIST)
+				if (field.getAction() == GenField.ACTION_LINK_TABLE)
 				{
 					if (field.isCreateMany2Many())
 						return 4;

@@ -5,23 +5,15 @@ using System.Windows.Forms;
 using java.util;
 
 using OpenAccess.Sdk.CodeModelWrapper;
-using OpenAccess.Utils;
 using OpenAccess.Config;
-using OpenAccess.ConfigGen.Model.Handlers;
 
 using com.valvirel.core.jdo.tools.workbench.classgeneration.codegen;
 using com.valvirel.core.jdo.tools.workbench.classgeneration.tree;
-using com.valvirel.core.jdo.tools.workbench.tool;
 using ZenreTra.Sdk.Addin.Exceptions;
 using ZenreTra.Sdk.Addin.Model;
 using OpenAccess.Sdk.Addin.Utils;
 using ZenreTra.Sdk.Addin.Config;
-using ZenreTra.Sdk.Addin.UserControls;
 using System.Windows.Forms.Design;
-using OpenAccess.Sdk.Addin.Updates;
-using OpenAccess.ConfigGen.Code;
-using WorkbenchForVs2002.UserControls.Property.PFBool;
-using VRIHelper = OpenAccess.ConfigGen.Code.VsReverseInfoHelper;
 
 namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
 {

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Diagnostics;
-using com.valvirel.core.jdo.tools.utils;
 using OpenAccess.Sdk.Addin.Core;
 using System.Xml;
 using ZenreTra.Sdk.Addin.Model;
@@ -29,9 +28,6 @@ using System.Runtime.InteropServices;
 using OpenAccess.Sdk.Addin.Utils;
 using ZenreTra.Sdk.Addin.Exceptions;
 using System.Data.Common;
-using OpenAccess.Sdk.Addin.Updates;
-using OpenAccess.ConfigGen.Code;
-using VRIHelper = OpenAccess.ConfigGen.Code.VsReverseInfoHelper;
 
 namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
 {

@@ -16,7 +16,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
     /// <summary>
     /// Summary description for TableClassCtrl.
     /// </summary>
-    internal class TableClassCtrl : System.Windows.Forms.UserControl
+    internal partial class TableClassCtrl : System.Windows.Forms.UserControl
     {
         private System.Windows.Forms.TextBox textBoxClassName;
         private System.Windows.Forms.TextBox textBoxNamespace;

@@ -9,7 +9,6 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
     using com.valvirel.core.jdo.tools.workbench.classgeneration.tree;
     using com.valvirel.core.jdo.tools.workbench.classgeneration.codegen;
     using com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type;
-    using OpenAccess.Sdk.Addin.Mapping.Gui;
     using OpenAccess.Sdk.Addin.UserControls.Voa.MdWrapper;
 
 	#endregion

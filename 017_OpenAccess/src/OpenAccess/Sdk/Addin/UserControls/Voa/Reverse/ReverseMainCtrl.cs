@@ -87,6 +87,14 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
     public TreeGenModel Model
     {
       get { return model;  }
+      // A new model replaces the tree's content.
+      set
+      {
+        model = value;
+        tableTreeView.Nodes.Clear();
+        if (model != null)
+          FillTreeLevel(null, 1);
+      }
     }
 
 

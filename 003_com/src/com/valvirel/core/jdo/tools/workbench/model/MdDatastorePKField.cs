@@ -1,10 +1,7 @@
 using ArrayList = System.Collections.ArrayList;
 using OpenAccess.Sdk.CodeModelWrapper;
-using OpenAccess.SpecializedParsers.CSharpParser;
-using OpenAccess.SpecializedParsers.VbParser;
 
 using com.valvirel.core.jdbc.metadata;
-using com.valvirel.core.jdo.meta;
 using ClassHelper = com.valvirel.core.util.classhelper.ClassHelper;
 using ClassMetaData = com.valvirel.core.metadata.ClassMetaData;
 

@@ -1,4 +1,3 @@
-using com.valvirel.core.util.xml;
 using org.jdom;
 using ClassHelper = com.valvirel.core.util.classhelper.ClassHelper;
 
@@ -22,14 +21,14 @@ namespace com.valvirel.core.jdo.tools.workbench.model{
 
 		/// <returns> the changed flag
 		/// </returns>
-		public override bool isDirty() {
+		public virtual bool isDirty() {
 			return dirty;
 		}
 
 		/// <param name="dirty">:new changed flags
 		/// 
 		/// </param>
-		public override void setDirty(bool dirty) {
+		public virtual void setDirty(bool dirty) {
 			if(this.dirty !=dirty) {
 				this.dirty=dirty;
 			}
@@ -40,21 +39,21 @@ namespace com.valvirel.core.jdo.tools.workbench.model{
 		/// <param name="listener">:listener to add
 		/// 
 		/// </param>
-		public override void addMdChangeListener(MdChangeListener listener) {
+		public virtual void addMdChangeListener(MdChangeListener listener) {
 			listenerList.addListener(listener);
 		}
 
 		/// <param name="listener">:listener to remove
 		/// 
 		/// </param>
-		public override void removeMdChangeListener(MdChangeListener listener) {
+		public virtual void removeMdChangeListener(MdChangeListener listener) {
 			listenerList.removeListener(listener);
 		}
 
 		/// <summary>
 		/// Fire the current change event to all listeners. 
 		/// </summary>
-		public override void fireChangeEvent() {
+		public virtual void fireChangeEvent() {
 			// The event carries no project or data store and zero flags.
 			MdChangeEvent ev=new MdChangeEvent(this, null, null, 0);
 			java.util.Iterator listeners=listenerList.getListeners(ClassHelper.get().FromClass(java.lang.Class.FromType(typeof(MdChangeListener))));

@@ -20,11 +20,11 @@ namespace com.valvirel.core.jdo.tools.workbench.model{
 		public MdDsTypeChangedEvent(MdDsTypeChangedEvent @event, MdProject project):this(@event.getSource(), project, @event.getDataStore(), @event.getOldType(), @event.getNewType(), @event.flags) {
 		}
 
-		public override int getOldType() {
+		public virtual int getOldType() {
 			return oldType;
 		}
 
-		public override int getNewType() {
+		public virtual int getNewType() {
 			return newType;
 		}
 	}

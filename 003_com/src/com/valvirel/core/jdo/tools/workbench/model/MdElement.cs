@@ -1,6 +1,4 @@
 using System;
-using ValvirelUtil = com.valvirel.core.util.ValvirelUtil;
-using NamespaceCache = com.valvirel.core.util.xml.NamespaceCache;
 using Content = org.jdom.Content;
 using Document_Renamed = org.jdom.Document;
 using Element = org.jdom.Element;
@@ -79,12 +77,12 @@ namespace com.valvirel.core.jdo.tools.workbench.model{
 		/// the list until we reach its end.
 		/// 
 		/// </summary>
-		public override void addToParent() {
+		public virtual void addToParent() {
 			MdElement head=this;
 			while(head.prev !=null)
 				head=head.prev;
 			while(head !=null) {
-				if(head.autoAddRemove && head.parent == null && head.virtualParent !=null) {
+				if(head.autoAddRemove && head.getParent() == null && head.virtualParent !=null) {
 					// This call recurses upward, so a whole chain of detached ancestors is
 					// restored.
 					head.virtualParent.addContent(head);
@@ -131,7 +129,7 @@ namespace com.valvirel.core.jdo.tools.workbench.model{
 		/// linked list and pass along the list until we reach its end.
 		/// 
 		/// </summary>
-		public override bool  isEmpty() {
+		public virtual bool  isEmpty() {
 			MdElement head=this;
 			while(head.prev !=null)
 				head=head.prev;
@@ -167,7 +165,7 @@ namespace com.valvirel.core.jdo.tools.workbench.model{
 		/// <summary> Mark the document as dirty.
 		/// 
 		/// </summary>
-		public override void makeDirty() {
+		public virtual void makeDirty() {
 			Document_Renamed doc=getDocument();
 			// Elements not yet in an MdDocument are ignored silently.
 			if(doc !=null && (doc is MdDocument))
@@ -181,52 +179,52 @@ namespace com.valvirel.core.jdo.tools.workbench.model{
 		/// generated doc trees in memory without having to commit them all to the
 		/// document.
 		/// </summary>
-		public override MdElement getVirtualParent() {
+		public virtual MdElement getVirtualParent() {
 			return virtualParent;
 		}
 
 		/// <param name="virtualParent"> 
 		/// </param>
-		public override void setVirtualParent(MdElement virtualParent) {
+		public virtual void setVirtualParent(MdElement virtualParent) {
 			this.virtualParent=virtualParent;
 		}
 
 		/// <returns> Returns the autoAddRemove.
 		/// </returns>
-		public override bool isAutoAddRemove() {
+		public virtual bool isAutoAddRemove() {
 			return autoAddRemove;
 		}
 
 		/// <param name="autoAddRemove">The autoAddRemove to set.
 		/// 
 		/// </param>
-		public override void setAutoAddRemove(bool autoAddRemove) {
+		public virtual void setAutoAddRemove(bool autoAddRemove) {
 			this.autoAddRemove=autoAddRemove;
 		}
 
 		/// <returns> Returns the emptyIfNoExtValue.
 		/// </returns>
-		public override bool isEmptyIfNoExtValue() {
+		public virtual bool isEmptyIfNoExtValue() {
 			return emptyIfNoExtValue;
 		}
 
 		/// <param name="emptyIfNoExtValue">The emptyIfNoExtValue to set.
 		/// 
 		/// </param>
-		public override void setEmptyIfNoExtValue(bool emptyIfNoExtValue) {
+		public virtual void setEmptyIfNoExtValue(bool emptyIfNoExtValue) {
 			this.emptyIfNoExtValue=emptyIfNoExtValue;
 		}
 
 		/// <returns> Returns the emptyIfExtValue.
 		/// </returns>
-		public override bool isEmptyIfExtValue() {
+		public virtual bool isEmptyIfExtValue() {
 			return emptyIfExtValue;
 		}
 
 		/// <param name="emptyIfExtValue">The emptyIfExtValue to set.
 		/// 
 		/// </param>
-		public override void setEmptyIfExtValue(bool emptyIfExtValue) {
+		public virtual void setEmptyIfExtValue(bool emptyIfExtValue) {
 			this.emptyIfExtValue=emptyIfExtValue;
 		}
 
@@ -267,14 +265,14 @@ namespace com.valvirel.core.jdo.tools.workbench.model{
 
 		/// <returns> Returns the emptyExtValueCount.
 		/// </returns>
-		public override int getEmptyExtValueCount() {
+		public virtual int getEmptyExtValueCount() {
 			return emptyExtValueCount;
 		}
 
 		/// <param name="emptyExtValueCount">The emptyExtValueCount to set.
 		/// 
 		/// </param>
-		public override void setEmptyExtValueCount(int emptyExtValueCount) {
+		public virtual void setEmptyExtValueCount(int emptyExtValueCount) {
 			this.emptyExtValueCount=emptyExtValueCount;
 		}
 	}

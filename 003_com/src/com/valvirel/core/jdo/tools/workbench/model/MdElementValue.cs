@@ -1,12 +1,9 @@
 using System;
 using ArrayList = System.Collections.ArrayList;
 using OpenAccess.Sdk.CodeModelWrapper;
-using OpenAccess.SpecializedParsers.CSharpParser;
-using OpenAccess.SpecializedParsers.VbParser;
 using CodeModel_Class = OpenAccess.Sdk.CodeModelWrapper.Class;
 
 using ClassHelper = com.valvirel.core.util.classhelper.ClassHelper;
-using IdentityType = com.valvirel.core.jdo.meta.IdentityType;
 
 namespace com.valvirel.core.jdo.tools.workbench.model{
 

@@ -4,7 +4,6 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 	using System.Collections;
 	using ClassMetaData = com.valvirel.core.metadata.ClassMetaData;
 	using FieldMetaData = com.valvirel.core.metadata.FieldMetaData;
-	using MDStaticUtils = com.valvirel.core.metadata.MDStaticUtils;
 	
 	/// <summary> Embedded field found in an MdClass</summary>
 	public class MdEmbeddedField : MdField
@@ -48,7 +47,7 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 		}
 		
 		/// <summary> Create a new field element.</summary>
-		override protected internal MdElement createElement()
+		public override MdElement createElement()
 		{
 			// The new extension is created under the parent's element, not under the class
 			// element, so the nesting is kept in the XML.
@@ -519,12 +518,12 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 		}
 
 		
-		override protected internal void setArrayInverseJdbcIndexStr(System.String s)
+		public override void setArrayInverseJdbcIndexStr(System.String s)
 		{
 			XmlUtils.setExtension(element, 43, 149, 111, s);
 		}
 
-		override protected internal void setColInverseJdbcIndexStr(System.String s)
+		public override void setColInverseJdbcIndexStr(System.String s)
 		{
 			XmlUtils.setExtension(element, 41, 149, 111, s);
 		}
@@ -788,7 +787,7 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 		/// The link table is added under the type extension only when it is not already there, so
 		/// repeated calls do not add it twice.
 		/// </summary>
-		override protected internal MdElement findOrCreateLinkTableElement(System.String type)
+		public override MdElement findOrCreateLinkTableElement(System.String type)
 		{
 			MdElement tmp = XmlUtils.findOrCreateExtension(element, type);
 			MdElement e = XmlUtils.findOrCreateExtension(tmp, 119);
@@ -888,7 +887,7 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 		/// When the parent has field metadata, this field is looked up by name in it; otherwise the
 		/// class-level lookup is used.
 		/// </summary>
-		override protected internal FieldMetaData findFieldMetaDataImpl(ClassMetaData classMetaData)
+		public override FieldMetaData findFieldMetaDataImpl(ClassMetaData classMetaData)
 		{
 			FieldMetaData pfmd = parent.fmd;
 			if (pfmd != null)

@@ -13,13 +13,13 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 			this.flags = flags;
 		}
 		
-		public override Object getArg()
+		public virtual Object getArg()
 		{
 			Object t_return = arg;
 			return t_return;
 		}
 		
-		public override void  setArg(Object arg)
+		public virtual void  setArg(Object arg)
 		{
 			this.arg = arg;
 		}

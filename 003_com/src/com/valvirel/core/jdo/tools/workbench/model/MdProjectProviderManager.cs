@@ -85,8 +85,8 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 			MdProjectProvider t_findProjectProvider3 = null;
 			return t_findProjectProvider3;
 		}
-		private static java.util.HashMap providers;
+		private static java.util.HashMap providers = new java.util.HashMap();
 		
-		private static readonly System.Object NULL_KEY;
+		private static readonly System.Object NULL_KEY = new System.Object();
 	}
 }

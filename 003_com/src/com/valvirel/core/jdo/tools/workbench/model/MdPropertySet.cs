@@ -6,7 +6,7 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 	/// Editable settings backed by bean properties; values holds only explicitly set texts by
 	/// property name, and unset properties fall back to their defaults.
 	/// </summary>
-	public class MdPropertySet
+	public partial class MdPropertySet
 	{
 		virtual public System.Object getBean()
 		{

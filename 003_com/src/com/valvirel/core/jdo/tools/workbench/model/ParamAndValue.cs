@@ -5,7 +5,6 @@ namespace com.valvirel.core.jdo.tools.workbench.model {
 	using JDOQLParser = com.valvirel.core.jdo.query.JDOQLParser;
 	using JDOQLParserTokenManager = com.valvirel.core.jdo.query.JDOQLParserTokenManager;
 	using ParseException = com.valvirel.core.jdo.query.ParseException;
-	using MDStaticUtils = com.valvirel.core.jdo.tools.workbench.model.MDStaticUtils;
 	using StringReader = java.io.StringReader;
 	using StringBuffer = java.lang.StringBuffer;
 	using StringTokenizer = java.util.StringTokenizer;

@@ -8,5 +8,12 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration
 	/// </summary>
 	public class GenUtils
 	{
+		/// <summary>
+		/// Reads an XML file (such as saved generator settings) into a document.
+		/// </summary>
+		public static org.jdom.Document getDocument(java.io.File file)
+		{
+			return new org.jdom.input.DotNetBuilder().build(file.getAbsolutePath());
+		}
 	}
 }

@@ -1,7 +1,6 @@
 namespace com.valvirel.core.jdo.tools.workbench.model
 {
 	
-	using java.lang;
 	using JdbcColumn = com.valvirel.core.jdbc.metadata.JdbcColumn;
 	using JdbcTable = com.valvirel.core.jdbc.metadata.JdbcTable;
 	using CharBuf = com.valvirel.core.util.CharBuf;

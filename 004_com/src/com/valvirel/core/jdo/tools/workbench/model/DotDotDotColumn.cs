@@ -1,7 +1,6 @@
 namespace com.valvirel.core.jdo.tools.workbench.model
 {
 	
-	using java.lang;
 	
 	/// <summary>
 	/// Placeholder column showing only its text, either "..." or blank; it has no table, DDL or

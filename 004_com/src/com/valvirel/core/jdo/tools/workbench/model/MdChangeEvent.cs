@@ -26,6 +26,11 @@ namespace com.valvirel.core.jdo.tools.workbench.model
         /// classes added/removed from project
         /// </summary>
         public const int FLAG_CLASSES_CHANGED = 4;
+
+        /// <summary>
+        /// the source of the project's classes changed (classes reloaded)
+        /// </summary>
+        public const int SOURCE_CHANGED = 8;
 		
 		public MdChangeEvent(System.Object source, MdProject project, MdDataStore dataStore, int flags) : base(source, project, dataStore)
 		{

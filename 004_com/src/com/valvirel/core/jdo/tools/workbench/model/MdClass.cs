@@ -4,7 +4,6 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 	using com.valvirel.core;
 	using OpenAccess.Sdk.CodeModelWrapper;
 	using com.valvirel.core.metadata;
-	using com.valvirel.core.jdo.tools.workbench.util;
 	using com.valvirel.core.jdbc.metadata;
 
 	using String = System.String;
@@ -14,7 +13,7 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 	/// <summary> Model for a java class element and other internal attributes.
 	/// </summary>
 	[com.ms.vjsharp.cor.JavaInterfaces("1;OpenAccess/Sdk/IDEMetaData/IMdClass;")]
-	public class MdClass:MdClassOrInterface, OpenAccess.Sdk.IDEMetaData.IMdClass
+	public partial class MdClass:MdClassOrInterface, OpenAccess.Sdk.IDEMetaData.IMdClass
 	{
 		public const System.String ICON = "TreeClass16.gif";
 		
@@ -558,8 +557,8 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 				try
 				{
 					Field[] f = cls.getDeclaredFields();
-					int n = f.Length;
-					for (int i = 0; i < n; i++)
+					int nf = f.Length;
+					for (int i = 0; i < nf; i++)
 					{
 						Field field = f[i];
 						if (mdProject.isDefaultPersistentField(mdDataStore.getName(), field))

@@ -36,9 +36,9 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 		private const int CAT_PRIMITIVE = 4;
 		private const int CAT_REFERENCE = 5;
 		private const int CAT_POLY_REFERENCE = 6;
-		private const int CAT_COLLECTION = 7;
+		public const int CAT_COLLECTION = 7;
 		private const int CAT_ARRAY = 8;
-		private const int CAT_MAP = 9;
+		public const int CAT_MAP = 9;
 		private const int CAT_TRANSACTIONAL = 10;
 		private const int CAT_ASSUMED_NOT_PERSISTENT = 11;
 		private const int CAT_EXTERNALIZED = 12;

@@ -10,10 +10,9 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 	/// </summary>
 	public class MdJDOMFactory:org.jdom.DefaultJDOMFactory
 	{
-		private static MdJDOMFactory instance;
+		private static MdJDOMFactory instance = new MdJDOMFactory();
 		/// <summary>
-		/// Returns the static field, which nothing shown here assigns, so a caller can receive
-		/// null.
+		/// Returns the shared factory.
 		/// </summary>
 		public static MdJDOMFactory getInstance()
 		{

@@ -322,7 +322,7 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 
 			Hashtable tmp = new System.Collections.Hashtable();
 			// Collects every type found in the code model, keyed within tmp.
-			Utils.SearchAllTypes(cm.CodeElements, tmp, 0);
+			OpenAccess.Sdk.CodeModelWrapper.Utils.SearchAllTypes(cm.CodeElements, tmp, 0);
 
 			java.util.List sortedlist = new java.util.ArrayList();
 			this.getAllClasses(sortedlist);

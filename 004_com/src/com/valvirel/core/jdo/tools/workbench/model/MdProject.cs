@@ -96,7 +96,7 @@ public partial class MdProject : MdBase, MdChangeListener, MdDsTypeChangedListen
     /// <summary>
     /// New projects start in preserve mode.
     /// </summary>
-    private int propFillMode = PropertySaver.MODE_PRESERVE;
+    private int propFillMode = PropertySaver.PROP_FILL_MODE_KEEP;
     private bool splitPropFile = true;
     private java.util.Properties loadedProperties;
 private const string REMOTE_PROTOCOLS = "workbench.remoteProtocols";
@@ -236,7 +236,7 @@ public virtual bool isDirty() {
 public virtual void setDirty(bool dirty) {
         if (this.dirty != dirty) {
             this.dirty = dirty;
-            fireProjectEvent(MdProjectEvent.PROJECT_DIRTY_CHANGED);
+            fireProjectEvent(MdProjectEvent.ID_DIRTY_FLAG);
         }
         if (!dirty) {
             try {
@@ -247,7 +247,7 @@ public virtual void setDirty(bool dirty) {
         }
     }
 public virtual void metaDataChanged(MdChangeEvent e) {
-        fireProjectEvent(MdProjectEvent.PROJECT_METADATA_CHANGED);
+        fireProjectEvent(MdProjectEvent.ID_PARSED_META_DATA);
     }
 public virtual java.util.Properties getTokenProps() {
         java.util.Properties temp = tokenProps;
@@ -794,7 +794,7 @@ public virtual bool removeClassOrInterface(String name) {
         // fire event for removed element
         java.util.List removed = new java.util.ArrayList();
         removed.add(toDelete);
-        fireProjectEvent(MdProjectEvent.PROJECT_ELEMENTS_REMOVED, removed);
+        fireProjectEvent(MdProjectEvent.ID_CLASSES_REMOVED, removed);
 
         syncAllClassesAndInterfaces();
         return true;
@@ -1197,7 +1197,7 @@ public virtual java.lang.Exception getMetaDataError() {
         pmf = new PersistenceManagerFactoryImp(props, getProjectClassLoader());
         int ms = (int)(java.lang.System.currentTimeMillis() - startTime);
         logger.info("Engine started in " + ms + " ms");
-        fireProjectEvent(MdProjectEvent.PROJECT_EVENT_STARTED);
+        fireProjectEvent(MdProjectEvent.ID_ENGINE_STARTED);
     }
 /// <summary>
 /// Calling this when no engine is running does nothing, and the stopped event fires only when an
@@ -1208,7 +1208,7 @@ public virtual void stopEngine() {
             pmf.close();
             logger.info("Engine stopped");
             pmf = null;
-            fireProjectEvent(MdProjectEvent.PROJECT_EVENT_STOPPED);
+            fireProjectEvent(MdProjectEvent.ID_ENGINE_STOPPED);
         }
     }
 public virtual ValvirelPersistenceManagerFactory getPmf() {
@@ -1265,11 +1265,11 @@ private com.valvirel.core.storagemanager.StorageManagerFactory getInnerSmf() {
     }
 
 public virtual void jdoFileChanged() {
-        fireProjectEvent(MdProjectEvent.PROJECT_DIRTY_CHANGED);
+        fireProjectEvent(MdProjectEvent.ID_DIRTY_FLAG);
     }
 
 public virtual void jdoQueryFileChanged() {
-        fireProjectEvent(MdProjectEvent.PROJECT_DIRTY_CHANGED);
+        fireProjectEvent(MdProjectEvent.ID_DIRTY_FLAG);
     }
 
     ///<summary>
@@ -1295,11 +1295,11 @@ public virtual void fireProjectEvent(int id) {
 /// as stale.
 /// </summary>
 public virtual void fireProjectEvent(int id, Object arg) {
-        if (id == MdProjectEvent.PROJECT_METADATA_CHANGED) {
+        if (id == MdProjectEvent.ID_PARSED_META_DATA) {
             databaseUpToDate = false;
             metaDataUpToDate = false;
         }
-        if (id == MdProjectEvent.PROJECT_DIRTY_CHANGED) {
+        if (id == MdProjectEvent.ID_DIRTY_FLAG) {
             metaDataUpToDate = false;
         }
         MdProjectEvent e = new MdProjectEvent(this, id);
@@ -1793,12 +1793,12 @@ public virtual java.util.List getCollectionAndMapFieldsInError() {
             for (java.util.Iterator fieldIter = fieldList.iterator(); fieldIter.hasNext();) {
                 MdField mdField = (MdField)fieldIter.next();
                 switch (mdField.getCategory()) {
-                    case MdField.CATEGORY_COLLECTION:
+                    case MdField.CAT_COLLECTION:
                         if (mdField.getElementTypeStr() == null) {
                             result.add(mdField);
                         }
                         break;
-                    case MdField.CATEGORY_MAP:
+                    case MdField.CAT_MAP:
                         if (mdField.getElementTypeStr() == null
                                 || mdField.getKeyTypeStr() == null) {
                             result.add(mdField);
@@ -1895,13 +1895,13 @@ private String getPropFillModeString() {
         int currentMode = propFillMode;
         String temp;
         switch (currentMode) {
-        case PropertySaver.MODE_MINIMAL:
+        case PropertySaver.PROP_FILL_MODE_MIN:
             temp = "Minimal";
             break;
-        case PropertySaver.MODE_PRESERVE:
+        case PropertySaver.PROP_FILL_MODE_KEEP:
             temp = "Preserve";
             break;
-        case PropertySaver.MODE_VERBOSE:
+        case PropertySaver.PROP_FILL_MODE_VERBOSE:
             temp = "Verbose";
             break;
         default:
@@ -1922,13 +1922,13 @@ public virtual void setPropFillModeStr(MdValue propFillMode) {
 /// </summary>
 private void setPropFillModeString(String text) {
         if (text != null && text.Equals("Minimal")) {
-            this.propFillMode = PropertySaver.MODE_MINIMAL;
+            this.propFillMode = PropertySaver.PROP_FILL_MODE_MIN;
         }
         else if (text != null && text.Equals("Verbose")) {
-            this.propFillMode = PropertySaver.MODE_VERBOSE;
+            this.propFillMode = PropertySaver.PROP_FILL_MODE_VERBOSE;
         }
         else {
-            this.propFillMode = PropertySaver.MODE_PRESERVE;
+            this.propFillMode = PropertySaver.PROP_FILL_MODE_KEEP;
         }
     }
 
@@ -2075,7 +2075,7 @@ public virtual java.util.List getTypeMappings() {
                 project.databaseUpToDate = true;
             }
             MdClass.setDatabaseMetaData(project.databaseMetaData);
-            project.fireProjectEvent(MdProjectEvent.PROJECT_DATABASE_METADATA_CHANGED);
+            project.fireProjectEvent(MdProjectEvent.ID_PARSED_DATABASE);
         }
 
         public DatabaseMetaDataParsedTask(MdProject project) {

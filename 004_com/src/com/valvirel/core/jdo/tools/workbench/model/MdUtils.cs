@@ -6,7 +6,7 @@ namespace com.valvirel.core.jdo.tools.workbench.model {
     using OpenAccess.Sdk.CodeModelWrapper;
     
     
-    public class MdUtils {
+    public partial class MdUtils {
         
         /// <summary>
         /// Returns everything before the last dot, e.g. "a.b.C" gives "a.b"; a name with no dot

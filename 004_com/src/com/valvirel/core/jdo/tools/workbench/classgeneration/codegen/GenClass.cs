@@ -10,7 +10,7 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen {
     using OpenAccess.Sdk.Template;
     
     
-    public class GenClass : GenBase, GenType, javax.swing.tree.TreeNode, java.lang.Comparable {
+    public partial class GenClass : GenBase, GenType, javax.swing.tree.TreeNode, java.lang.Comparable {
         
         private static string JDO_VERSION;
         

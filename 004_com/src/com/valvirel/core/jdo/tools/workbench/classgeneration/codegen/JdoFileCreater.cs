@@ -13,20 +13,20 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen
 		/// holding the elements of its classes in iteration order. An empty collection still yields
 		/// a document with a bare "mapping" root.
 		/// </summary>
-		public static org.jdom.Document getMetaDataDocument(System.Collections.ICollection classes)
+		public static org.jdom.Document getMetaDataDocument(java.util.Collection classes)
 		{
 			System.Collections.Hashtable packageElements = new System.Collections.Hashtable();
 			org.jdom.Document doc = new org.jdom.Document();
 			// Only the empty case needs this call here, because otherwise getPackageElement
 			// creates the root on first use.
-			if (classes.Count == 0)
+			if (classes.size() == 0)
 			{
 				getRoot(doc);
 			}
-			System.Collections.IEnumerator it = classes.GetEnumerator();
-			while (it.MoveNext())
+			java.util.Iterator it = classes.iterator();
+			while (it.hasNext())
 			{
-				GenClass gc = (GenClass) it.Current;
+				GenClass gc = (GenClass) it.next();
 				System.String packName = gc.getPackageName();
 				org.jdom.Element packEle = (org.jdom.Element) packageElements[packName];
 				if (packEle == null)
@@ -50,14 +50,14 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen
 			{
 				org.jdom.Document doc = (org.jdom.Document) docsIt.Current;
 				org.jdom.Element root = getRoot(doc);
-				System.Collections.IEnumerator packEleIt = root.getChildren("namespace").GetEnumerator();
-				while (packEleIt.MoveNext())
+				java.util.Iterator packEleIt = root.getChildren("namespace").iterator();
+				while (packEleIt.hasNext())
 				{
-					org.jdom.Element packEle = (org.jdom.Element) packEleIt.Current;
-					System.Collections.IEnumerator clsEleIt = packEle.getChildren().GetEnumerator();
+					org.jdom.Element packEle = (org.jdom.Element) packEleIt.next();
+					java.util.Iterator clsEleIt = packEle.getChildren().iterator();
 					// Only the first child is probed; any child element, not only "class", keeps
 					// the namespace.
-					if (!clsEleIt.MoveNext())
+					if (!clsEleIt.hasNext())
 					{
 						packEles.Add(packEle);
 					}
@@ -86,18 +86,18 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen
 			{
 				org.jdom.Document doc = (org.jdom.Document) docsIt.Current;
 				org.jdom.Element root = getRoot(doc);
-				System.Collections.IEnumerator packEleIt = root.getChildren("namespace").GetEnumerator();
-				while (packEleIt.MoveNext())
+				java.util.Iterator packEleIt = root.getChildren("namespace").iterator();
+				while (packEleIt.hasNext())
 				{
-					org.jdom.Element packEle = (org.jdom.Element) packEleIt.Current;
-					System.Collections.IEnumerator clsEleIt = packEle.getChildren("class").GetEnumerator();
-					while (clsEleIt.MoveNext())
+					org.jdom.Element packEle = (org.jdom.Element) packEleIt.next();
+					java.util.Iterator clsEleIt = packEle.getChildren("class").iterator();
+					while (clsEleIt.hasNext())
 					{
-						org.jdom.Element clsEle = (org.jdom.Element) clsEleIt.Current;
-						System.Collections.IEnumerator jdoEleIt = clsEle.getChildren("extension").GetEnumerator();
-						while (jdoEleIt.MoveNext())
+						org.jdom.Element clsEle = (org.jdom.Element) clsEleIt.next();
+						java.util.Iterator jdoEleIt = clsEle.getChildren("extension").iterator();
+						while (jdoEleIt.hasNext())
 						{
-							org.jdom.Element jdoEle = (org.jdom.Element) jdoEleIt.Current;
+							org.jdom.Element jdoEle = (org.jdom.Element) jdoEleIt.next();
 							System.String vendor = jdoEle.getAttributeValue("key");
 							if (vendor != null && vendor.Equals("db-table-name"))
 							{
@@ -128,10 +128,10 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen
 		/// </summary>
 		private static void  removeClass(System.String className, org.jdom.Element packEle)
 		{
-			System.Collections.IEnumerator it = packEle.getChildren("class").GetEnumerator();
-			while (it.MoveNext())
+			java.util.Iterator it = packEle.getChildren("class").iterator();
+			while (it.hasNext())
 			{
-				org.jdom.Element element = (org.jdom.Element) it.Current;
+				org.jdom.Element element = (org.jdom.Element) it.next();
 				System.String attr = element.getAttributeValue("name");
 				if (attr != null && attr.Equals(className))
 				{
@@ -183,12 +183,12 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen
 				while (it.MoveNext())
 				{
 					System.IO.FileInfo mdFile = (System.IO.FileInfo) it.Current;
-					if (Utils.getParentFile(mdFile).FullName.Equals(srcDir.FullName))
+					if (mdFile.DirectoryName.Equals(srcDir.FullName))
 					{
 						return mdFile;
 					}
 				}
-				srcDir = Utils.getParentFile(srcDir);
+				srcDir = srcDir.DirectoryName == null ? null : new System.IO.FileInfo(srcDir.DirectoryName);
 			}
 			System.Collections.IEnumerator it2 = jdoFiles.GetEnumerator();
 			System.IO.FileInfo result;
@@ -210,10 +210,10 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen
 		private static void  fillPackageElements(org.jdom.Document document, System.Collections.Hashtable packageElements)
 		{
 			org.jdom.Element root = getRoot(document);
-			System.Collections.IList packEles = root.getChildren("namespace");
-			for (int i = 0; i < packEles.Count; i++)
+			java.util.List packEles = root.getChildren("namespace");
+			for (int i = 0; i < packEles.size(); i++)
 			{
-				org.jdom.Element ele = (org.jdom.Element) packEles[i];
+				org.jdom.Element ele = (org.jdom.Element) packEles.get(i);
 				packageElements[ele.getAttributeValue("name")] = ele;
 			}
 		}

@@ -11,7 +11,7 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen
 	/// <summary> Representation of an Application identity objectid class. 
 	/// 
 	/// </summary>
-	public class ObjectIdentity
+	public partial class ObjectIdentity
 	{
 		public virtual System.String getName()
 		{
@@ -43,7 +43,7 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen
 			this.indent = indent;
 		}
 		
-		private static readonly System.Collections.Hashtable converters;
+		private static readonly System.Collections.Hashtable converters = createConverters();
 		private System.String name = "ID";
 		private System.String fullName;
 		private int indent = 4;
@@ -82,10 +82,17 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen
 
 		/// <summary>
 		/// Runs the field declaration template once per field, reusing props, then the class
-		/// template. props is changed in place, and the last field's name and type stay in it.
+		/// template. props is a copy of the class's parameters, changed in place, and the last
+		/// field's name and type stay in it.
 		/// </summary>
-		public virtual System.String getClassCodeTemplated(TreeGenModel model, System.Collections.IDictionary props)
+		public virtual System.String getClassCodeTemplated(TreeGenModel model, java.util.Map classProps)
 		{
+			System.Collections.IDictionary props = new System.Collections.Hashtable();
+			for (java.util.Iterator it = classProps.entrySet().iterator(); it.hasNext(); )
+			{
+				java.util.Map.Entry entry = (java.util.Map.Entry) it.next();
+				props[entry.getKey()] = entry.getValue();
+			}
 			System.Collections.IList fieldDecls = new System.Collections.ArrayList();
 			System.Collections.IList fieldNames = new System.Collections.ArrayList();
 			System.Collections.IEnumerator fieldsIt = fields.GetEnumerator();

@@ -34,7 +34,7 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.tree
 	using XMLOutputter = org.jdom.output.XMLOutputter;
 	
 	/// <summary> This contains all other TreeNode classes. Since this is the Top level </summary>
-	public class TreeGenModel:javax.swing.tree.DefaultTreeModel
+	public partial class TreeGenModel:javax.swing.tree.DefaultTreeModel
 	{
 		private HashMap tableClass;
 		private HashMap colFields;

@@ -16,13 +16,13 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type
 			this.colInstance = colInstance;
 		}
 
-		override public System.Collections.IList getImportStr()
+		override public java.util.List getImportStr()
 		{
-			return new System.Collections.ArrayList();
+			return new java.util.ArrayList();
 		}
 		override public System.String ToString()
 		{
-			return base.getName();
+			return getName();
 		}
 		
 		/// <summary>
@@ -33,7 +33,7 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type
 			if (genType is GenClass)
 			{
 				GenClass gen = (GenClass) genType;
-				if (gen.getPkFields().Count == 0)
+				if (gen.getPkFields().size() == 0)
 				{
 				}
 			}

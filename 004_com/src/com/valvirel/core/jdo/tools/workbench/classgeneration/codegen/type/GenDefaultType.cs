@@ -131,9 +131,9 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type
 			return fullName;
 		}
 		
-		override public System.Collections.IList getImportStr()
+		override public java.util.List getImportStr()
 		{
-			return (System.Collections.IList) Utils.singletonList(importStr);
+			return Utils.singletonList(importStr);
 		}
 		
 		/// <summary>
@@ -153,15 +153,15 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type
 			return name;
 		}
 		
-		override public void  putParams(System.Collections.IDictionary props)
+		override public void  putParams(java.util.Map props)
 		{
-			props["fieldType"] = getName();
-			props["isArrayType"] = new java.lang.Boolean(isArray);
+			props.put("fieldType", getName());
+			props.put("isArrayType", new java.lang.Boolean(isArray));
 		}
 
-		override public System.Collections.IList getMappingFields(GenField genField)
+		override public java.util.List getMappingFields(GenField genField)
 		{
-			return (System.Collections.IList) Utils.singletonList(this);
+			return Utils.singletonList(this);
 		}
 		
 		public virtual void  setName(System.String name)

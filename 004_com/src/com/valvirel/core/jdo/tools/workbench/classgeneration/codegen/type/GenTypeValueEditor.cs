@@ -6,7 +6,7 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen.type
 
 	public class GenTypeValueEditor
 	{
-		private static java.util.Map sql2java;
+		private static java.util.Map sql2java = getJdbcToJavaTypeMapping();
 		/// <summary>
 		/// These basic types are offered alongside the classes in modes 4 and 6. Arrays are
 		/// filtered out there.
