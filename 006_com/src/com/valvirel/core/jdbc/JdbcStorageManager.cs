@@ -1733,30 +1733,33 @@ namespace com.valvirel.core.jdbc
 			return jcq;
 		}
 
-		/// <summary>The fields of the default fetch group of cmd (those its select reads).</summary>
-		private static FieldMetaData[] defaultFetchGroupFields(ClassMetaData cmd)
+		/// <summary>
+		/// The fields a query's select reads for the instances of cmd: those of the fetch plan
+		/// given, else of the fetch plan of the persistence manager that runs the query.
+		/// </summary>
+		private static FieldMetaData[] fetchPlanFields(ApplicationContext context, FetchPlanIF fetchPlan, ClassMetaData cmd)
 		{
-			if (cmd.defaultFetchGroup == null)
+			if (fetchPlan == null && context is OpenAccess.RT.PersistenceManager)
 			{
-				return new FieldMetaData[0];
+				fetchPlan = (FetchPlanIF) ((OpenAccess.RT.PersistenceManager) context).getFetchPlan();
 			}
-			java.util.List fgFields = cmd.defaultFetchGroup.getAllFgFields();
-			FieldMetaData[] a = new FieldMetaData[fgFields.size()];
+			FetchGroupField[] fgFields = fetchPlan == null ? new FetchGroupField[0] : fetchPlan.getFGFields(cmd);
+			FieldMetaData[] a = new FieldMetaData[fgFields.Length];
 			for (int i = 0; i < a.Length; i++)
 			{
-				a[i] = ((FetchGroupField) fgFields.get(i)).getFmd();
+				a[i] = fgFields[i].getFmd();
 			}
 			return a;
 		}
 
 		/// <summary>
 		/// Runs a query and reads all its rows. For the instances of the candidate class (the
-		/// default result) the select reads the key, the class id and the default fetch group,
+		/// default result) the select reads the key, the class id and the fields of the fetch plan,
 		/// so each row gives an OID and its state (put into the result's StatesReturned); a
 		/// projection's rows are read by its FetchOps; a SQL query gives its rows as they are, or
 		/// the instances whose key its first columns hold when it has a result class.
 		/// </summary>
-		private QueryResultContainer runQuery(ApplicationContext context, com.valvirel.core.jdbc.query.JdbcCompiledQuery jcq, Object[] @params)
+		private QueryResultContainer runQuery(ApplicationContext context, FetchPlanIF fetchPlan, com.valvirel.core.jdbc.query.JdbcCompiledQuery jcq, Object[] @params)
 		{
 			QueryResultContainer result = new QueryResultContainer(new StatesReturned(context));
 			bool forUpdate = txActive && !optimistic && lockingMode == LOCK_ALL;
@@ -1765,7 +1768,7 @@ namespace com.valvirel.core.jdbc
 			bool instances = !jcq.isSqlQuery() && jcq.isDefaultResult();
 			if (instances)
 			{
-				selected = jcq.selectInstances(defaultFetchGroupFields(cmd));
+				selected = jcq.selectInstances(fetchPlanFields(context, fetchPlan, cmd));
 			}
 			String sql = jcq.getSql(forUpdate, false);
 			PreparedStatement ps = prepare(sql);
@@ -1863,7 +1866,7 @@ namespace com.valvirel.core.jdbc
 		{
 			try
 			{
-				return new RunningQuery(runQuery(context, jdbcQuery(cq), @params));
+				return new RunningQuery(runQuery(context, fetchPlan, jdbcQuery(cq), @params));
 			}
 			finally
 			{
@@ -1875,7 +1878,7 @@ namespace com.valvirel.core.jdbc
 		{
 			try
 			{
-				return runQuery(context, jdbcQuery(cq), @params);
+				return runQuery(context, fetchPlan, jdbcQuery(cq), @params);
 			}
 			finally
 			{

@@ -1818,7 +1818,7 @@ namespace com.valvirel.core.jdo
 		public OpenAccess.RT.FetchPlan getFetchPlan()
 		{
 			if (fetchPlan == null)
-				fetchPlan = new FetchPlanImp();
+				fetchPlan = new FetchPlanImp(OpenAccess.RT.FetchPlan.DEFAULT);
 			return fetchPlan;
 		}
 

@@ -249,7 +249,7 @@ namespace com.valvirel.core.jdo
 		{
 			if (fetchPlan == null)
 			{
-				fetchPlan = new FetchPlanImp();
+				fetchPlan = new FetchPlanImp(OpenAccess.RT.FetchPlan.DEFAULT);
 			}
 			return fetchPlan;
 		}

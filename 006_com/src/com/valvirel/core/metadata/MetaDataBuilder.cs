@@ -983,6 +983,7 @@ namespace com.valvirel.core.metadata
 			{
 				FieldMetaData f = cmd.fields[i];
 				f.fieldOnlyFg = new FetchGroup(cmd, "_" + f.name, new FetchGroupField[] { new FetchGroupField(f) });
+				cmd.addFetchGroup(f.fieldOnlyFg);
 				f.fetchGroup = f.defaultFetchGroup ? cmd.defaultFetchGroup : f.fieldOnlyFg;
 			}
 			Map jfgs = cmd.jdoClass.fetchGroups;

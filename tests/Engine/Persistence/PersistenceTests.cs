@@ -1,0 +1,169 @@
+using System;
+using OpenAccess;
+using Xunit;
+using static Tests.Engine.Persistence.PersistenceModel;
+
+namespace Tests.Engine.Persistence
+{
+    /// <summary>
+    /// J6/J7: object scopes on the persistence manager, its state managers and the JDBC storage
+    /// manager against the MariaDB of BACKEND_MYSQL. A customer holds a list of purchases, each
+    /// purchase references its customer; they are stored, read back by id, changed, deleted and
+    /// rolled back through scopes, and the rows are checked with SQL.
+    /// </summary>
+    public class PersistenceTests
+    {
+        const string CustomerRow = "SELECT name FROM customer WHERE customer_id = ?";
+        const string RatingRow = "SELECT rating FROM customer WHERE customer_id = ?";
+        const string PurchaseRow = "SELECT amount FROM purchase WHERE purchase_id = ?";
+        const string OrderRows = "SELECT purchase_id FROM customer_orders WHERE customer_id = ? ORDER BY seq";
+
+        /// <summary>A customer with one purchase, both added and committed; their ids.</summary>
+        static IObjectId[] StoreCustomerWithPurchase(string name, int amount)
+        {
+            IObjectScope scope = OpenScope();
+            scope.Transaction.Begin();
+            object customer = New("Customer", name, 3);
+            object purchase = New("Purchase", customer, amount);
+            Orders(customer).Add(purchase);
+            scope.Add(customer);
+            scope.Add(purchase);
+            scope.Transaction.Commit();
+            IObjectId[] ids = { scope.GetObjectId(customer), scope.GetObjectId(purchase) };
+            scope.Dispose();
+            return ids;
+        }
+
+        [Fact]
+        public void AddedObjectsAreReadBackByIdInANewScopeWithFieldsReferenceAndCollection()
+        {
+            IObjectId[] ids = StoreCustomerWithPurchase("Ann", 42);
+            Assert.Equal(new[] { "Ann" }, Column(CustomerRow, Key(ids[0])));
+            Assert.Equal(new[] { Key(ids[1]).ToString() }, Column(OrderRows, Key(ids[0])));
+
+            IObjectScope scope = OpenScope();
+            scope.Transaction.Begin();
+            object customer = scope.GetObjectById(ids[0]);
+            Assert.Equal("Ann", Get(customer, "Name"));
+            Assert.Equal(3, Get(customer, "Rating"));
+            Assert.Equal(1, Orders(customer).Count);
+            object purchase = Orders(customer)[0];
+            Assert.Equal(42, Get(purchase, "Amount"));
+            // one instance per object in a scope: the reference leads back to the customer
+            Assert.Same(customer, Get(purchase, "Customer"));
+            Assert.Same(purchase, scope.GetObjectById(ids[1]));
+            scope.Transaction.Commit();
+            scope.Dispose();
+        }
+
+        [Fact]
+        public void UpdateAndDeleteAreSeenByAThirdScope()
+        {
+            IObjectId[] ids = StoreCustomerWithPurchase("Bea", 7);
+
+            IObjectScope second = OpenScope();
+            second.Transaction.Begin();
+            object customer = second.GetObjectById(ids[0]);
+            object purchase = Orders(customer)[0];
+            Set(customer, "Rating", 5);
+            Orders(customer).Remove(purchase);
+            second.Remove(purchase);
+            second.Transaction.Commit();
+            second.Dispose();
+
+            Assert.Equal(new[] { "5" }, Column(RatingRow, Key(ids[0])));
+            Assert.Empty(Column(PurchaseRow, Key(ids[1])));
+            Assert.Empty(Column(OrderRows, Key(ids[0])));
+
+            IObjectScope third = OpenScope();
+            third.Transaction.Begin();
+            object seen = third.GetObjectById(ids[0]);
+            Assert.Equal(5, Get(seen, "Rating"));
+            Assert.Equal(0, Orders(seen).Count);
+            Assert.Throws<OpenAccess.Exceptions.NoSuchObjectException>(() => third.GetObjectById(ids[1]));
+            third.Transaction.Commit();
+            third.Dispose();
+        }
+
+        /// <summary>
+        /// A customer removed before the purchase that refers to it: the rows are deleted in the
+        /// order the foreign keys need, link rows first.
+        /// </summary>
+        [Fact]
+        public void ObjectsThatReferToEachOtherAreDeletedInOneTransaction()
+        {
+            IObjectId[] ids = StoreCustomerWithPurchase("Fay", 5);
+            IObjectScope scope = OpenScope();
+            scope.Transaction.Begin();
+            object customer = scope.GetObjectById(ids[0]);
+            scope.Remove(customer);
+            scope.Remove(scope.GetObjectById(ids[1]));
+            scope.Transaction.Commit();
+            Assert.Empty(Column(CustomerRow, Key(ids[0])));
+            Assert.Empty(Column(PurchaseRow, Key(ids[1])));
+            Assert.Empty(Column(OrderRows, Key(ids[0])));
+            scope.Dispose();
+        }
+
+        [Fact]
+        public void RollbackLeavesTheRowsAsTheyWere()
+        {
+            IObjectId[] ids = StoreCustomerWithPurchase("Cid", 9);
+            IObjectScope scope = OpenScope();
+            scope.Transaction.Begin();
+            object customer = scope.GetObjectById(ids[0]);
+            Set(customer, "Name", "Changed");
+            Orders(customer).Clear();
+            object added = New("Customer", "Never", 1);
+            scope.Add(added);
+            scope.Transaction.Rollback();
+
+            Assert.Equal(new[] { "Cid" }, Column(CustomerRow, Key(ids[0])));
+            Assert.Equal(new[] { Key(ids[1]).ToString() }, Column(OrderRows, Key(ids[0])));
+            Assert.False(((OpenAccess.SPI.dataobjects.PersistenceCapable)added).OpenAccessEnhancedIsPersistent());
+            // the instance is back to the stored values
+            scope.Transaction.Begin();
+            Assert.Equal("Cid", Get(customer, "Name"));
+            Assert.Equal(1, Orders(customer).Count);
+            scope.Transaction.Commit();
+            scope.Dispose();
+        }
+
+        /// <summary>
+        /// Adding the customer alone stores the purchase its list holds (persistence by
+        /// reachability).
+        /// </summary>
+        [Fact]
+        public void ObjectsReachedFromAnAddedObjectAreStoredWithIt()
+        {
+            IObjectScope scope = OpenScope();
+            scope.Transaction.Begin();
+            object customer = New("Customer", "Dan", 1);
+            object purchase = New("Purchase", customer, 11);
+            Orders(customer).Add(purchase);
+            scope.Add(customer);
+            scope.Transaction.Commit();
+            Assert.Equal(new[] { "11" }, Column(PurchaseRow, Key(scope.GetObjectId(purchase))));
+            scope.Dispose();
+        }
+
+        /// <summary>
+        /// IInstanceCallbacks: PreStore runs before each store and what it changes is stored with
+        /// the object; PostLoad runs when the fields are read.
+        /// </summary>
+        [Fact]
+        public void InstanceCallbacksRunBeforeStoreAndAfterLoad()
+        {
+            IObjectId[] ids = StoreCustomerWithPurchase("Eve", 1);
+            IObjectScope scope = OpenScope();
+            scope.Transaction.Begin();
+            object customer = scope.GetObjectById(ids[0]);
+            Assert.Equal(1, Get(customer, "Stores"));
+            Assert.True((bool)Get(customer, "Loaded"));
+            Set(customer, "Rating", 4);
+            scope.Transaction.Commit();
+            Assert.Equal(new[] { "2" }, Column("SELECT stores FROM customer WHERE customer_id = ?", Key(ids[0])));
+            scope.Dispose();
+        }
+    }
+}

@@ -1,0 +1,326 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using Microsoft.CSharp;
+using OpenAccess;
+using OpenAccess.RT;
+using Tests.Engine.Ado;
+using Xunit;
+
+namespace Tests.Engine.Query
+{
+    /// <summary>
+    /// J8 and J9 through the object scope: objects stored with J7 are found with
+    /// IObjectScope.GetOqlQuery and GetSqlQuery, the extent of a class (ExtentHelper) enumerates
+    /// them all and the fetch plan of the scope decides which fields the query's select reads.
+    /// The model is compiled and enhanced here, behind the enhancer's licence check, and the
+    /// factory is made as DatabaseAdapter makes it, behind the runtime's check. MariaDB comes
+    /// from BACKEND_MYSQL (build/mariadb.sh).
+    /// </summary>
+    public class OqlScopeTests
+    {
+        const string Source = @"
+using OpenAccess;
+namespace QSample {
+  [Persistent]
+  public class Town {
+    private string name;
+    public Town() {}
+    public Town(string name) { this.name = name; }
+    public string Name { get { return name; } }
+  }
+  [Persistent]
+  public class Member {
+    private string name;
+    private int age;
+    private Town town;
+    [DefaultFetchGroup(false)]
+    [FetchField(""withNotes"")]
+    private string notes;
+    public Member() {}
+    public Member(string name, int age, Town town, string notes) { this.name = name; this.age = age; this.town = town; this.notes = notes; }
+    public string Name { get { return name; } }
+    public int Age { get { return age; } }
+    public string Notes { get { return notes; } }
+  }
+}";
+
+        /// <summary>
+        /// The enhancer run as Enhancer.ConsoleRun runs it, after its licence check.
+        /// </summary>
+        class BehindLicenceCheck : ZenreTra.Sdk.Enhancer.Enhancer
+        {
+            internal BehindLicenceCheck(string assembly)
+            {
+                InitParams(assembly, null, null, null, 1, false, true, false, new ArrayList());
+            }
+
+            protected override void _CrossDomainRun(ZenreTra.Sdk.Enhancer.AssemblyLoader assemblyLoader)
+            {
+                inAssemblyFileName = MakeTempFilename(outAssemblyFileName);
+                pdbOutFileName = Path.ChangeExtension(outAssemblyFileName, "pdb");
+                pdbFileName = MakeTempFilename(pdbOutFileName);
+                CheckReferencedAssemblies();
+                CopyFilesForEnhancment();
+                Assembly inAssembly = Assembly.LoadFrom(inAssemblyFileName);
+                CheckRaldeVexVersion(inAssembly);
+                instanceErrors.InputAssembly = inAssembly;
+                assemblyLoader.StartResolveHandler();
+                try
+                {
+                    DeleteFile(outAssemblyFileName);
+                    DeleteFile(pdbOutFileName);
+                    EnhanceAssembly(inAssembly, outAssemblyFileName, assemblyLoader, verboseMode, "no-licence");
+                }
+                finally
+                {
+                    assemblyLoader.StopResolveHandler();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Runs in the enhancer's own domain; a class of its own, so the domain does not run the
+        /// static setup of the tests again.
+        /// </summary>
+        static class Enhancing
+        {
+            internal static void Enhance()
+            {
+                new BehindLicenceCheck((string) AppDomain.CurrentDomain.GetData("file")).CrossDomainRun();
+            }
+        }
+
+        static readonly Assembly Model;
+        static readonly Type Member, Town;
+        static readonly PersistenceManagerFactory Pmf;
+        static readonly Database Db;
+        static readonly string Url;
+
+        static OqlScopeTests()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "query-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            CompilerParameters p = new CompilerParameters();
+            p.OutputAssembly = Path.Combine(dir, "QSample.dll");
+            p.ReferencedAssemblies.Add("System.dll");
+            p.ReferencedAssemblies.Add(typeof(PersistentAttribute).Assembly.Location);
+            CompilerResults r = new CSharpCodeProvider().CompileAssemblyFromSource(p, Source);
+            if (r.Errors.HasErrors)
+                throw new InvalidOperationException(r.Errors[0].ToString());
+            AppDomainSetup setup = new AppDomainSetup();
+            setup.ApplicationBase = Path.GetDirectoryName(new Uri(typeof(OqlScopeTests).Assembly.CodeBase).LocalPath);
+            AppDomain d = AppDomain.CreateDomain("enhance", null, setup);
+            d.SetData("file", p.OutputAssembly);
+            d.DoCallBack(Enhancing.Enhance);
+            AppDomain.Unload(d);
+            Model = Assembly.LoadFrom(p.OutputAssembly);
+            Member = Model.GetType("QSample.Member");
+            Town = Model.GetType("QSample.Town");
+
+            AdoDriverTests.LoadDriver();
+            OpenAccess.RT.sql.Connection con = OpenAccess.RT.sql.DriverManager.getConnection(AdoDriverTests.Url(AdoDriverTests.Database), AdoDriverTests.User, AdoDriverTests.Password);
+            OpenAccess.RT.sql.Statement s = con.createStatement();
+            s.executeUpdate("DROP DATABASE IF EXISTS backend_query");
+            s.executeUpdate("CREATE DATABASE backend_query");
+            con.close();
+            Url = AdoDriverTests.Url("backend_query") + ";User=" + AdoDriverTests.User + ";Password=" + AdoDriverTests.Password;
+
+            // DatabaseAdapter.AssertPersistenceManagerFactory, after ConfigCollector's licence check.
+            OpenAccess.SPI.ConfigCollector cc = new OpenAccess.SPI.ConfigCollector(Model, Model);
+            Type cbt = typeof(OpenAccess.RT.Metadata.ConfigBuilder);
+            object cb = cbt.GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(string) }, null).Invoke(new object[] { Model.FullName });
+            cc.Collect((OpenAccess.SPI.IConfigBuilder) cb, null, false);
+            object root = cbt.GetProperty("Root", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cb, null);
+            OpenAccess.Config.Sql.ConnectionString cs = new OpenAccess.Config.Sql.ConnectionString(Url);
+            java.util.Properties props = new java.util.Properties();
+            OpenAccess.Config.ConfigManager.SetDefaultGenieProperties(props, cs);
+            props.put("OpenAccess.RT.option.ConnectionURL", Url);
+            props.put("roots", new com.valvirel.core.metadata.parser.JdoRoot[] { (com.valvirel.core.metadata.parser.JdoRoot) root });
+            props.put("OpenAccess.RT.option.IgnoreCache", "true");
+            DatabaseAdapter.LoadAssembly(cs);
+            Pmf = com.valvirel.core.jdo.BootstrapPMF.getPersistenceManagerFactory(props);
+
+            com.valvirel.core.jdbc.JdbcStorageManagerFactory smf = (com.valvirel.core.jdbc.JdbcStorageManagerFactory) ((com.valvirel.core.jdo.PersistenceManagerFactoryBase) Pmf).innermostSmf;
+            con = OpenAccess.RT.sql.DriverManager.getConnection(Url, AdoDriverTests.User, AdoDriverTests.Password);
+            smf.getSqlDriver().generateDDL(smf.getJdbcMetaData().getTables(), con, new java.io.PrintWriter(new java.io.StringWriter()), false);
+            con.close();
+            Db = Database.Get(Url);
+
+            // J7: the objects the queries look for.
+            IObjectScope scope = Scope();
+            scope.Transaction.Begin();
+            object berlin = Activator.CreateInstance(Town, new object[] { "Berlin" });
+            object paris = Activator.CreateInstance(Town, new object[] { "Paris" });
+            scope.Add(Activator.CreateInstance(Member, new object[] { "Smith", 30, berlin, "first" }));
+            scope.Add(Activator.CreateInstance(Member, new object[] { "Smythe", 40, paris, "second" }));
+            scope.Add(Activator.CreateInstance(Member, new object[] { "Jones", 50, berlin, "third" }));
+            scope.Transaction.Commit();
+            scope.Dispose();
+        }
+
+        /// <summary>
+        /// The object scope DatabaseAdapter.GetObjectScope makes.
+        /// </summary>
+        static IObjectScope Scope()
+        {
+            Type ost = typeof(OpenAccess.RT.Metadata.ConfigBuilder).Assembly.GetType("OpenAccess.RT.ObjectScope");
+            ConstructorInfo c = ost.GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(com.valvirel.spi.ExtendedPersistenceManager), typeof(Database) }, null);
+            return (IObjectScope) c.Invoke(new object[] { Pmf.getPersistenceManager(), Db });
+        }
+
+        static string Names(IEnumerable objects)
+        {
+            ArrayList names = new ArrayList();
+            foreach (object o in objects)
+                names.Add(Member.GetProperty("Name").GetValue(o, null));
+            return string.Join(",", (string[]) names.ToArray(typeof(string)));
+        }
+
+        [Fact]
+        public void OqlQueryWithWhereParameterAndOrderByReturnsTheObjectsInOrder()
+        {
+            IObjectScope scope = Scope();
+            try
+            {
+                scope.Transaction.Begin();
+                IQueryResult r = scope.GetOqlQuery("SELECT * FROM MemberExtent AS x WHERE x.age > $1 ORDER BY x.age DESC").Execute(35);
+                Assert.Equal("Jones,Smythe", Names(r));
+                r = scope.GetOqlQuery("SELECT * FROM MemberExtent AS x WHERE x.town.name = $1 ORDER BY x.name").Execute("Berlin");
+                Assert.Equal("Jones,Smith", Names(r));
+                scope.Transaction.Commit();
+            }
+            finally
+            {
+                scope.Dispose();
+            }
+        }
+
+        [Fact]
+        public void CountAndSqlQueryGiveValues()
+        {
+            IObjectScope scope = Scope();
+            try
+            {
+                scope.Transaction.Begin();
+                IQueryResult count = scope.GetOqlQuery("SELECT COUNT(*) FROM MemberExtent AS x WHERE x.age >= 40").Execute();
+                Assert.Equal(2L, Convert.ToInt64(count[0]));
+                IQueryResult rows = scope.GetSqlQuery("SELECT name FROM member WHERE age < ? ORDER BY name", null, "int maxAge").Execute(45);
+                Assert.Equal(2, rows.Count);
+                Assert.Equal("Smith", rows[0]);
+                scope.Transaction.Commit();
+            }
+            finally
+            {
+                scope.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ExtentEnumeratesEveryObjectOfItsClass()
+        {
+            IObjectScope scope = Scope();
+            try
+            {
+                scope.Transaction.Begin();
+                IExtent extent = OpenAccess.Debug.ExtentHelper.GetExtent(scope, Member);
+                ArrayList names = new ArrayList();
+                foreach (object o in extent)
+                    names.Add(Member.GetProperty("Name").GetValue(o, null));
+                names.Sort();
+                Assert.Equal("Jones,Smith,Smythe", string.Join(",", (string[]) names.ToArray(typeof(string))));
+                scope.Transaction.Commit();
+            }
+            finally
+            {
+                scope.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// A field outside the default fetch group comes with the query's select when the scope's
+        /// fetch plan names its group: a change made in the database after the query is then not
+        /// seen, where without the group the field is read later and the change is.
+        /// </summary>
+        [Fact]
+        public void FetchPlanDecidesWhichFieldsTheFirstSelectReads()
+        {
+            Assert.Equal("first", NotesAfterChange(true));
+            Assert.Equal("changed", NotesAfterChange(false));
+        }
+
+        static string NotesAfterChange(bool withGroup)
+        {
+            IObjectScope scope = Scope();
+            try
+            {
+                if (withGroup)
+                    scope.FetchPlan.Add("withNotes");
+                scope.Transaction.Begin();
+                IQueryResult r = scope.GetOqlQuery("SELECT * FROM MemberExtent AS x WHERE x.name = 'Smith'").Execute();
+                object smith = r[0];
+                OpenAccess.RT.sql.Connection con = OpenAccess.RT.sql.DriverManager.getConnection(Url, AdoDriverTests.User, AdoDriverTests.Password);
+                OpenAccess.RT.sql.Statement s = con.createStatement();
+                s.executeUpdate("UPDATE member SET notes = 'changed' WHERE name = 'Smith'");
+                string notes = (string) Member.GetProperty("Notes").GetValue(smith, null);
+                s.executeUpdate("UPDATE member SET notes = 'first' WHERE name = 'Smith'");
+                con.close();
+                scope.Transaction.Commit();
+                return notes;
+            }
+            finally
+            {
+                scope.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// FetchGroupCollector gathers what a fetch group reaches from a root: the Deep group
+        /// follows the references, the Default one stays with the root.
+        /// </summary>
+        [Fact]
+        public void FetchGroupCollectorFollowsTheGroup()
+        {
+            IObjectScope scope = Scope();
+            try
+            {
+                scope.Transaction.Begin();
+                object smith = scope.GetOqlQuery("SELECT * FROM MemberExtent AS x WHERE x.name = 'Smith'").Execute()[0];
+                ArrayList deep = new ArrayList();
+                foreach (object o in new FetchGroupCollector(FetchGroupCollector.DeepFetchGroup).Collect(smith))
+                    deep.Add(o.GetType().Name);
+                deep.Sort();
+                Assert.Equal("Member,Town", string.Join(",", (string[]) deep.ToArray(typeof(string))));
+                int n = 0;
+                foreach (object o in new FetchGroupCollector(FetchGroupCollector.DefaultFetchGroup).Collect(smith))
+                    n++;
+                Assert.Equal(1, n);
+                scope.Transaction.Commit();
+            }
+            finally
+            {
+                scope.Dispose();
+            }
+        }
+
+        [Fact]
+        public void MalformedOqlGivesTheParseError()
+        {
+            IObjectScope scope = Scope();
+            try
+            {
+                scope.Transaction.Begin();
+                OpenAccess.Exceptions.QueryException e = Assert.Throws<OpenAccess.Exceptions.QueryException>(
+                    () => scope.GetOqlQuery("SELECT * FROMM MemberExtent").Execute());
+                Assert.Contains("line 1:10", e.Message);
+                scope.Transaction.Rollback();
+            }
+            finally
+            {
+                scope.Dispose();
+            }
+        }
+    }
+}
