@@ -937,11 +937,13 @@ namespace com.valvirel.core.metadata
 			ArrayList mtm = new ArrayList();
 			ArrayList detail = new ArrayList();
 			ArrayList req = new ArrayList();
+			ArrayList allRefsHollow = new ArrayList();
 			for (int i = 0; i < cmd.fields.Length; i++)
 			{
 				FieldMetaData f = cmd.fields[i];
 				FetchGroupField fgf = new FetchGroupField(f);
 				all.add(fgf);
+				allRefsHollow.add(f.isRefType() ? new FetchGroupField(f, false, false, false) : fgf);
 				if (f.defaultFetchGroup)
 				{
 					dfg.add(fgf);
@@ -972,7 +974,7 @@ namespace com.valvirel.core.metadata
 			cmd.allColsFetchGroup = addFetchGroup(cmd, FetchGroup.ALL_COLS_NAME, all);
 			addFetchGroup(cmd, FetchGroup.RETRIEVE_NAME, all);
 			addFetchGroup(cmd, FetchGroup.REF_NAME, refs);
-			addFetchGroup(cmd, FetchGroup.RETRIEVE_REFERENCES_HOLLOW_NAME, refs);
+			addFetchGroup(cmd, FetchGroup.RETRIEVE_REFERENCES_HOLLOW_NAME, allRefsHollow);
 			cmd.depFetchGroup = addFetchGroup(cmd, FetchGroup.DEP_NAME, dep);
 			addFetchGroup(cmd, FetchGroup.DEL_NAME, dep);
 			cmd.managedManyToManyFetchGroup = addFetchGroup(cmd, FetchGroup.MANY_TO_MANY_NAME, mtm);

@@ -439,6 +439,27 @@ namespace com.valvirel.core.jdbc.sql {
             return v;
         }
         
+        /// <summary>
+        /// The schema as the base reads it, with the AUTO_INCREMENT columns marked autoinc (the
+        /// driver's column list does not tell them).
+        /// </summary>
+        [com.ms.vjsharp.cor.JavaThrownExceptionsAttribute("1;OpenAccess/RT/sql/SQLException;")]
+        public override java.util.HashMap getDBSchema(OpenAccess.RT.sql.Connection con, com.valvirel.core.jdbc.sql.diff.ControlParams @params) {
+            java.util.HashMap schema = base.getDBSchema(con, @params);
+            OpenAccess.RT.sql.Statement stat = con.createStatement();
+            OpenAccess.RT.sql.ResultSet rs = stat.executeQuery("SELECT TABLE_NAME, COLUMN_NAME FROM information_schema.COLUMNS WHERE TABLE_SCHEMA = DATABASE() AND EXTRA LIKE '%auto_increment%'");
+            while (rs.next()) {
+                com.valvirel.core.jdbc.metadata.JdbcTable t = (com.valvirel.core.jdbc.metadata.JdbcTable)schema.get(rs.getString(1));
+                for (int i = 0; t != null && t.cols != null && i < t.cols.Length; i++) {
+                    if (t.cols[i].name.Equals(rs.getString(2)))
+                        t.cols[i].autoinc = true;
+                }
+            }
+            rs.close();
+            stat.close();
+            return schema;
+        }
+
         [com.ms.vjsharp.cor.JavaThrownExceptionsAttribute("1;OpenAccess/RT/sql/SQLException;")]
         public override bool checkDDL(java.util.ArrayList tables, OpenAccess.RT.sql.Connection con, java.io.PrintWriter errors, java.io.PrintWriter fix, com.valvirel.core.jdbc.sql.diff.ControlParams @params) {
             // Constraint checks are switched off for servers without reference constraints, so the
