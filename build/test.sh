@@ -20,7 +20,7 @@ fi
 RUNNER=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 mono "$RUNNER" "$OUT/Tests/Tests.dll" -noshadow -parallel none 2>&1 | tee /tmp/backend-tests.log
 [ -n "$XVFB" ] && kill $XVFB 2>/dev/null
-SUMMARY=$(grep -E 'Tests  Total: [0-9]+' /tmp/backend-tests.log | tail -1)
+SUMMARY=$(grep -aE 'Tests  Total: [0-9]+' /tmp/backend-tests.log | tail -1)
 TOTAL=$(echo "$SUMMARY" | sed -E 's/.*Total: ([0-9]+).*/\1/')
 ERRORS=$(echo "$SUMMARY" | sed -E 's/.*Errors: ([0-9]+).*/\1/')
 FAILED=$(echo "$SUMMARY" | sed -E 's/.*Failed: ([0-9]+).*/\1/')
