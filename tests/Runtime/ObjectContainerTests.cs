@@ -177,6 +177,37 @@ namespace Tests.Runtime
         }
 
         /// <summary>
+        /// A customer changed offline and meanwhile by another scope: its version has moved on,
+        /// so CopyTo reports the conflict with the optimistic verification error when it verifies,
+        /// and the other scope's change stays.
+        /// </summary>
+        [Fact]
+        public void AConflictingChangeIsReportedAsOptimisticVerificationFailure()
+        {
+            IObjectId id = StoreCustomer("Oc-Conflict");
+            ObjectContainer container = CopyOut(id);
+            IObjectScope other = OpenScope();
+            try
+            {
+                other.Transaction.Begin();
+                Set(other.GetObjectById(id), "Rating", 4);
+                other.Transaction.Commit();
+            }
+            finally
+            {
+                RuntimeDatabase.Close(other);
+            }
+
+            container.Transaction.Begin();
+            Set(container.NamedList("customers")[0], "Rating", 9);
+            container.Transaction.Commit();
+            OpenAccess.Exceptions.OptimisticVerificationException e = Assert.Throws<OpenAccess.Exceptions.OptimisticVerificationException>(
+                () => CopyTo(container, ObjectContainer.Verify.Changed));
+            Assert.Equal(OpenAccessException.Failure.OptimisticVerification, e.Reason);
+            Assert.Equal(new[] { "4" }, Column(RatingRow, Key(id)));
+        }
+
+        /// <summary>
         /// Objects are added and changed in a container only inside its transaction, and the
         /// container is copied to a scope only outside it.
         /// </summary>

@@ -105,6 +105,72 @@ namespace Tests.Engine.Persistence
             scope.Dispose();
         }
 
+        /// <summary>
+        /// Optimistic locking (the data store's default, "version"): two scopes change the same
+        /// customer; the first commit counts the version up, so the second finds the row changed
+        /// meanwhile and fails with the optimistic verification error, its change not written.
+        /// </summary>
+        [Fact]
+        public void TheSecondOfTwoScopesChangingAnObjectFailsOptimisticVerification()
+        {
+            IObjectId[] ids = StoreCustomerWithPurchase("Gus", 2);
+            IObjectScope first = OpenScope();
+            IObjectScope second = OpenScope();
+            first.Transaction.Begin();
+            second.Transaction.Begin();
+            Set(first.GetObjectById(ids[0]), "Rating", 6);
+            Set(second.GetObjectById(ids[0]), "Rating", 7);
+            first.Transaction.Commit();
+            OpenAccess.Exceptions.OptimisticVerificationException e =
+                Assert.Throws<OpenAccess.Exceptions.OptimisticVerificationException>(() => second.Transaction.Commit());
+            Assert.Equal(OpenAccessException.Failure.OptimisticVerification, e.Reason);
+            Assert.Equal(new[] { "6" }, Column(RatingRow, Key(ids[0])));
+            first.Dispose();
+            second.Dispose();
+        }
+
+        /// <summary>Another scope renames the customer and commits.</summary>
+        static void RenameMeanwhile(IObjectId id, string name)
+        {
+            IObjectScope other = OpenScope();
+            other.Transaction.Begin();
+            Set(other.GetObjectById(id), "Name", name);
+            other.Transaction.Commit();
+            other.Dispose();
+        }
+
+        /// <summary>
+        /// The version checked is the one the values were read with: also in a later transaction
+        /// of a scope that kept them after its commit, and for a delete.
+        /// </summary>
+        [Fact]
+        public void TheVersionReadIsCheckedInALaterTransactionAndForADelete()
+        {
+            IObjectId[] ids = StoreCustomerWithPurchase("Hal", 3);
+            IObjectScope scope = OpenScope();
+            scope.Transaction.Begin();
+            object customer = scope.GetObjectById(ids[0]);
+            Set(customer, "Rating", 1);
+            scope.Transaction.Commit();
+            RenameMeanwhile(ids[0], "Other");
+            scope.Transaction.Begin();
+            Set(customer, "Rating", 2);
+            Assert.Throws<OpenAccess.Exceptions.OptimisticVerificationException>(() => scope.Transaction.Commit());
+            scope.Dispose();
+
+            scope = OpenScope();
+            scope.Transaction.Begin();
+            customer = scope.GetObjectById(ids[0]);
+            Assert.Equal("Other", Get(customer, "Name"));
+            RenameMeanwhile(ids[0], "Again");
+            scope.Remove(customer);
+            Assert.Throws<OpenAccess.Exceptions.OptimisticVerificationException>(() => scope.Transaction.Commit());
+            scope.Dispose();
+            Assert.Equal(new[] { "Again" }, Column(CustomerRow, Key(ids[0])));
+            Assert.Equal(new[] { "1" }, Column(RatingRow, Key(ids[0])));
+            Assert.Equal(new[] { Key(ids[1]).ToString() }, Column(OrderRows, Key(ids[0])));
+        }
+
         [Fact]
         public void RollbackLeavesTheRowsAsTheyWere()
         {

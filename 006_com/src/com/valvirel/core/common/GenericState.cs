@@ -263,7 +263,7 @@ namespace com.valvirel.core.common
 		}
 
 		/// <summary>True if every stored field of the group (including inherited ones) is filled.
-		/// Fake fields and fields not stored are not looked at.</summary>
+		/// Fields not stored are not looked at; the version (a fake field) is.</summary>
 		public override bool containsFetchGroup(FetchGroup fetchGroup)
 		{
 			if (fetchGroup == null)
@@ -272,7 +272,7 @@ namespace com.valvirel.core.common
 			for (int i = fields.size() - 1; i >= 0; i--)
 			{
 				FieldMetaData fmd = ((FetchGroupField) fields.get(i)).getFmd();
-				if (fmd.fake || fmd.stateFieldNo < 0 || fmd.stateFieldNo >= filled.Length)
+				if (fmd.stateFieldNo < 0 || fmd.stateFieldNo >= filled.Length)
 					continue;
 				if (!filled[fmd.stateFieldNo])
 					return false;
@@ -286,7 +286,7 @@ namespace com.valvirel.core.common
 			for (int i = 0; i < fields.Length; i++)
 			{
 				FieldMetaData fmd = fields[i].getFmd();
-				if (fmd.fake || fmd.stateFieldNo < 0 || fmd.stateFieldNo >= filled.Length)
+				if (fmd.stateFieldNo < 0 || fmd.stateFieldNo >= filled.Length)
 					continue;
 				if (!filled[fmd.stateFieldNo])
 					return false;
@@ -765,7 +765,7 @@ namespace com.valvirel.core.common
 		}
 
 		/// <summary>A date field gets the time; a number field counts up from its old value
-		/// (a version counter).</summary>
+		/// (a version counter; an int one as java.lang.Integer, as it is read from its column).</summary>
 		private static Object autoSetValue(FieldMetaData fmd, Object before, java.util.Date now)
 		{
 			Type t = fmd.type.ToType();
@@ -773,7 +773,9 @@ namespace com.valvirel.core.common
 				return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(now.getTime()).ToLocalTime();
 			if (t == typeof(java.util.Date))
 				return now;
-			long n = before == null ? 0 : Convert.ToInt64(before);
+			long n = before == null ? 0 : toLong(before);
+			if (t == typeof(int))
+				return new java.lang.Integer((int) (n + 1));
 			return Convert.ChangeType(n + 1, t);
 		}
 

@@ -20,6 +20,8 @@ namespace com.valvirel.core.jdbc
 		public int lockTimeout;
 		/// <summary>The key generator of classes whose mapping names none (valvirel.jdbcKeyGenerator).</summary>
 		public String jdbcKeyGenerator = "HIGHLOW";
+		/// <summary>The optimistic locking of classes whose mapping names none (valvirel.jdbcOptimisticLocking).</summary>
+		public String jdbcOptimisticLocking = "version";
 		/// <summary>Data store overrides of the driver type mappings: JdbcTypeMapping (valvirel.jdbcType.N).</summary>
 		public java.util.ArrayList typeMappings = new java.util.ArrayList();
 		/// <summary>Data store overrides of the driver Java type mappings: JdbcJavaTypeMapping (valvirel.jdbcJavaType.N).</summary>

@@ -33,6 +33,7 @@ namespace com.valvirel.core.jdbc
 			jc.jdbcDisableStatementBatching = ConfigParser.getBoolean(p, "valvirel.jdbcNobatching", false);
 			jc.lockTimeout = ConfigParser.getInt(p, "valvirel.lockTimeout", 0);
 			jc.jdbcKeyGenerator = ConfigParser.getString(p, "valvirel.jdbcKeyGenerator", jc.jdbcKeyGenerator);
+			jc.jdbcOptimisticLocking = ConfigParser.getString(p, "valvirel.jdbcOptimisticLocking", jc.jdbcOptimisticLocking);
 			ConfigParser.getPrefixed(p, MIGRATION_PREFIX, jc.jdbcMigrationControlProps);
 			for (int i = 0; ; i++)
 			{

@@ -313,6 +313,10 @@ namespace com.valvirel.core.jdbc
 			{
 				jc.optimisticLocking = sup.optimisticLocking;
 			}
+			else
+			{
+				jc.optimisticLocking = ((java.lang.Integer)enums.OPTIMISTIC_LOCKING_ENUM.get(jdbcConfig.jdbcOptimisticLocking)).intValue();
+			}
 			if (jc.optimisticLocking == JdbcClass.OPTIMISTIC_LOCKING_CHANGED)
 			{
 				cmd.changedOptimisticLocking = true;

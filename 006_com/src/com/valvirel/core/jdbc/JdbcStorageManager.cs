@@ -274,9 +274,19 @@ namespace com.valvirel.core.jdbc
 
 		private PreparedStatement prepare(String sql)
 		{
+			// a connection that cannot be had is not a fault of the statement: no SQL in its message
+			Connection c;
 			try
 			{
-				return connection().prepareStatement(sql);
+				c = connection();
+			}
+			catch (SQLException e)
+			{
+				throw sqlDriver.mapException(e, e.getMessage(), false);
+			}
+			try
+			{
+				return c.prepareStatement(sql);
 			}
 			catch (SQLException e)
 			{
@@ -554,7 +564,7 @@ namespace com.valvirel.core.jdbc
 			for (int i = 0; i < fields.size(); i++)
 			{
 				FieldMetaData fmd = (FieldMetaData) fields.get(i);
-				if (!fmd.fake && !state.containsField(fmd.stateFieldNo))
+				if (!state.containsField(fmd.stateFieldNo))
 				{
 					return false;
 				}
@@ -618,7 +628,7 @@ namespace com.valvirel.core.jdbc
 			for (int i = 0; i < fields.size(); i++)
 			{
 				FieldMetaData fmd = (FieldMetaData) fields.get(i);
-				if (fmd.fake || !isMainTableField(fmd) || fmd.primaryKey)
+				if (!isMainTableField(fmd) || fmd.primaryKey)
 				{
 					continue;
 				}
@@ -1004,7 +1014,9 @@ namespace com.valvirel.core.jdbc
 				int n = toStore.size();
 				OIDGraph graph = new OIDGraph(toStore.oids, toStore.states, toStore.origStates, n);
 				graph.sort();
-				java.util.Date now = new java.util.Date();
+				// whole seconds: a timestamp for optimistic locking must be read back from its
+				// column as it was written
+				java.util.Date now = new java.util.Date(java.lang.System.currentTimeMillis() / 1000 * 1000);
 				java.util.ArrayList deferred = new java.util.ArrayList();
 				for (int i = 0; i < n; i++)
 				{
@@ -1020,7 +1032,10 @@ namespace com.valvirel.core.jdbc
 					}
 					if (autoSet != null && state.getClassMetaData().hasAutoSetFields)
 					{
-						autoSet.add(oid.getAvailableOID(), state);
+						// the fields set here (version, timestamps) go back to the instance
+						State auto = state.getCopy();
+						auto.clearNonAutoSetFields();
+						autoSet.add(oid, auto);
 					}
 				}
 				for (int i = 0; i < deferred.size(); i++)
@@ -1042,9 +1057,11 @@ namespace com.valvirel.core.jdbc
 				if (toDelete != null)
 				{
 					OID[] deletes = new OID[toDelete.getSize()];
+					java.util.HashMap deleteStates = new java.util.HashMap();
 					for (int i = 0; i < deletes.Length; i++)
 					{
 						deletes[i] = toDelete.getOID(i);
+						deleteStates.put(deletes[i], toDelete.getState(i));
 					}
 					java.util.Arrays.sort(deletes, new DeleteOrder());
 					for (int i = 0; i < deletes.Length; i++)
@@ -1053,7 +1070,7 @@ namespace com.valvirel.core.jdbc
 					}
 					for (int i = 0; i < deletes.Length; i++)
 					{
-						deleteInstance(deletes[i]);
+						deleteInstance(deletes[i], (State) deleteStates.get(deletes[i]));
 					}
 				}
 				return autoSet;
@@ -1115,10 +1132,14 @@ namespace com.valvirel.core.jdbc
 			}
 		}
 
-		/// <summary>Deletes the rows of the instance in the tables of its class.</summary>
-		private void deleteInstance(OID oid)
+		/// <summary>Deletes the rows of the instance in the tables of its class; with the version
+		/// of the state sent with the delete only the row of that version. With optimistic locking
+		/// no row deleted means another transaction got there first.</summary>
+		private void deleteInstance(OID oid, State state)
 		{
 			ClassMetaData cmd = oid.getAvailableClassMetaData();
+			FieldMetaData lockField = cmd.optimisticLockingField;
+			Object version = state == null || lockField == null ? null : state.getOptimisticLockingValue();
 			java.util.ArrayList tables = tablesOf(cmd);
 			for (int t = 0; t < tables.size(); t++)
 			{
@@ -1128,15 +1149,28 @@ namespace com.valvirel.core.jdbc
 				s.append(table.name);
 				s.append(" WHERE ");
 				appendWherePk(s, table);
+				JdbcColumn versionCol = null;
+				if (version != null && ((JdbcField) lockField.storeField).mainTable == table)
+				{
+					versionCol = ((JdbcField) lockField.storeField).mainTableCols[0];
+					s.append(" and ");
+					s.append(versionCol.name);
+					s.append('=');
+					sqlDriver.appendWhereParam(s, versionCol);
+				}
 				String sql = s.ToString();
 				PreparedStatement ps = prepare(sql);
 				try
 				{
-					setKey(ps, 1, oid, table.pk);
-					int count = executeUpdate(ps, sql);
-					if (count == 0 && t == 0 && cmd.optimisticLockingField != null)
+					int index = setKey(ps, 1, oid, table.pk);
+					if (versionCol != null)
 					{
-						throw BindingSupportImpl.getInstance().concurrentUpdate("The row of " + oid.toSString() + " was deleted by another transaction", oid);
+						versionCol.set(ps, index, version);
+					}
+					int count = executeUpdate(ps, sql);
+					if (count == 0 && (t == 0 || versionCol != null) && jdbcClass(cmd).optimisticLocking != JdbcClass.OPTIMISTIC_LOCKING_NONE)
+					{
+						throw BindingSupportImpl.getInstance().concurrentUpdate("The row of " + oid.toSString() + " was updated or deleted by another transaction", oid);
 					}
 				}
 				finally
@@ -1169,8 +1203,48 @@ namespace com.valvirel.core.jdbc
 				{
 					cols.add(pf.mainTableColsForUpdate[i]);
 					values.add(i == 0 ? (Object) target : null);
-					polyRefs.add(i == 0 ? pf : null);
+					polyRefs.add(pf);
 				}
+			}
+
+			/// <summary>Appends " and col=?" for each column that can be compared, " and col
+			/// is null" for a null value (the old values of "changed" optimistic locking); the
+			/// columns of polymorphic references are not compared.</summary>
+			public void appendWhere(CharBuf s, SqlDriver driver)
+			{
+				for (int i = 0; i < cols.size(); i++)
+				{
+					JdbcColumn col = (JdbcColumn) cols.get(i);
+					if (!col.equalityTest || polyRefs.get(i) != null)
+					{
+						continue;
+					}
+					s.append(" and ");
+					s.append(col.name);
+					if (values.get(i) == null)
+					{
+						s.append(" is null");
+					}
+					else
+					{
+						s.append('=');
+						driver.appendWhereParam(s, col);
+					}
+				}
+			}
+
+			/// <summary>Sets the parameters appendWhere added.</summary>
+			public int setWhereParams(PreparedStatement ps, int index)
+			{
+				for (int i = 0; i < cols.size(); i++)
+				{
+					JdbcColumn col = (JdbcColumn) cols.get(i);
+					if (col.equalityTest && polyRefs.get(i) == null && values.get(i) != null)
+					{
+						col.set(ps, index++, values.get(i));
+					}
+				}
+				return index;
 			}
 
 			public int setParams(PreparedStatement ps, int index)
@@ -1205,7 +1279,7 @@ namespace com.valvirel.core.jdbc
 			for (int k = 0; k < count; k++)
 			{
 				FieldMetaData fmd = cmd.stateFields[fieldNos[k]];
-				if (fmd.fake || !isMainTableField(fmd) || fmd.primaryKey && cmd.identityType != IDENTITY_TYPE_APPLICATION)
+				if (!isMainTableField(fmd) || fmd.primaryKey && cmd.identityType != IDENTITY_TYPE_APPLICATION)
 				{
 					continue;
 				}
@@ -1356,7 +1430,9 @@ namespace com.valvirel.core.jdbc
 		/// <summary>
 		/// Updates the changed pass 1 fields of a stored instance, one UPDATE per table. With a
 		/// version field the UPDATE only changes the row if the version is still the one read
-		/// (optimistic check); no row changed then means another transaction got there first.
+		/// and counts it up, also when only collections changed; with "changed" locking only if
+		/// the changed fields still hold their old values (optimistic check). No row changed
+		/// then means another transaction got there first.
 		/// </summary>
 		private void updateInstance(OID oid, State state, State origState, java.util.Date now)
 		{
@@ -1367,7 +1443,7 @@ namespace com.valvirel.core.jdbc
 			{
 				oldVersion = origState.getInternalObjectField(lockField.stateFieldNo);
 			}
-			if (state.containsPass1Fields())
+			if (state.containsPass1Fields() || lockField != null)
 			{
 				state.updateAutoSetFieldsModified(now, origState);
 			}
@@ -1383,6 +1459,12 @@ namespace com.valvirel.core.jdbc
 					continue;
 				}
 				bool versionCheck = oldVersion != null && isMainTableField(lockField) && ((JdbcField) lockField.storeField).mainTable == table;
+				Columns old = null;
+				if (cmd.changedOptimisticLocking && origState != null)
+				{
+					old = new Columns();
+					collectColumns(oid, origState, table, classTable, old, null);
+				}
 				CharBuf s = new CharBuf();
 				s.append("UPDATE ");
 				s.append(table.name);
@@ -1407,6 +1489,10 @@ namespace com.valvirel.core.jdbc
 					s.append('=');
 					sqlDriver.appendWhereParam(s, versionCol);
 				}
+				if (old != null)
+				{
+					old.appendWhere(s, sqlDriver);
+				}
 				String sql = s.ToString();
 				PreparedStatement ps = prepare(sql);
 				try
@@ -1416,6 +1502,10 @@ namespace com.valvirel.core.jdbc
 					if (versionCol != null)
 					{
 						versionCol.set(ps, index, oldVersion);
+					}
+					if (old != null)
+					{
+						old.setWhereParams(ps, index);
 					}
 					int count = executeUpdate(ps, sql);
 					if (count == 0)

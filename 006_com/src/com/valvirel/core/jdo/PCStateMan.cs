@@ -668,6 +668,8 @@ namespace com.valvirel.core.jdo
 				forReadState = null;
 			}
 			origState.clear();
+			// The version read goes with the delete (addForDelete) for the optimistic check.
+			origState.copyOptimisticLockingField(state);
 			state.clear();
 			if (beforeState != null)
 			{
@@ -2119,6 +2121,9 @@ namespace com.valvirel.core.jdo
 			}
 			else
 			{
+				// The version the values were read with: a commit clears origState, the state
+				// keeps it with the values.
+				origState.copyOptimisticLockingField(state);
 				realPM.storeOidStateContainer.add(oid, toStoreState, origState, false);
 			}
 			preparedStatus = 2;
@@ -2142,7 +2147,7 @@ namespace com.valvirel.core.jdo
 			}
 			else
 			{
-				getPm().addForDelete(oid, forReadState);
+				getPm().addForDelete(oid, forReadState != null ? forReadState : origState);
 			}
 			addedForDelete = true;
 		}

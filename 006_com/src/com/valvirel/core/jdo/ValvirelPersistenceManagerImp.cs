@@ -652,7 +652,9 @@ namespace com.valvirel.core.jdo
 					State st = (State) e.getValue();
 					if (st == null)
 						continue;
-					PCStateMan s = cache.getByOID((OID) e.getKey(), false);
+					OID oid = (OID) e.getKey();
+					// a new instance is found by its new OID until the commit gives it the real one
+					PCStateMan s = oid.isNew() ? cache.getByNewObjectOID((NewObjectOID) oid) : cache.getByOID(oid, false);
 					if (s != null)
 						s.updateAutoFields(st);
 				}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Windows.Forms;
 
 using ZenreTra.Sdk.Addin.Config;
@@ -8,14 +9,19 @@ using ZenreTra.Sdk.Addin.Model;
 namespace OpenAccess.Sdk.Addin.Query
 {
 	/// <summary>
-	/// Runs OQL queries against the database of a project's connection and shows their results.
+	/// Runs OQL queries against the database of a project's connection and shows the objects
+	/// they find (their properties in a grid) and the SQL they were run as, or the error of a
+	/// query that fails. The objects are read in a transaction of the browser's own scope,
+	/// which stays open until the next query or until the browser is closed.
 	/// </summary>
 	internal class OQLQueryBrowser : Form
 	{
 		private VAProject project;
 		private TextBox textBoxQuery;
 		private Button buttonExecute;
-		private ListBox listBoxResult;
+		private DataGridView dataGridViewResult;
+		private TextBox textBoxSql;
+		private IObjectScope scope;
 
 		/// <summary>Opens the browser for the project; an project that is not enabled is refused.</summary>
 		public static void StartQueryBrowser(VAProject project)
@@ -37,7 +43,8 @@ namespace OpenAccess.Sdk.Addin.Query
 			project = _project;
 			this.textBoxQuery = new TextBox();
 			this.buttonExecute = new Button();
-			this.listBoxResult = new ListBox();
+			this.dataGridViewResult = new DataGridView();
+			this.textBoxSql = new TextBox();
 			this.SuspendLayout();
 			this.textBoxQuery.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 			this.textBoxQuery.Multiline = true;
@@ -49,14 +56,24 @@ namespace OpenAccess.Sdk.Addin.Query
 			this.buttonExecute.Text = "Execute";
 			this.buttonExecute.Name = "buttonExecute";
 			this.buttonExecute.Click += new EventHandler(this.buttonExecute_Click);
-			this.listBoxResult.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-			this.listBoxResult.Location = new System.Drawing.Point(12, 80);
-			this.listBoxResult.Size = new System.Drawing.Size(563, 300);
-			this.listBoxResult.Name = "listBoxResult";
+			this.dataGridViewResult.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			this.dataGridViewResult.Location = new System.Drawing.Point(12, 80);
+			this.dataGridViewResult.Size = new System.Drawing.Size(563, 230);
+			this.dataGridViewResult.ReadOnly = true;
+			this.dataGridViewResult.AllowUserToAddRows = false;
+			this.dataGridViewResult.Name = "dataGridViewResult";
+			this.textBoxSql.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			this.textBoxSql.Multiline = true;
+			this.textBoxSql.ReadOnly = true;
+			this.textBoxSql.ScrollBars = ScrollBars.Vertical;
+			this.textBoxSql.Location = new System.Drawing.Point(12, 318);
+			this.textBoxSql.Size = new System.Drawing.Size(563, 62);
+			this.textBoxSql.Name = "textBoxSql";
 			this.ClientSize = new System.Drawing.Size(587, 392);
 			this.Controls.Add(this.textBoxQuery);
 			this.Controls.Add(this.buttonExecute);
-			this.Controls.Add(this.listBoxResult);
+			this.Controls.Add(this.dataGridViewResult);
+			this.Controls.Add(this.textBoxSql);
 			this.StartPosition = FormStartPosition.CenterScreen;
 			this.Name = "OQLQueryBrowser";
 			this.Text = "OQL Query Browser - " + project.Name;
@@ -76,27 +93,42 @@ namespace OpenAccess.Sdk.Addin.Query
 
 		private void buttonExecute_Click(object sender, EventArgs e)
 		{
-			listBoxResult.Items.Clear();
-			IObjectScope scope = null;
+			dataGridViewResult.DataSource = null;
+			textBoxSql.Text = "";
 			try
 			{
-				// the project's persistent classes come from its build output
-				System.Reflection.Assembly.LoadFrom(project.GetFinalAssemblyName());
-				scope = Database.Get(GetConnectionString()).GetObjectScope();
+				if (scope == null)
+				{
+					// the project's persistent classes come from its build output
+					System.Reflection.Assembly.LoadFrom(project.GetFinalAssemblyName());
+					scope = Database.Get(GetConnectionString()).GetObjectScope();
+				}
+				if (scope.Transaction.IsActive)
+					scope.Transaction.Rollback();
 				scope.Transaction.Begin();
-				foreach (object o in scope.GetOqlQuery(textBoxQuery.Text).Execute())
-					listBoxResult.Items.Add(o == null ? "null" : o.ToString());
-				scope.Transaction.Commit();
+				IQuery query = scope.GetOqlQuery(textBoxQuery.Text);
+				ArrayList objects = new ArrayList();
+				foreach (object o in query.Execute())
+					objects.Add(o);
+				textBoxSql.Text = query.BackendQuery;
+				dataGridViewResult.DataSource = objects;
 			}
 			catch (Exception ex)
 			{
-				listBoxResult.Items.Add(ex.Message);
+				textBoxSql.Text = ex.Message;
 			}
-			finally
+		}
+
+		protected override void OnClosed(EventArgs e)
+		{
+			if (scope != null)
 			{
-				if (scope != null)
-					scope.Dispose();
+				if (scope.Transaction.IsActive)
+					scope.Transaction.Rollback();
+				scope.Dispose();
+				scope = null;
 			}
+			base.OnClosed(e);
 		}
 	}
 }

@@ -229,20 +229,21 @@ namespace OpenAccess.Sdk.Addin.VSAddin
         /// </summary>
         public override string GetInstallationDir()
         {            
-            // The result is always lower-cased. For example, a dll in "C:\X\Sdk\DotNet20\a.dll"
-            // gives "c:\x".
+            // The folder names are matched in any case, and the path keeps its case (a file
+            // system that tells cases apart needs it). For example, a dll in
+            // "C:\X\Sdk\DotNet20\a.dll" gives "C:\X".
             string result = "";
             try
             {
                 FileInfo info = new FileInfo(Assembly.GetExecutingAssembly().Location);
-                result = info.Directory.ToString().ToLower().Replace(@"\sdk\dotnet20", "");
+                result = System.Text.RegularExpressions.Regex.Replace(info.Directory.ToString(), @"\\sdk\\dotnet20", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                 // When the "\sdk\dotnet20" replace changed nothing, "\bin" is removed instead. For
-                // example, "C:\X\Enterprise\bin" gives "c:\x\enterprise". String.Replace removes
-                // every occurrence, not just the last one.
-                if (result == info.Directory.ToString().ToLower()) 
+                // example, "C:\X\Enterprise\bin" gives "C:\X\Enterprise". Every occurrence is
+                // removed, not just the last one.
+                if (result == info.Directory.ToString()) 
                 {
                     // => backup when the dll is not located in "\\Sdk\\DotNet20" but directly in the installation like "\\Enterprise" without the SDK
-                    result = info.Directory.ToString().ToLower().Replace(@"\bin", "");                   
+                    result = System.Text.RegularExpressions.Regex.Replace(info.Directory.ToString(), @"\\bin", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);                   
                 }
             }
             catch (System.Exception)

@@ -21,6 +21,8 @@ namespace ZenreTra.Sdk.Addin.Core
     private const string SEP = ":";  // nested type separator
     private EnvDTE._DTE myDTE;
     private string propertyEnhancing;
+    /// <summary>Each project's { output file, enhancing, referenced files }, see ReadProjects.</summary>
+    private ArrayList projects;
     private AppDomain parentDomain;
     [NonSerialized]
     private AssemblyBuilder assembly;
@@ -29,6 +31,7 @@ namespace ZenreTra.Sdk.Addin.Core
     private static ArrayList retVal;
     private static IDictionary cachedCreatedTypes;
     private static ArrayList cachedHelperTypeNames;
+    private static ArrayList cachedWebMethods;
     private Hashtable name2PairInstanceGetter = new Hashtable();
     /// <summary>
     /// Wrapper da Class.forName
@@ -58,6 +61,14 @@ namespace ZenreTra.Sdk.Addin.Core
       return (string[])cachedHelperTypeNames.ToArray(typeof(string));
     }
 
+    /// <summary>The web methods ("Type.Method") of the solution's binaries.</summary>
+    public static ArrayList GetWebMethods()
+    {
+      if (cachedWebMethods != null && TryCache()) return new ArrayList(cachedWebMethods);
+      Initialize();
+      return cachedWebMethods == null ? null : new ArrayList(cachedWebMethods);
+    }
+
     /// <summary>
     /// Loads the solution's binaries in a throwaway domain so they can be unloaded afterwards and
     /// rebuilt files are not locked; the proxy types themselves are emitted back in this domain
@@ -71,7 +82,8 @@ namespace ZenreTra.Sdk.Addin.Core
       AppDomainSetup setup = new AppDomainSetup();
 
       setup.LoaderOptimization = LoaderOptimization.SingleDomain;
-      string baseString = Path.GetDirectoryName(typeof(DesignTimeHelper).Assembly.CodeBase);
+      // the add-in's folder (its file path: a CodeBase URL is a path only on Windows, as "file:\")
+      string baseString = Path.GetDirectoryName(typeof(DesignTimeHelper).Assembly.Location);
       string tempDir = baseString.Replace(@"file:\", "");
       setup.ApplicationBase = tempDir;
       // Shares this domain's configuration so binding redirects also apply inside the helper
@@ -96,6 +108,7 @@ namespace ZenreTra.Sdk.Addin.Core
         myDesignTimeHelper.myDTE = BaseAddin.GetDTE();
         myDesignTimeHelper.propertyEnhancing = BaseAddin.TheAddin.GetProjectExtenderPropertyFullname("Enhancing");
         myDesignTimeHelper.parentDomain = AppDomain.CurrentDomain;
+        myDesignTimeHelper.ReadProjects();
         // DoWork runs on the copy in the helper domain and hands its results back through static
         // callbacks into this domain, which fill retVal and cachedHelperTypeNames.
         helperDomain.DoCallBack(new CrossAppDomainDelegate(myDesignTimeHelper.DoWork));
@@ -182,15 +195,13 @@ namespace ZenreTra.Sdk.Addin.Core
     }
 
     /// <summary>
-    /// Called in the context of the isolated AppDomain that holds the loaded target assemblies and
-    /// processes all targets. 
+    /// Reads the solution in the IDE's domain: for each project its output file, whether it is
+    /// enhanced and the files it references. Only these paths go to the helper domain, the IDE's
+    /// objects stay in their own.
     /// </summary>
-    public void DoWork()
+    private void ReadProjects()
     {
-      ArrayList descriptions = new ArrayList();
-      ArrayList assemblies = new ArrayList();
-      ArrayList contexts = new ArrayList();
-      ArrayList helperTypeNames = new ArrayList();
+      projects = new ArrayList();
       VASolution solution = VASolution.GetSolution(myDTE);
 
       foreach (EnvDTE.Project p in solution.DteSolution.Projects)
@@ -217,27 +228,17 @@ namespace ZenreTra.Sdk.Addin.Core
             }
           }
 
-          // load schema assembly
-          Assembly schemaAssem = null;
+          string pathToBinary;
           try
           {
             string path = va.GetProjectProperty("FullPath");
             string outPath = (string)p.ConfigurationManager.ActiveConfiguration.Properties.Item("OutputPath").Value;
             string binary = va.GetProjectProperty("OutputFileName");
-            string pathToBinary = path + outPath + binary;
-            // Failing to load a project's output skips the whole project, including its referenced
-            // assemblies.
-            schemaAssem = Assembly.LoadFrom(pathToBinary);
+            pathToBinary = path + outPath + binary;
           }
           catch { continue; }
 
-          // Only enhanced project outputs are scanned for persistent classes, but every loaded
-          // output is searched for scope providers below.
-          if (enhancing && !assemblies.Contains(schemaAssem))
-            assemblies.Add(schemaAssem);
-          if (!contexts.Contains(schemaAssem)) contexts.Add(schemaAssem);
-
-          // add assemblies for class definition lookup
+          ArrayList references = new ArrayList();
           foreach (string assmPath in BuildEventHandler.GetReferencedAssemblies(va))
           {
             // These runtime libraries are already loaded, so loading them again from the project's
@@ -246,11 +247,54 @@ namespace ZenreTra.Sdk.Addin.Core
               && !assmPath.EndsWith("OpenAccess.20.dll") // these libraries are already loaded
               )
             {
-              Assembly referencedAssm = Assembly.LoadFrom(assmPath);
-              if (!assemblies.Contains(referencedAssm))
-                assemblies.Add(referencedAssm);
+              references.Add(assmPath);
             }
           }
+          projects.Add(new object[] { pathToBinary, enhancing, references });
+        }
+      }
+      // the IDE's objects do not cross into the helper domain
+      myDTE = null;
+    }
+
+    /// <summary>
+    /// Called in the context of the isolated AppDomain that holds the loaded target assemblies and
+    /// processes all targets. 
+    /// </summary>
+    public void DoWork()
+    {
+      ArrayList descriptions = new ArrayList();
+      ArrayList assemblies = new ArrayList();
+      ArrayList contexts = new ArrayList();
+      ArrayList helperTypeNames = new ArrayList();
+      ArrayList webMethods = new ArrayList();
+      foreach (object[] project in projects)
+      {
+        string pathToBinary = (string)project[0];
+        bool enhancing = (bool)project[1];
+
+        // load schema assembly
+        Assembly schemaAssem = null;
+        try
+        {
+          // Failing to load a project's output skips the whole project, including its referenced
+          // assemblies.
+          schemaAssem = Assembly.LoadFrom(pathToBinary);
+        }
+        catch { continue; }
+
+        // Only enhanced project outputs are scanned for persistent classes, but every loaded
+        // output is searched for scope providers below.
+        if (enhancing && !assemblies.Contains(schemaAssem))
+          assemblies.Add(schemaAssem);
+        if (!contexts.Contains(schemaAssem)) contexts.Add(schemaAssem);
+
+        // add assemblies for class definition lookup
+        foreach (string assmPath in (ArrayList)project[2])
+        {
+          Assembly referencedAssm = Assembly.LoadFrom(assmPath);
+          if (!assemblies.Contains(referencedAssm))
+            assemblies.Add(referencedAssm);
         }
       }
 
@@ -301,11 +345,21 @@ namespace ZenreTra.Sdk.Addin.Core
           {
             helperTypeNames.Add(ctype.FullName);
           }
+          // methods a web service offers (WebMethodAttribute, matched by name)
+          foreach (MethodInfo method in ctype.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
+          {
+            foreach (object attribute in method.GetCustomAttributes(false))
+            {
+              if (attribute.GetType().Name == "WebMethodAttribute")
+                webMethods.Add(ctype.FullName + "." + method.Name);
+            }
+          }
         }
       }
       // Both callbacks run synchronously in the parent domain before DoWork returns.
       ReturnResult("ProvideResult1", descriptions);
       ReturnResult("ProvideResult2", helperTypeNames);
+      ReturnResult("ProvideResult3", webMethods);
     }
 
     private bool IsEnhanced(Assembly asm)
@@ -367,6 +421,16 @@ namespace ZenreTra.Sdk.Addin.Core
     public static void ProvideResult2(object result)
     {
       cachedHelperTypeNames = (ArrayList)result;
+    }
+
+    /// <summary>
+    /// Get and store canned result object.  Must be static to be compatible with
+    /// the ResultContainer's call back mechanism. 
+    /// </summary>
+    /// <param name="result">The result object.</param>
+    public static void ProvideResult3(object result)
+    {
+      cachedWebMethods = (ArrayList)result;
     }
 
     private void StartNewAssembly()

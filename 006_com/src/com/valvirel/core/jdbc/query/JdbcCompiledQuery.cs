@@ -134,7 +134,7 @@ namespace com.valvirel.core.jdbc.query
 			{
 				FieldMetaData fmd = fields[i];
 				JdbcField jf = fmd.storeField as JdbcField;
-				if (fmd.fake || fmd.primaryKey || jf == null || jf.mainTableCols == null || !fmd.classMetaData.isAncestorOrSelf(this.cmd))
+				if (fmd.primaryKey || jf == null || jf.mainTableCols == null || !fmd.classMetaData.isAncestorOrSelf(this.cmd))
 				{
 					continue;
 				}

@@ -90,6 +90,7 @@ namespace OpenAccess.Sdk.Addin.Wizards.DataForm
 				ComboBox classes = new ComboBox();
 				Button ok = new Button();
 				Button cancel = new Button();
+				classes.Name = "comboBoxClass";
 				classes.DropDownStyle = ComboBoxStyle.DropDownList;
 				classes.Items.AddRange(names.ToArray());
 				classes.SelectedIndex = 0;

@@ -30,6 +30,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
                 return;
             this.field = _field;
             DisposeControls();
+            labelColumnName.Text = field.getJdbcColumn() != null ? field.getJdbcColumn().name : "";
             textBoxFieldNameWrapper = new MdTextBox(textBoxFieldName, field.getName(), this, "SetFieldName");
             checkPrimaryKeyWrapper = new MdCheckBox(checkBoxPrimaryKey, field.isPk(), field, "setPk");
             checkVersionWrapper = new MdCheckBox(checkBoxVersion, field.isVersion(), this, "SetVersion");

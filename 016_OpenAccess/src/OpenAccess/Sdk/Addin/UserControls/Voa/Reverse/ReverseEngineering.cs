@@ -287,7 +287,8 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
         /// <returns></returns>
         public static TreeGenModel MakeTreeModel(ReverseProperties props)
         {
-            // make sure this gets loaded, so that the code generation can find the package
+            // make sure this gets loaded, so that the code generation can find the package (the
+            // ADO.NET drivers, which the runtime otherwise loads only by name)
             string suffix = typeof(ReverseEngineering).Assembly.FullName;
             // The full name reads "Name, Version=…, Culture=…, PublicKeyToken=…". The part from
             // the first comma is reused so the loaded assembly has the same version, culture and
@@ -301,7 +302,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
             {
                 suffix = suffix.Substring(comma);
             }
-            Assembly.Load("OpenAccess.MSSQLServer.20" + suffix);
+            Assembly.Load("OpenAccess.Adonet" + suffix);
 
             TreeGenModel model = new TreeGenModel();
             model.setLanguage(props.Lang);
@@ -351,7 +352,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
                     String asFile = class2file(name, "." + props.Lang);
                     try
                     {
-                        File.Delete(props.SourceDir + "\\" + asFile);
+                        File.Delete(Path.Combine(props.SourceDir, asFile));
                     }
                     catch (System.Exception)
                     {
@@ -359,7 +360,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
                         {
                             errStr += "\r\n";
                         }
-                        errStr += "Unable to delete File: " + props.SourceDir + "\\" + asFile;
+                        errStr += "Unable to delete File: " + Path.Combine(props.SourceDir, asFile);
                     }
                 }
             }
@@ -379,7 +380,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
                 StreamWriter outputFile = null;
                 try
                 {
-                    outputFile = new StreamWriter(props.SourceDir + "\\" + clazz.getName() + "." + props.Lang);
+                    outputFile = new StreamWriter(Path.Combine(props.SourceDir, clazz.getName() + "." + props.Lang));
                     outputFile.Write(code);
                 }
                 catch (System.Exception)
@@ -388,7 +389,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
                     {
                         errStr += "\r\n";
                     }
-                    errStr += "Unable to create File: " + props.SourceDir + "\\" + clazz.getName() + "." + props.Lang;
+                    errStr += "Unable to create File: " + Path.Combine(props.SourceDir, clazz.getName() + "." + props.Lang);
                 }
                 finally
                 {
@@ -512,9 +513,9 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
                     StreamWriter outputFile = null;
                     try
                     {
-                        // SourceDir is joined here without a separator, so it must end with one,
-                        // as the result of Path.GetTempPath does.
-                        outputFile = new StreamWriter(props.SourceDir + clazz.getName() + "." + props.Lang);
+                        // SourceDir may end with a separator (as the result of Path.GetTempPath
+                        // does) or not (as given on the command line).
+                        outputFile = new StreamWriter(Path.Combine(props.SourceDir, clazz.getName() + "." + props.Lang));
                         outputFile.Write(code);
                     }
                     catch (System.Exception exception)
@@ -541,6 +542,11 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
             }
             catch (System.Exception ex)
             {
+                // Without the dialogs (-gui-) the error goes to the caller, the command line.
+                if (!props.Gui)
+                {
+                    throw;
+                }
                 bool msgBoxOutput = true;
                 String msg;
                 Type exceptionType = ex.GetType();

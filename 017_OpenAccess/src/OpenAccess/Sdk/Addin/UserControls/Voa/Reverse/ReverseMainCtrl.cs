@@ -92,8 +92,16 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
       {
         model = value;
         tableTreeView.Nodes.Clear();
+        if (textBoxPackageNameWrapper != null)
+          textBoxPackageNameWrapper.Dispose();
+        textBoxPackageNameWrapper = null;
         if (model != null)
+        {
+          // the namespace of all classes, written back to the model when the box is left
+          textBoxPackageNameWrapper = new MdTextBox(textBoxPackageName, model.getTreeLevel1().getDefaultPackageName(),
+            model.getTreeLevel1(), "setDefaultPackageName");
           FillTreeLevel(null, 1);
+        }
       }
     }
 

@@ -57,6 +57,19 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 		}
 
 		/// <summary>
+		/// Writes the store settings back, as they were taken from the configuration.
+		/// </summary>
+		public virtual void save(PropertySaver pr)
+		{
+			java.util.Iterator i = props.keySet().iterator();
+			while (i.hasNext())
+			{
+				String key = (String)i.next();
+				pr.add(key, props.getProperty(key));
+			}
+		}
+
+		/// <summary>
 		/// Reads the type mappings of the configuration, replacing those held.
 		/// </summary>
 		public virtual void loadMappings(java.util.Properties p)
@@ -305,6 +318,14 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 
 		public virtual java.util.List getTypeMappings()
 		{
+			// every type the driver maps is listed, with the project's (maybe empty) mapping of it
+			SqlDriver d = getSqlDriver();
+			JdbcTypeMapping[] a = d == null ? new JdbcTypeMapping[0] : d.getTypeMappings();
+			for (int i = 0; i < a.Length; i++)
+			{
+				if (a[i] != null)
+					getTypeMapping(a[i].getJdbcType(), null);
+			}
 			java.util.List l = new java.util.ArrayList(typeMappings.values());
 			java.util.Collections.sort(l);
 			return l;
@@ -312,6 +333,15 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 
 		public virtual java.util.List getJavaTypeMappings()
 		{
+			// every program type the driver maps is listed, with the project's (maybe empty) mapping of it
+			SqlDriver d = getSqlDriver();
+			java.util.Iterator it = d == null ? new java.util.ArrayList().iterator() : d.getJavaTypeMappings().values().iterator();
+			while (it.hasNext())
+			{
+				JdbcJavaTypeMapping m = (JdbcJavaTypeMapping)it.next();
+				if (m.getJavaType() != null)
+					getJavaTypeMapping(m.getJavaType().getName(), null);
+			}
 			java.util.List l = new java.util.ArrayList(javaTypeMappings.values());
 			java.util.Collections.sort(l);
 			return l;

@@ -753,6 +753,9 @@ private java.io.File getWorkbenchFile(java.io.File prFile) {
     }
     private void saveProps(PropertySaver pr, PropertySaver wb,
             bool forWorkbench) {
+        if (dataStore != null) {
+            dataStore.save(pr);
+        }
     }
 private bool isDisableHyperdriveInWorkbench() {
         bool temp = disableHyperdriveInWorkbench;
