@@ -65,7 +65,7 @@ namespace Tests.Engine.Persistence
 
         static PersistenceModel()
         {
-            Model = Assembly.LoadFrom(EnhancerBehindLicenceCheck.EnhancedModel(Source));
+            Model = Assembly.LoadFrom(EnhancerBehindLicenceCheck.EnhancedModel(Source, "PmModel"));
             Url = AdoDriverTests.Url(Db) + ";User=" + AdoDriverTests.User + ";Password=" + AdoDriverTests.Password;
             AdoDriverTests.LoadDriver();
             Sql(AdoDriverTests.Database, "DROP DATABASE IF EXISTS " + Db);
@@ -229,15 +229,15 @@ namespace Tests.Engine.Persistence
         }
 
         /// <summary>
-        /// PmModel.dll compiled from the source and rewritten by the enhancer in a domain of its own,
-        /// so that the unenhanced classes are never loaded in this one.
+        /// The assembly (name.dll) compiled from the source and rewritten by the enhancer in a domain
+        /// of its own, so that the unenhanced classes are never loaded in this one.
         /// </summary>
-        internal static string EnhancedModel(string source)
+        internal static string EnhancedModel(string source, string name)
         {
             string dir = Path.Combine(Path.GetTempPath(), "pm-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             CompilerParameters p = new CompilerParameters();
-            p.OutputAssembly = Path.Combine(dir, "PmModel.dll");
+            p.OutputAssembly = Path.Combine(dir, name + ".dll");
             p.ReferencedAssemblies.Add("System.dll");
             p.ReferencedAssemblies.Add(typeof(PersistentAttribute).Assembly.Location);
             CompilerResults r = new CSharpCodeProvider().CompileAssemblyFromSource(p, source);

@@ -1,9 +1,7 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Collections;
 using System.IO;
 using System.Reflection;
-using Microsoft.CSharp;
 using OpenAccess;
 using OpenAccess.RT;
 using Tests.Engine.Ado;
@@ -47,52 +45,6 @@ namespace QSample {
   }
 }";
 
-        /// <summary>
-        /// The enhancer run as Enhancer.ConsoleRun runs it, after its licence check.
-        /// </summary>
-        class BehindLicenceCheck : ZenreTra.Sdk.Enhancer.Enhancer
-        {
-            internal BehindLicenceCheck(string assembly)
-            {
-                InitParams(assembly, null, null, null, 1, false, true, false, new ArrayList());
-            }
-
-            protected override void _CrossDomainRun(ZenreTra.Sdk.Enhancer.AssemblyLoader assemblyLoader)
-            {
-                inAssemblyFileName = MakeTempFilename(outAssemblyFileName);
-                pdbOutFileName = Path.ChangeExtension(outAssemblyFileName, "pdb");
-                pdbFileName = MakeTempFilename(pdbOutFileName);
-                CheckReferencedAssemblies();
-                CopyFilesForEnhancment();
-                Assembly inAssembly = Assembly.LoadFrom(inAssemblyFileName);
-                CheckRaldeVexVersion(inAssembly);
-                instanceErrors.InputAssembly = inAssembly;
-                assemblyLoader.StartResolveHandler();
-                try
-                {
-                    DeleteFile(outAssemblyFileName);
-                    DeleteFile(pdbOutFileName);
-                    EnhanceAssembly(inAssembly, outAssemblyFileName, assemblyLoader, verboseMode, "no-licence");
-                }
-                finally
-                {
-                    assemblyLoader.StopResolveHandler();
-                }
-            }
-        }
-
-        /// <summary>
-        /// Runs in the enhancer's own domain; a class of its own, so the domain does not run the
-        /// static setup of the tests again.
-        /// </summary>
-        static class Enhancing
-        {
-            internal static void Enhance()
-            {
-                new BehindLicenceCheck((string) AppDomain.CurrentDomain.GetData("file")).CrossDomainRun();
-            }
-        }
-
         static readonly Assembly Model;
         static readonly Type Member, Town;
         static readonly PersistenceManagerFactory Pmf;
@@ -101,22 +53,7 @@ namespace QSample {
 
         static OqlScopeTests()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "query-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            CompilerParameters p = new CompilerParameters();
-            p.OutputAssembly = Path.Combine(dir, "QSample.dll");
-            p.ReferencedAssemblies.Add("System.dll");
-            p.ReferencedAssemblies.Add(typeof(PersistentAttribute).Assembly.Location);
-            CompilerResults r = new CSharpCodeProvider().CompileAssemblyFromSource(p, Source);
-            if (r.Errors.HasErrors)
-                throw new InvalidOperationException(r.Errors[0].ToString());
-            AppDomainSetup setup = new AppDomainSetup();
-            setup.ApplicationBase = Path.GetDirectoryName(new Uri(typeof(OqlScopeTests).Assembly.CodeBase).LocalPath);
-            AppDomain d = AppDomain.CreateDomain("enhance", null, setup);
-            d.SetData("file", p.OutputAssembly);
-            d.DoCallBack(Enhancing.Enhance);
-            AppDomain.Unload(d);
-            Model = Assembly.LoadFrom(p.OutputAssembly);
+            Model = Assembly.LoadFrom(Tests.Engine.Persistence.EnhancerBehindLicenceCheck.EnhancedModel(Source, "QSample"));
             Member = Model.GetType("QSample.Member");
             Town = Model.GetType("QSample.Town");
 
