@@ -170,19 +170,12 @@ namespace OpenAccess.RT.Adonet2Generic.Impl {
 
         #region Metadata
 
-        /// <summary>
-        /// A null pattern matches everything.
-        /// </summary>
-        private static string Pattern(string p) {
-            return p == null ? "%" : p;
-        }
-
         public ResultSet GetTables(ConnectionImp conImp, string catalog, string schemaPattern, string tableNamePattern, string[] types) {
             ArrayList rows = IADOFactoryHelper.ReadRows(this, conImp,
                 "SELECT OWNER, TABLE_NAME, 'TABLE' FROM ALL_TABLES WHERE OWNER LIKE :p0 AND TABLE_NAME LIKE :p1" +
                 " UNION ALL SELECT OWNER, VIEW_NAME, 'VIEW' FROM ALL_VIEWS WHERE OWNER LIKE :p2 AND VIEW_NAME LIKE :p3" +
                 " ORDER BY 3, 1, 2",
-                new object[] { Pattern(schemaPattern), Pattern(tableNamePattern), Pattern(schemaPattern), Pattern(tableNamePattern) });
+                new object[] { IADOFactoryHelper.Pattern(schemaPattern), IADOFactoryHelper.Pattern(tableNamePattern), IADOFactoryHelper.Pattern(schemaPattern), IADOFactoryHelper.Pattern(tableNamePattern) });
             InMemoryResultSetImp result = new InMemoryResultSetImp();
             result.SetColumnNamesAndTypes(new string[] { "TABLE_CAT", "TABLE_SCHEM", "TABLE_NAME", "TABLE_TYPE", "REMARKS" },
                 new int[] { Types.VARCHAR, Types.VARCHAR, Types.VARCHAR, Types.VARCHAR, Types.VARCHAR });
@@ -200,7 +193,7 @@ namespace OpenAccess.RT.Adonet2Generic.Impl {
                 "SELECT OWNER, TABLE_NAME, COLUMN_NAME, DATA_TYPE, DATA_LENGTH, DATA_PRECISION, DATA_SCALE, NULLABLE, COLUMN_ID" +
                 " FROM ALL_TAB_COLUMNS WHERE OWNER LIKE :p0 AND TABLE_NAME LIKE :p1 AND COLUMN_NAME LIKE :p2" +
                 " ORDER BY OWNER, TABLE_NAME, COLUMN_ID",
-                new object[] { Pattern(schemaPattern), Pattern(tableName), Pattern(columnNamePattern) });
+                new object[] { IADOFactoryHelper.Pattern(schemaPattern), IADOFactoryHelper.Pattern(tableName), IADOFactoryHelper.Pattern(columnNamePattern) });
             InMemoryResultSetImp result = new InMemoryResultSetImp();
             result.SetColumnNamesAndTypes(new string[] { "TABLE_CAT", "TABLE_SCHEM", "TABLE_NAME", "COLUMN_NAME", "DATA_TYPE",
                     "TYPE_NAME", "COLUMN_SIZE", "BUFFER_LENGTH", "DECIMAL_DIGITS", "NUM_PREC_RADIX", "NULLABLE", "REMARKS",
@@ -257,7 +250,7 @@ namespace OpenAccess.RT.Adonet2Generic.Impl {
                 "SELECT c.OWNER, c.TABLE_NAME, cc.COLUMN_NAME, cc.POSITION, c.CONSTRAINT_NAME" +
                 " FROM ALL_CONSTRAINTS c JOIN ALL_CONS_COLUMNS cc ON cc.OWNER = c.OWNER AND cc.CONSTRAINT_NAME = c.CONSTRAINT_NAME" +
                 " WHERE c.CONSTRAINT_TYPE = 'P' AND c.TABLE_NAME = :p0 AND c.OWNER LIKE :p1 ORDER BY cc.COLUMN_NAME",
-                new object[] { table, Pattern(schema) });
+                new object[] { table, IADOFactoryHelper.Pattern(schema) });
             InMemoryResultSetImp result = new InMemoryResultSetImp();
             result.SetColumnNamesAndTypes(new string[] { "TABLE_CAT", "TABLE_SCHEM", "TABLE_NAME", "COLUMN_NAME", "KEY_SEQ", "PK_NAME" },
                 new int[] { Types.CHAR, Types.CHAR, Types.CHAR, Types.CHAR, Types.SMALLINT, Types.CHAR });
@@ -275,7 +268,7 @@ namespace OpenAccess.RT.Adonet2Generic.Impl {
                 "SELECT i.TABLE_OWNER, i.TABLE_NAME, i.UNIQUENESS, i.INDEX_NAME, ic.COLUMN_POSITION, ic.COLUMN_NAME, ic.DESCEND" +
                 " FROM ALL_INDEXES i JOIN ALL_IND_COLUMNS ic ON ic.INDEX_OWNER = i.OWNER AND ic.INDEX_NAME = i.INDEX_NAME" +
                 " WHERE i.TABLE_NAME = :p0 AND i.TABLE_OWNER LIKE :p1 ORDER BY i.UNIQUENESS DESC, i.INDEX_NAME, ic.COLUMN_POSITION",
-                new object[] { table, Pattern(schema) });
+                new object[] { table, IADOFactoryHelper.Pattern(schema) });
             InMemoryResultSetImp result = new InMemoryResultSetImp();
             result.SetColumnNamesAndTypes(new string[] { "TABLE_CAT", "TABLE_SCHEM", "TABLE_NAME", "NON_UNIQUE", "INDEX_QUALIFIER", "INDEX_NAME", "TYPE",
                     "ORDINAL_POSITION", "COLUMN_NAME", "ASC_OR_DESC", "CARDINALITY", "PAGES", "FILTER_CONDITION" },
@@ -303,7 +296,7 @@ namespace OpenAccess.RT.Adonet2Generic.Impl {
                 " JOIN ALL_CONS_COLUMNS pc ON pc.OWNER = p.OWNER AND pc.CONSTRAINT_NAME = p.CONSTRAINT_NAME AND pc.POSITION = fc.POSITION" +
                 " WHERE f.CONSTRAINT_TYPE = 'R' AND f.TABLE_NAME = :p0 AND f.OWNER LIKE :p1" +
                 " ORDER BY p.OWNER, p.TABLE_NAME, f.CONSTRAINT_NAME, fc.POSITION",
-                new object[] { table, Pattern(schema) });
+                new object[] { table, IADOFactoryHelper.Pattern(schema) });
             InMemoryResultSetImp result = new InMemoryResultSetImp();
             result.SetColumnNamesAndTypes(new string[] { "PKTABLE_CAT", "PKTABLE_SCHEM", "PKTABLE_NAME", "PKCOLUMN_NAME",
                     "FKTABLE_CAT", "FKTABLE_SCHEM", "FKTABLE_NAME", "FKCOLUMN_NAME", "KEY_SEQ", "UPDATE_RULE", "DELETE_RULE",

@@ -177,35 +177,32 @@ namespace OpenAccess.RT.Adonet2Generic.Impl
 
 		public void commit()
 		{
-			if (transaction == null)
-				return;
-			try
-			{
-				CloseReaders();
-				if (Trace.Enabled)
-					Trace.WriteLine(transaction, AdoEvent.TXNCOMMIT);
-				transaction.Commit();
-			}
-			catch (Exception e)
-			{
-				throw factory.MapException(e);
-			}
-			finally
-			{
-				EndTransaction();
-			}
+			EndTransaction(true);
 		}
 
 		public void rollback()
 		{
-			if (transaction == null)
+			EndTransaction(false);
+		}
+
+		/// <summary>
+		/// Commits or rolls back the open transaction, if there is one, after finishing its readers;
+		/// the transaction is disposed of either way.
+		/// </summary>
+		private void EndTransaction(bool commit)
+		{
+			IDbTransaction t = transaction;
+			if (t == null)
 				return;
 			try
 			{
 				CloseReaders();
 				if (Trace.Enabled)
-					Trace.WriteLine(transaction, AdoEvent.TXNROLLBACK);
-				transaction.Rollback();
+					Trace.WriteLine(t, commit ? AdoEvent.TXNCOMMIT : AdoEvent.TXNROLLBACK);
+				if (commit)
+					t.Commit();
+				else
+					t.Rollback();
 			}
 			catch (Exception e)
 			{
@@ -213,20 +210,14 @@ namespace OpenAccess.RT.Adonet2Generic.Impl
 			}
 			finally
 			{
-				EndTransaction();
-			}
-		}
-
-		private void EndTransaction()
-		{
-			IDbTransaction t = transaction;
-			transaction = null;
-			try
-			{
-				t.Dispose();
-			}
-			catch (Exception)
-			{
+				transaction = null;
+				try
+				{
+					t.Dispose();
+				}
+				catch (Exception)
+				{
+				}
 			}
 		}
 

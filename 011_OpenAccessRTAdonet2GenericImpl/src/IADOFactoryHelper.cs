@@ -23,6 +23,14 @@ namespace OpenAccess.RT.Adonet2Generic.Impl
 		}
 
 		/// <summary>
+		/// A null metadata pattern matches everything.
+		/// </summary>
+		internal static String Pattern(String p)
+		{
+			return p == null ? "%" : p;
+		}
+
+		/// <summary>
 		/// Runs a metadata query on the connection, in its current transaction, with the values bound
 		/// as text parameters under the factory's own parameter names, and returns every row, a
 		/// database null as null.

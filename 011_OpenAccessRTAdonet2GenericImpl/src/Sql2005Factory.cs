@@ -193,21 +193,13 @@ namespace OpenAccess.RT.Adonet2Generic.Impl
 
 		#region Metadata
 
-		/// <summary>
-		/// A null pattern matches everything.
-		/// </summary>
-		private static String Pattern(String p)
-		{
-			return p == null ? "%" : p;
-		}
-
 		public ResultSet GetTables(ConnectionImp conImp, String catalog, String schemaPattern, String tableNamePattern, String[] types)
 		{
 			ArrayList rows = IADOFactoryHelper.ReadRows(this, conImp,
 				"SELECT TABLE_CATALOG, TABLE_SCHEMA, TABLE_NAME, CASE TABLE_TYPE WHEN 'BASE TABLE' THEN 'TABLE' ELSE TABLE_TYPE END" +
 				" FROM INFORMATION_SCHEMA.TABLES WHERE (@p0 IS NULL OR TABLE_CATALOG = @p0) AND TABLE_SCHEMA LIKE @p1 AND TABLE_NAME LIKE @p2" +
 				" ORDER BY 4, TABLE_SCHEMA, TABLE_NAME",
-				new object[] { catalog, Pattern(schemaPattern), Pattern(tableNamePattern) });
+				new object[] { catalog, IADOFactoryHelper.Pattern(schemaPattern), IADOFactoryHelper.Pattern(tableNamePattern) });
 			InMemoryResultSetImp result = new InMemoryResultSetImp();
 			result.SetColumnNamesAndTypes(new String[] { "TABLE_CAT", "TABLE_SCHEM", "TABLE_NAME", "TABLE_TYPE", "REMARKS" },
 				new int[] { Types.VARCHAR, Types.VARCHAR, Types.VARCHAR, Types.VARCHAR, Types.VARCHAR });
@@ -229,7 +221,7 @@ namespace OpenAccess.RT.Adonet2Generic.Impl
 				" IS_NULLABLE, COLUMN_DEFAULT, ORDINAL_POSITION" +
 				" FROM INFORMATION_SCHEMA.COLUMNS WHERE (@p0 IS NULL OR TABLE_CATALOG = @p0) AND TABLE_SCHEMA LIKE @p1" +
 				" AND TABLE_NAME LIKE @p2 AND COLUMN_NAME LIKE @p3 ORDER BY TABLE_SCHEMA, TABLE_NAME, ORDINAL_POSITION",
-				new object[] { catalog, Pattern(schemaPattern), Pattern(tableName), Pattern(columnNamePattern) });
+				new object[] { catalog, IADOFactoryHelper.Pattern(schemaPattern), IADOFactoryHelper.Pattern(tableName), IADOFactoryHelper.Pattern(columnNamePattern) });
 			InMemoryResultSetImp result = new InMemoryResultSetImp();
 			result.SetColumnNamesAndTypes(new String[] { "TABLE_CAT", "TABLE_SCHEM", "TABLE_NAME", "COLUMN_NAME", "DATA_TYPE",
 					"TYPE_NAME", "COLUMN_SIZE", "BUFFER_LENGTH", "DECIMAL_DIGITS", "NUM_PREC_RADIX", "NULLABLE", "REMARKS",

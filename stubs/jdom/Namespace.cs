@@ -1,5 +1,5 @@
 // Stand-in for JDOM (org.jdom.Namespace), the Java XML object model, which no registry serves
-// for .NET. Implemented over System.Xml for what the callers call.
+// for .NET.
 namespace org.jdom
 {
 	/// <summary>

@@ -173,45 +173,18 @@ namespace Tests.Enhancer
         }
 
         /// <summary>
-        /// The steps _CrossDomainRun takes once the licence is accepted, in its order, with the
-        /// enhanced licence string replaced by one that cannot verify (none can be made here).
+        /// The steps _CrossDomainRun takes once the licence is accepted (see EnhancerBehindLicenceCheck),
+        /// checking that the copy it reads is not enhanced yet.
         /// </summary>
-        class BehindLicenceCheck : ZenreTra.Sdk.Enhancer.Enhancer
+        class BehindLicenceCheck : Tests.Engine.Persistence.EnhancerBehindLicenceCheck
         {
-            internal const string Secret = "no-licence";
-
-            internal BehindLicenceCheck(string assembly)
+            internal BehindLicenceCheck(string assembly) : base(assembly)
             {
-                InitParams(assembly, null, null, null, 1, false, true, false, new ArrayList());
             }
 
-            protected override void _CrossDomainRun(AssemblyLoader assemblyLoader)
+            protected override void InputLoaded(Assembly inAssembly)
             {
-                inAssemblyFileName = MakeTempFilename(outAssemblyFileName);
-                pdbOutFileName = Path.ChangeExtension(outAssemblyFileName, "pdb");
-                pdbFileName = MakeTempFilename(pdbOutFileName);
-                CheckReferencedAssemblies();
-                CopyFilesForEnhancment();
-                Assembly inAssembly = Assembly.LoadFrom(inAssemblyFileName);
-                CheckRaldeVexVersion(inAssembly);
                 Assert.False(OpenAccess.SPI.ConfigCollector.IsEnhanced(inAssembly, false));
-                instanceErrors.InputAssembly = inAssembly;
-                assemblyLoader.StartResolveHandler();
-                try
-                {
-                    DeleteFile(outAssemblyFileName);
-                    DeleteFile(pdbOutFileName);
-                    EnhanceAssembly(inAssembly, outAssemblyFileName, assemblyLoader, verboseMode, Secret);
-                }
-                finally
-                {
-                    assemblyLoader.StopResolveHandler();
-                }
-            }
-
-            internal int Errors
-            {
-                get { return enhancerResult; }
             }
         }
 

@@ -19,12 +19,6 @@ namespace Tests.Runtime
         static readonly Type Customer = Model.GetType("PmModel.Customer");
         const string NameRow = "SELECT name FROM customer WHERE customer_id = ?";
 
-        static long KeyOf(object oid)
-        {
-            string s = oid.ToString();
-            return long.Parse(s.Substring(s.LastIndexOf('-') + 1));
-        }
-
         [Fact]
         public void ObjectIsMadePersistentQueriedAndDeleted()
         {
@@ -39,7 +33,7 @@ namespace Tests.Runtime
                 Assert.True(Helper.isNew(c));
                 tx.commit();
                 object oid = Helper.getObjectId(c);
-                Assert.Equal(new[] { "Low-A" }, Column(NameRow, KeyOf(oid)));
+                Assert.Equal(new[] { "Low-A" }, Column(NameRow, Key(oid)));
 
                 tx.begin();
                 Query q = pm.newQuery("org.odmg.OQL", "SELECT * FROM CustomerExtent AS c WHERE c.name = $1");
@@ -54,7 +48,7 @@ namespace Tests.Runtime
                 pm.deletePersistent(c);
                 Assert.True(Helper.isDeleted(c));
                 tx.commit();
-                Assert.Empty(Column(NameRow, KeyOf(oid)));
+                Assert.Empty(Column(NameRow, Key(oid)));
             }
             finally
             {

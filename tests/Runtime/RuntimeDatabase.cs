@@ -24,7 +24,7 @@ namespace Tests.Runtime
         /// The URL of the persistence tests' database, written in another order, so that the
         /// registry hands out a Database of its own.
         /// </summary>
-        internal static readonly string Url = AdoDriverTests.Url("backend_pm") + ";Password=" + AdoDriverTests.Password + ";User=" + AdoDriverTests.User;
+        internal static readonly string Url = AdoDriverTests.Url(Db) + ";Password=" + AdoDriverTests.Password + ";User=" + AdoDriverTests.User;
 
         /// <summary>
         /// The properties of the factory behind the persistence tests' scopes: the URL's and the
@@ -32,15 +32,7 @@ namespace Tests.Runtime
         /// </summary>
         internal static java.util.Properties ModelProperties()
         {
-            IObjectScope scope = OpenScope();
-            try
-            {
-                return ((OpenAccess.SPI.IExtendedObjectScope)scope).ExtendedPersistenceManager.getPersistenceManagerFactory().getProperties();
-            }
-            finally
-            {
-                scope.Dispose();
-            }
+            return Factory.getProperties();
         }
 
         internal static Database Open(Database db)
@@ -49,10 +41,7 @@ namespace Tests.Runtime
             if (adapter.IsOpened)
                 return db;
             java.util.Properties pmfProps = (java.util.Properties)typeof(DatabaseAdapter).GetField("pmfProps", Private).GetValue(adapter);
-            OpenAccess.Config.Sql.ConnectionString cs = new OpenAccess.Config.Sql.ConnectionString(adapter.ConnectionURL);
-            java.util.Properties config = new java.util.Properties();
-            OpenAccess.Config.ConfigManager.SetDefaultGenieProperties(config, cs);
-            config.put("OpenAccess.RT.option.ConnectionURL", adapter.ConnectionURL);
+            java.util.Properties config = UrlProperties(adapter.ConnectionURL);
             for (java.util.Enumeration keys = config.keys(); keys.hasMoreElements();)
             {
                 string key = (string)keys.nextElement();
@@ -60,7 +49,6 @@ namespace Tests.Runtime
                     pmfProps.setProperty(key, config.getProperty(key));
             }
             pmfProps.put("roots", ModelProperties().get("roots"));
-            DatabaseAdapter.LoadAssembly(cs);
             pmfProps.put("OpenAccess.RT.option.IgnoreCache", "true");
             typeof(DatabaseAdapter).GetField("pmf", Private).SetValue(adapter, Helper.getPersistenceManagerFactory(pmfProps));
             return db;
@@ -69,7 +57,7 @@ namespace Tests.Runtime
         /// <summary>The connections open on the model's database (the runtime does not pool in the driver).</summary>
         internal static int ServerConnections()
         {
-            Connection con = DriverManager.getConnection(AdoDriverTests.Url(AdoDriverTests.Database), AdoDriverTests.User, AdoDriverTests.Password);
+            Connection con = AdoDriverTests.Connect(AdoDriverTests.Database);
             try
             {
                 Statement s = con.createStatement();
@@ -89,7 +77,7 @@ namespace Tests.Runtime
         /// <summary>An update made behind the runtime's back.</summary>
         internal static void Update(string sql, params long[] values)
         {
-            Connection con = DriverManager.getConnection(AdoDriverTests.Url("backend_pm"), AdoDriverTests.User, AdoDriverTests.Password);
+            Connection con = AdoDriverTests.Connect(Db);
             try
             {
                 PreparedStatement ps = con.prepareStatement(sql);

@@ -1,7 +1,7 @@
-// The sample project the IDE host stand-in opens (its files are written from here): Sample, with a
-// persistent class Person, its App.config naming the connection SampleConnection, and a
-// reference to the library SampleModel (a persistent class Address and its own openaccess
-// configuration, embedded as app.config). Building it is the host's part, done with the C#
+// Stands in for a user's project in the IDE: the sample project the host stand-in opens (its files
+// are written from here): Sample, with a persistent class Person, its App.config naming the
+// connection SampleConnection, and a reference to the library SampleModel (a persistent class
+// Address and its own openaccess configuration, embedded as app.config). Building it is the host's part, done with the C#
 // compiler the framework provides. See HostProxy.cs.
 using System;
 using System.CodeDom.Compiler;

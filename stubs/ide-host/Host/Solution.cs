@@ -454,7 +454,7 @@ namespace IdeHost
 
 	public class TextPointStandIn : StandIn
 	{
-		private TextDocumentStandIn document;
+		protected TextDocumentStandIn document;
 		public bool AtEnd;
 
 		public TextPointStandIn(TextDocumentStandIn _document, bool atEnd)
@@ -481,11 +481,8 @@ namespace IdeHost
 
 	public class EditPointStandIn : TextPointStandIn
 	{
-		private TextDocumentStandIn document;
-
 		public EditPointStandIn(TextDocumentStandIn _document, bool atEnd) : base(_document, atEnd)
 		{
-			document = _document;
 		}
 
 		public override Type[] Interfaces

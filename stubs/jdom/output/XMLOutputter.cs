@@ -44,12 +44,7 @@ namespace org.jdom.output
 
 		public virtual void output(Document doc, java.io.OutputStream @out)
 		{
-			string s = outputString(doc);
-			byte[] b = System.Text.Encoding.GetEncoding(format.encoding).GetBytes(s);
-			sbyte[] sb = new sbyte[b.Length];
-			System.Buffer.BlockCopy(b, 0, sb, 0, b.Length);
-			@out.write(sb);
-			@out.flush();
+			write(outputString(doc), @out);
 		}
 
 		public virtual void output(Document doc, java.io.Writer @out)
@@ -60,17 +55,22 @@ namespace org.jdom.output
 
 		public virtual void output(Element e, java.io.OutputStream @out)
 		{
-			string s = outputString(e);
-			byte[] b = System.Text.Encoding.GetEncoding(format.encoding).GetBytes(s);
-			sbyte[] sb = new sbyte[b.Length];
-			System.Buffer.BlockCopy(b, 0, sb, 0, b.Length);
-			@out.write(sb);
-			@out.flush();
+			write(outputString(e), @out);
 		}
 
 		public virtual void output(Element e, java.io.Writer @out)
 		{
 			@out.write(outputString(e));
+			@out.flush();
+		}
+
+		/// <summary>Writes the text to the stream in the format's encoding.</summary>
+		private void write(string s, java.io.OutputStream @out)
+		{
+			byte[] b = System.Text.Encoding.GetEncoding(format.encoding).GetBytes(s);
+			sbyte[] sb = new sbyte[b.Length];
+			System.Buffer.BlockCopy(b, 0, sb, 0, b.Length);
+			@out.write(sb);
 			@out.flush();
 		}
 

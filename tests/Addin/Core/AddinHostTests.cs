@@ -1,11 +1,11 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Xml;
 using EnvDTE;
 using IdeHost;
 using OpenAccess.Sdk.Addin.VSAddin;
 using Xunit;
+using static Tests.Addin.Forms.FormsHost;
 
 namespace Tests.Addin.Core
 {
@@ -19,44 +19,7 @@ namespace Tests.Addin.Core
     [Collection("Addin host")]
     public class AddinHostTests
     {
-        const string Prefix = "OpenAccess.Sdk.Addin.VSAddin.OpenAccessAddin80.";
-        static readonly Host host = new Host();
-        /// <summary>The sample projects written by a test, removed when it disconnects.</summary>
-        static readonly ArrayList sampleDirs = new ArrayList();
-
-        static AddinHostTests()
-        {
-            host.LogWriter = null;
-        }
-
-        static OpenAccessAddin80 Connect()
-        {
-            OpenAccessAddin80 addin = new OpenAccessAddin80();
-            host.Connect(addin, new AddInStandIn(Prefix.TrimEnd('.')));
-            return addin;
-        }
-
-        static SampleProject OpenSample()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "addintest-" + Guid.NewGuid().ToString("N").Substring(0, 8));
-            string connection = Environment.GetEnvironmentVariable("BACKEND_MYSQL");
-            SampleProject sample = SampleProject.Create(dir, connection != null ? connection : "Server=localhost;Database=addintest;Uid=test");
-            sampleDirs.Add(dir);
-            host.OpenSolution(Path.Combine(dir, "Sample.sln"), new ProjectStandIn[] { sample.Project });
-            return sample;
-        }
-
-        static void Disconnect(OpenAccessAddin80 addin)
-        {
-            host.CloseSolution();
-            host.Disconnect(addin);
-            foreach (string dir in sampleDirs)
-            {
-                if (Directory.Exists(dir))
-                    Directory.Delete(dir, true);
-            }
-            sampleDirs.Clear();
-        }
+        static readonly Host host = Tests.Addin.Forms.FormsHost.Host;
 
         static bool Enabled(OpenAccessAddin80 addin, string command)
         {
@@ -130,7 +93,7 @@ namespace Tests.Addin.Core
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample();
+                    SampleProject sample = OpenSample(null, false);
                     Assert.True(Enabled(addin, "UpdateConfigReferences"));
                     Assert.True(host.Exec(addin, Prefix + "UpdateConfigReferences"));
 
@@ -157,7 +120,7 @@ namespace Tests.Addin.Core
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample();
+                    SampleProject sample = OpenSample(null, false);
                     sample.Project.ProjectGlobals.Values.Remove("OpenAccess_Enhancing");
                     string before = File.ReadAllText(sample.ConfigFile);
 
@@ -181,7 +144,7 @@ namespace Tests.Addin.Core
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample();
+                    SampleProject sample = OpenSample(null, false);
                     sample.Build();
                     host.Events.Build.RaiseProjectBuild(sample.Project.UniqueName, "Debug", "Any CPU", true);
 
@@ -206,7 +169,7 @@ namespace Tests.Addin.Core
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample();
+                    SampleProject sample = OpenSample(null, false);
                     host.Events.Build.RaiseProjectBuild(sample.Project.UniqueName, "Debug", "Any CPU", false);
                     sample.SetSetting("Enhancing", "false");
                     host.Events.Build.RaiseProjectBuild(sample.Project.UniqueName, "Debug", "Any CPU", true);
@@ -230,7 +193,7 @@ namespace Tests.Addin.Core
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample();
+                    SampleProject sample = OpenSample(null, false);
                     sample.SetSetting("UpdateDatabase", "false");
                     host.Exec(addin, Prefix + "DatabaseCreate");
                     Assert.NotNull(DialogsContaining(watcher, "'Update Database' property of \"Sample\" project set to False"));
@@ -249,23 +212,16 @@ namespace Tests.Addin.Core
         [Fact]
         public void CreateDatabaseMakesTheSchema_UpdateDatabaseMigratesIt()
         {
-            string env = Environment.GetEnvironmentVariable("BACKEND_MYSQL");
-            if (env == null)
-                throw new InvalidOperationException("BACKEND_MYSQL is not set (build/mariadb.sh prints it).");
-            System.Data.Common.DbConnectionStringBuilder cs = new System.Data.Common.DbConnectionStringBuilder();
-            cs.ConnectionString = env;
-            cs["Database"] = "addintest" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            string database = (string)cs["Database"];
+            string env = Connection(null);
+            string database = "addintest" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
             using (DialogWatcher watcher = new DialogWatcher(host))
             {
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    string dir = Path.Combine(Path.GetTempPath(), "addintest-" + Guid.NewGuid().ToString("N").Substring(0, 8));
-                    SampleProject sample = SampleProject.Create(dir, cs.ConnectionString);
-                    sampleDirs.Add(dir);
-                    host.OpenSolution(Path.Combine(dir, "Sample.sln"), new ProjectStandIn[] { sample.Project });
+                    SampleProject sample = OpenSample(database, false);
+                    string dir = sample.Dir;
                     sample.Build();
 
                     host.Exec(addin, Prefix + "DatabaseCreate");

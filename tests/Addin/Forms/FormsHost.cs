@@ -12,18 +12,19 @@ using OpenAccess.Sdk.Addin.VSAddin;
 namespace Tests.Addin.Forms
 {
     /// <summary>
-    /// The add-in under the host stand-in, as tests/Addin/Core/AddinHostTests.cs runs it: the
-    /// add-in keeps the first host it is given for the process, so these tests use that one. A
-    /// sample project is opened on a database of MariaDB (BACKEND_MYSQL, build/mariadb.sh).
+    /// The add-in under the host stand-in: the add-in keeps the first host it is given for the
+    /// process, so all the add-in tests (tests/Addin/Core too) share this one. A sample project
+    /// is opened on a database of MariaDB (BACKEND_MYSQL, build/mariadb.sh).
     /// </summary>
     internal static class FormsHost
     {
         internal const string Prefix = "OpenAccess.Sdk.Addin.VSAddin.OpenAccessAddin80.";
+        internal static readonly Host Host = new Host();
         static readonly ArrayList dirs = new ArrayList();
 
-        internal static Host Host
+        static FormsHost()
         {
-            get { return (Host)typeof(Tests.Addin.Core.AddinHostTests).GetField("host", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
+            Host.LogWriter = null;
         }
 
         internal static OpenAccessAddin80 Connect()

@@ -46,10 +46,31 @@ namespace Tests.Engine.Ado
             return (Driver) Assembly.Load("OpenAccess.Adonet").CreateInstance(driverName);
         }
 
-        static Connection Connect()
+        internal static Connection Connect(string db)
         {
             LoadDriver();
-            return DriverManager.getConnection(Url(Database), User, Password);
+            return DriverManager.getConnection(Url(db), User, Password);
+        }
+
+        internal static void Sql(string db, string sql)
+        {
+            Connection con = Connect(db);
+            try
+            {
+                Statement s = con.createStatement();
+                s.execute(sql);
+                s.close();
+            }
+            finally
+            {
+                con.close();
+            }
+        }
+
+        internal static void FreshDatabase(string db)
+        {
+            Sql(Database, "DROP DATABASE IF EXISTS " + db);
+            Sql(Database, "CREATE DATABASE " + db);
         }
 
         static void Recreate(Statement s, string table, string columns)
@@ -61,7 +82,7 @@ namespace Tests.Engine.Ado
         [Fact]
         public void PreparedStatementsWriteAndReadStringsNumbersDatesDecimalsNullsAndBlobs()
         {
-            Connection con = Connect();
+            Connection con = Connect(Database);
             try
             {
                 Statement s = con.createStatement();
@@ -124,7 +145,7 @@ namespace Tests.Engine.Ado
         [Fact]
         public void MetaDataListsTablesColumnsKeysAndIndexes()
         {
-            Connection con = Connect();
+            Connection con = Connect(Database);
             try
             {
                 Statement s = con.createStatement();
@@ -189,7 +210,7 @@ namespace Tests.Engine.Ado
         [Fact]
         public void CommitKeepsAndRollbackUndoesTheWork()
         {
-            Connection con = Connect();
+            Connection con = Connect(Database);
             try
             {
                 Statement s = con.createStatement();
@@ -233,7 +254,7 @@ namespace Tests.Engine.Ado
         [Fact]
         public void ExecuteOfAnInsertGivesTheGeneratedKey()
         {
-            Connection con = Connect();
+            Connection con = Connect(Database);
             try
             {
                 Recreate(con.createStatement(), "ado_auto", "id INT NOT NULL AUTO_INCREMENT PRIMARY KEY, note VARCHAR(10)");
@@ -259,7 +280,7 @@ namespace Tests.Engine.Ado
         [Fact]
         public void PreparedParameterRefusesAValueOfAnotherType()
         {
-            Connection con = Connect();
+            Connection con = Connect(Database);
             try
             {
                 PreparedStatement ps = con.prepareStatement("SELECT ? + 1");

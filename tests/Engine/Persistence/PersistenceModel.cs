@@ -23,7 +23,7 @@ namespace Tests.Engine.Persistence
     /// </summary>
     internal static class PersistenceModel
     {
-        const string Db = "backend_pm";
+        internal const string Db = "backend_pm";
 
         const string Source =
             "using OpenAccess;\n" +
@@ -59,7 +59,7 @@ namespace Tests.Engine.Persistence
             "}\n";
 
         internal static readonly Assembly Model;
-        static readonly PersistenceManagerFactory Factory;
+        internal static readonly PersistenceManagerFactory Factory;
         static readonly Database Database;
         static readonly string Url;
 
@@ -67,9 +67,7 @@ namespace Tests.Engine.Persistence
         {
             Model = Assembly.LoadFrom(EnhancerBehindLicenceCheck.EnhancedModel(Source, "PmModel"));
             Url = AdoDriverTests.Url(Db) + ";User=" + AdoDriverTests.User + ";Password=" + AdoDriverTests.Password;
-            AdoDriverTests.LoadDriver();
-            Sql(AdoDriverTests.Database, "DROP DATABASE IF EXISTS " + Db);
-            Sql(AdoDriverTests.Database, "CREATE DATABASE " + Db);
+            AdoDriverTests.FreshDatabase(Db);
 
             Factory = OpenFactory();
             com.valvirel.core.jdbc.JdbcStorageManagerFactory smf =
@@ -100,14 +98,24 @@ namespace Tests.Engine.Persistence
             cc.Collect((OpenAccess.SPI.IConfigBuilder)cb, null, false);
             object root = cbType.GetProperty("Root", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cb, null);
 
-            OpenAccess.Config.Sql.ConnectionString cs = new OpenAccess.Config.Sql.ConnectionString(Url);
-            java.util.Properties props = new java.util.Properties();
-            OpenAccess.Config.ConfigManager.SetDefaultGenieProperties(props, cs);
-            props.put("OpenAccess.RT.option.ConnectionURL", Url);
+            java.util.Properties props = UrlProperties(Url);
             props.put("roots", new com.valvirel.core.metadata.parser.JdoRoot[] { (com.valvirel.core.metadata.parser.JdoRoot)root });
-            DatabaseAdapter.LoadAssembly(cs);
             props.put("OpenAccess.RT.option.IgnoreCache", "true");
             return Helper.getPersistenceManagerFactory(props);
+        }
+
+        /// <summary>
+        /// The properties DatabaseAdapter takes from a URL (the defaults of its backend and the URL
+        /// itself), with the driver assembly of the backend loaded.
+        /// </summary>
+        internal static java.util.Properties UrlProperties(string url)
+        {
+            OpenAccess.Config.Sql.ConnectionString cs = new OpenAccess.Config.Sql.ConnectionString(url);
+            java.util.Properties props = new java.util.Properties();
+            OpenAccess.Config.ConfigManager.SetDefaultGenieProperties(props, cs);
+            props.put("OpenAccess.RT.option.ConnectionURL", url);
+            DatabaseAdapter.LoadAssembly(cs);
+            return props;
         }
 
         /// <summary>A new scope as DatabaseAdapter.GetObjectScope makes it.</summary>
@@ -139,30 +147,10 @@ namespace Tests.Engine.Persistence
             return (IList)Get(customer, "Orders");
         }
 
-        static Connection Connect(string db)
-        {
-            return DriverManager.getConnection(AdoDriverTests.Url(db), AdoDriverTests.User, AdoDriverTests.Password);
-        }
-
-        static void Sql(string db, string sql)
-        {
-            Connection con = Connect(db);
-            try
-            {
-                Statement s = con.createStatement();
-                s.executeUpdate(sql);
-                s.close();
-            }
-            finally
-            {
-                con.close();
-            }
-        }
-
         /// <summary>The first column of the rows the query gives for the key, as text.</summary>
         internal static string[] Column(string sql, long key)
         {
-            Connection con = Connect(Db);
+            Connection con = AdoDriverTests.Connect(Db);
             try
             {
                 PreparedStatement ps = con.prepareStatement(sql);
@@ -182,7 +170,7 @@ namespace Tests.Engine.Persistence
         }
 
         /// <summary>The primary key of a stored instance (its object id is "classId-key").</summary>
-        internal static long Key(IObjectId id)
+        internal static long Key(object id)
         {
             string s = id.ToString();
             return long.Parse(s.Substring(s.LastIndexOf('-') + 1));
@@ -209,6 +197,7 @@ namespace Tests.Engine.Persistence
             CopyFilesForEnhancment();
             Assembly inAssembly = Assembly.LoadFrom(inAssemblyFileName);
             CheckRaldeVexVersion(inAssembly);
+            InputLoaded(inAssembly);
             instanceErrors.InputAssembly = inAssembly;
             assemblyLoader.StartResolveHandler();
             try
@@ -221,6 +210,11 @@ namespace Tests.Engine.Persistence
             {
                 assemblyLoader.StopResolveHandler();
             }
+        }
+
+        /// <summary>Called with the copy the enhancer reads, before it is enhanced.</summary>
+        protected virtual void InputLoaded(Assembly inAssembly)
+        {
         }
 
         internal int Errors

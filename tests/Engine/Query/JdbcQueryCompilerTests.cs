@@ -87,8 +87,7 @@ namespace Tests.Engine.Query
 
         static Connection Connect()
         {
-            AdoDriverTests.LoadDriver();
-            Connection con = DriverManager.getConnection(AdoDriverTests.Url(AdoDriverTests.Database), AdoDriverTests.User, AdoDriverTests.Password);
+            Connection con = AdoDriverTests.Connect(AdoDriverTests.Database);
             Statement s = con.createStatement();
             s.executeUpdate("DROP TABLE IF EXISTS q_person");
             s.executeUpdate("DROP TABLE IF EXISTS q_address");

@@ -57,12 +57,7 @@ namespace QSample {
             Member = Model.GetType("QSample.Member");
             Town = Model.GetType("QSample.Town");
 
-            AdoDriverTests.LoadDriver();
-            OpenAccess.RT.sql.Connection con = OpenAccess.RT.sql.DriverManager.getConnection(AdoDriverTests.Url(AdoDriverTests.Database), AdoDriverTests.User, AdoDriverTests.Password);
-            OpenAccess.RT.sql.Statement s = con.createStatement();
-            s.executeUpdate("DROP DATABASE IF EXISTS backend_query");
-            s.executeUpdate("CREATE DATABASE backend_query");
-            con.close();
+            AdoDriverTests.FreshDatabase("backend_query");
             Url = AdoDriverTests.Url("backend_query") + ";User=" + AdoDriverTests.User + ";Password=" + AdoDriverTests.Password;
 
             // DatabaseAdapter.AssertPersistenceManagerFactory, after ConfigCollector's licence check.
@@ -81,7 +76,7 @@ namespace QSample {
             Pmf = com.valvirel.core.jdo.BootstrapPMF.getPersistenceManagerFactory(props);
 
             com.valvirel.core.jdbc.JdbcStorageManagerFactory smf = (com.valvirel.core.jdbc.JdbcStorageManagerFactory) ((com.valvirel.core.jdo.PersistenceManagerFactoryBase) Pmf).innermostSmf;
-            con = OpenAccess.RT.sql.DriverManager.getConnection(Url, AdoDriverTests.User, AdoDriverTests.Password);
+            OpenAccess.RT.sql.Connection con = OpenAccess.RT.sql.DriverManager.getConnection(Url, AdoDriverTests.User, AdoDriverTests.Password);
             smf.getSqlDriver().generateDDL(smf.getJdbcMetaData().getTables(), con, new java.io.PrintWriter(new java.io.StringWriter()), false);
             con.close();
             Db = Database.Get(Url);

@@ -37,44 +37,17 @@ namespace Tests.Engine.Schema
         const string Db = "backend_schema";
         const string Table = "schema_shop_item";
 
-        static Connection Connect(string db)
-        {
-            AdoDriverTests.LoadDriver();
-            return DriverManager.getConnection(AdoDriverTests.Url(db), AdoDriverTests.User, AdoDriverTests.Password);
-        }
-
-        static void Sql(string db, string sql)
-        {
-            Connection con = Connect(db);
-            try
-            {
-                Statement s = con.createStatement();
-                s.execute(sql);
-                s.close();
-            }
-            finally
-            {
-                con.close();
-            }
-        }
-
         static bool Works(string db, string sql)
         {
             try
             {
-                Sql(db, sql);
+                AdoDriverTests.Sql(db, sql);
                 return true;
             }
             catch (Exception)
             {
                 return false;
             }
-        }
-
-        static void FreshDatabase(string db)
-        {
-            Sql(AdoDriverTests.Database, "DROP DATABASE IF EXISTS " + db);
-            Sql(AdoDriverTests.Database, "CREATE DATABASE " + db);
         }
 
         static string OutDir()
@@ -124,7 +97,7 @@ namespace Tests.Engine.Schema
         [Fact]
         public void CreateSchemaWritesTheScriptAndRunsItWithDirect()
         {
-            FreshDatabase(Db);
+            AdoDriverTests.FreshDatabase(Db);
             string script = Create(Db, false, OutDir());
             Assert.Contains("CREATE TABLE " + Table + " (", File.ReadAllText(script));
             Assert.False(Works(Db, "SELECT quantity FROM " + Table));
@@ -136,10 +109,10 @@ namespace Tests.Engine.Schema
         [Fact]
         public void MigrateAddsTheColumnOfANewField()
         {
-            FreshDatabase(Db);
+            AdoDriverTests.FreshDatabase(Db);
             Create(Db, true, OutDir());
             // the table as it was before the class gained the field quantity
-            Sql(Db, "ALTER TABLE " + Table + " DROP COLUMN quantity");
+            AdoDriverTests.Sql(Db, "ALTER TABLE " + Table + " DROP COLUMN quantity");
 
             string script = Adapter().Update(typeof(SchemaToolTests).Assembly, new ArrayList(), Props(Db, true, OutDir()), new SchemaUpdateProperties(), null);
             Assert.Contains("ADD COLUMN quantity", File.ReadAllText(script));
@@ -150,7 +123,7 @@ namespace Tests.Engine.Schema
         public void CreateDatabaseMakesANewDatabase()
         {
             const string newDb = "backend_schema_new";
-            Sql(AdoDriverTests.Database, "DROP DATABASE IF EXISTS " + newDb);
+            AdoDriverTests.Sql(AdoDriverTests.Database, "DROP DATABASE IF EXISTS " + newDb);
             DatabaseCreationProperties props = new DatabaseCreationProperties();
             Adapter().CreateDatabase(typeof(SchemaToolTests).Assembly, new ArrayList(), Props(newDb, true, OutDir()), props, null);
             Assert.False(props.DatabaseExisted);
@@ -170,7 +143,7 @@ namespace Tests.Engine.Schema
         [Fact]
         public void CommandLineCreatesTheSchema()
         {
-            FreshDatabase(Db);
+            AdoDriverTests.FreshDatabase(Db);
             string testDir = Path.GetDirectoryName(typeof(SchemaToolTests).Assembly.Location);
             string exe = Path.Combine(Path.Combine(Path.GetDirectoryName(testDir), "SchemaTool"), "VSchema.exe");
             SchemaProperties p = Props(Db, true, OutDir());

@@ -43,12 +43,30 @@ namespace java.io
 			path = parent != null ? join(parent.path, normalize(child)) : normalize(child);
 		}
 
-		// The path with this platform's separator, without doubled or trailing separators.
-		internal static string platformPath(string p)
+		// The file of that name as a .NET stream (FileInputStream, FileOutputStream); a file that
+		// cannot be opened is a FileNotFoundException, as in Java.
+		internal static System.IO.Stream open(string name, System.IO.FileMode mode, System.IO.FileAccess access, System.IO.FileShare share)
 		{
-			return normalize(p);
+			string path = normalize(name);
+			try
+			{
+				return new System.IO.FileStream(path, mode, access, share);
+			}
+			catch (System.IO.IOException e)
+			{
+				throw new FileNotFoundException(path + " (" + e.Message + ")");
+			}
+			catch (System.UnauthorizedAccessException e)
+			{
+				throw new FileNotFoundException(path + " (" + e.Message + ")");
+			}
+			catch (System.ArgumentException e)
+			{
+				throw new FileNotFoundException(path + " (" + e.Message + ")");
+			}
 		}
 
+		// The path with this platform's separator, without doubled or trailing separators.
 		private static string normalize(string p)
 		{
 			char sep = separatorChar;
@@ -163,8 +181,7 @@ namespace java.io
 			string p = getAbsolutePath();
 			if (!exists())
 				return 0L;
-			System.DateTime t = SysFile.GetLastWriteTimeUtc(p);
-			return (long)(t - new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc)).TotalMilliseconds;
+			return java.util.Date.toMillis(SysFile.GetLastWriteTimeUtc(p));
 		}
 
 		// Makes this directory only when its parent exists, as Java's mkdir does.

@@ -1,11 +1,11 @@
 // Stand-in for the J# class library (vjslib) byte streams of java.io (InputStream, OutputStream,
 // FileInputStream, FileOutputStream, ByteArrayInputStream, ByteArrayOutputStream,
-// DataOutputStream, PrintStream), the interfaces Serializable, Externalizable, DataInput,
-// DataOutput, ObjectInput, ObjectOutput, and the java.io exceptions, which no registry serves.
+// FilterOutputStream, DataOutputStream, PrintStream), the interfaces Serializable, Externalizable,
+// DataInput, DataOutput, ObjectInput, ObjectOutput, and the java.io exceptions, which no registry
+// serves.
 // J# bytes are signed, so byte arrays are sbyte[]; the files and buffers are .NET streams.
 using Stream = System.IO.Stream;
 using MemoryStream = System.IO.MemoryStream;
-using FileStream = System.IO.FileStream;
 using FileMode = System.IO.FileMode;
 using FileAccess = System.IO.FileAccess;
 using FileShare = System.IO.FileShare;
@@ -396,31 +396,11 @@ namespace java.io
 		{
 			if (name == null)
 				throw new java.lang.NullPointerException();
-			file = new NetInputStream(open(File.platformPath(name)));
+			file = new NetInputStream(File.open(name, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
 		}
 
 		public FileInputStream(File file) : this(file.getPath())
 		{
-		}
-
-		private static Stream open(string path)
-		{
-			try
-			{
-				return new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-			}
-			catch (System.IO.IOException e)
-			{
-				throw new FileNotFoundException(path + " (" + e.Message + ")");
-			}
-			catch (System.UnauthorizedAccessException e)
-			{
-				throw new FileNotFoundException(path + " (" + e.Message + ")");
-			}
-			catch (System.ArgumentException e)
-			{
-				throw new FileNotFoundException(path + " (" + e.Message + ")");
-			}
 		}
 
 		public override int read() { return file.read(); }
@@ -442,23 +422,7 @@ namespace java.io
 		{
 			if (name == null)
 				throw new java.lang.NullPointerException();
-			string path = File.platformPath(name);
-			try
-			{
-				file = new NetOutputStream(new FileStream(path, append ? FileMode.Append : FileMode.Create, FileAccess.Write, FileShare.Read));
-			}
-			catch (System.IO.IOException e)
-			{
-				throw new FileNotFoundException(path + " (" + e.Message + ")");
-			}
-			catch (System.UnauthorizedAccessException e)
-			{
-				throw new FileNotFoundException(path + " (" + e.Message + ")");
-			}
-			catch (System.ArgumentException e)
-			{
-				throw new FileNotFoundException(path + " (" + e.Message + ")");
-			}
+			file = new NetOutputStream(File.open(name, append ? FileMode.Append : FileMode.Create, FileAccess.Write, FileShare.Read));
 		}
 
 		public FileOutputStream(File file) : this(file.getPath(), false)

@@ -56,11 +56,9 @@ namespace java.lang
 			return o == null ? 0 : global::System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(o);
 		}
 
-		private static readonly global::System.DateTime Epoch = new global::System.DateTime(1970, 1, 1, 0, 0, 0, global::System.DateTimeKind.Utc);
-
 		public static long currentTimeMillis()
 		{
-			return (long)(global::System.DateTime.UtcNow - Epoch).TotalMilliseconds;
+			return java.util.Date.toMillis(global::System.DateTime.UtcNow);
 		}
 
 		public static java.util.Properties getProperties()

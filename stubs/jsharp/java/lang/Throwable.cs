@@ -242,10 +242,7 @@ namespace java.lang
 		public NoSuchMethodException() : base() { }
 		public NoSuchMethodException(string message) : base(message) { }
 	}
-}
 
-namespace java.lang
-{
 	public class ArrayStoreException : RuntimeException
 	{
 		public ArrayStoreException() : base() { }

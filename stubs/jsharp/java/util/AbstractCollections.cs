@@ -1,6 +1,7 @@
 // Stand-in for the J# class library (vjslib) types java.util.AbstractCollection, AbstractList,
 // AbstractSet, AbstractMap and the java.util exceptions, which no registry serves. The bases give
-// Java's default behaviour over the few members a subclass supplies, as in the JDK.
+// Java's default behaviour over the few members a subclass supplies, as in the JDK; MapSet is the
+// base of HashSet and TreeSet.
 using ObjectImpl = com.ms.vjsharp.lang.ObjectImpl;
 using StringImpl = com.ms.vjsharp.lang.StringImpl;
 
@@ -564,6 +565,62 @@ namespace java.util
 			while (i.hasNext())
 				h = unchecked(h + JavaObjects.hash(i.next()));
 			return h;
+		}
+	}
+
+	// HashSet and TreeSet: the keys of a map whose values are all one marker.
+	[global::System.Serializable]
+	public abstract class MapSet : AbstractSet
+	{
+		internal static readonly object Present = new object();
+
+		internal AbstractMap map;
+
+		internal MapSet(AbstractMap map)
+		{
+			this.map = map;
+		}
+
+		public override Iterator iterator()
+		{
+			return map.keySet().iterator();
+		}
+
+		public override int size()
+		{
+			return map.size();
+		}
+
+		public override bool isEmpty()
+		{
+			return map.isEmpty();
+		}
+
+		public override bool contains(object o)
+		{
+			return map.containsKey(o);
+		}
+
+		public override bool add(object o)
+		{
+			return map.put(o, Present) == null;
+		}
+
+		public override bool remove(object o)
+		{
+			return map.remove(o) == Present;
+		}
+
+		public override void clear()
+		{
+			map.clear();
+		}
+
+		public override object MemberwiseClone()
+		{
+			MapSet s = (MapSet)ObjectImpl.clone(this);
+			s.map = (AbstractMap)map.MemberwiseClone();
+			return s;
 		}
 	}
 

@@ -1,6 +1,6 @@
-// Stand-in for the J# class library (vjslib) types java.util.HashMap, HashSet, Dictionary,
-// Hashtable and Properties, which no registry serves. Keys are matched by Equals/GetHashCode
-// (Java's equals/hashCode in J#); HashMap and HashSet take a null key. Iteration runs in insertion
+// Stand-in for the J# class library (vjslib) types java.util.HashMap, HashSet, Dictionary and
+// Hashtable, which no registry serves. Keys are matched by Equals/GetHashCode (Java's
+// equals/hashCode in J#); HashMap and HashSet take a null key. Iteration runs in insertion
 // order (an order Java leaves unspecified), and an iterator fails fast on a change made behind it.
 using ObjectImpl = com.ms.vjsharp.lang.ObjectImpl;
 using EntryDictionary = System.Collections.Generic.Dictionary<object, java.util.HashMap.HashEntry>;
@@ -264,70 +264,21 @@ namespace java.util
 	}
 
 	[global::System.Serializable]
-	public class HashSet : AbstractSet, Set, java.lang.Cloneable, java.io.Serializable
+	public class HashSet : MapSet, Set, java.lang.Cloneable, java.io.Serializable
 	{
-		private static readonly object Present = new object();
-
-		private HashMap map;
-
-		public HashSet()
+		public HashSet() : base(new HashMap())
 		{
-			map = new HashMap();
 		}
 
-		public HashSet(int initialCapacity)
+		public HashSet(int initialCapacity) : base(new HashMap(initialCapacity))
 		{
-			map = new HashMap(initialCapacity);
 		}
 
-		public HashSet(Collection c)
+		public HashSet(Collection c) : base(new HashMap(global::System.Math.Max(2 * c.size(), 11)))
 		{
-			map = new HashMap(global::System.Math.Max(2 * c.size(), 11));
 			Iterator i = c.iterator();
 			while (i.hasNext())
 				map.put(i.next(), Present);
-		}
-
-		public override Iterator iterator()
-		{
-			return map.keySet().iterator();
-		}
-
-		public override int size()
-		{
-			return map.size();
-		}
-
-		public override bool isEmpty()
-		{
-			return map.isEmpty();
-		}
-
-		public override bool contains(object o)
-		{
-			return map.containsKey(o);
-		}
-
-		public override bool add(object o)
-		{
-			return map.put(o, Present) == null;
-		}
-
-		public override bool remove(object o)
-		{
-			return map.remove(o) == Present;
-		}
-
-		public override void clear()
-		{
-			map.clear();
-		}
-
-		public override object MemberwiseClone()
-		{
-			HashSet s = (HashSet)ObjectImpl.clone(this);
-			s.map = (HashMap)map.MemberwiseClone();
-			return s;
 		}
 	}
 

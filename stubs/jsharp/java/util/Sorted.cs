@@ -219,20 +219,14 @@ namespace java.util
 	}
 
 	[global::System.Serializable]
-	public class TreeSet : AbstractSet, SortedSet, java.lang.Cloneable, java.io.Serializable
+	public class TreeSet : MapSet, SortedSet, java.lang.Cloneable, java.io.Serializable
 	{
-		private static readonly object Present = new object();
-
-		private TreeMap map;
-
-		public TreeSet()
+		public TreeSet() : base(new TreeMap())
 		{
-			map = new TreeMap();
 		}
 
-		public TreeSet(Comparator c)
+		public TreeSet(Comparator c) : base(new TreeMap(c))
 		{
-			map = new TreeMap(c);
 		}
 
 		public TreeSet(Collection c) : this()
@@ -245,61 +239,19 @@ namespace java.util
 			addAll(s);
 		}
 
-		public override Iterator iterator()
-		{
-			return map.keySet().iterator();
-		}
-
-		public override int size()
-		{
-			return map.size();
-		}
-
-		public override bool isEmpty()
-		{
-			return map.isEmpty();
-		}
-
-		public override bool contains(object o)
-		{
-			return map.containsKey(o);
-		}
-
-		public override bool add(object o)
-		{
-			return map.put(o, Present) == null;
-		}
-
-		public override bool remove(object o)
-		{
-			return map.remove(o) == Present;
-		}
-
-		public override void clear()
-		{
-			map.clear();
-		}
-
 		public virtual Comparator comparator()
 		{
-			return map.comparator();
+			return ((TreeMap)map).comparator();
 		}
 
 		public virtual object first()
 		{
-			return map.firstKey();
+			return ((TreeMap)map).firstKey();
 		}
 
 		public virtual object last()
 		{
-			return map.lastKey();
-		}
-
-		public override object MemberwiseClone()
-		{
-			TreeSet s = (TreeSet)ObjectImpl.clone(this);
-			s.map = (TreeMap)map.MemberwiseClone();
-			return s;
+			return ((TreeMap)map).lastKey();
 		}
 	}
 }

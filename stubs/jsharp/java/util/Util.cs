@@ -38,12 +38,13 @@ namespace java.util
 		{
 			DateTime local = new DateTime(1900 + year, 1, 1, 0, 0, 0, DateTimeKind.Local)
 				.AddMonths(month).AddDays(date - 1).AddHours(hrs).AddMinutes(min).AddSeconds(sec);
-			fastTime = fromLocal(local);
+			fastTime = toMillis(local);
 		}
 
-		internal static long fromLocal(DateTime local)
+		// Milliseconds since 1970-01-01 UTC of a local or UTC time.
+		internal static long toMillis(DateTime t)
 		{
-			return (long)(local.ToUniversalTime() - Epoch).TotalMilliseconds;
+			return (long)(t.ToUniversalTime() - Epoch).TotalMilliseconds;
 		}
 
 		internal DateTime toLocal()
@@ -102,7 +103,7 @@ namespace java.util
 			DateTime local = new DateTime(1900 + year, 1, 1, 0, 0, 0, DateTimeKind.Local)
 				.AddMonths(month).AddDays(day - 1).AddHours(hours).AddMinutes(minutes).AddSeconds(seconds)
 				.AddMilliseconds(l.Millisecond);
-			fastTime = fromLocal(local);
+			fastTime = toMillis(local);
 		}
 
 		public virtual void setYear(int year)

@@ -480,7 +480,7 @@ namespace OpenAccess.RT.OQL
 						break;
 					}
 					default:
-						return arithmeticExprOrBoolean(_t);
+						return arithmeticExprOrPathDereference(_t);
 				}
 				_t = root.getNextSibling();
 			}
@@ -491,33 +491,6 @@ namespace OpenAccess.RT.OQL
 			}
 			retTree_ = _t;
 			return pathNd;
-		}
-
-		private Node arithmeticExprOrBoolean(AST _t)
-		{
-			switch (_t.Type)
-			{
-				case TOK_AND:
-				case TOK_ANDTHEN:
-				case TOK_OR:
-				case TOK_ORELSE:
-				case TOK_NOT:
-				case EXISTS:
-				case FOR_ALL:
-				case TOK_EQ:
-				case TOK_LE:
-				case TOK_GE:
-				case TOK_NE:
-				case TOK_LT:
-				case TOK_GT:
-				case COMPARISON_MODIFICATOR:
-				case LITERAL_in:
-				case LITERAL_like:
-				case 80:
-					return booleanExpr(_t);
-				default:
-					return arithmeticExpr(_t);
-			}
 		}
 
 		/// <summary>

@@ -122,6 +122,26 @@ namespace java.lang.reflect
 			return r;
 		}
 
+		// Method.invoke and Constructor.newInstance: an exception thrown by the method or
+		// constructor comes as InvocationTargetException.
+		internal static object invoke(MethodBase m, object obj, object[] args)
+		{
+			object[] a = toNet(args, m.GetParameters());
+			try
+			{
+				ConstructorInfo c = m as ConstructorInfo;
+				return c != null ? c.Invoke(a) : m.Invoke(obj, a);
+			}
+			catch (TargetInvocationException e)
+			{
+				throw new InvocationTargetException(e.InnerException);
+			}
+			catch (global::System.ArgumentException e)
+			{
+				throw new java.lang.IllegalArgumentException(e.Message);
+			}
+		}
+
 		internal static java.lang.Class[] parameterTypes(MethodBase m)
 		{
 			ParameterInfo[] ps = m.GetParameters();
@@ -285,25 +305,12 @@ namespace java.lang.reflect
 			return java.lang.Class.FromType(method.DeclaringType);
 		}
 
-		// Method.invoke: arguments unboxed from their Java wrappers, the result boxed into one; an
-		// exception thrown by the method comes as InvocationTargetException.
+		// Method.invoke: arguments unboxed from their Java wrappers, the result boxed into one.
 		public object invoke(object obj, object[] args)
 		{
 			if (!method.IsStatic && obj == null)
 				throw new java.lang.NullPointerException();
-			object[] a = Values.toNet(args, method.GetParameters());
-			try
-			{
-				return Values.toJava(method.Invoke(obj, a));
-			}
-			catch (TargetInvocationException e)
-			{
-				throw new InvocationTargetException(e.InnerException);
-			}
-			catch (global::System.ArgumentException e)
-			{
-				throw new java.lang.IllegalArgumentException(e.Message);
-			}
+			return Values.toJava(Values.invoke(method, obj, args));
 		}
 
 		public override string ToString()
@@ -345,19 +352,7 @@ namespace java.lang.reflect
 		{
 			if (ctor.DeclaringType.IsAbstract)
 				throw new java.lang.InstantiationException(getName());
-			object[] a = Values.toNet(args, ctor.GetParameters());
-			try
-			{
-				return ctor.Invoke(a);
-			}
-			catch (TargetInvocationException e)
-			{
-				throw new InvocationTargetException(e.InnerException);
-			}
-			catch (global::System.ArgumentException e)
-			{
-				throw new java.lang.IllegalArgumentException(e.Message);
-			}
+			return Values.invoke(ctor, null, args);
 		}
 	}
 

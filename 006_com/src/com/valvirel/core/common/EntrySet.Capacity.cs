@@ -12,6 +12,18 @@ namespace com.valvirel.core.common
 		/// </summary>
 		public EntrySet(int initialCapacity, float loadFactor)
 		{
+			int capacity = tableSize(initialCapacity, loadFactor);
+			this.loadFactor = loadFactor;
+			this.threshold = Utilities.floatToInt(capacity * loadFactor);
+			this.m_keyTable = new EntrySet.Entry[capacity];
+			this.initCapacity = capacity;
+		}
+
+		/// <summary>The smallest power of two at or above initialCapacity, at most
+		/// MAXIMUM_CAPACITY (also the table size of LocalPMCache); a negative capacity or a load
+		/// factor that is not positive is refused.</summary>
+		public static int tableSize(int initialCapacity, float loadFactor)
+		{
 			if (initialCapacity < 0)
 				throw new java.lang.IllegalArgumentException("Illegal initial capacity: " + initialCapacity);
 			if (loadFactor <= 0 || float.IsNaN(loadFactor))
@@ -21,10 +33,7 @@ namespace com.valvirel.core.common
 			int capacity = 1;
 			while (capacity < initialCapacity)
 				capacity <<= 1;
-			this.loadFactor = loadFactor;
-			this.threshold = Utilities.floatToInt(capacity * loadFactor);
-			this.m_keyTable = new EntrySet.Entry[capacity];
-			this.initCapacity = capacity;
+			return capacity;
 		}
 	}
 }

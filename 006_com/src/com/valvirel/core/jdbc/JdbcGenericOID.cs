@@ -45,13 +45,6 @@ namespace com.valvirel.core.jdbc
 			return values;
 		}
 
-		private static ClassMetaData top(ClassMetaData c)
-		{
-			while (c.pcSuperMetaData != null)
-				c = c.pcSuperMetaData;
-			return c;
-		}
-
 		private JdbcColumn[] pkColumns()
 		{
 			return ((JdbcClass) cmd.storeClass).table.pk;
@@ -181,7 +174,7 @@ namespace com.valvirel.core.jdbc
 
 		public override int GetHashCode()
 		{
-			int h = top(cmd).index;
+			int h = cmd.top.index;
 			for (int i = 0; key != null && i < key.Length; i++)
 				h = h * 31 + keyHash(key[i]);
 			return h;
@@ -192,7 +185,7 @@ namespace com.valvirel.core.jdbc
 			if (ReferenceEquals(this, o))
 				return true;
 			JdbcGenericOID other = o as JdbcGenericOID;
-			if (other == null || top(other.cmd) != top(cmd))
+			if (other == null || other.cmd.top != cmd.top)
 				return false;
 			if (key == null || other.key == null || key.Length != other.key.Length)
 				return key == other.key;

@@ -101,22 +101,7 @@ namespace com.valvirel.core.jdbc
 
 		public virtual void commit()
 		{
-			try
-			{
-				if (con != null)
-				{
-					con.commit();
-				}
-			}
-			catch (SQLException e)
-			{
-				throw sqlDriver.mapException(e, "Commit failed: " + e.getMessage(), true);
-			}
-			finally
-			{
-				txActive = false;
-				releaseConnection();
-			}
+			endWork(true, "Commit failed: ");
 			if (evictAllOnCommit)
 			{
 				cache.evictAll();
@@ -131,22 +116,36 @@ namespace com.valvirel.core.jdbc
 
 		public virtual void rollback()
 		{
+			evictOnCommit.clear();
+			evictAllOnCommit = false;
+			endWork(false, "Rollback failed: ");
+		}
+
+		/// <summary>Commits (else rolls back) the work on the connection, if there is one, and
+		/// returns it; the transaction is over either way.</summary>
+		private void endWork(bool commit, String failed)
+		{
 			try
 			{
 				if (con != null)
 				{
-					con.rollback();
+					if (commit)
+					{
+						con.commit();
+					}
+					else
+					{
+						con.rollback();
+					}
 				}
 			}
 			catch (SQLException e)
 			{
-				throw sqlDriver.mapException(e, "Rollback failed: " + e.getMessage(), true);
+				throw sqlDriver.mapException(e, failed + e.getMessage(), true);
 			}
 			finally
 			{
 				txActive = false;
-				evictOnCommit.clear();
-				evictAllOnCommit = false;
 				releaseConnection();
 			}
 		}
@@ -189,18 +188,7 @@ namespace com.valvirel.core.jdbc
 			{
 				return;
 			}
-			try
-			{
-				con.commit();
-			}
-			catch (SQLException e)
-			{
-				throw sqlDriver.mapException(e, e.getMessage(), true);
-			}
-			finally
-			{
-				releaseConnection();
-			}
+			endWork(true, "");
 		}
 
 		public virtual Object getDatastoreConnection()
@@ -382,21 +370,6 @@ namespace com.valvirel.core.jdbc
 		private static JdbcTable tableOf(ClassMetaData cmd)
 		{
 			return jdbcClass(cmd).table;
-		}
-
-		/// <summary>Appends "pk1=? and pk2=?" for the primary key of table.</summary>
-		private void appendWherePk(CharBuf s, JdbcTable table)
-		{
-			for (int i = 0; i < table.pk.Length; i++)
-			{
-				if (i > 0)
-				{
-					s.append(" and ");
-				}
-				s.append(table.pk[i].name);
-				s.append('=');
-				sqlDriver.appendWhereParam(s, table.pk[i]);
-			}
 		}
 
 		/// <summary>The OID an instance of cmd with the given key values has (resolved when
@@ -584,7 +557,7 @@ namespace com.valvirel.core.jdbc
 			s.append(" FROM ");
 			s.append(table.name);
 			s.append(" WHERE ");
-			appendWherePk(s, table);
+			sqlDriver.appendWhereParams(s, table.pk);
 			String sql = s.ToString();
 			PreparedStatement ps = prepare(sql);
 			ResultSet rs = null;
@@ -688,7 +661,7 @@ namespace com.valvirel.core.jdbc
 			s.append(" FROM ");
 			s.append(table.name);
 			s.append(" WHERE ");
-			appendWherePk(s, table);
+			sqlDriver.appendWhereParams(s, table.pk);
 			if (txActive && !optimistic && lockingMode == LOCK_ALL)
 			{
 				s.append(new String(sqlDriver.getSelectForUpdate()));
@@ -767,16 +740,16 @@ namespace com.valvirel.core.jdbc
 			JdbcColumn[] keyCols = isMap ? ((JdbcMapField) lf).keyColumns : null;
 			CharBuf s = new CharBuf();
 			s.append("SELECT ");
-			appendColumnList(s, lf.valueColumns);
+			sqlDriver.appendColumnNameList(lf.valueColumns, s);
 			if (keyCols != null)
 			{
 				s.append(", ");
-				appendColumnList(s, keyCols);
+				sqlDriver.appendColumnNameList(keyCols, s);
 			}
 			s.append(" FROM ");
 			s.append(lf.linkTable.name);
 			s.append(" WHERE ");
-			appendWhere(s, lf.ourPkColumns);
+			sqlDriver.appendWhereParams(s, lf.ourPkColumns);
 			if (lf.sequenceColumn != null)
 			{
 				s.append(" ORDER BY ");
@@ -830,11 +803,11 @@ namespace com.valvirel.core.jdbc
 			JdbcColumn[] fkCols = ff.fkField.mainTableCols;
 			CharBuf s = new CharBuf();
 			s.append("SELECT ");
-			appendColumnList(s, elementTable.pk);
+			sqlDriver.appendColumnNameList(elementTable.pk, s);
 			s.append(" FROM ");
 			s.append(elementTable.name);
 			s.append(" WHERE ");
-			appendWhere(s, fkCols);
+			sqlDriver.appendWhereParams(s, fkCols);
 			String sql = s.ToString();
 			PreparedStatement ps = prepare(sql);
 			ResultSet rs = null;
@@ -872,32 +845,6 @@ namespace com.valvirel.core.jdbc
 			return cols[0].get(rs, index);
 		}
 
-		private static void appendColumnList(CharBuf s, JdbcColumn[] cols)
-		{
-			for (int i = 0; i < cols.Length; i++)
-			{
-				if (i > 0)
-				{
-					s.append(", ");
-				}
-				s.append(cols[i].name);
-			}
-		}
-
-		private void appendWhere(CharBuf s, JdbcColumn[] cols)
-		{
-			for (int i = 0; i < cols.Length; i++)
-			{
-				if (i > 0)
-				{
-					s.append(" and ");
-				}
-				s.append(cols[i].name);
-				s.append('=');
-				sqlDriver.appendWhereParam(s, cols[i]);
-			}
-		}
-
 		/// <summary>Locks the row of the instance (datastore transaction).</summary>
 		private void lockRow(OID oid)
 		{
@@ -908,7 +855,7 @@ namespace com.valvirel.core.jdbc
 			s.append(" FROM ");
 			s.append(table.name);
 			s.append(" WHERE ");
-			appendWherePk(s, table);
+			sqlDriver.appendWhereParams(s, table.pk);
 			s.append(new String(sqlDriver.getSelectForUpdate()));
 			String sql = s.ToString();
 			PreparedStatement ps = prepare(sql);
@@ -1089,16 +1036,7 @@ namespace com.valvirel.core.jdbc
 		{
 			public int compare(Object a, Object b)
 			{
-				return rootOf(((OID) a).getAvailableClassMetaData()).referenceGraphIndex - rootOf(((OID) b).getAvailableClassMetaData()).referenceGraphIndex;
-			}
-
-			private static ClassMetaData rootOf(ClassMetaData cmd)
-			{
-				while (cmd.pcSuperMetaData != null)
-				{
-					cmd = cmd.pcSuperMetaData;
-				}
-				return cmd;
+				return ((OID) a).getAvailableClassMetaData().top.referenceGraphIndex - ((OID) b).getAvailableClassMetaData().top.referenceGraphIndex;
 			}
 		}
 
@@ -1148,7 +1086,7 @@ namespace com.valvirel.core.jdbc
 				s.append("DELETE FROM ");
 				s.append(table.name);
 				s.append(" WHERE ");
-				appendWherePk(s, table);
+				sqlDriver.appendWhereParams(s, table.pk);
 				JdbcColumn versionCol = null;
 				if (version != null && ((JdbcField) lockField.storeField).mainTable == table)
 				{
@@ -1371,7 +1309,7 @@ namespace com.valvirel.core.jdbc
 						c.add(pk[i], key[i]);
 					}
 				}
-				JdbcClass topClass = jdbcClass(cmd.top != null ? cmd.top : cmd);
+				JdbcClass topClass = jdbcClass(cmd.top);
 				if (first && topClass.classIdCol != null && table == topClass.table)
 				{
 					c.add(topClass.classIdCol, jc.jdbcClassId);
@@ -1479,7 +1417,7 @@ namespace com.valvirel.core.jdbc
 					s.append("=?");
 				}
 				s.append(" WHERE ");
-				appendWherePk(s, table);
+				sqlDriver.appendWhereParams(s, table.pk);
 				JdbcColumn versionCol = null;
 				if (versionCheck)
 				{
@@ -1525,33 +1463,7 @@ namespace com.valvirel.core.jdbc
 		{
 			JdbcField jf = (JdbcField) fmd.storeField;
 			JdbcTable table = jf.mainTable != null ? jf.mainTable : tableOf(oid.getAvailableClassMetaData());
-			CharBuf s = new CharBuf();
-			s.append("UPDATE ");
-			s.append(table.name);
-			s.append(" SET ");
-			for (int i = 0; i < jf.mainTableColsForUpdate.Length; i++)
-			{
-				if (i > 0)
-				{
-					s.append(", ");
-				}
-				s.append(jf.mainTableColsForUpdate[i].name);
-				s.append("=?");
-			}
-			s.append(" WHERE ");
-			appendWherePk(s, table);
-			String sql = s.ToString();
-			PreparedStatement ps = prepare(sql);
-			try
-			{
-				int index = setKey(ps, 1, target.getRealOID(), jf.mainTableColsForUpdate);
-				setKey(ps, index, oid.getAvailableOID(), table.pk);
-				executeUpdate(ps, sql);
-			}
-			finally
-			{
-				close(ps);
-			}
+			setForeignKey(table, jf.mainTableColsForUpdate, oid, target.getRealOID());
 		}
 
 		// ================================================================ collections and maps
@@ -1661,11 +1573,11 @@ namespace com.valvirel.core.jdbc
 			s.append("DELETE FROM ");
 			s.append(lf.linkTable.name);
 			s.append(" WHERE ");
-			appendWhere(s, lf.ourPkColumns);
+			sqlDriver.appendWhereParams(s, lf.ourPkColumns);
 			if (extraCols != null)
 			{
 				s.append(" and ");
-				appendWhere(s, extraCols);
+				sqlDriver.appendWhereParams(s, extraCols);
 			}
 			String sql = s.ToString();
 			PreparedStatement ps = prepare(sql);
@@ -1691,7 +1603,7 @@ namespace com.valvirel.core.jdbc
 			s.append("INSERT INTO ");
 			s.append(lf.linkTable.name);
 			s.append(" (");
-			appendColumnList(s, lf.ourPkColumns);
+			sqlDriver.appendColumnNameList(lf.ourPkColumns, s);
 			int n = lf.ourPkColumns.Length;
 			if (lf.sequenceColumn != null && seq >= 0)
 			{
@@ -1702,11 +1614,11 @@ namespace com.valvirel.core.jdbc
 			if (keyCols != null)
 			{
 				s.append(", ");
-				appendColumnList(s, keyCols);
+				sqlDriver.appendColumnNameList(keyCols, s);
 				n += keyCols.Length;
 			}
 			s.append(", ");
-			appendColumnList(s, lf.valueColumns);
+			sqlDriver.appendColumnNameList(lf.valueColumns, s);
 			n += lf.valueColumns.Length;
 			s.append(") VALUES (");
 			for (int i = 0; i < n; i++)
@@ -1775,6 +1687,8 @@ namespace com.valvirel.core.jdbc
 			}
 		}
 
+		/// <summary>Sets the columns fkCols of the row of element in table to the key of owner
+		/// (NULL for none).</summary>
 		private void setForeignKey(JdbcTable table, JdbcColumn[] fkCols, OID element, OID owner)
 		{
 			CharBuf s = new CharBuf();
@@ -1791,7 +1705,7 @@ namespace com.valvirel.core.jdbc
 				s.append("=?");
 			}
 			s.append(" WHERE ");
-			appendWherePk(s, table);
+			sqlDriver.appendWhereParams(s, table.pk);
 			String sql = s.ToString();
 			PreparedStatement ps = prepare(sql);
 			try

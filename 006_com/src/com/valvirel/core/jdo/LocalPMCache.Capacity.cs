@@ -12,15 +12,7 @@ namespace com.valvirel.core.jdo
 		/// </summary>
 		public LocalPMCache(int initialCapacity, float loadFactor)
 		{
-			if (initialCapacity < 0)
-				throw new java.lang.IllegalArgumentException("Illegal initial capacity: " + initialCapacity);
-			if (loadFactor <= 0 || float.IsNaN(loadFactor))
-				throw new java.lang.IllegalArgumentException("Illegal load factor: " + loadFactor);
-			if (initialCapacity > MAXIMUM_CAPACITY)
-				initialCapacity = MAXIMUM_CAPACITY;
-			int capacity = 1;
-			while (capacity < initialCapacity)
-				capacity <<= 1;
+			int capacity = com.valvirel.core.common.EntrySet.tableSize(initialCapacity, loadFactor);
 			queue = new ReferenceQueue();
 			processList = new TransactionalList();
 			currentRefType = PMCacheRefType.SOFT;

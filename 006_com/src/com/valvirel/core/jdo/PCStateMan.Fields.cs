@@ -139,9 +139,8 @@ namespace com.valvirel.core.jdo
 		// ---------------------------------------------------------------- setters
 
 		/// <summary>Checks and marks the write, keeps the old value for rollback.</summary>
-		private FieldMetaData beforeSet(int field)
+		private FieldMetaData beforeSet(FieldMetaData fmd)
 		{
-			FieldMetaData fmd = getFMD(field);
 			if (isDeleted())
 			{
 				throw BindingSupportImpl.getInstance().invalidOperation("The fields of a deleted instance cannot be written.");
@@ -153,7 +152,7 @@ namespace com.valvirel.core.jdo
 		public void setBooleanField(PersistenceCapable _pc, int field, bool currentValue, bool newValue)
 		{
 			bool firePostDirty = callJdoPreDirty();
-			FieldMetaData fmd = beforeSet(field);
+			FieldMetaData fmd = beforeSet(getFMD(field));
 			setBeforeState(fmd, currentValue);
 			state.setBooleanField(fmd.stateFieldNo, newValue);
 			pc.OpenAccessEnhancedReplaceField(field);
@@ -166,7 +165,7 @@ namespace com.valvirel.core.jdo
 		public void setCharField(PersistenceCapable _pc, int field, char currentValue, char newValue)
 		{
 			bool firePostDirty = callJdoPreDirty();
-			FieldMetaData fmd = beforeSet(field);
+			FieldMetaData fmd = beforeSet(getFMD(field));
 			setBeforeState(fmd, currentValue);
 			state.setCharField(fmd.stateFieldNo, newValue);
 			pc.OpenAccessEnhancedReplaceField(field);
@@ -179,7 +178,7 @@ namespace com.valvirel.core.jdo
 		public void setByteField(PersistenceCapable _pc, int field, sbyte currentValue, sbyte newValue)
 		{
 			bool firePostDirty = callJdoPreDirty();
-			FieldMetaData fmd = beforeSet(field);
+			FieldMetaData fmd = beforeSet(getFMD(field));
 			setBeforeState(fmd, currentValue);
 			state.setByteField(fmd.stateFieldNo, newValue);
 			pc.OpenAccessEnhancedReplaceField(field);
@@ -192,7 +191,7 @@ namespace com.valvirel.core.jdo
 		public void setShortField(PersistenceCapable _pc, int field, short currentValue, short newValue)
 		{
 			bool firePostDirty = callJdoPreDirty();
-			FieldMetaData fmd = beforeSet(field);
+			FieldMetaData fmd = beforeSet(getFMD(field));
 			setBeforeState(fmd, currentValue);
 			state.setShortField(fmd.stateFieldNo, newValue);
 			pc.OpenAccessEnhancedReplaceField(field);
@@ -205,7 +204,7 @@ namespace com.valvirel.core.jdo
 		public void setIntField(PersistenceCapable _pc, int field, int currentValue, int newValue)
 		{
 			bool firePostDirty = callJdoPreDirty();
-			FieldMetaData fmd = beforeSet(field);
+			FieldMetaData fmd = beforeSet(getFMD(field));
 			setBeforeState(fmd, currentValue);
 			state.setIntField(fmd.stateFieldNo, newValue);
 			pc.OpenAccessEnhancedReplaceField(field);
@@ -218,7 +217,7 @@ namespace com.valvirel.core.jdo
 		public void setLongField(PersistenceCapable _pc, int field, long currentValue, long newValue)
 		{
 			bool firePostDirty = callJdoPreDirty();
-			FieldMetaData fmd = beforeSet(field);
+			FieldMetaData fmd = beforeSet(getFMD(field));
 			setBeforeState(fmd, currentValue);
 			state.setLongField(fmd.stateFieldNo, newValue);
 			pc.OpenAccessEnhancedReplaceField(field);
@@ -231,7 +230,7 @@ namespace com.valvirel.core.jdo
 		public void setFloatField(PersistenceCapable _pc, int field, float currentValue, float newValue)
 		{
 			bool firePostDirty = callJdoPreDirty();
-			FieldMetaData fmd = beforeSet(field);
+			FieldMetaData fmd = beforeSet(getFMD(field));
 			setBeforeState(fmd, currentValue);
 			state.setFloatField(fmd.stateFieldNo, newValue);
 			pc.OpenAccessEnhancedReplaceField(field);
@@ -244,7 +243,7 @@ namespace com.valvirel.core.jdo
 		public void setDoubleField(PersistenceCapable _pc, int field, double currentValue, double newValue)
 		{
 			bool firePostDirty = callJdoPreDirty();
-			FieldMetaData fmd = beforeSet(field);
+			FieldMetaData fmd = beforeSet(getFMD(field));
 			setBeforeState(fmd, currentValue);
 			state.setDoubleField(fmd.stateFieldNo, newValue);
 			pc.OpenAccessEnhancedReplaceField(field);
@@ -256,11 +255,7 @@ namespace com.valvirel.core.jdo
 
 		private void setStringFieldImp(PersistenceCapable pc, FieldMetaData fmd, string currentValue, string newValue)
 		{
-			if (isDeleted())
-			{
-				throw BindingSupportImpl.getInstance().invalidOperation("The fields of a deleted instance cannot be written.");
-			}
-			doWrite(fmd, false);
+			beforeSet(fmd);
 			setBeforeState(fmd, currentValue);
 			state.setStringField(fmd.stateFieldNo, newValue);
 		}
@@ -269,11 +264,7 @@ namespace com.valvirel.core.jdo
 		/// or map as the value the user set, wrapped into an SCO at flush.</summary>
 		private void setObjectFieldImp(PersistenceCapable pc, FieldMetaData fmd, object currentValue, object newValue)
 		{
-			if (isDeleted())
-			{
-				throw BindingSupportImpl.getInstance().invalidOperation("The fields of a deleted instance cannot be written.");
-			}
-			doWrite(fmd, false);
+			beforeSet(fmd);
 			setBeforeState(fmd, currentValue);
 			state.setObjectField(fmd.stateFieldNo, newValue);
 		}

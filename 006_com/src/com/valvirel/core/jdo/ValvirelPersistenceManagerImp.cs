@@ -826,6 +826,14 @@ namespace com.valvirel.core.jdo
 			return requestedPCState;
 		}
 
+		/// <summary>The state manager of o for a call on one instance: null for null or a
+		/// transient instance.</summary>
+		private PCStateMan getInternalSMIfOpen(Object o)
+		{
+			checkClosed();
+			return o == null ? null : getInternalSM(checkPC(o));
+		}
+
 		public PCStateMan getInternalSM(OID oid)
 		{
 			return cache.getByOID(oid, true);
@@ -1085,9 +1093,22 @@ namespace com.valvirel.core.jdo
 			ClassMetaData cmd = getClassMetaData(pc);
 			if (cmd.embeddedOnly)
 				throw BindingSupportImpl.getInstance().invalidOperation("Instances of the embedded class " + cmd.qname + " can not be made persistent on their own");
-			NewObjectOID oid = new NewObjectOID(cmd, ++newOidCounter);
-			s = new PCStateMan(cache, modelMetaData, proxy);
-			s.initTransient(pc, oid);
+			s = manageTransient(pc, cmd);
+			s.makePersistent(provisional);
+			addTxStateObject(s);
+			LifecycleListenerManager l = listenersFor(cmd);
+			if (l != null)
+				l.firePostCreate(pc);
+			s.addRefs(provisional);
+			return s;
+		}
+
+		/// <summary>Gives a transient instance a new OID and a state manager that holds its field
+		/// values, and puts it into the cache.</summary>
+		private PCStateMan manageTransient(PersistenceCapable pc, ClassMetaData cmd)
+		{
+			PCStateMan s = new PCStateMan(cache, modelMetaData, proxy);
+			s.initTransient(pc, new NewObjectOID(cmd, ++newOidCounter));
 			lock (pc)
 			{
 				pc.OpenAccessEnhancedReplaceStateManager(s);
@@ -1096,12 +1117,6 @@ namespace com.valvirel.core.jdo
 			// From now on the instance's field writes go through its state manager.
 			pc.OpenAccessEnhancedReplaceFlags();
 			cache.add(s);
-			s.makePersistent(provisional);
-			addTxStateObject(s);
-			LifecycleListenerManager l = listenersFor(cmd);
-			if (l != null)
-				l.firePostCreate(pc);
-			s.addRefs(provisional);
 			return s;
 		}
 
@@ -1391,10 +1406,7 @@ namespace com.valvirel.core.jdo
 
 		public void retrieve(Object o)
 		{
-			checkClosed();
-			if (o == null)
-				return;
-			PCStateMan s = getInternalSM(checkPC(o));
+			PCStateMan s = getInternalSMIfOpen(o);
 			if (s == null)
 				return;
 			checkNonTxRead();
@@ -1470,10 +1482,7 @@ namespace com.valvirel.core.jdo
 
 		public void refresh(Object o)
 		{
-			checkClosed();
-			if (o == null)
-				return;
-			PCStateMan s = getInternalSM(checkPC(o));
+			PCStateMan s = getInternalSMIfOpen(o);
 			if (s != null)
 				s.refresh();
 		}
@@ -1514,10 +1523,7 @@ namespace com.valvirel.core.jdo
 
 		public void evict(Object o)
 		{
-			checkClosed();
-			if (o == null)
-				return;
-			PCStateMan s = getInternalSM(checkPC(o));
+			PCStateMan s = getInternalSMIfOpen(o);
 			if (s != null)
 				s.evict();
 		}
@@ -1576,10 +1582,7 @@ namespace com.valvirel.core.jdo
 
 		public void makeTransient(Object o)
 		{
-			checkClosed();
-			if (o == null)
-				return;
-			PCStateMan s = getInternalSM(checkPC(o));
+			PCStateMan s = getInternalSMIfOpen(o);
 			if (s != null)
 				s.makeTransient();
 		}
@@ -1635,16 +1638,7 @@ namespace com.valvirel.core.jdo
 			if (s == null)
 			{
 				// a transient instance becomes transient transactional
-				ClassMetaData cmd = getClassMetaData(pc);
-				s = new PCStateMan(cache, modelMetaData, proxy);
-				s.initTransient(pc, new NewObjectOID(cmd, ++newOidCounter));
-				lock (pc)
-				{
-					pc.OpenAccessEnhancedReplaceStateManager(s);
-				}
-				pc.OpenAccessEnhancedProvideFields(cmd.allManagedFieldNosArray);
-				pc.OpenAccessEnhancedReplaceFlags();
-				cache.add(s);
+				s = manageTransient(pc, getClassMetaData(pc));
 				if (active)
 					addTxStateObject(s);
 				return;

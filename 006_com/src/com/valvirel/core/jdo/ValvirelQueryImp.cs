@@ -402,24 +402,18 @@ namespace com.valvirel.core.jdo
 		/// <summary>Deletes the instances the query gives and returns how many.</summary>
 		public virtual long deletePersistentAll(Object[] parameters)
 		{
-			Object r = executeWithArray(parameters);
-			if (r == null)
-			{
-				return 0;
-			}
-			if (!(r is java.util.List))
-			{
-				pm.deletePersistent(r);
-				return 1;
-			}
-			java.util.List list = (java.util.List) r;
-			pm.deletePersistentAll(list);
-			return list.size();
+			return deleteResult(executeWithArray(parameters));
 		}
 
 		public virtual long deletePersistentAll(java.util.Map parameters)
 		{
-			Object r = executeWithMap(parameters);
+			return deleteResult(executeWithMap(parameters));
+		}
+
+		/// <summary>Deletes the instances of a query result (a list, or the single value of a
+		/// unique query) and returns how many.</summary>
+		private long deleteResult(Object r)
+		{
 			if (r == null)
 			{
 				return 0;

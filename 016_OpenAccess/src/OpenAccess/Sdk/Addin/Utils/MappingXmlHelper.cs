@@ -3,6 +3,7 @@ using System.Collections;
 using System.Xml;
 
 using OpenAccess.Config;
+using OpenAccess.Config.Xml;
 
 using ZenreTra.Sdk.Addin.Config;
 using ZenreTra.Sdk.Addin.Model;
@@ -67,14 +68,11 @@ namespace OpenAccess.Sdk.Addin.Utils
 			XmlNode rootNode = backendConfigurationNode.ParentNode == null ? null : backendConfigurationNode.ParentNode.ParentNode;
 			if (rootNode == null)
 				return;
-			XmlNode mappings = GetMappingsXmlElement(rootNode, false);
-			if (mappings == null)
-				return;
 			foreach (XmlNode nameNode in backendConfigurationNode.ChildNodes)
 			{
 				if (nameNode.NodeType != XmlNodeType.Element || nameNode.LocalName != ConfigDefs.mappingnameElement)
 					continue;
-				XmlElement mapping = ConfigWriter.GetChildById(mappings, ConfigDefs.mappingElement, nameNode.InnerText.Trim());
+				XmlElement mapping = (XmlElement)XPathQueries.GetMapping(rootNode, nameNode.InnerText.Trim());
 				if (mapping != null)
 					RemoveClassNodes(mapping, classNames);
 			}

@@ -2,6 +2,7 @@ using System;
 using System.Xml;
 
 using OpenAccess.Config;
+using OpenAccess.Config.Xml;
 
 namespace ZenreTra.Sdk.Addin.Config
 {
@@ -22,18 +23,6 @@ namespace ZenreTra.Sdk.Addin.Config
 			return null;
 		}
 
-		/// <summary>The child element of that local name whose id attribute is id, or null.</summary>
-		internal static XmlElement GetChildById(XmlNode parent, string localName, string id)
-		{
-			foreach (XmlNode node in parent.ChildNodes)
-			{
-				if (node.NodeType == XmlNodeType.Element && node.LocalName == localName
-					&& ((XmlElement)node).GetAttribute(ConfigDefs.sectionIdentifier) == id)
-					return (XmlElement)node;
-			}
-			return null;
-		}
-
 		internal static XmlElement AddChild(XmlNode parent, string localName)
 		{
 			XmlDocument doc = parent is XmlDocument ? (XmlDocument)parent : parent.OwnerDocument;
@@ -48,16 +37,13 @@ namespace ZenreTra.Sdk.Addin.Config
 		/// </summary>
 		public static XmlNode GetConnectionItemNode(XmlNode rootNode, string connectionId, string itemName, string value, bool create, bool setValue)
 		{
-			XmlElement connections = GetChild(rootNode, ConfigDefs.connectionsSection);
-			if (connections == null)
-			{
-				if (!create) return null;
-				connections = AddChild(rootNode, ConfigDefs.connectionsSection);
-			}
-			XmlElement connection = GetChildById(connections, ConfigDefs.connectionSection, connectionId);
+			XmlElement connection = (XmlElement)XPathQueries.GetConnection(rootNode, connectionId);
 			if (connection == null)
 			{
 				if (!create) return null;
+				XmlElement connections = GetChild(rootNode, ConfigDefs.connectionsSection);
+				if (connections == null)
+					connections = AddChild(rootNode, ConfigDefs.connectionsSection);
 				connection = AddChild(connections, ConfigDefs.connectionSection);
 				connection.SetAttribute(ConfigDefs.sectionIdentifier, connectionId);
 			}
@@ -70,15 +56,12 @@ namespace ZenreTra.Sdk.Addin.Config
 		/// </summary>
 		public static XmlNode GetBackendConfigurationNode(XmlNode rootNode, string id, string backend, bool create)
 		{
-			XmlElement configurations = GetChild(rootNode, ConfigDefs.backendConfigurationsSection);
-			if (configurations == null)
-			{
-				if (!create) return null;
-				configurations = AddChild(rootNode, ConfigDefs.backendConfigurationsSection);
-			}
-			XmlElement configuration = GetChildById(configurations, ConfigDefs.backendConfigurationSection, id);
+			XmlElement configuration = (XmlElement)XPathQueries.GetBackendConfiguration(rootNode, id);
 			if (configuration == null && create)
 			{
+				XmlElement configurations = GetChild(rootNode, ConfigDefs.backendConfigurationsSection);
+				if (configurations == null)
+					configurations = AddChild(rootNode, ConfigDefs.backendConfigurationsSection);
 				configuration = AddChild(configurations, ConfigDefs.backendConfigurationSection);
 				configuration.SetAttribute(ConfigDefs.sectionIdentifier, id);
 				if (backend != null)

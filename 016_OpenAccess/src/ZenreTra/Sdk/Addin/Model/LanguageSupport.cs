@@ -15,7 +15,7 @@ namespace ZenreTra.Sdk.Addin.Model
 			language = _language;
 		}
 
-		private bool IsVB
+		internal bool IsVB
 		{
 			get { return language == ProjectType.VBASIC_PROJECT || language == ProjectType.PROJECT_VBASIC; }
 		}

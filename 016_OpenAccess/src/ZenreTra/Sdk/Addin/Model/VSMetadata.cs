@@ -167,16 +167,21 @@ namespace ZenreTra.Sdk.Addin.Model
 			return null;
 		}
 
-		/// <summary>
-		/// Writes the attribute of that category on the selected element: null removes it, an
-		/// empty string writes it without arguments, any other content becomes its argument.
-		/// </summary>
+		/// <summary>Writes the attribute of that category on the selected element, see WriteAttribute.</summary>
 		public void UpdateAttribute(AddinDefs.AttributeCategory category, string content)
 		{
 			if (DteCodeElement == null)
 				return;
-			string name = GetAttributeName(category);
-			CodeAttribute attr = FindAttribute(dteCodeElement, name);
+			WriteAttribute(dteCodeElement, GetAttributeName(category), content);
+		}
+
+		/// <summary>
+		/// Writes the attribute of that name on the element: null removes it, an empty string
+		/// writes it without arguments, any other content becomes its argument.
+		/// </summary>
+		internal static void WriteAttribute(EnvDTE.CodeElement element, string name, string content)
+		{
+			CodeAttribute attr = FindAttribute(element, name);
 			if (content == null)
 			{
 				if (attr != null)
@@ -189,7 +194,7 @@ namespace ZenreTra.Sdk.Addin.Model
 			}
 			else
 			{
-				new VSCodeElement(dteCodeElement).AddAttribute("OpenAccess." + name, content);
+				new VSCodeElement(element).AddAttribute("OpenAccess." + name, content);
 			}
 		}
 

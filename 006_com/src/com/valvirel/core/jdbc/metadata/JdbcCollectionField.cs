@@ -50,16 +50,7 @@ namespace com.valvirel.core.jdbc.metadata
 			s.append(" FROM ");
 			s.append(getValueTable().name);
 			s.append(" WHERE ");
-			for (int i = 0; i < ourPkColumns.Length; i++)
-			{
-				if (i > 0)
-				{
-					s.append(" AND ");
-				}
-				s.append(ourPkColumns[i].name);
-				s.append('=');
-				sqlDriver.appendWhereParam(s, ourPkColumns[i]);
-			}
+			sqlDriver.appendWhereParams(s, ourPkColumns);
 			if (sequenceColumn != null)
 			{
 				s.append(" ORDER BY ");

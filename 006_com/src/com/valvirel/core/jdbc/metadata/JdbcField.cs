@@ -113,17 +113,7 @@ namespace com.valvirel.core.jdbc.metadata
 		/// <summary>Append col1=? and col2=? for the columns of the field to a where clause.</summary>
 		public virtual void appendWhere(CharBuf s, SqlDriver sqlDriver)
 		{
-			JdbcColumn[] a = mainTableColsForUpdate;
-			for (int i = 0; i < a.Length; i++)
-			{
-				if (i > 0)
-				{
-					s.append(" and ");
-				}
-				s.append(a[i].name);
-				s.append('=');
-				sqlDriver.appendWhereParam(s, a[i]);
-			}
+			sqlDriver.appendWhereParams(s, mainTableColsForUpdate);
 		}
 
 		public virtual void appendWhereIsNull(CharBuf s, SqlDriver sqlDriver)

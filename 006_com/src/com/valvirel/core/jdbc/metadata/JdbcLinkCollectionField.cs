@@ -49,55 +49,6 @@ namespace com.valvirel.core.jdbc.metadata
 		}
 
 		/// <summary>
-		/// delete from link table where owner columns = ? (empties the collection of one owner)
-		/// </summary>
-		public virtual String getDeleteAllSql(SqlDriver sqlDriver)
-		{
-			CharBuf s = new CharBuf();
-			s.append("DELETE FROM ");
-			s.append(linkTable.name);
-			s.append(" WHERE ");
-			for (int i = 0; i < ourPkColumns.Length; i++)
-			{
-				if (i > 0)
-				{
-					s.append(" AND ");
-				}
-				s.append(ourPkColumns[i].name);
-				s.append('=');
-				sqlDriver.appendWhereParam(s, ourPkColumns[i]);
-			}
-			return s.ToString();
-		}
-
-		/// <summary>
-		/// insert into link table (owner columns, [sequence,] value columns) values (?, ...)
-		/// </summary>
-		public virtual String getInsertSql()
-		{
-			CharBuf s = new CharBuf();
-			s.append("INSERT INTO ");
-			s.append(linkTable.name);
-			s.append(" (");
-			JdbcColumn[] cols = linkTable.cols;
-			for (int i = 0; i < cols.Length; i++)
-			{
-				if (i > 0)
-				{
-					s.append(", ");
-				}
-				s.append(cols[i].name);
-			}
-			s.append(") VALUES (");
-			for (int i = 0; i < cols.Length; i++)
-			{
-				s.append(i > 0 ? ", ?" : "?");
-			}
-			s.append(')');
-			return s.ToString();
-		}
-
-		/// <summary>
 		/// Join the link table on the owner's primary key and, for persistent elements, the
 		/// element table on the value columns. Returns the select of the element table (or of the
 		/// link table for simple values).

@@ -141,16 +141,7 @@ namespace com.valvirel.core.jdbc.metadata
 		/// </summary>
 		public virtual void appendWherePK(CharBuf s)
 		{
-			for (int i = 0; i < pk.Length; i++)
-			{
-				if (i > 0)
-				{
-					s.append(" and ");
-				}
-				s.append(pk[i].name);
-				s.append('=');
-				sqlDriver.appendWhereParam(s, pk[i]);
-			}
+			sqlDriver.appendWhereParams(s, pk);
 		}
 
 		/// <summary>

@@ -158,13 +158,7 @@ namespace com.valvirel.core.jdbc.sql
         public override void appendSqlJoin(string leftAlias, JdbcColumn left,
             string rightAlias, JdbcColumn right, bool outer, CharBuf s)
         {
-            s.append(leftAlias);
-            s.append('.');
-            s.append(left.name);
-            s.append(" = ");
-            s.append(rightAlias);
-            s.append('.');
-            s.append(right.name);
+            base.appendSqlJoin(leftAlias, left, rightAlias, right, outer, s);
             if (outer)
                 s.append(" (+)");
         }

@@ -1232,6 +1232,19 @@ namespace com.valvirel.core.jdbc.sql
         }
 
         /// <summary>
+        /// Append c0=? and c1=? ... for cols, each parameter as appendWhereParam writes it.
+        /// </summary>
+        public virtual void appendWhereParams(CharBuf s, JdbcColumn[] cols) {
+            for (int i = 0; i < cols.Length; i++) {
+                if (i > 0)
+                    s.append(" and ");
+                s.append(cols[i].name);
+                s.append('=');
+                appendWhereParam(s, cols[i]);
+            }
+        }
+
+        /// <summary>
         /// Return the appropriate string for either a binary operand or a unary
         /// operand.
         /// </summary>

@@ -12,8 +12,7 @@ namespace ZenreTra.Sdk.Addin.AttributeGenerator.AttributeRW
 	{
 		internal static bool IsVB(VAProject project)
 		{
-			string language = project == null ? null : project.GetLanguageOfProject();
-			return language == ProjectType.VBASIC_PROJECT || language == ProjectType.PROJECT_VBASIC;
+			return project != null && project.LanguageSupport.IsVB;
 		}
 
 		/// <summary>typeof(T) in C#, GetType(T) in Visual Basic.</summary>

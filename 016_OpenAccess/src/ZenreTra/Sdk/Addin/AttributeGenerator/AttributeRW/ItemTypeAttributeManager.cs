@@ -88,11 +88,7 @@ namespace ZenreTra.Sdk.Addin.AttributeGenerator.AttributeRW
 				value = AttributeText.TypeOf(metadata.Project, itemType) + ", " + AttributeText.TypeOf(metadata.Project, secondItemType);
 			else
 				return;
-			CodeAttribute attr = VSMetadata.FindAttribute(metadata.DteCodeElement, "ItemType");
-			if (attr != null)
-				attr.Value = value;
-			else
-				new VSCodeElement(metadata.DteCodeElement).AddAttribute("OpenAccess.ItemType", value);
+			VSMetadata.WriteAttribute(metadata.DteCodeElement, "ItemType", value);
 		}
 	}
 }

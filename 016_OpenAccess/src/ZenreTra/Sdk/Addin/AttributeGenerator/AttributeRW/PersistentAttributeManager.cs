@@ -42,25 +42,17 @@ namespace ZenreTra.Sdk.Addin.AttributeGenerator.AttributeRW
 		public static void WritePersistentFlagsToFile(VSMetadata metadata, bool persistent, bool noExtent, bool save, string appIdClassName)
 		{
 			CodeElement element = metadata.DteCodeElement;
-			CodeAttribute attr = VSMetadata.FindAttribute(element, "Persistent");
-			if (!persistent)
-			{
-				if (attr != null)
-					attr.Delete();
-			}
-			else
+			string value = null;
+			if (persistent)
 			{
 				ArrayList args = new ArrayList();
 				if (noExtent)
 					args.Add(AttributeText.Named(metadata.Project, "HasExtent", AttributeText.IsVB(metadata.Project) ? "False" : "false"));
 				if (appIdClassName != null && appIdClassName.Length > 0)
 					args.Add(AttributeText.Named(metadata.Project, "ApplicationIdentityClassName", "\"" + appIdClassName + "\""));
-				string value = String.Join(", ", (string[])args.ToArray(typeof(string)));
-				if (attr != null)
-					attr.Value = value;
-				else
-					new VSCodeElement(element).AddAttribute("OpenAccess.Persistent", value);
+				value = String.Join(", ", (string[])args.ToArray(typeof(string)));
 			}
+			VSMetadata.WriteAttribute(element, "Persistent", value);
 			if (save && element.ProjectItem != null)
 				element.ProjectItem.Save(String.Empty);
 		}
