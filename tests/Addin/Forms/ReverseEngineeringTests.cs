@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using IdeHost;
-using OpenAccess.RT.sql;
 using OpenAccess.Sdk.Addin.VSAddin;
 using Tests.Engine.Ado;
 using Xunit;
@@ -25,27 +24,10 @@ namespace Tests.Addin.Forms
 
         static ReverseEngineeringTests()
         {
-            AdoDriverTests.LoadDriver();
-            Sql(AdoDriverTests.Database, "DROP DATABASE IF EXISTS " + Db);
-            Sql(AdoDriverTests.Database, "CREATE DATABASE " + Db);
-            Sql(Db, "CREATE TABLE customer (id INT NOT NULL AUTO_INCREMENT PRIMARY KEY, name VARCHAR(80) NOT NULL, rating INT) ENGINE=InnoDB");
-            Sql(Db, "CREATE TABLE orders (order_id INT NOT NULL AUTO_INCREMENT PRIMARY KEY, amount DECIMAL(10,2), customer_id INT, "
+            AdoDriverTests.FreshDatabase(Db);
+            AdoDriverTests.Sql(Db, "CREATE TABLE customer (id INT NOT NULL AUTO_INCREMENT PRIMARY KEY, name VARCHAR(80) NOT NULL, rating INT) ENGINE=InnoDB");
+            AdoDriverTests.Sql(Db, "CREATE TABLE orders (order_id INT NOT NULL AUTO_INCREMENT PRIMARY KEY, amount DECIMAL(10,2), customer_id INT, "
                 + "CONSTRAINT fk_orders_customer FOREIGN KEY (customer_id) REFERENCES customer(id)) ENGINE=InnoDB");
-        }
-
-        static void Sql(string db, string sql)
-        {
-            Connection con = DriverManager.getConnection(AdoDriverTests.Url(db), AdoDriverTests.User, AdoDriverTests.Password);
-            try
-            {
-                Statement s = con.createStatement();
-                s.execute(sql);
-                s.close();
-            }
-            finally
-            {
-                con.close();
-            }
         }
 
         /// <summary>OK in both dialogs adds a class file for each table and maps them in the config file.</summary>
