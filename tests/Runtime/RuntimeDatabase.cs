@@ -60,8 +60,9 @@ namespace Tests.Runtime
             Connection con = AdoDriverTests.Connect(AdoDriverTests.Database);
             try
             {
-                Statement s = con.createStatement();
-                ResultSet rs = s.executeQuery("SELECT COUNT(*) FROM information_schema.PROCESSLIST WHERE DB = 'backend_pm'");
+                PreparedStatement s = con.prepareStatement("SELECT COUNT(*) FROM information_schema.PROCESSLIST WHERE DB = ?");
+                s.setString(1, "backend_pm", false, 64);
+                ResultSet rs = s.executeQuery();
                 rs.next();
                 int n = rs.getInt(1);
                 rs.close();

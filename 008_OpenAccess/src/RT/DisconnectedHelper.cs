@@ -8,139 +8,167 @@ using OpenAccess.SPI.dataobjects;
 
 namespace OpenAccess.RT
 {
-    /*
-     * Calculates and caches which fields of a class are references
-     * to other persistent classes.
-     */
 
-    internal class Extractor {
+    internal sealed class DisconnectedHelper {
         /// <summary>
-        /// Index of the owning field in the class's field-name list; set by setup before extract is
-        /// called.
+        /// Sentinel meaning "this field never holds references"; compared by identity.
         /// </summary>
-        internal int slot;
+        private static Extractor noRecursion = new Extractor();
+        private static Hashtable /*<Type,ReferenceHelperImpl>*/ referenceHelpers = new Hashtable();
 
-        public virtual void setup(int s) {
-            slot = s;
+        private static string[] getFieldNames(Type t) {
+            PersistentClassesRegistry registry = PersistentClassesRegistry.getInstance();
+            Class jdoClass = ClassHelper.FromType(t);
+            return registry.getAllFieldNames(jdoClass);
         }
 
-        public virtual void extract(object x, ObjectRepository.ReferenceCollector coll, OfflineStateManager sm) {
-            // Base instances serve only as the "not a reference" marker and must never be asked to
-            // extract.
-            throw new Exception("Invalid implementation: slot=" + slot);
+        private static bool isPersistentType(Type type) {
+            // Walks the base type chain so a persistent base makes subclasses persistent too.
+            if (type == null) return false;
+            if (System.Attribute.GetCustomAttribute(type, typeof(PersistentAttribute), true) != null)
+                return true;
+            // traverse until null!!
+            else return isPersistentType(type.BaseType);
         }
-    }
 
-
-    internal class PCExtractor : Extractor {
-        public override void extract(object x, ObjectRepository.ReferenceCollector coll, OfflineStateManager sm) {
-            if (x != null) {
-                PersistenceCapable pc = (PersistenceCapable)x;
-                // The true flag marks a first-class persistent reference; SCOExtractor passes
-                // false for persistent value types.
-                coll.Add(pc, slot,true, sm);
+        // returns
+        // null if not persistable reference (ie not connectable/syncable to DB)
+        // noRecursion if not a reference
+        private static Extractor isReferencingType(Type t) {
+            if (t == null) return noRecursion;
+            if (t.IsPrimitive) return noRecursion;
+            if (typeof(System.String) == t) return noRecursion;
+            if (typeof(System.DateTime) == t) return noRecursion;
+            if (typeof(System.Guid) == t) return noRecursion;
+            if (typeof(System.Decimal) == t) return noRecursion;
+            if (isPersistentType(t)) {
+                // Persistent value types are only extracted if they themselves contain reference
+                // fields; this recurses through getHelper.
+                if (t.IsValueType) {
+                    ReferenceHelperImpl helper = (ReferenceHelperImpl)getHelper(t);
+                    if (helper.getReferencingFieldNums().Length > 0)
+                        return new SCOExtractor(helper);
+                    return noRecursion;
+                }
+                else return new PCExtractor();
             }
+            if (t.IsArray) {
+                Extractor e = isReferencingType(t.GetElementType());
+                // Arrays of non-referencing elements return noRecursion; arrays of unknown element
+                // types fall through to the checks below.
+                if (e != null) {
+                    if (e != noRecursion)
+                        return new EnumerableExtractor(e);
+                    return e;
+                }
+            }
+            if (t.IsInterface) {
+                if (typeof(PersistenceCapable).IsAssignableFrom(t))
+                    return new PCExtractor();
+            }
+            return null;
         }
-    }
 
-    internal class EnumerableExtractor : PCExtractor {
-        Extractor sub;
+        /**
+         * Return the Extractor for the field.
+         */
+        private static Extractor getFieldExtractor(System.Reflection.FieldInfo fi) {
+            // Fields stored as a blob are never scanned for references.
+            SerializeToBlobAttribute sa = (SerializeToBlobAttribute) System.Attribute.GetCustomAttribute(fi, typeof(SerializeToBlobAttribute), true);
+            if (sa != null)
+                return noRecursion;
+            Type t = fi.FieldType;
+            Extractor ex = isReferencingType(t);
+            if (ex != null)
+                return ex;
+            // Untyped collections rely on ItemTypeAttribute; an item type that yields references
+            // wins over key and value types.
+            ItemTypeAttribute ia = (ItemTypeAttribute) System.Attribute.GetCustomAttribute(fi, typeof(ItemTypeAttribute), true);
+            if (ia != null) {
+                ex = isReferencingType(ia.ItemType);
+                if (ex != null && ex != noRecursion)
+                    return new EnumerableExtractor(ex);
+                Extractor ke = isReferencingType(ia.KeyType);
+                // noRecursion is turned into null so DictionaryExtractor skips that side.
+                if (ke == noRecursion)
+                    ke = null;
+                Extractor ve = isReferencingType(ia.ValueType);
+                if (ve == noRecursion)
+                    ve = null;
+                if (ke != null || ve != null)
+                    return new DictionaryExtractor(ke, ve);
+            }
 
-        internal EnumerableExtractor(Extractor s) {
-            sub = s;
+            return noRecursion;
         }
 
         /// <summary>
-        /// Sub-extractors must share the slot so collected references are attributed to the owning
-        /// field.
+        /// GetField does not return private fields of base types, so each base class is searched in
+        /// turn.
         /// </summary>
-        public override void setup(int s) {
-            base.setup(s);
-            sub.setup(s);
+        private static System.Reflection.FieldInfo getFieldInfo(Type t, string n) {
+            System.Reflection.FieldInfo fi = t.GetField(n, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            if (fi != null)
+                return fi;
+            t = t.BaseType;
+            if (t != null)
+                return getFieldInfo(t, n);
+            return null;
         }
 
-        public override void extract(object x, ObjectRepository.ReferenceCollector coll, OfflineStateManager sm) {
-            IEnumerable ie = (IEnumerable)x;
-            foreach (object o in ie) {
-                // Null elements are skipped; the element extractor is never given null.
-                if (o != null)
-                    sub.extract(o, coll, sm);
+        private static ReferenceHelperImpl calcReferenceFields(Type t) {
+            if (!isPersistentType(t))
+                return ReferenceHelperImpl.noReferences();
+            string[] fieldNames = getFieldNames(t);
+            int n = 0;
+            Extractor[] fe = new Extractor[fieldNames.Length];
+            for (int i = 0; i < fieldNames.Length; i++) {
+                System.Reflection.FieldInfo fi = getFieldInfo(t, fieldNames[i]);
+                if (fi == null)
+                    throw new Exception("Could not find field " + fieldNames[i] + " in " + t.FullName);
+                fe[i] = getFieldExtractor(fi);
+                // Slot equals the field's position in the registry's field-name list.
+                if (fe[i] != noRecursion) {
+                    ++n;
+                    fe[i].setup(i);
+                }
             }
-        }
-    }
-
-    internal sealed class DictionaryExtractor : Extractor {
-        Extractor keys;
-        Extractor values;
-
-        internal DictionaryExtractor(Extractor k, Extractor v) {
-            keys = k;
-            values = v;
-        }
-
-        public override void extract(object x, ObjectRepository.ReferenceCollector coll, OfflineStateManager sm) {
-            IDictionary d = (IDictionary)x;
-            IDictionaryEnumerator di = d.GetEnumerator();
-            while (di.MoveNext()) {
-                if (keys != null)
-                    keys.extract(di.Key, coll, sm);
-                if (values != null)
-                    values.extract(di.Value, coll, sm);
+            int j = 0;
+            int[] fns = new int[n];
+            for (int i = 0; i < fieldNames.Length; i++) {
+                if (fe[i] != noRecursion) {
+                    fns[j++] = fe[i].slot;
+                }
+                else fe[i] = null;
             }
+            return new ReferenceHelperImpl(fe, fns);
         }
 
-        public override void setup(int s) {
-            base.setup(s);
-            // Either side may be null when only keys or only values can hold references.
-            if (keys != null)
-                keys.setup(s);
-            if (values != null)
-                values.setup(s);
-        }
-    }
-
-    internal sealed class SCOExtractor : Extractor {
-        internal SCOExtractor(ReferenceHelperImpl h) {
+        internal static ObjectRepository.ReferenceHelper getHelper(object pc) {
+            Type t = pc.GetType();
+            return getHelper(t);
         }
 
-        public override void extract(object x, ObjectRepository.ReferenceCollector coll, OfflineStateManager sm) {
-            coll.Add((PersistenceCapable)x, slot,false, sm);
+        internal static ObjectRepository.ReferenceHelper getHelper(Class c) {
+            return getHelper(c.ToType());
         }
-    }
 
-    internal sealed class ReferenceHelperImpl : ObjectRepository.ReferenceHelper {
-        private Extractor[] extractors;
-        private int[] fieldNums;
         /// <summary>
-        /// Shared empty helper for non-persistent types; lazily created without a lock, so two
-        /// threads may each build one, which is harmless as both are empty.
+        /// Computed outside the lock, so two threads may compute the same type at once; the last
+        /// store wins, and the results are equal.
         /// </summary>
-        private static ReferenceHelperImpl noRefFields = null;
-
-        internal ReferenceHelperImpl(Extractor[] ex, int[] f) {
-            this.extractors = ex;
-            this.fieldNums = f;
+        private static ReferenceHelperImpl getHelper(Type t) {
+            ReferenceHelperImpl h = null;
+            lock (referenceHelpers) {
+                h = (ReferenceHelperImpl) referenceHelpers[t];
+            }
+            if (h == null) {
+                h = calcReferenceFields(t);
+                lock (referenceHelpers) {
+                    referenceHelpers[t] = h;
+                }
+            }
+            return h;
         }
-
-        internal static ReferenceHelperImpl noReferences() {
-            if (noRefFields == null)
-                noRefFields = new ReferenceHelperImpl(new Extractor[0], new int[0]);
-            return noRefFields;
-        }
-
-        public int[] getReferencingFieldNums() {
-            return fieldNums;
-        }
-
-        public void extractReferences(object x, int field, ObjectRepository.ReferenceCollector coll, OfflineStateManager fcoSM) {
-            // The field must be one of getReferencingFieldNums; other entries are null.
-            extractors[field].extract(x, coll, fcoSM);
-        }
-
-        public bool canContainReferences(int slot) {
-            return extractors[slot] != null;
-        }
-
     }
-    // The class DisconnectedHelper using these extractors is built from 009_OpenAccess/src/RT/DisconnectedHelper.cs.
 }

@@ -216,9 +216,12 @@ namespace Tests.Engine.Ado
                 Statement s = con.createStatement();
                 Recreate(s, "ado_txn", "id INT NOT NULL PRIMARY KEY");
                 con.setAutoCommit(false);
-                s.executeUpdate("INSERT INTO ado_txn VALUES (1)");
+                PreparedStatement ins = con.prepareStatement("INSERT INTO ado_txn VALUES (?)");
+                ins.setInt(1, 1);
+                ins.executeUpdate();
                 con.rollback();
-                s.executeUpdate("INSERT INTO ado_txn VALUES (2)");
+                ins.setInt(1, 2);
+                ins.executeUpdate();
                 con.commit();
                 con.setAutoCommit(true);
                 ResultSet rs = s.executeQuery("SELECT id FROM ado_txn");

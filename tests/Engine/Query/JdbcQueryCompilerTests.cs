@@ -93,10 +93,25 @@ namespace Tests.Engine.Query
             s.executeUpdate("DROP TABLE IF EXISTS q_address");
             s.executeUpdate("CREATE TABLE q_address (id INT NOT NULL PRIMARY KEY, city VARCHAR(40)) ENGINE=InnoDB");
             s.executeUpdate("CREATE TABLE q_person (id INT NOT NULL PRIMARY KEY, name VARCHAR(40), age INT NOT NULL, address_id INT) ENGINE=InnoDB");
-            s.executeUpdate("INSERT INTO q_address VALUES (1, 'Berlin'), (2, 'Paris')");
-            s.executeUpdate("INSERT INTO q_person VALUES (1, 'Smith', 30, 1), (2, 'Smythe', 40, 2), (3, 'Jones', 50, 1), (4, 'Nobody', 60, NULL)");
             s.close();
+            PreparedStatement address = con.prepareStatement("INSERT INTO q_address VALUES (?, ?)");
+            Insert(address, 1, "Berlin");
+            Insert(address, 2, "Paris");
+            PreparedStatement person = con.prepareStatement("INSERT INTO q_person VALUES (?, ?, ?, ?)");
+            Insert(person, 1, "Smith", 30, 1);
+            Insert(person, 2, "Smythe", 40, 2);
+            Insert(person, 3, "Jones", 50, 1);
+            Insert(person, 4, "Nobody", 60, null);
+            address.close();
+            person.close();
             return con;
+        }
+
+        static void Insert(PreparedStatement ps, params object[] values)
+        {
+            for (int i = 0; i < values.Length; i++)
+                ps.setObject(i + 1, values[i], values[i] is string ? Types.VARCHAR : Types.INTEGER, 0);
+            ps.executeUpdate();
         }
 
         static JdbcCompiledQuery Compile(string oql)

@@ -194,10 +194,13 @@ namespace QSample {
                 IQueryResult r = scope.GetOqlQuery("SELECT * FROM MemberExtent AS x WHERE x.name = 'Smith'").Execute();
                 object smith = r[0];
                 OpenAccess.RT.sql.Connection con = OpenAccess.RT.sql.DriverManager.getConnection(Url, AdoDriverTests.User, AdoDriverTests.Password);
-                OpenAccess.RT.sql.Statement s = con.createStatement();
-                s.executeUpdate("UPDATE member SET notes = 'changed' WHERE name = 'Smith'");
+                OpenAccess.RT.sql.PreparedStatement s = con.prepareStatement("UPDATE member SET notes = ? WHERE name = ?");
+                s.setString(1, "changed", false, 40);
+                s.setString(2, "Smith", false, 40);
+                s.executeUpdate();
                 string notes = (string) Member.GetProperty("Notes").GetValue(smith, null);
-                s.executeUpdate("UPDATE member SET notes = 'first' WHERE name = 'Smith'");
+                s.setString(1, "first", false, 40);
+                s.executeUpdate();
                 con.close();
                 scope.Transaction.Commit();
                 return notes;

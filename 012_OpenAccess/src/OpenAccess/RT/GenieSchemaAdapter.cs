@@ -69,13 +69,10 @@ namespace OpenAccess.RT{
 			cjs.setLogEvents(schemaCreateProps.LogEvents);
 			cjs.setComments(schemaCreateProps.Comments);
 		
-			try {
-				cjs.execute();
-			} finally {
-				// The task keeps added roots, so a long-lived caller running it again would otherwise
-				// carry over the previous configs.
-				cjs.clearJdoRoot();//clear config if the task is needed more than once - service
-			}
+			cjs.execute();
+			// The task keeps added roots, so a long-lived caller running it again would otherwise
+			// carry over the previous configs.
+			cjs.clearJdoRoot();//clear config if the task is needed more than once - service
 			
 			return cjs.getOutputName();
 		}
@@ -124,11 +121,8 @@ namespace OpenAccess.RT{
 			smt.setCheckScale(schemaUpdateProps.CheckScale);
             smt.setCheckType(schemaUpdateProps.CheckType);
 			
-			try {
-				smt.execute();
-			} finally {
-				smt.clearJdoRoot();//clear config if the task is needed more than once - service
-			}
+			smt.execute();
+			smt.clearJdoRoot();//clear config if the task is needed more than once - service
 
 			return smt.getOutputName();
 		}
@@ -169,11 +163,8 @@ namespace OpenAccess.RT{
 			dc.setParameters(dbProps.Params);
 			dc.setIntegratedSecurity(dbProps.IntegratedSecurity);
 
-			try {
-				dc.execute();
-			} finally {
-				dc.clearJdoRoot();//clear config if the task is needed more than once - service
-			}
+			dc.execute();			
+			dc.clearJdoRoot();//clear config if the task is needed more than once - service
 			
 			// DatabaseExisted is written back to the caller's properties before the CheckOnly
 			// exception, so callers can read it even after catching it.

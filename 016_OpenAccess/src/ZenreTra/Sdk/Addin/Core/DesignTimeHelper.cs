@@ -424,8 +424,8 @@ namespace ZenreTra.Sdk.Addin.Core
     }
 
     /// <summary>
-    /// Get and store canned result object.  Must be static to be compatible with
-    /// the ResultContainer's call back mechanism. 
+    /// Store the web methods found in the other domain.  Must be static to be compatible with
+    /// the ResultContainer's call back mechanism.
     /// </summary>
     /// <param name="result">The result object.</param>
     public static void ProvideResult3(object result)

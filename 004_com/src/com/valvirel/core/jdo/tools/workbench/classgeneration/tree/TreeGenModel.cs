@@ -90,16 +90,8 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.tree
             Driver driver = loadDriver(cs);
             Connection con = treeGenModel.getConnection(driver, url, user, password, props);
             // The backend name of the connection string selects the SqlDriver dialect; a null file
-            // list is passed because nothing is merged from mapping files here. The connection
-            // is closed once the schema is read.
-            try
-            {
-                buildClasses(driver, cs.Backend.ToString(), con, null);
-            }
-            finally
-            {
-                con.close();
-            }
+            // list is passed because nothing is merged from mapping files here.
+            buildClasses(driver, cs.Backend.ToString(), con, null);
 		}
 		
 		public virtual void  buildClasses(Driver driver, System.String name, Connection con, List jdoFileList)
