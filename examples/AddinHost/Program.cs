@@ -74,6 +74,7 @@ namespace AddinHost
 				host.Disconnect(addin);
 				PrintRegistered();
 				Console.WriteLine("build event listeners left: " + host.Events.Build.HasListeners);
+				Console.WriteLine("solution event listeners left: " + host.Events.Solution.HasListeners);
 
 				Section("IDE package");
 				foreach (string line in PackageSite.DescribeInstalledProduct(new OpenAccess.SDK.Addin.VSPackage.VsPackage()))

@@ -33,6 +33,7 @@ namespace Tests.License
                 LicenseProperties props = new LicenseProperties();
                 props.Register = true;
                 props.InputFile = file;
+                props.Gui = false;
                 ArgumentException e = Assert.Throws<ArgumentException>(() => LicenseHandler.Run(props));
                 Assert.Equal("The license key could not be verified. No license has been registered.", e.Message);
                 Assert.Equal(before, RegisteredLicense());

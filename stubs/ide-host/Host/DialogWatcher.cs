@@ -44,7 +44,7 @@ namespace IdeHost
 			}
 		}
 
-		/// <summary>The texts a dialog shows: a message box's message, else the texts of its controls.</summary>
+		/// <summary>The texts a dialog shows: a message box's message, else the texts of its controls (a combo box's: its choice).</summary>
 		public static string TextOf(Control control)
 		{
 			FieldInfo message = control.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -61,7 +61,7 @@ namespace IdeHost
 			{
 				if (!child.Visible)
 					continue;
-				if ((child is TextBoxBase || child is Label) && child.Text.Trim().Length > 0)
+				if ((child is TextBoxBase || child is Label || child is ComboBox) && child.Text.Trim().Length > 0)
 					sb.Append(child.Text.Trim().Replace(Environment.NewLine, " ")).Append(" | ");
 				Collect(child, sb);
 			}

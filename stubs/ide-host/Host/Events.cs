@@ -78,6 +78,12 @@ namespace IdeHost
 		public event _dispSolutionEvents_ProjectRemovedEventHandler ProjectRemoved;
 		public event _dispSolutionEvents_ProjectRenamedEventHandler ProjectRenamed;
 
+		/// <summary>Whether anyone listens to the events, so a test can see the add-in let go of them.</summary>
+		public bool HasListeners
+		{
+			get { return Opened != null || BeforeClosing != null || AfterClosing != null || ProjectAdded != null || ProjectRemoved != null || ProjectRenamed != null; }
+		}
+
 		public void RaiseOpened()
 		{
 			if (Opened != null)

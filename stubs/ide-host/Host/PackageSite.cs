@@ -6,7 +6,6 @@
 using System;
 using System.ComponentModel.Design;
 using System.Drawing;
-using System.IO;
 using System.Reflection;
 using System.Resources;
 using Microsoft.VisualStudio.Shell.Interop;
@@ -15,8 +14,7 @@ namespace IdeHost
 {
 	/// <summary>
 	/// The IDE's resource manager for packages with managed resources: a resource "@n" of a
-	/// package is the entry n of the resources VSPackage of its assembly; its bitmaps and icons
-	/// are the assembly's resources VSPackage.n.bmp and VSPackage.n.ico.
+	/// package, a string, bitmap or icon, is the entry n of the resources VSPackage of its assembly.
 	/// </summary>
 	public class ResourceManagerStandIn : StandIn
 	{
@@ -42,16 +40,10 @@ namespace IdeHost
 		/// <summary>The package's bitmap or icon of that resource id, or null.</summary>
 		public Image LoadImage(uint id)
 		{
-			foreach (string name in new string[] { "VSPackage." + id + ".bmp", "VSPackage." + id + ".ico" })
-			{
-				Stream stream = packageAssembly.GetManifestResourceStream(name);
-				if (stream == null)
-					continue;
-				if (name.EndsWith(".ico"))
-					return new Icon(stream).ToBitmap();
-				return new Bitmap(stream);
-			}
-			return null;
+			object image = new ResourceManager("VSPackage", packageAssembly).GetObject(id.ToString());
+			if (image is Icon)
+				return ((Icon)image).ToBitmap();
+			return image as Image;
 		}
 	}
 

@@ -1,5 +1,5 @@
 // Stands in for the IDE's solution model: solution, projects, their properties, globals, files,
-// code model and references, see HostProxy.cs. A project stands for a project file on disk.
+// code model (CodeModel.cs) and references, see HostProxy.cs. A project stands for a project file on disk.
 using System;
 using System.Collections;
 using System.IO;
@@ -61,6 +61,7 @@ namespace IdeHost
 		public PropertiesStandIn ConfigurationProperties = new PropertiesStandIn();
 		public ProjectItemsStandIn Items;
 		public ReferencesStandIn ReferenceList = new ReferencesStandIn();
+		private CodeModelStandIn codeModel;
 
 		public ProjectStandIn(string projectFile, string outputPath, string outputFileName)
 		{
@@ -72,6 +73,7 @@ namespace IdeHost
 			ProjectProperties.Set("OutputType", 2);
 			ConfigurationProperties.Set("OutputPath", outputPath);
 			Items = new ProjectItemsStandIn(dir);
+			codeModel = new CodeModelStandIn(Items);
 		}
 
 		public override Type[] Interfaces
@@ -116,7 +118,7 @@ namespace IdeHost
 
 		public object CodeModel
 		{
-			get { return new CodeModelStandIn(); }
+			get { return codeModel; }
 		}
 
 		public object ProjectItems
@@ -256,43 +258,6 @@ namespace IdeHost
 		public object Properties
 		{
 			get { return properties; }
-		}
-	}
-
-	/// <summary>The project's code model: its language; the host parses no source, so it lists no code elements.</summary>
-	public class CodeModelStandIn : StandIn
-	{
-		public override Type[] Interfaces
-		{
-			get { return new Type[] { typeof(CodeModel), typeof(CodeModel2) }; }
-		}
-
-		public string Language
-		{
-			get { return "{B5E9BD34-6D3E-4B5D-925E-8A43B79820B4}"; }
-		}
-
-		public object CodeElements
-		{
-			get { return new CodeElementsStandIn(); }
-		}
-
-		public object CodeTypeFromFullName(string Name)
-		{
-			return null;
-		}
-	}
-
-	public class CodeElementsStandIn : CollectionStandIn
-	{
-		public override Type[] Interfaces
-		{
-			get { return new Type[] { typeof(CodeElements) }; }
-		}
-
-		protected override string NameOf(object item)
-		{
-			return null;
 		}
 	}
 

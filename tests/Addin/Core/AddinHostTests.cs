@@ -51,6 +51,7 @@ namespace Tests.Addin.Core
                 Assert.Equal("OpenAccess", ((ToolBoxTabStandIn)host.ToolBox.Tabs.List[0]).Name);
                 Assert.Equal(5, host.ObjectExtenders.Providers.Count);
                 Assert.True(host.Events.Build.HasListeners);
+                Assert.True(host.Events.Solution.HasListeners);
 
                 Disconnect(addin);
                 Assert.Null(host.FindBar("VOA8"));
@@ -59,6 +60,7 @@ namespace Tests.Addin.Core
                 Assert.Equal(0, host.ToolBox.Tabs.Count);
                 Assert.Equal(0, host.ObjectExtenders.Providers.Count);
                 Assert.False(host.Events.Build.HasListeners);
+                Assert.False(host.Events.Solution.HasListeners);
             }
         }
 
@@ -93,7 +95,7 @@ namespace Tests.Addin.Core
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample(null, false);
+                    SampleProject sample = OpenSample(null);
                     Assert.True(Enabled(addin, "UpdateConfigReferences"));
                     Assert.True(host.Exec(addin, Prefix + "UpdateConfigReferences"));
 
@@ -120,7 +122,7 @@ namespace Tests.Addin.Core
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample(null, false);
+                    SampleProject sample = OpenSample(null);
                     sample.Project.ProjectGlobals.Values.Remove("OpenAccess_Enhancing");
                     string before = File.ReadAllText(sample.ConfigFile);
 
@@ -144,7 +146,7 @@ namespace Tests.Addin.Core
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample(null, false);
+                    SampleProject sample = OpenSample(null);
                     sample.Build();
                     host.Events.Build.RaiseProjectBuild(sample.Project.UniqueName, "Debug", "Any CPU", true);
 
@@ -169,7 +171,7 @@ namespace Tests.Addin.Core
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample(null, false);
+                    SampleProject sample = OpenSample(null);
                     host.Events.Build.RaiseProjectBuild(sample.Project.UniqueName, "Debug", "Any CPU", false);
                     sample.SetSetting("Enhancing", "false");
                     host.Events.Build.RaiseProjectBuild(sample.Project.UniqueName, "Debug", "Any CPU", true);
@@ -193,7 +195,7 @@ namespace Tests.Addin.Core
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample(null, false);
+                    SampleProject sample = OpenSample(null);
                     sample.SetSetting("UpdateDatabase", "false");
                     host.Exec(addin, Prefix + "DatabaseCreate");
                     Assert.NotNull(DialogsContaining(watcher, "'Update Database' property of \"Sample\" project set to False"));
@@ -220,7 +222,7 @@ namespace Tests.Addin.Core
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample(database, false);
+                    SampleProject sample = OpenSample(database);
                     string dir = sample.Dir;
                     sample.Build();
 
@@ -269,35 +271,34 @@ namespace Tests.Addin.Core
             }
         }
 
-        /// <summary>J26: License Info shows the registered licence (none here) and Version Info the add-in's assemblies.</summary>
+        /// <summary>
+        /// J26: License Info shows the registered licence (none here) in the licence dialog, and
+        /// Version Info the add-in's assemblies with the product version.
+        /// </summary>
         [Fact]
         public void LicenseInfoAndVersionInfo()
         {
             using (DialogWatcher watcher = new DialogWatcher(host))
             {
                 OpenAccessAddin80 addin = Connect();
-                TextWriter console = Console.Out;
-                StringWriter output = new StringWriter();
                 try
                 {
-                    Console.SetOut(output);
                     Assert.True(host.Exec(addin, Prefix + "LicenseInfo"));
                     Assert.True(host.Exec(addin, Prefix + "VersionInfo"));
                 }
                 finally
                 {
-                    Console.SetOut(console);
                     Disconnect(addin);
                 }
-                Assert.Contains("License: ", output.ToString());
+                Assert.NotNull(DialogsContaining(watcher, "\"OpenAccess License\": Registered license: | "));
                 string versions = DialogsContaining(watcher, "OpenAccess Version Info");
                 Assert.NotNull(versions);
-                Assert.Contains("Addin ", versions);
-                Assert.Contains("OpenAccess.Runtime ", versions);
+                Assert.Contains("Addin 4.2.0.287 ", versions);
+                Assert.Contains("OpenAccess.Runtime 4.2.0.287 ", versions);
             }
         }
 
-        /// <summary>J27: the IDE package gives its splash bitmap and About box entries from its resources.</summary>
+        /// <summary>J27: the package's About box texts, splash bitmap and icon are the entries 100-104, 300 and 400 of its VSPackage resources.</summary>
         [Fact]
         public void VsPackage_SplashAndAboutBoxFromItsResources()
         {

@@ -52,7 +52,7 @@ namespace Tests.Addin.Forms
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample(null, false);
+                    SampleProject sample = OpenSample(null);
                     string mappingForm = null;
                     driver.On("BackendPropertiesForm", form =>
                     {
@@ -108,7 +108,7 @@ namespace Tests.Addin.Forms
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample(null, false);
+                    SampleProject sample = OpenSample(null);
                     string before = File.ReadAllText(sample.ConfigFile);
                     driver.On("BackendPropertiesForm", form =>
                     {

@@ -62,7 +62,7 @@ namespace Tests.Addin.Forms
         /// <summary>The sample's build output holds a scope provider; it references the enhanced model.</summary>
         static SampleProject BuiltSample(OpenAccessAddin80 addin)
         {
-            SampleProject sample = OpenSample(null, false);
+            SampleProject sample = OpenSample(null);
             sample.Project.ReferenceList.Add(Model.Location);
             Assert.True(Exec(addin, "AddObjectContextProvider"));
             Directory.CreateDirectory(Path.GetDirectoryName(sample.OutputAssembly));

@@ -74,7 +74,7 @@ namespace Tests.Addin.Forms
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample(null, false);
+                    SampleProject sample = OpenSample(null);
                     driver.On("Wizard", wizard =>
                     {
                         FillPages2And3(wizard, "WizConnection", ServerWithPort());
@@ -117,7 +117,7 @@ namespace Tests.Addin.Forms
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    OpenSample(null, false);
+                    OpenSample(null);
                     string reachable = null;
                     string unreachable = null;
                     driver.On("Wizard", wizard =>

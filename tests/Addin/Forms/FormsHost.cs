@@ -54,17 +54,12 @@ namespace Tests.Addin.Forms
             return (string)cs[key];
         }
 
-        /// <summary>
-        /// Writes the sample project (on the database given) and opens it; withCode gives it a
-        /// code model read from its sources.
-        /// </summary>
-        internal static SampleProject OpenSample(string database, bool withCode)
+        /// <summary>Writes the sample project (on the database given) and opens it.</summary>
+        internal static SampleProject OpenSample(string database)
         {
             string dir = Path.Combine(Path.GetTempPath(), "formstest-" + Guid.NewGuid().ToString("N").Substring(0, 8));
             dirs.Add(dir);
             SampleProject sample = SampleProject.Create(dir, Connection(database));
-            if (withCode)
-                sample.Project = new ProjectWithCodeStandIn(sample.Project, Path.Combine(dir, "Sample.csproj"));
             Host.OpenSolution(Path.Combine(dir, "Sample.sln"), new ProjectStandIn[] { sample.Project });
             return sample;
         }

@@ -44,7 +44,7 @@ namespace Tests.Addin.Forms
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample(null, false);
+                    SampleProject sample = OpenSample(null);
                     Assert.True(Exec(addin, "AddObjectContextProvider"), driver.ClosedText);
                     Assert.True(Exec(addin, "AddObjectContextProvider"), driver.ClosedText);
                     string[] items = (string[])ItemNames(sample).ToArray(typeof(string));
@@ -72,7 +72,7 @@ namespace Tests.Addin.Forms
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample(null, true);
+                    SampleProject sample = OpenSample(null);
                     object[] classes = null;
                     driver.On("Add DataForm: persistent class", form =>
                     {
@@ -108,7 +108,7 @@ namespace Tests.Addin.Forms
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample(null, true);
+                    SampleProject sample = OpenSample(null);
                     driver.On("Add DataForm: persistent class", form => FormDriver.ButtonText(form, "Cancel").PerformClick());
                     Assert.False(Exec(addin, "AddDataForm"));
                     Assert.False(File.Exists(Path.Combine(sample.Dir, "DataForm1.cs")));

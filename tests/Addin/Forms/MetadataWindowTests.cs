@@ -68,7 +68,7 @@ namespace Tests.Addin.Forms
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample(null, true);
+                    SampleProject sample = OpenSample(null);
                     Form frame = OpenToolWindow(addin, "Sample.Person.name");
                     Control column = ColumnControl(frame);
                     Assert.NotNull(column);
@@ -96,7 +96,7 @@ namespace Tests.Addin.Forms
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample(null, true);
+                    SampleProject sample = OpenSample(null);
                     Form frame = OpenToolWindow(addin, "Sample.Person.age");
                     FormDriver.Find<CheckBox>(frame, "CheckBoxTransient").Checked = true;
                     CloseFrame(frame);

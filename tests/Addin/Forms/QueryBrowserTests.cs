@@ -62,7 +62,7 @@ namespace Tests.Addin.Forms
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample("backend_pm", false);
+                    SampleProject sample = OpenSample("backend_pm");
                     sample.Build();
                     string sql = null;
                     string error = null;
@@ -106,7 +106,7 @@ namespace Tests.Addin.Forms
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample(null, false);
+                    SampleProject sample = OpenSample(null);
                     sample.Project.ProjectGlobals.Values.Remove("OpenAccess_Enhancing");
                     Assert.False(Exec(addin, "OQLQueryBrowser"));
                     Assert.Null(OpenForm("OQLQueryBrowser"));

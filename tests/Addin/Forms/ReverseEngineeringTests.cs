@@ -39,7 +39,7 @@ namespace Tests.Addin.Forms
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample(Db, false);
+                    SampleProject sample = OpenSample(Db);
                     string column = null;
                     driver.On("MainForm", form =>
                     {
@@ -85,7 +85,7 @@ namespace Tests.Addin.Forms
                 OpenAccessAddin80 addin = Connect();
                 try
                 {
-                    SampleProject sample = OpenSample(Db, false);
+                    SampleProject sample = OpenSample(Db);
                     string before = File.ReadAllText(sample.ConfigFile);
                     driver.On("MainForm", form => FormDriver.ButtonText(form, "Cancel").PerformClick());
                     Exec(addin, "ReverseEngineering");

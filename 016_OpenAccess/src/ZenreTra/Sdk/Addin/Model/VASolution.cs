@@ -75,6 +75,23 @@ namespace ZenreTra.Sdk.Addin.Model
 			SolutionOpened();
 		}
 
+		/// <summary>
+		/// Takes the cached instance's handlers off the solution events and drops it; the add-in's
+		/// unload (BaseAddin.Deinit) calls it, and the next GetSolution hooks up a new one.
+		/// </summary>
+		internal static void Release()
+		{
+			if (cachedSolution == null) return;
+			SolutionEvents events = cachedSolution.solutionEvents;
+			events.Opened -= new _dispSolutionEvents_OpenedEventHandler(cachedSolution.SolutionOpened);
+			events.BeforeClosing -= new _dispSolutionEvents_BeforeClosingEventHandler(cachedSolution.SolutionBeforeClosing);
+			events.AfterClosing -= new _dispSolutionEvents_AfterClosingEventHandler(cachedSolution.SolutionAfterClosing);
+			events.ProjectAdded -= new _dispSolutionEvents_ProjectAddedEventHandler(cachedSolution.ProjectAdded);
+			events.ProjectRemoved -= new _dispSolutionEvents_ProjectRemovedEventHandler(cachedSolution.ProjectRemoved);
+			events.ProjectRenamed -= new _dispSolutionEvents_ProjectRenamedEventHandler(cachedSolution.ProjectRenamed);
+			cachedSolution = null;
+		}
+
 		public void SolutionAfterClosing()
 		{
 		}

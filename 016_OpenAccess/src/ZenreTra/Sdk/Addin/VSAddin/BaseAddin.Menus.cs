@@ -58,6 +58,7 @@ namespace ZenreTra.Sdk.Addin.VSAddin
 				this.solutionEvents.ProjectAdded -= new _dispSolutionEvents_ProjectAddedEventHandler(this.ProjectAdded);
 				this.solutionEvents = null;
 			}
+			VASolution.Release();
 			Disengage();
 			AppDomain.CurrentDomain.UnhandledException -= new UnhandledExceptionEventHandler(UnhandledExceptionHandler);
 		}

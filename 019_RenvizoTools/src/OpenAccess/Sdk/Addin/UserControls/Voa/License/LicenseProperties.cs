@@ -14,7 +14,9 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.License
     private bool debug = false;
     private bool register = false;
     private string inputFile;
-    private bool gui = false;
+    // Only the licence tool run as its own program starts on the console; elsewhere, as in the
+    // add-in's License Info (an IDE shows no console), the licence dialog is the default.
+    private bool gui = System.Reflection.Assembly.GetEntryAssembly() != typeof(LicenseProperties).Assembly;
 
     [Argument("Display this help", "")]
     public bool Help { get { return help; } set { help = value; } }
