@@ -209,7 +209,8 @@ namespace Tests.Addin.Core
 
         /// <summary>
         /// J19: Create Database makes the schema of the sample's persistent class in MariaDB
-        /// (BACKEND_MYSQL, build/mariadb.sh), and Update Database adds the column of a new field.
+        /// (BACKEND_MYSQL, build/mariadb.sh); run again, it reports the table that exists (and the
+        /// add-in unloads the schema task's domain); Update Database adds the column of a new field.
         /// </summary>
         [Fact]
         public void CreateDatabaseMakesTheSchema_UpdateDatabaseMigratesIt()
@@ -231,6 +232,8 @@ namespace Tests.Addin.Core
                         String.Join("\n", (string[])watcher.Dialogs.ToArray(typeof(string))));
                     Assert.True(Selects(env, database, "select name, age from person"));
                     Assert.False(Selects(env, database, "select email from person"));
+                    host.Exec(addin, Prefix + "DatabaseCreate");
+                    Assert.NotNull(DialogsContaining(watcher, "Table 'person' already exists"));
 
                     File.WriteAllText(Path.Combine(dir, "Person.cs"), File.ReadAllText(Path.Combine(dir, "Person.cs"))
                         .Replace("private int age;", "private int age;\n        private string email;"));

@@ -69,10 +69,13 @@ namespace OpenAccess.RT{
 			cjs.setLogEvents(schemaCreateProps.LogEvents);
 			cjs.setComments(schemaCreateProps.Comments);
 		
-			cjs.execute();
-			// The task keeps added roots, so a long-lived caller running it again would otherwise
-			// carry over the previous configs.
-			cjs.clearJdoRoot();//clear config if the task is needed more than once - service
+			try {
+				cjs.execute();
+			} finally {
+				// The task keeps added roots, so a long-lived caller running it again would otherwise
+				// carry over the previous configs.
+				cjs.clearJdoRoot();//clear config if the task is needed more than once - service
+			}
 			
 			return cjs.getOutputName();
 		}
@@ -121,8 +124,11 @@ namespace OpenAccess.RT{
 			smt.setCheckScale(schemaUpdateProps.CheckScale);
             smt.setCheckType(schemaUpdateProps.CheckType);
 			
-			smt.execute();
-			smt.clearJdoRoot();//clear config if the task is needed more than once - service
+			try {
+				smt.execute();
+			} finally {
+				smt.clearJdoRoot();//clear config if the task is needed more than once - service
+			}
 
 			return smt.getOutputName();
 		}
