@@ -4,6 +4,7 @@ using System.IO;
 using com.valvirel.core.jdbc.metadata;
 using com.valvirel.core.jdo.tools.workbench.classgeneration.codegen;
 using com.valvirel.core.jdo.tools.workbench.classgeneration.tree;
+using com.valvirel.core.jdo.tools.workbench.model;
 using OpenAccess.Sdk.Template;
 using Xunit;
 
@@ -201,6 +202,27 @@ namespace Tests.Addin.Workbench
             Assert.Contains("no value found for: name", e.Message);
             Exception none = Assert.ThrowsAny<Exception>(() => TemplateUtils.templateMerge(root, "nothing here", data));
             Assert.Contains("No '.vm' files found", none.Message);
+        }
+
+        /// <summary>
+        /// Issue 17: a mapping document is upgraded as the workbench reads it (MdJdoFile.upgrade):
+        /// extensions of the older vendor name get the current one, those of another vendor stay.
+        /// </summary>
+        [Fact]
+        public void UpgradeGivesOlderExtensionsTheCurrentVendorName()
+        {
+            org.jdom.Element cls = new org.jdom.Element("class");
+            foreach (string vendor in new[] { "jdogenie", "other" })
+            {
+                org.jdom.Element ext = new org.jdom.Element("extension");
+                ext.setAttribute("vendor-name", vendor);
+                ext.setAttribute("key", "db-table-name");
+                cls.addContent(ext);
+            }
+            MdJdoFile.upgrade(new org.jdom.Document(cls));
+            java.util.List exts = cls.getChildren("extension");
+            Assert.Equal("valvirel", ((org.jdom.Element)exts.get(0)).getAttributeValue("vendor-name"));
+            Assert.Equal("other", ((org.jdom.Element)exts.get(1)).getAttributeValue("vendor-name"));
         }
     }
 }

@@ -69,7 +69,7 @@ namespace Tests.Engine.Persistence
             Url = AdoDriverTests.Url(Db) + ";User=" + AdoDriverTests.User + ";Password=" + AdoDriverTests.Password;
             AdoDriverTests.FreshDatabase(Db);
 
-            Factory = OpenFactory();
+            Factory = OpenFactory(Model, Url);
             com.valvirel.core.jdbc.JdbcStorageManagerFactory smf =
                 (com.valvirel.core.jdbc.JdbcStorageManagerFactory)((com.valvirel.core.jdo.PersistenceManagerFactoryBase)Factory).getStorageManagerFactory();
             Connection con = smf.getConnectionSource().getConnection(false, true);
@@ -87,19 +87,22 @@ namespace Tests.Engine.Persistence
         /// <summary>
         /// What DatabaseAdapter.AssertPersistenceManagerFactory does once the entry assembly has
         /// passed IsEnhanced(asm, true): the metadata of the assembly (ConfigCollector into a
-        /// ConfigBuilder), the properties of the URL, the driver assembly, the factory.
+        /// ConfigBuilder) followed by the mappings of the configuration, the properties of the
+        /// URL, the driver assembly, the factory.
         /// </summary>
-        static PersistenceManagerFactory OpenFactory()
+        internal static PersistenceManagerFactory OpenFactory(Assembly model, string url, params com.valvirel.core.metadata.parser.JdoRoot[] mappings)
         {
-            OpenAccess.SPI.ConfigCollector cc = new OpenAccess.SPI.ConfigCollector(Model, Model);
+            OpenAccess.SPI.ConfigCollector cc = new OpenAccess.SPI.ConfigCollector(model, model);
             Type cbType = typeof(OpenAccess.RT.Metadata.ConfigBuilder);
             object cb = cbType.GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(string) }, null)
-                .Invoke(new object[] { Model.FullName });
+                .Invoke(new object[] { model.FullName });
             cc.Collect((OpenAccess.SPI.IConfigBuilder)cb, null, false);
-            object root = cbType.GetProperty("Root", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cb, null);
+            ArrayList roots = new ArrayList();
+            roots.Add(cbType.GetProperty("Root", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cb, null));
+            roots.AddRange(mappings);
 
-            java.util.Properties props = UrlProperties(Url);
-            props.put("roots", new com.valvirel.core.metadata.parser.JdoRoot[] { (com.valvirel.core.metadata.parser.JdoRoot)root });
+            java.util.Properties props = UrlProperties(url);
+            props.put("roots", roots.ToArray(typeof(com.valvirel.core.metadata.parser.JdoRoot)));
             props.put("OpenAccess.RT.option.IgnoreCache", "true");
             return Helper.getPersistenceManagerFactory(props);
         }

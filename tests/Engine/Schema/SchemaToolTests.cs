@@ -1,11 +1,18 @@
 using System;
+using System.CodeDom.Compiler;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
+using System.Xml;
+using com.valvirel.core.metadata.parser;
+using Microsoft.CSharp;
 using OpenAccess;
+using OpenAccess.RT;
 using OpenAccess.RT.sql;
 using OpenAccess.SPI;
 using Tests.Engine.Ado;
+using Tests.Engine.Persistence;
 using Xunit;
 
 namespace Tests.Engine.Schema
@@ -59,9 +66,10 @@ namespace Tests.Engine.Schema
 
         /// <summary>
         /// The schema tool reads the connection from a configuration file, as the IDE passes the
-        /// project's: connection SchemaConnection to database db.
+        /// project's: connection SchemaConnection to database db, its backend configuration
+        /// holding the mapping given.
         /// </summary>
-        static SchemaProperties Props(string db, bool direct, string outDir)
+        static SchemaProperties Props(string db, bool direct, string outDir, string mapping = "")
         {
             string config = Path.Combine(outDir, "App.config");
             File.WriteAllText(config,
@@ -73,7 +81,7 @@ namespace Tests.Engine.Schema
                 "<connectionParams>SslMode=None</connectionParams>" +
                 "<backendconfigurationname>mysqlConfiguration</backendconfigurationname>" +
                 "</connection></connections>" +
-                "<backendconfigurations><backendconfiguration id='mysqlConfiguration' backend='mysql' />" +
+                "<backendconfigurations><backendconfiguration id='mysqlConfiguration' backend='mysql'>" + mapping + "</backendconfiguration>" +
                 "</backendconfigurations>" +
                 "</openaccess></configuration>");
             SchemaProperties p = new SchemaProperties();
@@ -152,6 +160,78 @@ namespace Tests.Engine.Schema
             Assert.True(Works(Db, "SELECT name, quantity FROM " + Table));
             // no assembly given
             Assert.Equal(1, Run(exe, "-create -config:" + p.Config + " -connectionId:" + p.ConnectionId));
+        }
+
+        /// <summary>
+        /// Issue 17 (J4, J5, J7): on tables of one's own (an AUTO_INCREMENT key, a foreign key)
+        /// the classes and the mapping VReverse writes map back onto them. With the mapping in
+        /// the configuration the migration finds nothing to change, and an object stored through
+        /// the classes (enhanced behind the licence check) lands in the tables' own columns, gets
+        /// the key the database gave it and reads back.
+        /// </summary>
+        [Fact]
+        public void ReverseEngineeredClassesMapBackOntoTheirTables()
+        {
+            const string db = "backend_schema_reverse";
+            AdoDriverTests.FreshDatabase(db);
+            AdoDriverTests.Sql(db, "CREATE TABLE writer (writer_id INT NOT NULL AUTO_INCREMENT PRIMARY KEY, pen_name VARCHAR(60) NOT NULL) ENGINE=InnoDB");
+            AdoDriverTests.Sql(db, "CREATE TABLE volume (volume_id INT NOT NULL PRIMARY KEY, title VARCHAR(100), writer_id INT, "
+                + "CONSTRAINT fk_volume_writer FOREIGN KEY (writer_id) REFERENCES writer(writer_id)) ENGINE=InnoDB");
+            string dir = OutDir();
+            string tools = Path.GetDirectoryName(Path.GetDirectoryName(typeof(SchemaToolTests).Assembly.Location));
+            Assert.Equal(0, Run(Path.Combine(tools, "VReverse", "VReverse.exe"), "-backend:mysql -server:" + AdoDriverTests.Server + ":" + AdoDriverTests.Port
+                + " -base:" + db + " -user:" + AdoDriverTests.User + " -password:" + AdoDriverTests.Password + " -gui- -namespace:Library"
+                + " -templateDir:" + Path.Combine(tools, "VReverse", "PCClassGeneration") + " -sourceDir:" + dir
+                + " -out:" + Path.Combine(dir, "settings.xml") + " -mapping:" + Path.Combine(dir, "mapping.config")));
+            string source = "using System;\n" + (File.ReadAllText(Path.Combine(dir, "Writer.cs")) + File.ReadAllText(Path.Combine(dir, "Volume.cs"))).Replace("using System;", "");
+            string mapping = File.ReadAllText(Path.Combine(dir, "mapping.config"));
+
+            // the schema tool reads the plain classes: the enhanced ones would meet the licence check
+            CompilerParameters cp = new CompilerParameters();
+            cp.OutputAssembly = Path.Combine(dir, "Library.dll");
+            cp.ReferencedAssemblies.Add("System.dll");
+            cp.ReferencedAssemblies.Add(typeof(PersistentAttribute).Assembly.Location);
+            Assert.False(new CSharpCodeProvider().CompileAssemblyFromSource(cp, source).Errors.HasErrors);
+            SchemaProperties p = Props(db, false, dir, mapping);
+            Assert.Equal(0, Run(Path.Combine(tools, "SchemaTool", "VSchema.exe"), "-assembly:" + cp.OutputAssembly + " -update -outputDir:" + dir
+                + " -config:" + p.Config + " -connectionId:" + p.ConnectionId));
+            Assert.DoesNotMatch("CREATE|ALTER|DROP", File.ReadAllText(Directory.GetFiles(dir, "*.sql")[0]));
+
+            Assembly model = Assembly.LoadFrom(EnhancerBehindLicenceCheck.EnhancedModel(source, "Library"));
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(mapping);
+            PersistenceManagerFactory pmf = PersistenceModel.OpenFactory(model,
+                AdoDriverTests.Url(db) + ";User=" + AdoDriverTests.User + ";Password=" + AdoDriverTests.Password, new MetaDataParser().parse(doc));
+            PersistenceManager pm = pmf.getPersistenceManager();
+            pm.currentTransaction().begin();
+            object writer = Activator.CreateInstance(model.GetType("Library.Writer"));
+            PersistenceModel.Set(writer, "PenName", "Ann");
+            object volume = Activator.CreateInstance(model.GetType("Library.Volume"));
+            PersistenceModel.Set(volume, "VolumeId", 7);
+            PersistenceModel.Set(volume, "Title", "First");
+            PersistenceModel.Set(volume, "Writer", writer);
+            pm.makePersistent(volume);
+            pm.currentTransaction().commit();
+            object id = Helper.getObjectId(volume);
+            pm.close();
+
+            Connection con = AdoDriverTests.Connect(db);
+            PreparedStatement ps = con.prepareStatement("SELECT w.writer_id, w.pen_name FROM volume v JOIN writer w ON w.writer_id = v.writer_id WHERE v.volume_id = ?");
+            ps.setInt(1, 7);
+            ResultSet rs = ps.executeQuery();
+            Assert.True(rs.next());
+            Assert.Equal((int)PersistenceModel.Get(writer, "WriterId"), rs.getInt(1));
+            Assert.Equal("Ann", rs.getString(2));
+            con.close();
+
+            pm = pmf.getPersistenceManager();
+            pm.currentTransaction().begin();
+            object back = pm.getObjectById(id, true);
+            Assert.Equal("First", PersistenceModel.Get(back, "Title"));
+            Assert.Equal("Ann", PersistenceModel.Get(PersistenceModel.Get(back, "Writer"), "PenName"));
+            pm.currentTransaction().commit();
+            pm.close();
+            pmf.close();
         }
 
         static int Run(string exe, string args)

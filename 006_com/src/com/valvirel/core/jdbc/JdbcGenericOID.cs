@@ -31,7 +31,8 @@ namespace com.valvirel.core.jdbc
 		}
 
 		/// <summary>Key values read from the store come as java.lang wrappers; the OID keeps
-		/// them as .NET numbers, as the key generator gives them.</summary>
+		/// them as .NET numbers, as the key generator gives them (an int stays an int, as its
+		/// column sets it).</summary>
 		private static Object[] plain(Object[] values)
 		{
 			for (int i = 0; values != null && i < values.Length; i++)
@@ -39,6 +40,8 @@ namespace com.valvirel.core.jdbc
 				java.lang.Number n = values[i] as java.lang.Number;
 				if (n is java.lang.Double || n is java.lang.Float)
 					values[i] = n.doubleValue();
+				else if (n is java.lang.Integer)
+					values[i] = n.intValue();
 				else if (n != null)
 					values[i] = n.longValue();
 			}

@@ -964,8 +964,9 @@ namespace com.valvirel.core.jdbc
 		}
 
 		/// <summary>
-		/// The key generator of a class with datastore identity: the one named by the
-		/// db-key-generator extension or, without one, by the data store (HIGHLOW unless set):
+		/// The key generator of a class with datastore identity, or with application identity when
+		/// its db-key-generator extension names one (e.g. AUTOINC, an auto increment key column):
+		/// the one named by the extension or, without one, by the data store (HIGHLOW unless set):
 		/// HIGHLOW, AUTOINC or the name of a JdbcKeyGeneratorFactory class. The nested property
 		/// extensions set the generator's arguments. A subclass uses the generator of its
 		/// hierarchy.
@@ -980,11 +981,11 @@ namespace com.valvirel.core.jdbc
 				cmd.postInsertKeyGenerator = cmd.pcSuperMetaData.postInsertKeyGenerator;
 				return;
 			}
-			if (cmd.identityType != ClassMetaData.IDENTITY_TYPE_DATASTORE)
+			JdoExtension e = JdoExtension.find(JdoExtensionKeys.JDBC_KEY_GENERATOR, cmd.jdoClass.elements);
+			if (cmd.identityType != ClassMetaData.IDENTITY_TYPE_DATASTORE && e == null)
 			{
 				return;
 			}
-			JdoExtension e = JdoExtension.find(JdoExtensionKeys.JDBC_KEY_GENERATOR, cmd.jdoClass.elements);
 			String name = e == null || e.value == null ? jdbcConfig.jdbcKeyGenerator : e.getString();
 			JdbcKeyGeneratorFactory f;
 			if ("HIGHLOW".Equals(name, StringComparison.OrdinalIgnoreCase))

@@ -1217,7 +1217,7 @@ namespace com.valvirel.core.jdbc
 			for (int k = 0; k < count; k++)
 			{
 				FieldMetaData fmd = cmd.stateFields[fieldNos[k]];
-				if (!isMainTableField(fmd) || fmd.primaryKey && cmd.identityType != IDENTITY_TYPE_APPLICATION)
+				if (!isMainTableField(fmd) || fmd.primaryKey)
 				{
 					continue;
 				}
@@ -1279,15 +1279,15 @@ namespace com.valvirel.core.jdbc
 			bool postInsert = false;
 			if (nid.realOID == null)
 			{
-				if (cmd.identityType == IDENTITY_TYPE_APPLICATION)
+				if (jc.jdbcKeyGenerator != null && jc.jdbcKeyGenerator.isPostInsertGenerator())
+				{
+					postInsert = true;
+				}
+				else if (cmd.identityType == IDENTITY_TYPE_APPLICATION)
 				{
 					OID real = cmd.createOID(true);
 					state.copyKeyFields(real);
 					nid.realOID = real;
-				}
-				else if (jc.jdbcKeyGenerator != null && jc.jdbcKeyGenerator.isPostInsertGenerator())
-				{
-					postInsert = true;
 				}
 				else
 				{
@@ -1335,7 +1335,7 @@ namespace com.valvirel.core.jdbc
 				s.append(')');
 				if (postInsert && first)
 				{
-					String suffix = jc.jdbcKeyGenerator.getPostInsertSQLSuffix(table);
+					String suffix = sqlDriver.getAutoIncPostInsertSQLSuffix(table);
 					if (suffix != null)
 					{
 						s.append(suffix);
@@ -1346,12 +1346,18 @@ namespace com.valvirel.core.jdbc
 				try
 				{
 					c.setParams(ps, 1);
-					executeUpdate(ps, sql);
 					if (postInsert && first)
 					{
+						// the driver reads the key the insert generated only when it runs it with execute
+						ps.execute();
 						Object[] key = new Object[table.pk.Length];
-						jc.jdbcKeyGenerator.generatePrimaryKeyPost(cmd.qname, table, key, connection(), ps);
+						// the driver reads the key from its own statement, not from the pool's wrapper
+						jc.jdbcKeyGenerator.generatePrimaryKeyPost(cmd.qname, table, key, connection(), ((com.valvirel.core.jdbc.conn.LoggingStatement) ps).getStatement());
 						nid.realOID = newOID(cmd, key, true);
+					}
+					else
+					{
+						executeUpdate(ps, sql);
 					}
 				}
 				catch (SQLException e)

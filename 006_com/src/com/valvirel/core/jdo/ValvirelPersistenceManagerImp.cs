@@ -967,6 +967,21 @@ namespace com.valvirel.core.jdo
 				o.setLongPrimaryKey(voa.getPk());
 				return o;
 			}
+			for (int i = 0; i < modelMetaData.classes.Length; i++)
+			{
+				ClassMetaData cmd = modelMetaData.classes[i];
+				if (cmd.pcSuperMetaData == null && cmd.objectIdClass != null && cmd.objectIdClass.ToType() == oid.GetType())
+				{
+					// the key fields of the id object, as copyKeyToObjectId sets them
+					int[] pk = cmd.pkFieldNos;
+					Object[] key = new Object[pk.Length];
+					for (int k = 0; k < pk.Length; k++)
+						key[k] = oid.GetType().GetField(cmd.managedFields[pk[k]].name).GetValue(oid);
+					OID o = cmd.createOID(resolved && cmd.pcSubclasses == null);
+					((com.valvirel.core.jdbc.JdbcOID) o).setKeyValues(key);
+					return o;
+				}
+			}
 			Object converted = modelMetaData.convertToOID(oid);
 			if (converted is OID)
 				return (OID) converted;

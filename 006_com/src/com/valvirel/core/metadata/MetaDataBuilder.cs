@@ -219,6 +219,7 @@ namespace com.valvirel.core.metadata
 						// Extensions of both are kept, those of u winning on the same key.
 						JdoExtension[] exts = JdoExtension.synchronize4(u.extensions, f.getExtensionCopy(u), Collections.EMPTY_SET);
 						u.synchWith(f, Collections.EMPTY_SET, false);
+						u.primaryKey = u.primaryKey || f.primaryKey;
 						u.extensions = exts;
 						u.parent = jc;
 						elements.add(u);

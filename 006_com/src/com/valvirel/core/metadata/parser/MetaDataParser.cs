@@ -5,7 +5,8 @@ namespace com.valvirel.core.metadata.parser
 	/// <summary>
 	/// Parses a mapping document (a "mapping" or "jdo" element holding "namespace" or "package"
 	/// elements with the "class" elements) into a JdoRoot. Only the extensions of our vendor
-	/// are taken; an extension with an unknown key is an error.
+	/// (or of none, as the class generator writes them) are taken; an extension with an unknown
+	/// key is an error.
 	/// </summary>
 	/// <remarks>
 	/// It also takes a document as SAX events (the workbench replays its JDOM documents through
@@ -14,6 +15,8 @@ namespace com.valvirel.core.metadata.parser
 	public class MetaDataParser : org.xml.sax.ContentHandler
 	{
 		public const String VENDOR_NAME = "valvirel";
+		/// <summary>The vendor-name of older files, still read as ours.</summary>
+		private const String OLD_VENDOR_NAME = "jdogenie";
 
 		private String name;
 		private JdoRoot root;
@@ -22,10 +25,11 @@ namespace com.valvirel.core.metadata.parser
 		{
 		}
 
-		/// <summary>True for the vendor-name of our extensions.</summary>
+		/// <summary>True for the vendor-name of our extensions, the current or the older one.</summary>
 		public static bool isOurVendorName(String vendorName)
 		{
-			return VENDOR_NAME.Equals(vendorName, StringComparison.OrdinalIgnoreCase);
+			return VENDOR_NAME.Equals(vendorName, StringComparison.OrdinalIgnoreCase)
+				|| OLD_VENDOR_NAME.Equals(vendorName, StringComparison.OrdinalIgnoreCase);
 		}
 
 		/// <summary>Start on a new document; name is where it comes from (for messages).</summary>
@@ -306,7 +310,7 @@ namespace com.valvirel.core.metadata.parser
 		private static bool isOurs(XmlElement e)
 		{
 			String v = attr(e, "vendor-name", null);
-			return v != null && isOurVendorName(v);
+			return v == null || isOurVendorName(v);
 		}
 
 		private JdoExtension[] parseExtensions(XmlElement e, JdoElement parent)
@@ -331,8 +335,7 @@ namespace com.valvirel.core.metadata.parser
 		}
 
 		/// <summary>
-		/// An extension and the extensions nested in it. Nested extensions need no vendor-name of
-		/// their own.
+		/// An extension and the extensions nested in it.
 		/// </summary>
 		private JdoExtension parseExtension(XmlElement e, JdoElement parent)
 		{

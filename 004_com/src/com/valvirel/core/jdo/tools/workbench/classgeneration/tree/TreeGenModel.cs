@@ -92,6 +92,7 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.tree
             // The backend name of the connection string selects the SqlDriver dialect; a null file
             // list is passed because nothing is merged from mapping files here.
             buildClasses(driver, cs.Backend.ToString(), con, null);
+            con.close();
 		}
 		
 		public virtual void  buildClasses(Driver driver, System.String name, Connection con, List jdoFileList)
