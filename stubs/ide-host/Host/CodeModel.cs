@@ -208,7 +208,7 @@ namespace IdeHost
 
 		public override Type[] Interfaces
 		{
-			get { return new Type[] { typeof(CodeClass), typeof(CodeElement), typeof(CodeType), typeof(CodeClass2), typeof(CodeElement2), typeof(CodeType) }; }
+			get { return new Type[] { typeof(CodeClass), typeof(CodeElement), typeof(CodeType), typeof(CodeClass2), typeof(CodeElement2) }; }
 		}
 
 		public override vsCMElement Kind
