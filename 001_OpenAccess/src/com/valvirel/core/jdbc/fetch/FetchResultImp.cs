@@ -236,9 +236,13 @@ namespace com.valvirel.core.jdbc.fetch
                 {
                     // In a oneToMany fetch the first row must already be current so its
                     // discriminator can be read as the starting group.
-                    if (!onRow && rsNext())
+                    if (!onRow)
                     {
-                        return false;
+                        if (!rsNext())
+                        {
+                            return false;
+                        }
+                        skip--;
                     }
                     object discr = getDiscriminator(null);
                     // Each pass reads rows until the discriminator changes, so one pass skips one
