@@ -196,7 +196,7 @@ namespace com.valvirel.core.jdbc.fetch
 		/// </summary>
 		public virtual void  prepend(FetchOp op)
 		{
-			addFetchOp(op, false);
+			addFetchOp(op, false, true);
 		}
 		
 		/// <summary>Return the column index (0 based) for a FetchOp in the FetchResult</summary>
