@@ -644,6 +644,8 @@ namespace com.valvirel.core.jdbc.sql {
           java.util.ArrayList indexes = null;
           while (rs2.next()) {
             String tableName = rs2.getString(1);
+            if (!schema.containsKey(tableName))
+              continue;
             if (currTable == null) {
               currTable = tableName;
               idxHash = new java.util.HashMap();
@@ -931,6 +933,8 @@ namespace com.valvirel.core.jdbc.sql {
           java.util.ArrayList constraints = null;
           while (rs2.next()) {
             String tableName = rs2.getString(3);
+            if (!schema.containsKey(tableName))
+              continue;
             if (currTable == null) {
               currTable = tableName;
               constrHash = new java.util.HashMap();
