@@ -534,7 +534,7 @@ public sealed class JdoExtension : JdoElement, JdoExtensionKeys
         if (a != null) {
             for (int i = 0; i < a.Length; i++) {
                 // Value is compared with equals, so a null value never matches here.
-                if (a[i].key != key || !StringImpl.equals(a[i].value, (object)value))
+                if (a[i].key != key || a[i].value == null || !StringImpl.equals(a[i].value, (object)value))
                     continue;
                 return a[i];
             }
