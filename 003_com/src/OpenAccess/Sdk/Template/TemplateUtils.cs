@@ -27,22 +27,18 @@ namespace OpenAccess.Sdk.Template {
         /// does a missing file.
         /// </summary>
         public static Properties getExtraMapping(string templateDir) {
-            int pos;
             if (extraMapping == null) {
                 extraMapping = new Properties();
                 if (templateDir == null) {
                     global::System.Console.Out.WriteLine("Error: no template dir specified");
                     return extraMapping;
                 }
-                // Cuts the path just past the first "cs" or "vb", e.g. "x/cs/entity" gives
-                // "x/cs/templates/types.properties". If neither occurs, pos is -1 and the path cut
-                // is "x/" up to index 1.
-                pos = vjsharp.StringImpl.indexOf(templateDir, "cs");
-                if (pos == -1) {
-                    pos = vjsharp.StringImpl.indexOf(templateDir, "vb");
-                }
+                // Uses the nearest enclosing "cs" or "vb" folder, e.g. "x/cs/entity" gives
+                // "x/cs/templates/types.properties". If neither occurs, the template dir itself
+                // is used.
+                string baseDir = TemplateUtils.getLanguageDir(templateDir);
                 try {
-                    FileInputStream input = new FileInputStream(new StringBuilder().Append(vjsharp.StringImpl.substring(templateDir, 0, pos + 2)).Append("/templates/types.properties").ToString());
+                    FileInputStream input = new FileInputStream(new StringBuilder().Append(baseDir).Append("/templates/types.properties").ToString());
                     try {
                         extraMapping.load(input);
                     }
@@ -51,10 +47,22 @@ namespace OpenAccess.Sdk.Template {
                     }
                 }
                 catch (IOException) {
-                    global::System.Console.Out.WriteLine(new StringBuilder().Append(new StringBuilder().Append("Error: extra mapping not found ").Append(vjsharp.StringImpl.substring(templateDir, 0, pos + 2)).ToString()).Append("/templates/types.properties").ToString());
+                    global::System.Console.Out.WriteLine(new StringBuilder().Append(new StringBuilder().Append("Error: extra mapping not found ").Append(baseDir).ToString()).Append("/templates/types.properties").ToString());
                 }
             }
             return extraMapping;
+        }
+        private static string getLanguageDir(string templateDir) {
+            File dir = new File(templateDir);
+            while (dir != null) {
+                string name = dir.getName();
+                if (vjsharp.StringImpl.equals(name, "cs") || vjsharp.StringImpl.equals(name, "vb")) {
+                    return dir.getPath();
+                }
+                string parent = dir.getParent();
+                dir = parent == null ? null : new File(parent);
+            }
+            return templateDir;
         }
         [vjcor.JavaThrownExceptions("1;java/lang/Exception;")]
         public static string templateMerge(string templateDir, string templateDescr, Map data) {
