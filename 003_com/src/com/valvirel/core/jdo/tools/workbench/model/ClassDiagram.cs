@@ -949,18 +949,18 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 
             settings.save(p, @base);
 
-            // Sorting uses Info.compareTo, which casts its argument to the caller's own subclass,
-            // so a diagram holding both a ClassInfo and a TableInfo ends in a ClassCastException
-            // here; order follows qualified name or table name, not the drawing order.
-            ArrayList tmp = new ArrayList(infoMap.values());
+            // Only class entries are written; table entries are left out. Sorting uses
+            // ClassInfo.compareTo, so order follows qualified name, not the drawing order.
+            ArrayList tmp = new ArrayList();
+            for (Iterator it = getClassInfos(); it.hasNext(); )
+                tmp.add(it.next());
             Collections.sort(tmp);
             int cnt = tmp.size();
             // The count is written before the entries, and load reads exactly this many numbered
             // keys, so the two must stay in step.
             p.add(@base + ".class" + ".count", cnt);
             for (int i = 0; i < cnt; i++) {
-                // Every entry is cast to ClassInfo, so a TableInfo in the map ends in a
-                // ClassCastException rather than being written out.
+                // Every entry in tmp is a ClassInfo.
                 ClassInfo ci = (ClassInfo) tmp.get(i);
 
                 sl.reset();
