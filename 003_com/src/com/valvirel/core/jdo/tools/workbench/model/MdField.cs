@@ -223,8 +223,8 @@ public class MdField : java.io.Serializable, MDStatics, JdoExtensionKeys, java.l
 
    /** Find the col on our element for the selected db. */
    private void findCol(String selectedDB) {
-      // Simple, version, class id, datastore pk, polyref, externalized and unknown categories keep
-      // the default of true and always get a column; only the cases below can go without one.
+      // Simple, version, class id, datastore pk, externalized and unknown categories keep the
+      // default of true and always get a column; only the cases below can go without one.
       bool alwaysHaveCol = true;
       switch (category) {
          case FIELD_CATEGORY_ARRAY:
@@ -234,6 +234,7 @@ public class MdField : java.io.Serializable, MDStatics, JdoExtensionKeys, java.l
             break;
          case FIELD_CATEGORY_CONTAINER:
          case FIELD_CATEGORY_MAP:
+         case FIELD_CATEGORY_POLYREF:
          case FIELD_CATEGORY_NONE:
          case FIELD_CATEGORY_TRANSACTIONAL:
             alwaysHaveCol = false;
