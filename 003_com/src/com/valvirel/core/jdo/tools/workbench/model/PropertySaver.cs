@@ -74,7 +74,7 @@ namespace com.valvirel.core.jdo.tools.workbench.model {
 		private System.String filter(System.String value) {
 			// A value written as "@token@" is replaced by the matching filter token; unknown
 			// tokens and values without filter tokens pass through unchanged.
-			if (filterTokens != null && value.StartsWith("@") && value.EndsWith("@")) {
+			if (filterTokens != null && value != null && value.StartsWith("@") && value.EndsWith("@")) {
 				// Strips the surrounding '@' characters: "@port@" looks up "port".
 				System.String s = filterTokens.getProperty(value.Substring(1, (value.Length - 1) - (1)));
 				if (s != null) {
