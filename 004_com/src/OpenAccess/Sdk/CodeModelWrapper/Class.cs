@@ -820,6 +820,8 @@ namespace OpenAccess.Sdk.CodeModelWrapper
                     }
                     catch (System.Runtime.InteropServices.COMException) {
                     }
+                    catch (java.lang.ClassNotFoundException) {
+                    }
                     if (loaded.superClass == null) {
                         loaded.superClass = Class.ObjectClass;
                     }
@@ -927,9 +929,8 @@ namespace OpenAccess.Sdk.CodeModelWrapper
             if (this.classBehind != null && other.classBehind != null) {
                 return this.classBehind.isAssignableFrom(other.classBehind);
             }
-            // The cast runs before the null check, so other must be a design class or have no code
-            // type behind it.
-            EnvDTE.CodeClass otherClass = (EnvDTE.CodeClass) other.codeTypeBehind;
+            // The cast gives null when other has no code type behind it or is a design interface.
+            EnvDTE.CodeClass otherClass = other.codeTypeBehind as EnvDTE.CodeClass;
             if (other.codeTypeBehind != null) {
                 String targetName;
                 if (this.codeTypeBehind != null) {
@@ -942,6 +943,9 @@ namespace OpenAccess.Sdk.CodeModelWrapper
                 }
                 if (targetName == other.getName()) {
                     return true;
+                }
+                if (otherClass == null) {
+                    return other.codeTypeBehind.get_IsDerivedFrom(targetName);
                 }
                 foreach (EnvDTE.CodeInterface implemented in otherClass.ImplementedInterfaces) {
                     if (targetName == implemented.FullName) {
@@ -1044,7 +1048,7 @@ namespace OpenAccess.Sdk.CodeModelWrapper
                 // When the code model cannot report access the type is treated as public.
                 EnvDTE.vsCMAccess access = EnvDTE.vsCMAccess.vsCMAccessPublic;
                 try {
-                    access = this.codeTypeBehind.Access;
+                    access = this.codeTypeBehind != null ? this.codeTypeBehind.Access : access;
                 }
                 catch (System.NotImplementedException) {
                 }
