@@ -108,6 +108,7 @@ namespace com.valvirel.core.jdo.tools.workbench
 					// Stepping i back makes the next pass read the char that was shifted into slot
 					// i.
 					--i;
+					continue;
 				}
 				else if (c != '.' && !java.lang.Character.isLetterOrDigit(c))
 				{
@@ -117,8 +118,8 @@ namespace com.valvirel.core.jdo.tools.workbench
 					buf = newBuf;
 					--i;
 				}
-				// start is taken from c even when c was just removed, so every leading digit or
-				// period after a period is dropped in turn.
+				// start is left as it was when a leading digit or period is removed, so every leading
+				// digit or period after a period is dropped in turn.
 				start = c == '.';
 			}
 			return new System.String(buf);
