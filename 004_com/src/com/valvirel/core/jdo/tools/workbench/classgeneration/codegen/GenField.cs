@@ -915,7 +915,7 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen {
 			if (isVersionStr != null) {
 				this.setVersion(new java.lang.Boolean(isVersionStr).booleanValue());
 			}
-			// Reference fields (action 2) do not read a type here.
+			// Reference fields (action 2) read their referenced class here.
 			this.loadTypeFromElement(fieldEle, tableClass);
 			this.loadMappings(fieldEle);
 			this.loadJavaDocFromElement(fieldEle);
@@ -935,7 +935,7 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen {
 			this.setName(fieldEle.getAttributeValue("name"));
 		}
 		virtual public void loadTypeFromElement(Element element, java.util.Map tableClass) {
-			if (this.action == 1) {
+			if (this.action == 1 || this.action == 2) {
 				this.setGenType(this.createTypeFromElement(element, tableClass));
 			}
 			else if (this.action == 4) {
