@@ -21,7 +21,7 @@ namespace Tests.Addin.Workbench
         public ClassGenerationTests()
         {
             // The templates are copied to a folder of their own: the type mapping is looked up
-            // under the first "cs" or "vb" of the template path.
+            // under the nearest "cs" or "vb" folder of the template path.
             root = Path.Combine(Path.GetTempPath(), "wbgen" + Guid.NewGuid().ToString("N").Substring(0, 8));
             Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PCClassGeneration"), root);
         }
@@ -117,6 +117,27 @@ namespace Tests.Addin.Workbench
             Assert.Contains("public string FullName", code);
             Assert.Contains("public class ID", code);
             Assert.Equal("", Compile(code));
+        }
+
+        [Fact]
+        public void ObjectIdOfThreeKeyColumnsParsesItsOwnText()
+        {
+            TreeGenModel model = NewModel("cs");
+            JdbcTable line = Table("line",
+                Column("a", 4, "INTEGER", 0, true),
+                Column("b", 4, "INTEGER", 0, true),
+                Column("c", 4, "INTEGER", 0, true));
+            string code = AddClass(model, line).getClassCode();
+
+            CompilerParameters p = new CompilerParameters();
+            p.GenerateInMemory = true;
+            p.ReferencedAssemblies.Add("System.dll");
+            p.ReferencedAssemblies.Add(typeof(OpenAccess.PersistentAttribute).Assembly.Location);
+            CompilerResults r = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(p, code);
+            Assert.False(r.Errors.HasErrors);
+            Type id = r.CompiledAssembly.GetType("Shop.Model.Line+ID");
+            // a negative first key and a middle key that is not at the start of the text
+            Assert.Equal("-1-22-333", Activator.CreateInstance(id, "-1-22-333").ToString());
         }
 
         [Fact]

@@ -130,7 +130,8 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen
 				bool hasNext = i + 1 < fields.Count;
 				if (hasNext)
 				{
-					ctor.Append("        i= s.IndexOf($HYPHEN, p)$EOL\r\n");
+					bool mayBeEmpty = field.type.Equals(java.lang.Class.FromType(typeof(System.String))) || field.type.Equals(java.lang.Class.FromType(typeof(System.Object)));
+					ctor.Append("        i= s.IndexOf($HYPHEN, p").Append(mayBeEmpty ? "" : " + 1").Append(")$EOL\r\n");
 				}
 				ctor.Append("        ").Append("$(UNDERSCORE)").Append(field.name).Append(" = ").Append(getConverterStr_todo(field.type, hasNext)).Append("$EOL\r\n");
 				if (hasNext)
@@ -184,12 +185,12 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen
 			
 			if (type.Equals(java.lang.Boolean.TYPE))
 			{
-				return "\"true\" == (s.Substring(p"+(!hasNext?"))":", i)).ToLower()");
+				return "\"true\" == (s.Substring(p"+(!hasNext?")).ToLower()":", i - p)).ToLower()");
 			}
 			
 			if (type.Equals(java.lang.Class.FromType(typeof(System.String))) || type.Equals(java.lang.Class.FromType(typeof(System.Object))))
 			{
-				return "s.Substring(p"+(!hasNext?")":", i)");
+				return "s.Substring(p"+(!hasNext?")":", i - p)");
 			}
 			
 			System.Object pattern = converters[type];
@@ -198,7 +199,7 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen
 			{
 				converter = "(";
 			}
-			return converter+"s.Substring(p"+(!hasNext?"))":", i))");
+			return converter+"s.Substring(p"+(!hasNext?"))":", i - p))");
 		}
 		
 		/// <summary>
@@ -235,7 +236,8 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen
 				bool hasNext = f + 1 < fields.Count;
 				if (hasNext)
 				{
-					buffer.Append(indentStr).Append("        i= s.indexOf('-', p);\n");
+					bool mayBeEmpty = field.type.Equals(java.lang.Class.FromType(typeof(System.String))) || field.type.Equals(java.lang.Class.FromType(typeof(System.Object)));
+					buffer.Append(indentStr).Append("        i= s.indexOf('-', p").Append(mayBeEmpty ? "" : " + 1").Append(");\n");
 				}
 				buffer.Append(indentStr).Append("        ").Append(field.name).Append(" = ").Append(getConverterStr(field.type, hasNext)).Append(";\n");
 				if (hasNext)
