@@ -91,8 +91,14 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.tree
             Connection con = treeGenModel.getConnection(driver, url, user, password, props);
             // The backend name of the connection string selects the SqlDriver dialect; a null file
             // list is passed because nothing is merged from mapping files here.
-            buildClasses(driver, cs.Backend.ToString(), con, null);
-            con.close();
+            try
+            {
+                buildClasses(driver, cs.Backend.ToString(), con, null);
+            }
+            finally
+            {
+                con.close();
+            }
 		}
 		
 		public virtual void  buildClasses(Driver driver, System.String name, Connection con, List jdoFileList)
