@@ -285,6 +285,7 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 			{
 				// remove the whole extension
 				XmlUtils.removeExtensions(element, EXT_CONSTRAINT_DEP);
+				constraintDep = null;
 			}
 			return ;
 		}
@@ -1277,7 +1278,8 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 		
 		public virtual System.String getObjectIdClassStr()
 		{
-			return cls.getAppIdClassName();
+			System.String s = element.getAttributeValue("objectid-class");
+			return s != null || cls == null ? s : cls.getAppIdClassName();
 		}
 		
 		public virtual MdValue getObjectIdClass()
