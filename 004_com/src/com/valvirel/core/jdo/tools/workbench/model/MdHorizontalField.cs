@@ -148,7 +148,7 @@ public class MdHorizontalField : MdField
         String fieldDef = defaultField != null?defaultField.getDefaultFetchGroupStr():null;
         // The fallback written when the value is cleared depends on whether the field belongs to
         // the default fetch group by default.
-        s = fixDefaultString(fieldDef, s, (isDFGFieldByDefault())?"true":"none");
+        s = fixDefaultString(fieldDef, s, (isDFGFieldByDefault())?"true":"false");
         base.setDefaultFetchGroupStr(s);
     }
 
