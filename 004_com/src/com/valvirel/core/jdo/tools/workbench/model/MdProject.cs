@@ -928,7 +928,7 @@ private void loadExternalizer(java.util.Properties p, String ext, MdExternalizer
         for (java.util.Iterator i = keys.iterator(); i.hasNext();) {
             String k = (String)i.next();
             if (k.StartsWith(prefix)) {
-                String name = k.Substring(prefix.Length + 1);
+                String name = k.Substring(prefix.Length);
                 e.getArgs().put(name, p.getProperty(k));
             }
         }
