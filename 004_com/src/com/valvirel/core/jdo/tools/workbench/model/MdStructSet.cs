@@ -15,7 +15,7 @@ using StringImpl = com.ms.vjsharp.lang.StringImpl;
 /// by a HashMap.
 /// 
 /// <p>The values are represented by a <code>HashMap</code> where the key is the 
-/// field name (sans the prefix) and the values are Strings.
+/// full property name (prefix plus field name) and the values are Strings.
 /// 
 /// <p>The values are initiated from a <code>Properties</code> where 
 /// the key are <code>propertyPrefix.fieldName</code> and the values are Strings.
@@ -119,6 +119,7 @@ public class MdStructSet {
         {
             //{a,b, c} == pickList
             String help = p.getHelp();
+            if (help == null) return;
             // A trailing "{a,b,c}" in the help text is a pick list. For help "Mode {on,off}" the
             // list is [on, off] and the help becomes "Mode ". A field with no HELP_ constant has
             // null help here.
@@ -161,17 +162,16 @@ public class MdStructSet {
 	        throw new java.lang.IllegalStateException("propertyPrefix not set");	    	
 	    }
         Set keys = p.keySet();
-        // The keys stored here lose the "prefix." part, while init and FieldWrapper store full
-        // names with no dot between prefix and field name.
-        String prefix = propertyPrefix +'.';
+        // The keys are stored as full names, as init and FieldWrapper do, with no dot added
+        // between prefix and field name.
+        String prefix = propertyPrefix;
         Iterator i = keys.iterator();
         while (i.hasNext())
         {
             String k = (String)i.next();
             if (k.StartsWith(prefix, StringComparison.Ordinal))
             {
-                String name = k.Substring(prefix.Length);
-                values.put(name, p.getProperty(k));
+                values.put(k, p.getProperty(k));
             }                                
         }        
     }
