@@ -71,7 +71,7 @@ public class MdTable : GraphTable {
 
     /// <summary>
     /// The name falls back from the mapped name to the JDBC table name, then to "{default}". With
-    /// no element, getTableNameStr returns "&lt;no element&gt;", and that text is used as the name.
+    /// no element, getTableNameStr returns null, so the fallbacks are used.
     /// </summary>
     public virtual String getName() {
         String s = getTableNameStr();
@@ -87,7 +87,7 @@ public class MdTable : GraphTable {
     public virtual String getTableNameStr() {
         String s;
         if (element == null) {
-            s = "<no element>";
+            s = null;
         } else {
             s = XmlUtils.getExtension(element, 126);
         }
@@ -163,7 +163,7 @@ public class MdTable : GraphTable {
     /// </summary>
     public virtual bool isSameTable(MdTable t) {
         // getName never returns null, so the null check on the names below never fires; tables
-        // without an element all get the same name and compare equal.
+        // without an element are compared by their JDBC table name.
         if (t == null) {
             return false;
         }
