@@ -154,6 +154,9 @@ namespace com.valvirel.core.jdo.tools.workbench.model {
                     // Running out of tokens while reading a key ends parsing normally, so a
                     // trailing ';' is allowed.
                     key = st.nextToken("=");
+                    if (key.StartsWith(";", StringComparison.Ordinal)) {
+                        key = key.Substring(1);
+                    }
                 }
                 catch (java.util.NoSuchElementException) {
                     break;
@@ -311,6 +314,16 @@ namespace com.valvirel.core.jdo.tools.workbench.model {
                     }
                     
                     break;
+                }
+                
+            }
+            
+            if (((i == m) 
+                        && (i < (n-1)) 
+                        && !p.EndsWith("/", StringComparison.Ordinal))) {
+                int k = p.LastIndexOf('/', (i-1));
+                if ((k >= 0)) {
+                    i = (k+1);
                 }
                 
             }
