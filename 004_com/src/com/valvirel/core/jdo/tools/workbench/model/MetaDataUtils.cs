@@ -83,7 +83,7 @@ public class MetaDataUtils : com.valvirel.core.metadata.MetaDataUtils {
     public virtual bool isEmbeddedType(OpenAccess.Sdk.CodeModelWrapper.Class type) {
         OpenAccess.Reflect.Class class2 = OpenAccess.Sdk.CodeModelWrapper.Class.unwrap(type);
         if (DFG_TYPES.contains(class2) ||
-                externalizedTypes.contains(class2)) {
+                externalizedTypes.contains(type)) {
             return true;
         }
         type = type.getComponentType();
