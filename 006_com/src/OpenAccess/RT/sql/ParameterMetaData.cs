@@ -17,15 +17,15 @@ namespace OpenAccess.RT.sql
 		*/
 		public const int parameterModeIn = 1;
 		/// <summary>
-		/// The mode numbers are not in declaration order: Out is 2 and InOut is 3, even though
-		/// InOut is listed first. They follow the bit pattern In=1 and Out=2, which gives In|Out=3.
+		/// The mode numbers are the standard codes: In is 1, InOut is 2 and Out is 4.
+		/// They are not a bit pattern, so InOut is not In|Out.
 		/// Code that compares these values must rely on the numbers, not on the order of the lines.
 		/// </summary>
-		public const int parameterModeInOut = 3;
+		public const int parameterModeInOut = 2;
 		/// <summary>
-		/// Out is 2, one of the two mode bits; combined with In (1) it gives InOut (3).
+		/// Out is 4, the standard code for an output-only parameter.
 		/// </summary>
-		public const int parameterModeOut = 2;
+		public const int parameterModeOut = 4;
 		/// <summary>
 		/// 0 means the mode is unknown; it is also what an unset int field would hold.
 		/// </summary>
@@ -34,17 +34,17 @@ namespace OpenAccess.RT.sql
 		/*
 		* For the isNullable method.
 		*/
-		public const int parameterNoNulls = 8;
+		public const int parameterNoNulls = 0;
 		/// <summary>
-		/// The nullability codes are 8 and 16, not 0, 1 and 2 like the DatabaseMetaData nullability
-		/// codes. Values from one set must not be compared with or used in place of the other.
+		/// The nullability codes are the standard codes 0, 1 and 2: no nulls, nullable and
+		/// unknown.
 		/// </summary>
-		public const int parameterNullable = 16;
+		public const int parameterNullable = 1;
 		/// <summary>
-		/// Unknown is 0, so an int that was never set reads as unknown nullability, not as "no
-		/// nulls".
+		/// Unknown is 2, so an int that was never set reads as "no nulls", not as unknown
+		/// nullability.
 		/// </summary>
-		public const int parameterNullableUnknown = 0;
+		public const int parameterNullableUnknown = 2;
 
 		/// <summary>
 		///  Retrieves the number of parameters in the PreparedStatement object for 
