@@ -715,7 +715,7 @@ namespace OpenAccess.RT.tracked
 		/// <summary>
 		/// Returns null rather than a copy, so a clone never shares tracking state.
 		/// </summary>
-		public override System.Object MemberwiseClone() 
+		public new System.Object MemberwiseClone() 
 		{
 			return null;
 		}
