@@ -39,13 +39,13 @@ namespace com.valvirel.core.common
 			}
 			else
 			{
-                if ((m_baseArray.Length - aw) < amountToAdd)
+                if ((m_baseArray.Length - currentIndex - aw) < amountToAdd)
 				{
 					System.Object[] temp_array = new System.Object[m_baseArray.Length + amountToAdd];
-					System.Array.Copy(m_baseArray, 0, temp_array, 0, aw);
+					System.Array.Copy(m_baseArray, currentIndex, temp_array, currentIndex, aw);
                     m_baseArray = temp_array;
 				}
-                java.lang.System.arraycopy(data, 0, m_baseArray, aw - 1, amountToAdd);
+                java.lang.System.arraycopy(data, 0, m_baseArray, currentIndex + aw, amountToAdd);
                 aw += amountToAdd;
 			}
             
