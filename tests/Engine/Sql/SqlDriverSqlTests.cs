@@ -174,5 +174,19 @@ namespace Tests.Engine.Sql
             root.appendSQL(driver, s, null);
             return s.ToString();
         }
+
+        /// <summary>
+        /// A nullable int column (int?, type code 73) bound from a plain int keeps its value.
+        /// </summary>
+        [Fact]
+        public void NullableIntColumnBindsItsValueUnchanged()
+        {
+            JdbcColumn c = new JdbcColumn();
+            c.javaTypeCode = 73;
+            c.jdbcType = 4;
+            com.valvirel.core.jdbc.sql.conv.DummyPreparedStmt ps = new com.valvirel.core.jdbc.sql.conv.DummyPreparedStmt();
+            c.set(ps, 1, 70000);
+            Assert.Equal("70000", ps.value);
+        }
     }
 }

@@ -311,9 +311,8 @@ public class JdbcUtils : MDStatics {
 
 			default:
             {
-                // The fallback reads col.scale with no null check, so a null col reaching this
-                // branch throws NullReferenceException.
-                ps.setObject(index, value, jdbcType, col.scale);
+                // Without column metadata the fallback uses scale 9.
+                ps.setObject(index, value, jdbcType, col == null ? 9 : col.scale);
                 return;
             }
         }
@@ -334,6 +333,7 @@ public class JdbcUtils : MDStatics {
         switch (javaTypeCode) {
             case JAVA_TYPE_JAVA_INT:
             case JAVA_TYPE_DOTNET_INT:
+            case JAVA_TYPE_JAVA_INT_NULL:
             {
                 ps.setInt(index, value);
                 break;
@@ -362,9 +362,6 @@ public class JdbcUtils : MDStatics {
 
             case JAVA_TYPE_DOTNET_USHORT:
             case JAVA_TYPE_DOTNET_USHORT_NULL:
-            // JAVA_INT_NULL shares this branch, so its value goes through a short cast and an
-            // unsigned short mapping. For example 70000 binds as 4464, and -1 binds as 65535.
-            case JAVA_TYPE_JAVA_INT_NULL:
             {
                 ps.setInt(index, OpenAccess.RT.DecimalHelper.ShortToUnsigned((short) value));
                 break;
