@@ -103,6 +103,13 @@ namespace java.text
 			}
 		}
 
+		public virtual void setMaximumFractionDigits(int newValue)
+		{
+			maxFrac = global::System.Math.Max(0, newValue);
+			if (minFrac > maxFrac)
+				minFrac = maxFrac;
+		}
+
 		public override string format(object number)
 		{
 			if (number is java.math.BigDecimal)

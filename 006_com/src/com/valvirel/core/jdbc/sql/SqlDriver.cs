@@ -34,10 +34,11 @@ namespace com.valvirel.core.jdbc.sql
             // the live table names.
             allTableList = null;
             // The format is built with US symbols, so the decimal separator is always '.' whatever
-            // the current culture; "#.#" keeps at most one fractional digit, so 2.25 is written
-            // with a single decimal and 3.0 as "3". This field is static, so every new driver
-            // replaces the shared instance.
+            // the current culture; the fractional digits are not cut, so 2.25 stays 2.25 and 3.0
+            // is written as "3". This field is static, so every new driver replaces the shared
+            // instance.
             doubleFormat = new java.text.DecimalFormat("#.#", new java.text.DecimalFormatSymbols(Locale.US));
+            doubleFormat.setMaximumFractionDigits(340);
         }
 
         //* ==========================================================================
@@ -2528,7 +2529,7 @@ namespace com.valvirel.core.jdbc.sql
                                     {
                                         pkDiff.setDropConstraintsRefs(constr);
                                         outAddConstraints.add(constr);
-                                        for (int j = 0; j < ourTable.constraints.Length; j++)
+                                        for (int j = 0; ourTable.constraints != null && j < ourTable.constraints.Length; j++)
                                         {
                                             JdbcConstraint ourConstr = ourTable.constraints[j];
                                             if (ourConstr.name.Equals(constr.name, System.StringComparison.OrdinalIgnoreCase)
