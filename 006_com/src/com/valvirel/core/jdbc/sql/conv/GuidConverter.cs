@@ -21,8 +21,12 @@ public class GuidConverter : JdbcConverterBase{
 
 	public override object get(OpenAccess.RT.sql.ResultSet rs, int index, com.valvirel.core.jdbc.metadata.JdbcColumn col)  
 	{
-		// A null column value or a string not in Guid format throws here; there is no null check.
-		return new Guid(rs.getString(index));
+		// A null column value gives null; a string not in Guid format throws here.
+		string s = rs.getString(index);
+		if (s == null) {
+			return null;
+		}
+		return new Guid(s);
 	}
 		
 	public override void set(OpenAccess.RT.sql.PreparedStatement ps, int index, com.valvirel.core.jdbc.metadata.JdbcColumn col, object value) 
