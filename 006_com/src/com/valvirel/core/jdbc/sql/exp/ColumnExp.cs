@@ -55,6 +55,7 @@ public class ColumnExp : LeafExp {
 		clonedColumn.col = this.col;
 		clonedColumn.jdbcField = this.jdbcField;
 		clonedColumn.cmd = this.cmd;
+		clonedColumn.asValue = this.asValue;
 		if (this.selectExp != null) {			
 			// The select is cloned through cloneMap, so columns that share a select keep sharing
 			// its clone.
