@@ -34,6 +34,7 @@ public class ExistsExp : UnaryExp {
     public override SqlExp getClone(SqlExp clone, java.util.Map cloneMap) {
         base.getClone(clone,cloneMap);
         ((ExistsExp)clone).distinct = this.distinct;
+        ((ExistsExp)clone).forVariable = this.forVariable;
 		return clone;
     }
 
