@@ -143,6 +143,7 @@ namespace com.valvirel.core.jdo
                             // source manager's nodes untouched.
                             prev.next = cur.next;
                         }
+                        continue;
                     }
                     prev = cur;
                 }
@@ -162,6 +163,7 @@ namespace com.valvirel.core.jdo
                         {
                             prev.next = cur.next;
                         }
+                        continue;
                     }
                     prev = cur;
                 }
@@ -181,6 +183,7 @@ namespace com.valvirel.core.jdo
                         {
                             prev.next = cur.next;
                         }
+                        continue;
                     }
                     prev = cur;
                 }
@@ -200,6 +203,7 @@ namespace com.valvirel.core.jdo
                         {
                             prev.next = cur.next;
                         }
+                        continue;
                     }
                     prev = cur;
                 }
@@ -219,6 +223,7 @@ namespace com.valvirel.core.jdo
                         {
                             prev.next = cur.next;
                         }
+                        continue;
                     }
                     prev = cur;
                 }
@@ -238,6 +243,7 @@ namespace com.valvirel.core.jdo
                         {
                             prev.next = cur.next;
                         }
+                        continue;
                     }
                     prev = cur;
                 }
@@ -257,6 +263,7 @@ namespace com.valvirel.core.jdo
                         {
                             prev.next = cur.next;
                         }
+                        continue;
                     }
                     prev = cur;
                 }
@@ -276,6 +283,7 @@ namespace com.valvirel.core.jdo
                         {
                             prev.next = cur.next;
                         }
+                        continue;
                     }
                     prev = cur;
                 }
