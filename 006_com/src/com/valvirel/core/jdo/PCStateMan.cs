@@ -651,6 +651,7 @@ namespace com.valvirel.core.jdo
 			clearMtMCollections();
 			// OR-ing keeps the NEW bit, so a new object goes to P_NEW_DEL and an existing one to
 			// P_DEL.
+			bool wasDirty = isDirty();
 			stateM |= MASK_DELETE_TX_DIRTY;
 			rpm.addTxStateObject(this);
 			addToProcessList(rpm);
@@ -659,7 +660,7 @@ namespace com.valvirel.core.jdo
 			deleteDependents();
 			// A copy of the read values is kept for the delete only when secondary fields exist
 			// and the instance is not dirty. Otherwise no before-image goes with the delete.
-			if (jmd.sendStateOnDelete && classMetaData.hasSecondaryFields && !isDirty())
+			if (jmd.sendStateOnDelete && classMetaData.hasSecondaryFields && !wasDirty)
 			{
 				forReadState = getForReadState();
 			}
