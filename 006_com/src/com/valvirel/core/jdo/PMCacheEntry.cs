@@ -108,15 +108,15 @@ namespace com.valvirel.core.jdo {
         }
 
         /// <summary>
-        /// Only detaches the immediate neighbours; the rest of the process list is not rejoined
-        /// around this entry.
+        /// Detaches this entry and joins its neighbours so the rest of the process list stays
+        /// connected around this entry.
         /// </summary>
         public virtual void unlinkProcessList() {
             if (processListNext != null) {
-                processListNext.processListPrev = null;
+                processListNext.processListPrev = processListPrev;
             }
             if (processListPrev != null) {
-                processListPrev.processListNext = null;
+                processListPrev.processListNext = processListNext;
             }
             this.processListNext = null;
             this.processListPrev = null;
