@@ -363,11 +363,11 @@ namespace com.valvirel.core.metadata
         /// </summary>
         public virtual FetchPlan addGroup(String fetchGroupName)
         {
-            // Unlike the other group mutators, this one never calls fireChanged, so listeners miss
-            // additions made here.
+            // A null name is ignored and listeners are not notified.
             if (fetchGroupName == null)
                 return this;
             groups.add(fetchGroupName);
+            fireChanged();
             return this;
         }
 
