@@ -312,9 +312,9 @@ namespace com.valvirel.core.util
 					throw new java.lang.IllegalStateException("Expected double at pos " + (pos - 1) + ": " + s);
 				}
 			}
-			// d starts at 10 and is multiplied once per fraction digit, so "12.5" gives 12 + 5/100
-			// = 12.05. Values written by Double.toString in exponent form are rejected.
-			double d = 10;
+			// d starts at 1 and is multiplied once per fraction digit, so "12.5" gives 12 + 5/10
+			// = 12.5. Values written by Double.toString in exponent form are rejected.
+			double d = 1;
 			double position = 0;
 			while (pos < slen)
 			{
