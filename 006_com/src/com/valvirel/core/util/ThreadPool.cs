@@ -160,9 +160,8 @@ namespace com.valvirel.core.util
 					{
 						try
 						{
-							// A timeout of 0 means wait without limit; finishedWork does not pulse
-							// this monitor, so a waiter can still hit its timeout after a slot
-							// frees up.
+							// A timeout of 0 means wait without limit; finishedWork pulses this
+							// monitor when a slot frees up.
 							Monitor.Wait(this, timeoutMs == 0 ? Timeout.Infinite : timeoutMs);
 							if (isFull())
 							{
@@ -219,6 +218,7 @@ namespace com.valvirel.core.util
 					idle.Add(t);
 					idleCount++;
 				}
+				Monitor.PulseAll(this);
 			}
 		}
 		/// <summary>
