@@ -70,7 +70,7 @@ namespace OpenAccess.RT
           dimensions = true;
           clsName = clsName.Substring(0, clsName.Length - 2);
         }
-        Class ret = forGenericName(clsName, genTypes);
+        Class ret = dimensions ? forName(clsName) : forGenericName(clsName, genTypes);
 
         if ( dimensions )
         {
