@@ -44,8 +44,9 @@ namespace OpenAccess.RT
 
     public override bool Equals(object o) 
     {
-      // Compares the wrapped dictionary with o itself. Two wrappers around the same dictionary are
-      // therefore not equal under this method.
+      // Compares the wrapped dictionary with o, or with the dictionary wrapped by o if o is a wrapper.
+      if (o is IDictionaryWrapper)
+        return del.Equals(((IDictionaryWrapper)o).del);
       return del.Equals(o);
     }
 
@@ -72,10 +73,9 @@ namespace OpenAccess.RT
 
     public virtual Object put(object key, object value) 
     {
-      // A null lookup result is treated as absent. This means a key that is already mapped to null
-      // causes Add to throw for a duplicate key.
+      // An existing mapping, even one to null, is removed before the new value is added.
       object o = del[key];
-      if ( o != null )
+      if ( del.Contains(key) )
       {
         del.Remove(key);
       } 
