@@ -247,7 +247,7 @@ public sealed class RuntimeClass : Class
 
     public Constructor getConstructor(Class[] args) 
     {
-        System.Type[] typeArgs = convArrayToTypes(args);
+        System.Type[] typeArgs = convArrayToTypes(args) ?? new System.Type[0];
 
         // The .NET lookup only tests for a public instance constructor, so a missing one gives
         // null instead of an exception; the Java lookup then builds the wrapper.
