@@ -29,8 +29,9 @@ namespace OpenAccess.Config.Sql
 					string key=keyvalue.Substring(0,index).Trim();
 					// Only the first '=' splits the pair, so a value may itself contain '='.
 					string val=keyvalue.Substring(index+1).Trim();
-					// Parse failures for bool and enum keys are swallowed and the key keeps its
-					// prior value; only a bad driver name is rethrown.
+					// A bad driver name is rethrown as a ConfigurationException; any other
+					// failure, such as a bad bool or enum value or a key that is not permitted,
+					// is rethrown as it is.
 					try
 					{
 						switch(key.ToLower(System.Globalization.CultureInfo.InvariantCulture))
@@ -116,6 +117,7 @@ namespace OpenAccess.Config.Sql
 						{
 							throw new OpenAccess.Exceptions.ConfigurationException("Specified Driver - '" + val + "' is not supported", OpenAccess.Exceptions.ConfigurationException.ConfigErrorType.IncorrectDriverSpecified);
 						}
+						throw;
 					}				
 				}
 			}
