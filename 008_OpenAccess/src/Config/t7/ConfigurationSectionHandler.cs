@@ -95,8 +95,8 @@ namespace OpenAccess.Config.t7
 				{
 					// we've got a value
 					keys[realkeysValuesLen] = childNode.LocalName;
-					// InnerXml keeps any markup or entity escapes in the value as written.
-					values[realkeysValuesLen] = childNode.InnerXml;
+					// InnerText yields the value with entity escapes resolved.
+					values[realkeysValuesLen] = childNode.InnerText;
 					realkeysValuesLen++;
 				}
 				else
