@@ -159,13 +159,18 @@ namespace OpenAccess
                     return;
                 }
 
-                // A private-context provider keeps its transaction settings. Only a sharing
+                // A private-context provider owns its transaction and has no master. Only a sharing
                 // provider hands transaction control to the master, so the shared context is not
                 // begun twice.
                 if (!usePrivateObjectContext)
                 {
                     this.useImplicitTransaction = false;
                     this.masterOP = masterop;
+                }
+                else
+                {
+                    this.useImplicitTransaction = true;
+                    this.masterOP = null;
                 }
             }
 
@@ -447,13 +452,16 @@ namespace OpenAccess
                 {
                     this.helperType = value; 
                 }
-                // Changing the helper drops the current context reference so the next access
-                // rebuilds it. The old context is not disposed or rolled back, and the resolved
-                // helper methods are kept, because InitializeHelper(false) returns early when they
-                // are already set.
+                // Changing the helper drops the current context reference and the resolved helper
+                // methods, so the next access rebuilds them from the new helper. The old context is
+                // not disposed or rolled back.
                 if (!oldhelper.Equals(this.helperType))
                 {
                     this.objectContext = null;
+                    this.scopeHelper = null;
+                    this.scopeHelperPrivate = null;
+                    this.containerHelper = null;
+                    this.containerHelperPrivate = null;
                 }
 			}
 		}
