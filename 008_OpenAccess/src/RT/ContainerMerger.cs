@@ -137,12 +137,12 @@ namespace OpenAccess.RT
 				}
 				com.valvirel.spi.OfflineStateManager sm = this.fromContainer.GetStateManager(info.from);
 				// Checks go in order clean, new, deleted, dirty, so a new object that was also
-				// deleted lands in news; anything matching none of them counts as hollow.
+				// deleted lands in deletes; anything matching none of them counts as hollow.
 				if (sm.isClean()) {
 					clean.Add(info);
 					continue;
 				}
-				if (sm.isNew(null)) {
+				if (sm.isNew(null) && !sm.isDeleted(null)) {
 					news.Add(info);
 					if (collectChanges) {
 						changes.Add(info);
@@ -151,7 +151,7 @@ namespace OpenAccess.RT
 				}
 				if (sm.isDeleted(null)) {
 					deletes.Add(info);
-					if (collectChanges) {
+					if (collectChanges && !sm.isNew(null)) {
 						changes.Add(info);
 					}
 					continue;
@@ -308,7 +308,7 @@ namespace OpenAccess.RT
 				OfflineStateManager sm = fromContainer.GetStateManager(info.@from);
 				if (sm.isClean()) {
 					return objectMerger.CleanObject(info, this);
-				} else if (sm.isNew(null)) {
+				} else if (sm.isNew(null) && !sm.isDeleted(null)) {
 					return objectMerger.NewObject(info, this);
 				} else if (sm.isDeleted(null)) {
 					// An object that is new and deleted in the container never reached the store,
@@ -355,6 +355,7 @@ namespace OpenAccess.RT
 				} finally {
 					this.targetPM = null;
 					this.adapter = null;
+					this.objectMergeInfos.Clear();
 					// The container's read-only flag is put back even if the merge throws.
 					from.IsReadOnly = readOnlyState;
 				}
