@@ -828,7 +828,7 @@ namespace OpenAccess.RT
                     // online manager returns this same object instead of converting again.
                     var compval = this.translated = copyBack(offval, merger);
                     recursion = false;
-                    if (tracked)
+                    if (tracked && compval != null)
                     {
                         HandleTracked(oldval, this.translated);
                     }

@@ -965,7 +965,7 @@ namespace OpenAccess.RT {
 					// A tracked online collection is refilled in place, so references already held
 					// to it stay valid; any other value is replaced through the online setter so
 					// that its change tracking records the write.
-					if (wasTracked) HandleTracked(onlineData, translated);
+					if (wasTracked && copied != null) HandleTracked(onlineData, translated);
 					else toOnlineSM.setObjectField(toOnlinePC, field, onlineData, copied);
 					recursion = true;
 
