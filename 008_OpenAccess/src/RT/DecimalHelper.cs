@@ -151,7 +151,7 @@ namespace OpenAccess.RT
 			if (bd != null) {
 				// The value is parsed from its text form with the invariant culture, so a '.'
 				// decimal separator is read the same under every locale.
-				return decimal.Parse(bd.ToString(), CultureInfo.InvariantCulture);
+				return decimal.Parse(bd.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			java.math.BigInteger bi = x as java.math.BigInteger;
 			if (bi != null) {
