@@ -588,7 +588,8 @@ namespace OpenAccess.RT.Design
 					(string)comboBoxHelperTypes.SelectedItem);			
 
 				textBoxNamedSet.Enabled=container;
-				groupBoxRequest.Enabled=container;
+				groupBoxRequest.Enabled=container &&
+					"Request".Equals(comboBoxResultType.SelectedItem);
 
 				// The list is rebuilt only when the container state actually changes.
 				if(isContainer!=container)
