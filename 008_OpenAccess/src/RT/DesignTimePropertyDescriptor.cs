@@ -96,19 +96,24 @@ namespace OpenAccess.RT {
             this.isIDict = Implements(origType, typeof(IDictionary));
             // Finds the collection's item type by copying the first element of a sample instance,
             // taken from a static parameterless GetSingleton if present, otherwise from a new
-            // instance; a sample with no elements leaves os[0] null and GetType throws.
+            // instance; a sample with no elements, or a null first element, leaves the item type
+            // unknown.
             if(IsICollection) {
                 MethodInfo m = declaringType.GetMethod("GetSingleton", new Type[0]);
                 object[] os = new object[1];
                 if(m != null) {
-                    ((ICollection) origPi.GetValue(m.Invoke(null, new object[0]), null)).CopyTo(os, 0);
-                    itemType = os[0].GetType();
+                    ICollection coll = (ICollection) origPi.GetValue(m.Invoke(null, new object[0]), null);
+                    os = new object[coll.Count];
+                    coll.CopyTo(os, 0);
+                    if(os.Length > 0 && os[0] != null) itemType = os[0].GetType();
                 }
                 else {
                     ConstructorInfo c = declaringType.GetConstructor(Type.EmptyTypes);
                     if(c != null) {
-                        ((ICollection) origPi.GetValue(c.Invoke(null), null)).CopyTo(os, 0);
-                        itemType = os[0].GetType();
+                        ICollection coll = (ICollection) origPi.GetValue(c.Invoke(null), null);
+                        os = new object[coll.Count];
+                        coll.CopyTo(os, 0);
+                        if(os.Length > 0 && os[0] != null) itemType = os[0].GetType();
                     }
                 }
             }
@@ -204,7 +209,7 @@ namespace OpenAccess.RT {
                 if(IsICollection && IsIDictionary) return false;
                 if(!IsICollection) return false;
 
-                return IsPrimitive(itemType);
+                return itemType != null && IsPrimitive(itemType);
             }
         }
 
