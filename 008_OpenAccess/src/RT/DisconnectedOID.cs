@@ -169,7 +169,7 @@ namespace OpenAccess.RT {
                     String idclass = s.Substring(i + 1, j - i - 1);
                     String ok = s.Substring(j + 1, s.Length - j - 2);
                     this.backend = backend;
-                    this.idClass = idclass;
+                    this.idClass = idclass.Length == 0 ? null : idclass;
                     this.str = ok;
                 }
                 else {
