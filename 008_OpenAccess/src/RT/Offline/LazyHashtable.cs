@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Runtime.Serialization;
 
 namespace OpenAccess.RT.Offline
 {
@@ -46,6 +47,14 @@ internal sealed class LazyHashtable : Hashtable {
     internal LazyHashtable(int capacity) : base(capacity) {
         // tmpCount holds the buffer size until the first AddTmp resets it to a fill count.
         tmpCount = capacity;
+    }
+
+    private LazyHashtable(SerializationInfo info, StreamingContext context) : base(info, context) {
+    }
+
+    public override void GetObjectData(SerializationInfo info, StreamingContext context) {
+        this.Init();
+        base.GetObjectData(info, context);
     }
 
     public override object this[object key] {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Runtime.Serialization;
 
 namespace OpenAccess.RT.Offline
 {
@@ -62,6 +63,15 @@ namespace OpenAccess.RT.Offline
     /// </summary>
     internal LazyHashtable(int l) : base (l)
     { tmpCount = l; }
+
+    private LazyHashtable(SerializationInfo info, StreamingContext context) : base (info, context)
+    { }
+
+    public override void GetObjectData(SerializationInfo info, StreamingContext context)
+    {
+      Init();
+      base.GetObjectData(info, context);
+    }
     public override object this[object index]
     {
       get
