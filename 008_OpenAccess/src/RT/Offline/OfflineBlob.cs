@@ -136,7 +136,12 @@ public sealed class OfflineBlob : BlobAdapter, Tracking {
 
     public void FillTo(AbstractBlob blob) {
         blob.SetLength(this.size);
-        blob.Write(this.content, 0);
+        byte[] data = this.content;
+        if (data.Length != this.size) {
+            data = new byte[this.size];
+            Array.Copy(this.content, 0, data, 0, this.size);
+        }
+        blob.Write(data, 0);
     }
 
     [CLSCompliant(false)]
