@@ -285,6 +285,8 @@ namespace OpenAccess.RT
 
 		int size;
 
+		bool sizeKnown;
+
 		IMovableEnumerator enumerator;
 
 		public ExtentList(IMovableEnumerator enumerator)
@@ -312,9 +314,9 @@ namespace OpenAccess.RT
 				// actualposition 10, size 100 and index 12, directDiff is 2, which beats 12 steps
 				// from the start and 88 from the end.
 				int directDiff = index - actualposition;
-				// While size is still the -2 "unknown" marker, lastDiff is negative, so the
-				// backward-from-end branch is never chosen before Count has been read.
-				int lastDiff = size - index;
+				// Until Count has read a real size, lastDiff is treated as unbounded, so the
+				// backward-from-end branch is never chosen before then.
+				int lastDiff = sizeKnown ? size - index : int.MaxValue;
 
 				int distDiff = directDiff;
 				if (distDiff < 0)
@@ -420,6 +422,7 @@ namespace OpenAccess.RT
 				if (size == -2)
 				{
 					size = enumerator.Count;
+					sizeKnown = size >= 0;
 				}
 
 				// An enumerator count of -1 means unknown, and it is reported as 100; the indexer
