@@ -146,7 +146,7 @@ namespace OpenAccess.RT
 				{			
 					result = base.ConvertTo(context,culture,value,destinationType);
 				}
-				Trace("ConvertTo "+value.GetType().FullName+" -> "+result.GetType().FullName);
+				Trace("ConvertTo "+value.GetType().FullName+" -> "+(result != null ? result.GetType().FullName : "null"));
 				
 			}
 			return result;
