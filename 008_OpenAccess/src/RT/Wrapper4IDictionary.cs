@@ -15,7 +15,7 @@ internal class Wrapper4IDictionary:IBindingList,IFinishNotification
   {
 
     /// <summary>
-    /// Row snapshot. Key and value edits go only to the dictionary (see KeyChange), so these rows
+    /// Row snapshot. Value edits go only to the dictionary, so these rows
     /// can go stale.
     /// </summary>
     private ArrayList content=new ArrayList();
@@ -481,7 +481,7 @@ internal class Wrapper4IDictionary:IBindingList,IFinishNotification
      public void RemoveAt (int index)
        {
         // The row is removed from the snapshot first and then its key from the dictionary. A row
-        // whose key was changed still holds its old key.
+        // whose key was changed holds its new key.
         KeyValuePair deleteItem=(KeyValuePair) content[index];
 
         content.RemoveAt(index);
@@ -580,7 +580,7 @@ internal class Wrapper4IDictionary:IBindingList,IFinishNotification
    #endregion  
 
    /// <summary>
-   /// Renames a key in the dictionary only. Returns false without changing anything when newKey
+   /// Renames a key in the dictionary and in its row. Returns false without changing anything when newKey
    /// already exists.
    /// </summary>
    internal bool KeyChange(Object oldKey,Object newKey)
@@ -589,7 +589,7 @@ internal class Wrapper4IDictionary:IBindingList,IFinishNotification
      //setting a new value or a new key changes directly to 
      //the undelying HashTable, but changes are not
      //reflected in the Hashtable.           
-     //The key change isn't reflected in the interal ArrayList
+     //The key change replaces the row in the interal ArrayList
      if(originalDictionary.Contains(newKey))
        {
        return false; //error, SwingView will revert the the original key
@@ -599,6 +599,14 @@ internal class Wrapper4IDictionary:IBindingList,IFinishNotification
      Object oldValue = originalDictionary[oldKey];
     	 originalDictionary.Remove(oldKey);
     	 originalDictionary[newKey] = oldValue;
+    	 for(int i=0;i<content.Count;i++)
+    	   {
+    	   if(Object.Equals(((KeyValuePair) content[i]).Key,oldKey))
+    	     {
+    	     content[i]=new KeyValuePair(this,newKey,oldValue);
+    	     break;
+    	     }
+    	   }
    	 return true;
      }
      
