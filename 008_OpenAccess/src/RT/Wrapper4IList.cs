@@ -397,7 +397,7 @@ internal class Wrapper4IList:IBindingList, IFinishNotification
        //add the value, and return the new index  
        int index=this.originalList.Add(currentInsertion.Value);
        currentInsertion=null;
-       OnListChanged(new ListChangedEventArgs(ListChangedType.ItemAdded,index));
+       OnListChanged(new ListChangedEventArgs(ListChangedType.ItemChanged,index));
        }
      }
      
