@@ -257,7 +257,7 @@ internal class Wrapper4Reference:IBindingList,IFinishNotification
        {
        checkIndex(index);
        // Values not of type EditableObjectWrapper throw InvalidCastException here.
-       origReference=(EditableObjectWrapper) value;  
+       origReference=((EditableObjectWrapper) value).Value;  
        propertyInfo.SetValue(owner,origReference,null);
        }
      }
@@ -412,7 +412,7 @@ internal class Wrapper4Reference:IBindingList,IFinishNotification
        this.origReference=this.currentInsertion.Value;
        this.propertyInfo.SetValue(owner,origReference,null);
        this.currentInsertion=null;
-       OnListChanged(new ListChangedEventArgs(ListChangedType.ItemAdded,previousCount));
+       OnListChanged(new ListChangedEventArgs(ListChangedType.ItemChanged,previousCount));
        }
      }
      
