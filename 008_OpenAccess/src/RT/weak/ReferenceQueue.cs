@@ -45,14 +45,17 @@ public sealed class ReferenceQueue
 	  {
 	    Reference original;
 	    
-	    //extract the list atomically;
-	    original=(Reference) Interlocked.Exchange(ref this.root,null);
-	    
-	    //reset it
-	    r.setNext(original);
-	    
-	    //insert new list atomically
-	    Interlocked.Exchange(ref this.root,r);
+	    do
+	      {
+	        //read the current list;
+	        original=(Reference) Volatile.Read(ref this.root);
+	        
+	        //reset it
+	        r.setNext(original);
+	        
+	        //insert new list atomically
+	      }
+	    while(Interlocked.CompareExchange(ref this.root,r,original)!=original);
 	  }
   }
 }
