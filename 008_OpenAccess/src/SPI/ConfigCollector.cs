@@ -447,14 +447,19 @@ namespace OpenAccess.SPI
         private TypeConfig GetTypeConfig(FieldInfo fieldInfo)
         {
             TypeConfig ftd = null;
-            // For arrays the element name is everything before the first '[', and one array layer
-            // is wrapped per bracket or comma. For example "System.Int32[,][]" gives element
-            // "System.Int32" and level 3, so a rank-2 array counts as two levels.
+            // For arrays the element name is the name of the innermost element type, and one array
+            // layer is wrapped per dimension of each rank. For example "System.Int32[,][]" gives
+            // element "System.Int32" and level 3, so a rank-2 array counts as two levels.
             if (fieldInfo.FieldType.IsArray)
             {
-                string typeName = fieldInfo.FieldType.FullName;
-                int arrayLevel = GetArrayLevel(typeName);
-                String elementTypeName = typeName.Substring(0, typeName.IndexOf("["));
+                Type elementType = fieldInfo.FieldType;
+                int arrayLevel = 0;
+                while (elementType.IsArray)
+                {
+                    arrayLevel += elementType.GetArrayRank();
+                    elementType = elementType.GetElementType();
+                }
+                String elementTypeName = elementType.FullName;
                 ftd = configBuilder.GetOrCreateTypeConfig(elementTypeName);
                 for (int i = 0; i < arrayLevel; i++)
                 {
