@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Reflection;
 using System.Resources;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml;
 using System.Xml.Serialization;
@@ -38,6 +39,23 @@ namespace OpenAccess.Util
 
         private IFillerObjectCollector objectCollector;
 
+        private sealed class FillInstructionBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type t = Assembly.Load(assemblyName).GetType(typeName, true);
+                Type e = t;
+                while (e.IsArray)
+                    e = e.GetElementType();
+                if (e.IsPrimitive || e.IsEnum || e == typeof(string)
+                    || e.Assembly == typeof(FillInstruction).Assembly
+                    || typeof(IFillerMethod).IsAssignableFrom(e)
+                    || typeof(IFillerObjectCollector).IsAssignableFrom(e))
+                    return t;
+                throw new SerializationException("Type not allowed in FillInstructionData: " + typeName);
+            }
+        }
+
         /// <summary>
         /// This serializes this instance.
         /// </summary>
@@ -71,8 +89,9 @@ namespace OpenAccess.Util
                     "FillInstructionData.");
             
             MemoryStream stream = new MemoryStream(data.fillData);
-            FillInstruction fillInst = (new BinaryFormatter()).
-                Deserialize(stream) as FillInstruction;
+            BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new FillInstructionBinder();
+            FillInstruction fillInst = bf.Deserialize(stream) as FillInstruction;
             stream.Close();
             
             return fillInst;
