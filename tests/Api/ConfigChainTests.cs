@@ -80,6 +80,26 @@ namespace Tests.Api
             }
         }
 
+        /// <summary>
+        /// The password is read as the element's text, the way the add-in writes it, so an
+        /// escaped character reaches the connection string as the character itself.
+        /// </summary>
+        [Fact]
+        public void EscapedPasswordIsReadAsItsText()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "<?xml version='1.0'?><configuration>" + Config.Replace("secret<", "s&amp;cret<") + "</configuration>");
+            try
+            {
+                ConfigManager cm = new ConfigManager(file, true, typeof(ConfigChainTests).Assembly, null, "ShopConnection");
+                Assert.Equal(ShopUrl.Replace("secret", "s&cret"), cm.MapConnectionId2Url());
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
         [Fact]
         public void DatabaseGetMapsTheConnectionIdBeforeLoadingTheRuntime()
         {

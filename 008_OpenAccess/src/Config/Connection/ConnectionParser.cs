@@ -121,12 +121,12 @@ namespace OpenAccess.Config.Connection
 
 				case "user":
 				{
-					connectionData.User = connectionItemNode.InnerXml;
+					connectionData.User = connectionItemNode.InnerText;
 					break;
 				}
 				case "password":
 				{
-					connectionData.Password = connectionItemNode.InnerXml;
+					connectionData.Password = connectionItemNode.InnerText;
 					break;
 				}
 

@@ -107,8 +107,8 @@ namespace OpenAccess.Config.Connection
 		}
 
 		/// <summary>
-		/// Unknown element names are ignored. Values are taken from InnerXml, so markup inside an
-		/// element is kept as text.
+		/// Unknown element names are ignored. Values other than user and password are taken from
+		/// InnerXml, so markup inside an element is kept as text.
 		/// </summary>
 		private static void Translate(XmlNode connectionItemNode, ConnectionData connectionData, XmlNode valvirelNode, ArrayList mappingXmlNodes, ArrayList mappingSources, ReferenceData[] refs, String configFileName, Boolean partial)
 		{
@@ -127,11 +127,11 @@ namespace OpenAccess.Config.Connection
 					break;
 
 				case "user":
-					connectionData.User = connectionItemNode.InnerXml;
+					connectionData.User = connectionItemNode.InnerText;
 					break;
 
 				case "password":
-					connectionData.Password = connectionItemNode.InnerXml;
+					connectionData.Password = connectionItemNode.InnerText;
 					break;
 
 				case "integratedSecurity":
