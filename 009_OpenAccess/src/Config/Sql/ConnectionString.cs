@@ -153,6 +153,7 @@ namespace OpenAccess.Config.Sql
 				{
 					if (key.ToLower(CultureInfo.InvariantCulture) == "driver")
 						throw new OpenAccess.Exceptions.ConfigurationException("Specified Driver - '" + val + "' is not supported", OpenAccess.Exceptions.ConfigurationException.ConfigErrorType.IncorrectDriverSpecified);
+					throw;
 				}
 				
 			} // end for
