@@ -155,6 +155,10 @@ namespace OpenAccess
                 // the new helper.
                 if (!oldHelperType.Equals(helperType)) {
                     objectContext = null;
+                    scopeHelper = null;
+                    scopeHelperPrivate = null;
+                    containerHelper = null;
+                    containerHelperPrivate = null;
                 }
 			}
 		}
@@ -205,8 +209,8 @@ namespace OpenAccess
 					// there are no other non-private op; this must me the master. keep true.
 					useImplicitTransaction = true;
 				} else {
-					// A private provider always keeps its own transaction, even when shared
-					// providers with the same helper type exist.
+					// A private provider always owns its transaction and has no master, even when
+					// shared providers with the same helper type exist.
 					if (!this.usePrivateObjectContext) { //#2512 if this is a non-private one, set master
 						// there are other op that share this object scope; this one must not commit.
 						useImplicitTransaction = false;
@@ -214,6 +218,9 @@ namespace OpenAccess
 						// helper type; the ObjectContext getter then takes its context instead of
 						// opening a new one.
 						masterOP = helper;
+					} else {
+						useImplicitTransaction = true;
+						masterOP = null;
 					}
 				}
 			}
