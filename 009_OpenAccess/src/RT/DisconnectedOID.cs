@@ -158,9 +158,9 @@ namespace OpenAccess.RT {
 				// contain commas.
 				if ((i=s.IndexOf(',', 1)) < (j=s.IndexOf(',', i+1)) && i > 1) {
 					sbyte b = sbyte.Parse(s.Substring(1, i - 1));
-					// An empty class part becomes an empty string rather than null, so it no
-					// longer equals an id whose idClass was never set.
-					System.String idClass = s.Substring(i+1, j-i-1);
+					// An empty class part becomes null, so it still equals an id whose
+					// idClass was never set.
+					System.String idClass = j == i + 1 ? null : s.Substring(i+1, j-i-1);
 					System.String str = s.Substring(j+1, s.Length-j-2);
 					// Validation must be ok, so set the properties
 					this.backend = b;
