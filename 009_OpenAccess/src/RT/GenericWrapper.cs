@@ -540,15 +540,21 @@ namespace OpenAccess.RT
 				bool isGeneric = false;
 				if (origPD.PropertyType.IsInterface)
 				{
-					// Open IList<T> interfaces are matched by generic definition; for class types
-					// the assignability test against the open generic type is used.
-					if (origPD.PropertyType == typeof(IList<>) || origPD.PropertyType.GetGenericTypeDefinition() == typeof(IList<>))
+					// Open IList<T> interfaces are matched by generic definition; class types are
+					// matched by the generic definitions of the interfaces they implement.
+					if (origPD.PropertyType == typeof(IList<>) || (origPD.PropertyType.IsGenericType && origPD.PropertyType.GetGenericTypeDefinition() == typeof(IList<>)))
 						isGeneric = true;
 					else
 						isGeneric = false;
 				}
 				else
-					isGeneric = DerivesFrom(origPD.PropertyType, typeof(IList<>));
+				{
+					foreach (Type itf in origPD.PropertyType.GetInterfaces())
+					{
+						if (itf.IsGenericType && itf.GetGenericTypeDefinition() == typeof(IList<>))
+							isGeneric = true;
+					}
+				}
 
 				return isGeneric;
 			}
