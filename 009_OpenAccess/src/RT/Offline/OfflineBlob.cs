@@ -134,7 +134,13 @@ namespace OpenAccess.RT.Offline
     public void FillTo(AbstractBlob to)
     {
       to.SetLength(size);
-      to.Write(content, 0);
+      byte[] data = content;
+      if (data.Length > size)
+      {
+        data = new byte[size];
+        Array.Copy(content, 0, data, 0, size);
+      }
+      to.Write(data, 0);
     }
 
     [CLSCompliant(false)]
