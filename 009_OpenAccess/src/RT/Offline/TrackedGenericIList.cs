@@ -146,11 +146,7 @@ namespace OpenAccess.RT.Offline
     {
       T o = source[index];
         
-      // A null element is left in place and nothing is marked dirty; Remove still returns true for
-      // it.
-      if(o == null)
-       return;
-      
+      // A null element is removed like any other, and the owner is marked dirty.
       MakeDirty();
 			source.RemoveAt(index);
 		}
@@ -234,11 +230,10 @@ namespace OpenAccess.RT.Offline
 
     public void CopyTo(Array arr, System.Int32 o)
     {
-      // The temporary array has arr's length and is filled from index o. The whole of it is copied
-      // to arr from index 0, so o is not an offset into arr.
-      T[] temp = new T[arr.Length];
-      this.source.CopyTo(temp, o);
-      Array.Copy(temp, 0, arr, 0, arr.Length);
+      // The temporary array holds the elements; they are copied to arr starting at index o.
+      T[] temp = new T[this.source.Count];
+      this.source.CopyTo(temp, 0);
+      Array.Copy(temp, 0, arr, o, temp.Length);
     }
 
     public bool IsSynchronized
