@@ -419,7 +419,7 @@ namespace OpenAccess.SPI {
 			// IDictionary<TKey,TValue> takes key and value types from generic arguments 0 and 1;
 			// lists and collections take their item from argument 0. Other generic types get no
 			// item type.
-			if (typeof(System.Collections.Generic.IDictionary<,>).IsAssignableFrom(genericTypeDefinition)) {
+			if (ImplementsGenericDefinition(genericTypeDefinition, typeof(System.Collections.Generic.IDictionary<,>))) {
 				Type keyType = fieldInfo.FieldType.GetGenericArguments()[0];
 				Type valueType = fieldInfo.FieldType.GetGenericArguments()[1];
 				if (keyType.IsEnum) keyType = Enum.GetUnderlyingType(keyType);
@@ -428,12 +428,20 @@ namespace OpenAccess.SPI {
 				fmd._setKeyType(keyTc);
 				TypeConfig valueTc = configBuilder.GetOrCreateTypeConfig(valueType.FullName);
 				fmd._setValueType(valueTc);
-			} else if (typeof(System.Collections.Generic.IList<>).IsAssignableFrom(genericTypeDefinition) || typeof(System.Collections.Generic.ICollection<>).IsAssignableFrom(genericTypeDefinition)) {
+			} else if (ImplementsGenericDefinition(genericTypeDefinition, typeof(System.Collections.Generic.IList<>)) || ImplementsGenericDefinition(genericTypeDefinition, typeof(System.Collections.Generic.ICollection<>))) {
 				Type itemType = fieldInfo.FieldType.GetGenericArguments()[0];
 				if (itemType.IsEnum) itemType = Enum.GetUnderlyingType(itemType);
 				TypeConfig itemTc = configBuilder.GetOrCreateTypeConfig(itemType.FullName);
 				fmd._setItemType(itemTc);
 			}
+		}
+
+		private static bool ImplementsGenericDefinition(Type type, Type openInterface) {
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == openInterface) return true;
+			foreach (Type t in type.GetInterfaces()) {
+				if (t.IsGenericType && t.GetGenericTypeDefinition() == openInterface) return true;
+			}
+			return false;
 		}
 
 		private TypeConfig GetTypeConfig(FieldInfo fieldInfo) {
