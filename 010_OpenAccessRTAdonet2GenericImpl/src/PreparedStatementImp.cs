@@ -404,9 +404,8 @@ namespace OpenAccess.RT.Adonet2Generic.Impl
 				}
 				else
 				{
-					int rc = command.ExecuteNonQuery();
-					// Without a reader, success means at least one row was affected.
-					return rc > 0;
+					command.ExecuteNonQuery();
+					return false;
 				}
 			}
 			catch (Exception ex)
@@ -668,7 +667,7 @@ namespace OpenAccess.RT.Adonet2Generic.Impl
 					IDbDataParameter param = CreateParameter(parameterIndex, x, isUnicode ? DbType.StringFixedLength : DbType.AnsiStringFixedLength, -1 /* rdb Char */);
 					param.Size = 1;
 					command.Parameters.Add(param);
-					paramTypes[parameterIndex] = typeof(char);
+					paramTypes[parameterIndex] = typeof(string);
 				}
 			}
 			catch (Exception ex)
