@@ -28,12 +28,13 @@ namespace OpenAccess.RT.Adonet2Generic.Impl
         }
 
         /// <summary>
-        /// Uses the column argument directly as a row index and reads the first schema field,
-        /// unlike getColumnName which subtracts one.
+        /// Columns are numbered from 1 here, as in getColumnName, and the catalog is read from
+        /// the BaseCatalogName schema field when the provider supplies it.
         /// </summary>
         public string getCatalogName(int column)
         {
-            return (string)dataTable.Rows[column].ItemArray.GetValue(0);
+            DataRow row = dataTable.Rows[column - 1];
+            return dataTable.Columns.Contains("BaseCatalogName") ? row["BaseCatalogName"] as string : null;
         }
 
         public string getColumnClassName(int column)
