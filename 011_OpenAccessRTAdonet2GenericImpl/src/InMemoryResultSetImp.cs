@@ -94,7 +94,7 @@ namespace OpenAccess.RT.Adonet2Generic.Impl
 		/// </summary>
 		public void  afterLast ()
 		{
-			position = rows.Count + 1;
+			position = (rows == null ? 0 : rows.Count) + 1;
 		}
 		
 		public void  beforeFirst ()
