@@ -426,8 +426,8 @@ namespace OpenAccess.RT.Adonet2Generic.Impl
 				}
 				else
 				{
-					int rows = command.ExecuteNonQuery();
-					return rows > 0;
+					command.ExecuteNonQuery();
+					return false;
 				}
 			}
 			catch (System.Exception e)
