@@ -31,11 +31,13 @@ namespace OpenAccess.RT.Adonet2Generic.Impl
 
 		#region ResultSetMetaData implementation
 		/// <summary>
-		/// Uses the column index as given and reads the first item of the schema row.
+		/// Takes a 1-based column number and reads the BaseCatalogName item of the schema row,
+		/// when the provider supplies it.
 		/// </summary>
 		public string getCatalogName(int column)
 		{
-			return (string) dataTable.Rows[column].ItemArray.GetValue(0);
+			DataRow row = dataTable.Rows[column - 1];
+			return dataTable.Columns.Contains("BaseCatalogName") ? row["BaseCatalogName"] as string : null;
 		}
 
 		public string getColumnClassName(int column)
