@@ -34,8 +34,8 @@ namespace OpenAccess.Debug
 
         public string FullName
         {
-            // FullName and Name both return the short name; use Namespace for the package prefix.
-            get { return del.shortName; }
+            // FullName is the package prefix (Namespace) followed by the short name.
+            get { return del.packageNameWithDot + del.shortName; }
         }
 
 
