@@ -305,7 +305,8 @@ namespace OpenAccess.RT {
                     os.Dispose();
             }
 
-            pmf.close();
+            if (pmf != null)
+                pmf.close();
             pmf = null;
             pmfProps.clear();
             openScopes.Clear();
