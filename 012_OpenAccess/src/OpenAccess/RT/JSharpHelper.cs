@@ -47,7 +47,7 @@ namespace OpenAccess.RT {
             }
 
             // Candidate names are prefix0ext, prefix1ext and so on in the temp directory; the
-            // first name with no existing file wins.
+            // first name with no existing file that was not already handed out wins.
             prefix = getProperty("java.io.tmpdir") + getProperty("file.separator") + prefix;
             java.io.File tmpFile = null;
             String tmpName = "";
@@ -56,7 +56,7 @@ namespace OpenAccess.RT {
                 tmpName = prefix + (i++) + extension;
                 tmpFile = new java.io.File(tmpName);
             }
-            while (tmpFile.exists());
+            while (tmpFile.exists() || toBeDeleted.ContainsKey(tmpName));
 
             // The file is not created here; only its name is recorded for deletion at process
             // exit.
