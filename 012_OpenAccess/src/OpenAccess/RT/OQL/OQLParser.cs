@@ -3334,10 +3334,8 @@ public class OQLParser : antlr.LLkParser {
 						if (0 == inputState.guessing)
 						{
 							comparisonModificator6_AST = (antlr.collections.AST)returnAST;
-							// In like and not like, the modificator is also added as an operand
-							// before being moved on top. It then appears both above and inside the
-							// comparison.
-							astFactory.addASTChild(currentAST, returnAST);
+							// In like and not like, the modificator is kept aside and later moved
+							// on top of the comparison.
 						}
 					}
 					else if (!tokenSet_29_.member(LA(1)))
@@ -3379,7 +3377,6 @@ public class OQLParser : antlr.LLkParser {
 						if (0 == inputState.guessing)
 						{
 							comparisonModificator7_AST = (antlr.collections.AST)returnAST;
-							astFactory.addASTChild(currentAST, returnAST);
 						}
 					}
 					else if (!tokenSet_29_.member(LA(1)))
@@ -3503,7 +3500,6 @@ public class OQLParser : antlr.LLkParser {
 						if (0 == inputState.guessing)
 						{
 							comparisonModificator9_AST = (antlr.collections.AST)returnAST;
-							astFactory.addASTChild(currentAST, returnAST);
 						}
 					}
 					else if (!tokenSet_32_.member(LA(1)))
@@ -4351,6 +4347,10 @@ public class OQLParser : antlr.LLkParser {
 					_cnt460++;
 				}
 				}    // ( ... )+
+				break; 
+				}
+			case TOK_RBRACK:
+				{
 				break; 
 				}
 			case TOK_COLON:
