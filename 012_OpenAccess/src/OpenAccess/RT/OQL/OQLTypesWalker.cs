@@ -979,13 +979,17 @@ using com.valvirel.core.metadata;
 								"\" not found in meta data"));
 						}
 						else {
-							// The operand must already carry a ClassMetaData type. A null type
-							// reaches isAncestorOrSelf with a null argument, and a base type
-							// throws an InvalidCastException.
+							// The operand must already carry a ClassMetaData type. An untyped
+							// operand is reported as an error, and a base type throws an
+							// InvalidCastException.
 							ClassMetaData cmd = (ClassMetaData)p4_AST.OqlType;
 							// Casts are allowed both up and down a class hierarchy. Only classes
 							// that are unrelated in both directions are rejected.
-							if (clmd.isAncestorOrSelf(cmd) || cmd.isAncestorOrSelf(clmd)) {
+							if (cmd == null) {
+								reportError(new antlr.RecognitionException("Unknown type of cast operand for class \"" +
+									impClassName + "\"."));
+							}
+							else if (clmd.isAncestorOrSelf(cmd) || cmd.isAncestorOrSelf(clmd)) {
 								pathDereference_AST_in.OqlType = clmd;
 							}
 							else {
@@ -1025,7 +1029,12 @@ using com.valvirel.core.metadata;
 						else 
 						{
 							ClassMetaData cmd = (ClassMetaData)q2_AST.OqlType;
-							if (clmd.isAncestorOrSelf(cmd) || cmd.isAncestorOrSelf(clmd)) 
+							if (cmd == null) 
+							{
+								reportError(new antlr.RecognitionException("Unknown type of cast operand for class \"" +
+									tmp_st + "\"."));
+							}
+							else if (clmd.isAncestorOrSelf(cmd) || cmd.isAncestorOrSelf(clmd)) 
 							{
 								pathDereference_AST_in.OqlType = clmd;
 								// After a successful qualified cast, the dotted name node's text
