@@ -53,7 +53,7 @@ namespace OpenAccess.RT {
 			if (os != null) {
 				return os.id.Equals(this.id);
 			} else {
-				return oid.Equals(this.id);
+				return oid != null && oid.Equals(this.id);
 			}
 		}
 
