@@ -526,7 +526,8 @@ namespace OpenAccess.RT
                     else
                        openScopes.RemoveAt(0) ;
                 }
-                pmf.close();
+                if (pmf != null)
+                    pmf.close();
                 pmf = null;
                 pmfProps.clear();
                 openScopes.Clear();
