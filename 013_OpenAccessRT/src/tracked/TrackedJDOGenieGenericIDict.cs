@@ -403,12 +403,13 @@ namespace OpenAccess.RT.tracked
 		#region ICollection<KeyValuePair<K,V>> Members
 
 		/// <summary>
-		/// The ICollection Add, Remove and CopyTo members go straight to source without makeDirty,
-		/// so changes made through them are not saved.
+		/// The ICollection Add and Remove members mark the owner dirty; CopyTo only reads source
+		/// and does not call makeDirty.
 		/// </summary>
 		void ICollection<KeyValuePair<K, V>>.Add (KeyValuePair<K, V> o)
 		{
 			((ICollection<KeyValuePair<K,V>>)source).Add (o);
+			this.makeDirty ();
 		}
 
 		public void Clear ()
@@ -437,7 +438,10 @@ namespace OpenAccess.RT.tracked
 
 		bool System.Collections.Generic.ICollection<System.Collections.Generic.KeyValuePair<K,V>>.Remove (KeyValuePair<K, V> o)
 		{
-			return ((ICollection<KeyValuePair<K,V>>)source).Remove (o);
+			bool removed = ((ICollection<KeyValuePair<K,V>>)source).Remove (o);
+			if (removed)
+				this.makeDirty ();
+			return removed;
 		}
 
 		#endregion
