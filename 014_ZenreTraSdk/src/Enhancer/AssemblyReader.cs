@@ -21,7 +21,7 @@ namespace ZenreTra.Sdk.Enhancer
 		public AssemblyReader(string filename) : this(filename, false)
 		{}
 
-		public AssemblyReader(string filename, bool debug) : this(new FileStream(filename, FileMode.Open) , debug)
+		public AssemblyReader(string filename, bool debug) : this(new FileStream(filename, FileMode.Open, FileAccess.Read) , debug)
 		{}   
 
 		bool debug = false;
