@@ -57,12 +57,12 @@ namespace ZenreTra.Sdk.Enhancer
 		}
 		
 		/// <summary>
-		/// Only the getter is overridden, so setting Position runs the base MemoryStream setter on
-		/// this wrapper's own empty buffer, not on the wrapped stream.
+		/// Both getting and setting Position act on the wrapped stream.
 		/// </summary>
 		public override long Position
 		{
 			get	{ return orig.Position; }
+			set	{ orig.Position = value; }
 		}
 		
 		public override IAsyncResult BeginRead(byte[] buffer, int offset, int count, AsyncCallback callback, object state)
@@ -100,11 +100,12 @@ namespace ZenreTra.Sdk.Enhancer
 		
 		/// <summary>
 		/// Equality and hash code come from the wrapped stream, so the wrapper compares equal to
-		/// the stream it wraps.
+		/// the stream it wraps and to any wrapper of that stream, itself included.
 		/// </summary>
 		public override  bool Equals(object o)
 		{
-			return orig.Equals(o);
+			DisableableMemoryStream other = o as DisableableMemoryStream;
+			return orig.Equals(other != null ? other.orig : o);
 		}
 		
 		public override byte[] GetBuffer()
