@@ -649,8 +649,13 @@ namespace ZenreTra.Sdk.Enhancer
 
 						// Array methods have no builder of their own and are referenced through
 						// the module's array method helper.
+						Type returnType = GetBuilderByType(origMethod.ReturnType, false, true);
+						if (returnType == null)
+						{
+							returnType = origMethod.ReturnType;
+						}
 						result = moduleBuilder.Builder.GetArrayMethod(
-							atype, origMethod.Name, CallingConventions.Standard | CallingConventions.HasThis, typeof(void), paramTypes);
+							atype, origMethod.Name, CallingConventions.Standard | CallingConventions.HasThis, returnType, paramTypes);
 					}
 				}
 				else
