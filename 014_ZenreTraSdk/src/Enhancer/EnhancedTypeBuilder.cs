@@ -269,9 +269,9 @@ namespace ZenreTra.Sdk.Enhancer
 					// look for setter method
 					Type[] setParameters = new Type[indexParameters.Length + 1];
 					indexParameters.CopyTo(setParameters, 0);
-					// The value slot uses the original property type, not the regenerated one, so
-					// it matches only if the method was registered with that type.
-					setParameters[setParameters.Length - 1] = properties[i].PropertyType;
+					// The value slot uses the regenerated property type, matching how the
+					// setter method was registered.
+					setParameters[setParameters.Length - 1] = propertyType;
 					mb = (MethodBuilder)GetMethod(("set_" + properties[i].Name), setParameters);
 					if (mb != null)
 						pb.SetSetMethod(mb);
@@ -313,7 +313,7 @@ namespace ZenreTra.Sdk.Enhancer
 					MethodBuilder raiser = null;
 					MethodInfo raiserInfo = events[i].GetRaiseMethod();
 					if (raiserInfo != null)
-						raiser = (MethodBuilder)GetMethod(raiserInfo.Name, genAssembly.GetParamTypes(raiserInfo.GetParameters(), tmp.FullName));
+						raiser = (MethodBuilder)GetMethod(raiserInfo.Name, genAssembly.GetParamTypes(raiserInfo.GetParameters(), Util.CanonicalFullName(pcClass)));
 
 					if (accessor != null)
 						eb.SetAddOnMethod(accessor);
