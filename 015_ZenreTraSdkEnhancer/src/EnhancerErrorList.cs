@@ -187,18 +187,18 @@ namespace ZenreTra.Sdk.Enhancer
             if (docs.Length > 0)
             {
                 int index = 0;
-                // With an IL offset, the sequence point just before the first one at or past the
-                // offset is taken; offsets 0, 8, 20 and offset 10 give index 1. If no point
-                // reaches the offset, index stays 0.
+                // With an IL offset, the last sequence point at or before the offset is taken;
+                // offsets 0, 8, 20 and offset 10 give index 1. If every point lies past the
+                // offset, index stays 0.
                 if (offset >= 0)
                 {
                     for (int i = 0; i < seqpoints; i++)
                     {
-                        if (offsets[i] >= offset)
+                        if (offsets[i] > offset)
                         {
-                            index = (i > 0) ? (i - 1) : 0;
                             break;
                         }
+                        index = i;
                     }
                 }
                 else if (err.Line != -1 && lines[0] >= err.Line)

@@ -222,16 +222,16 @@ namespace ZenreTra.Sdk.Enhancer
 				int lineNumber = 0;
 				if (offset >= 0) 
 				{
-					// Picks the sequence point just before the first one at or past the offset;
-					// offsets 0,10,20 with offset 15 give index 1. If no point reaches the offset,
+					// Picks the last sequence point at or before the offset;
+					// offsets 0,10,20 with offset 15 give index 1. If every point lies past the offset,
 					// index 0 is used.
 					for (int i = 0; i < count; i++) 
 					{
-						if (offsets[i] >= offset) 
+						if (offsets[i] > offset) 
 						{
-							lineNumber = i>0 ? i-1 : 0;
 							break;
 						}
+						lineNumber = i;
 					}
 				}
 				else if (err.Line != -1)
