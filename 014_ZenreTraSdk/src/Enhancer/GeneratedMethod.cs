@@ -128,9 +128,9 @@ namespace ZenreTra.Sdk.Enhancer {
 		public ILGenerator GetILGenerator() 
 		{
 			if (this.ilGen == null) {
-				// Valid only for method wrappers; for a constructor wrapper methodBuilder is null
-				// and this call throws.
-				ilGen = methodBuilder.GetILGenerator();
+				// For a constructor wrapper methodBuilder is null, so the constructor builder
+				// supplies the generator.
+				ilGen = methodBuilder != null ? methodBuilder.GetILGenerator() : constructorBuilder.GetILGenerator();
 			}
 			return ilGen;
 		}
