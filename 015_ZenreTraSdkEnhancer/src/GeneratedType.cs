@@ -178,7 +178,7 @@ namespace ZenreTra.Sdk.Enhancer
 			if (managedFields != null) {
 				throw new Exception("Internal error: ManagedField must not be added after processing of managed fields has started.");
 			}
-			FieldBuilder result = this.AddField(fldName, fldType, attrs);
+			FieldBuilder result = this.AddField(fldName, fldType, attrs, false);
 			return result;
 		}
 

@@ -182,7 +182,7 @@ namespace ZenreTra.Sdk.Enhancer
 			// already handed out.
 			if(this.managedFields!=null)
 				throw new Exception("Internal error: ManagedField must not be added after processing of managed fields has started.");
-			FieldBuilder builder = AddField(fldName, fldType, attrs);
+			FieldBuilder builder = AddField(fldName, fldType, attrs, false);
 			return builder;
 		}
 
