@@ -57,7 +57,6 @@ namespace ZenreTra.Sdk.Enhancer
 			} 
 			catch(Exception e) 
 			{
-				Marshal.Release(ptr);
 				Dispose();
 				throw e;
 			}
@@ -90,7 +89,6 @@ namespace ZenreTra.Sdk.Enhancer
 		{
 			if (reader != null ) 
 			{
-				((IDisposable) reader).Dispose();
 				((IDisposable) reader).Dispose();
 			}
 
