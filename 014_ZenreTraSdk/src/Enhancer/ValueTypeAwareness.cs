@@ -403,7 +403,7 @@ namespace ZenreTra.Sdk.Enhancer
 					ParameterInfo paraInfo = paraInfos [p - startP];
 					if (!paraInfo.IsOut)
 					{
-						ilGen.Emit (OpCodes.Ldarg, (short) argi ++);
+						ilGen.Emit (OpCodes.Ldarg, (short) argi);
 						Type argType = vtc.ArgumentType (p);
 						if (argType.IsValueType)
 						{
@@ -413,6 +413,7 @@ namespace ZenreTra.Sdk.Enhancer
 						ilGen.Emit (OpCodes.Ldstr, vtc.FieldName(p));
 						ilGen.Emit (OpCodes.Call, preReadMethod);
 					}
+					argi ++;
 				}
 				argi ++;
 			}
@@ -506,7 +507,7 @@ namespace ZenreTra.Sdk.Enhancer
 						MethodInfo settMeth;
 						if (genIType == null)
 						{
-							settMeth = vtc.pcOwnerType.GetMethod (
+							settMeth = argType.GetMethod (
 								"OpenAccessEnhancedSet" + vtc.FieldName(n), 
 								BindingFlags.Public | BindingFlags.NonPublic 
 								| BindingFlags.Static | BindingFlags.Instance);
