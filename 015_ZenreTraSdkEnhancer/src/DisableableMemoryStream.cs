@@ -62,12 +62,14 @@ namespace ZenreTra.Sdk.Enhancer
 			}
 		}
 		/// <summary>
-		/// Position has only a getter here, so the base MemoryStream setter applies and does not
-		/// touch orig; use Seek to move orig.
+		/// Position is read from and written to orig.
 		/// </summary>
 		public override long Position {
 			get {
 				return orig.Position;
+			}
+			set {
+				orig.Position = value;
 			}
 		}
       
@@ -98,7 +100,8 @@ namespace ZenreTra.Sdk.Enhancer
 		/// equal.
 		/// </summary>
 		public override bool Equals(object o) {
-			return orig.Equals(o);
+			DisableableMemoryStream other = o as DisableableMemoryStream;
+			return orig.Equals(other != null ? other.orig : o);
 		}
         
 		public override byte[] GetBuffer() {
