@@ -49,6 +49,7 @@ namespace ZenreTra.Sdk.Enhancer {
         private AssemblyLoader assemblyLoader;
         private SymbolDocMap symbolwriters;
         internal Exception exceptionInResolveHandler;
+        private Hashtable classesInProgress = new Hashtable();
 
         internal EnhancedAssemblyBuilder(Assembly inAss, string outAssemblyFileName, AssemblyLoader assLoader, EnhancerErrorList errs, int verbMode)
         {
@@ -315,6 +316,11 @@ namespace ZenreTra.Sdk.Enhancer {
             // in as a dependency of another class.
             if ( info.Finished )
                 return false; 
+            // A class that is already being enhanced further up the call chain is not entered
+            // again.
+            if ( classesInProgress.ContainsKey(info) )
+                return false;
+            classesInProgress[info] = true;
             
             //Enhance all persistence containing classes first
             //NOTE: this is necessary because of possible nested enums and nested inner classes!
@@ -439,6 +445,7 @@ namespace ZenreTra.Sdk.Enhancer {
                     handlerDelegate;
             }
 
+            classesInProgress.Remove(info);
             return true;
         }
 
@@ -684,8 +691,11 @@ namespace ZenreTra.Sdk.Enhancer {
             if (ta!=null)  {
                 ParameterInfo[] declMethodParams = origMethod.GetParameters();
                 Type[] typeParams = GetParamTypes(declMethodParams,Util.CanonicalFullName(declaredType));
+                        Type returnType = GetBuilderByType(origMethod.ReturnType, false, true);
+                        if (returnType == null)
+                            returnType = origMethod.ReturnType;
                         newMethod = moduleBuilder.Builder.GetArrayMethod(ta, 
-                            origMethod.Name, CallingConventions.Standard|CallingConventions.HasThis, typeof(void), 
+                            origMethod.Name, CallingConventions.Standard|CallingConventions.HasThis, returnType, 
                             typeParams);
             }
         } 

@@ -251,6 +251,18 @@ namespace Tests.Enhancer
         }
 
         [Fact]
+        public void EnhanceBehindLicenceCheck_ClassesNamingEachOtherAsGenericArgumentsAreEnhanced()
+        {
+            string sample = CompileSample("mutual", SampleSource.Replace("  [Persistent]\n  public class Person {",
+                "  public class A : System.IComparable<B> { public int CompareTo(B o) { return 0; } }\n" +
+                "  public class B : System.IComparable<A> { public int CompareTo(A o) { return 0; } }\n" +
+                "  [Persistent]\n  public class Person {"));
+            BehindLicenceCheck enhancer = new BehindLicenceCheck(sample);
+            enhancer.CrossDomainRun();
+            Assert.Equal(0, enhancer.Errors);
+        }
+
+        [Fact]
         public void EnhanceBehindLicenceCheck_UnsupportedFieldTypeIsReported()
         {
             string sample = CompileSample("unsupported", SampleSource.Replace(
