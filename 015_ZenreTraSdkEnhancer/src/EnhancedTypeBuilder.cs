@@ -220,9 +220,9 @@ namespace ZenreTra.Sdk.Enhancer
                 // set-method
                 Type[] typesAndValue = new Type[paramTypes.Length + 1];
                 paramTypes.CopyTo(typesAndValue, 0);
-                // The setter's value parameter uses the original property type, not the mapped
-                // propertyType, to match how the setter was declared.
-                typesAndValue[typesAndValue.Length - 1] = properties[i].PropertyType;
+                // The setter's value parameter is mapped as GetParamTypes mapped it when the
+                // setter was declared.
+                typesAndValue[typesAndValue.Length - 1] = genAss.GetReturnType(properties[i].PropertyType);
                 MethodBuilder setMethod = (MethodBuilder)GetMethod("set_" + properties[i].Name, typesAndValue);
                 if (setMethod != null)
                     propBuilder.SetSetMethod(setMethod);
@@ -268,9 +268,9 @@ namespace ZenreTra.Sdk.Enhancer
 
                 if (raiseMethod != null)
                 {
-                    // returnType is the value of GetBuilderByType above and may be null when the
-                    // handler type is not rebuilt.
-                    mRaise = (MethodBuilder)GetMethod(raiseMethod.Name, genAssembly.GetParamTypes(raiseMethod.GetParameters(), returnType.FullName));
+                    // Parameter types are resolved against the declaring type, as for the other
+                    // members.
+                    mRaise = (MethodBuilder)GetMethod(raiseMethod.Name, genAssembly.GetParamTypes(raiseMethod.GetParameters(), Util.CanonicalFullName(pcClass)));
                 }
 
                 if (mAdd != null) eventBuilder.SetAddOnMethod(mAdd);
