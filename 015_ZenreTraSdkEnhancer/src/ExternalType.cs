@@ -404,7 +404,7 @@ namespace ZenreTra.Sdk.Enhancer
 			{
                 Type baseType = myType.BaseType;
 				// System.Object counts as having no supertype.
-				if (baseType != null && !baseType.FullName.Equals("System.Object"))
+				if (baseType != null && !"System.Object".Equals(baseType.FullName))
 				{
 					if (myType.GetType().FullName != "System.Reflection.Emit.TypeBuilderInstantiation")
 					{

@@ -165,7 +165,7 @@ namespace ZenreTra.Sdk.Enhancer {
 			{
 				Type t = myType.BaseType;
 				if (t != null && 
-					!t.FullName.Equals("System.Object")
+					!"System.Object".Equals(t.FullName)
 					) {
 					// For a TypeBuilderInstantiation the base is always treated as non-persistent,
 					// so Util.IsPersistentType is not asked.
