@@ -682,9 +682,9 @@ namespace OpenAccess.Sdk.Enhancer
 				// now copy the object id by calling the respective method on the object itself
 				if (includeId && info.UseAppId)
 				{
-					// Ldarg_0 here is the instance that NewInstance was called on, not the new
-					// object in local 0, so the key fields are copied into the receiver.
-					ilGen.Emit (OpCodes.Ldarg_0);
+					// Ldloc_0 here is the new object in local 0, so the key fields are copied
+					// into the new instance.
+					ilGen.Emit (OpCodes.Ldloc_0);
 					ilGen.Emit (OpCodes.Ldarg_2);
 					ilGen.Emit (OpCodes.Callvirt, firstPersistent.GetMethod("OpenAccessEnhancedCopyKeyFieldsFromObjectId", new Type[] {typeof (Object)}));
 				}
