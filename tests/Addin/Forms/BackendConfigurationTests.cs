@@ -99,6 +99,40 @@ namespace Tests.Addin.Forms
             }
         }
 
+        /// <summary>The dialog shows the settings the section holds, and OK keeps those not changed.</summary>
+        [Fact]
+        public void Ok_KeepsTheSettingsOfTheSection()
+        {
+            using (FormDriver driver = new FormDriver())
+            {
+                OpenAccessAddin80 addin = Connect();
+                try
+                {
+                    SampleProject sample = OpenSample(null);
+                    File.WriteAllText(sample.ConfigFile, File.ReadAllText(sample.ConfigFile).Replace(
+                        "<mappingname>sampleMapping</mappingname>", "<mappingname>sampleMapping</mappingname><maxActive>20</maxActive>"));
+                    object shown = null;
+                    driver.On("BackendPropertiesForm", form =>
+                    {
+                        PropertyGrid grid = FormDriver.Find<PropertyGrid>(form, "backendPropertyGrid");
+                        shown = TypeDescriptor.GetProperties(grid.SelectedObject)["maxActive"].GetValue(grid.SelectedObject);
+                        SetInGrid(form, "maxIdle", 5);
+                        FormDriver.ButtonText(form, "Ok").PerformClick();
+                    });
+                    Assert.True(Exec(addin, "BackendConfiguration"), driver.ClosedText);
+                    Assert.True(driver.Done && driver.Failure == null, driver.ClosedText + driver.Failure);
+                    Assert.Equal(20, shown);
+                    System.Xml.XmlDocument config = Config(sample);
+                    Assert.Equal("20", Find(config, "backendconfigurations/backendconfiguration[@id='mysqlConfiguration']/maxActive").InnerText);
+                    Assert.Equal("5", Find(config, "backendconfigurations/backendconfiguration[@id='mysqlConfiguration']/maxIdle").InnerText);
+                }
+                finally
+                {
+                    Disconnect(addin);
+                }
+            }
+        }
+
         /// <summary>Cancel leaves the config file as it was, whatever was changed in the dialog.</summary>
         [Fact]
         public void Cancel_LeavesTheConfigFile()

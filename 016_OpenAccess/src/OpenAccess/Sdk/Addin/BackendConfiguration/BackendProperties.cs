@@ -173,14 +173,14 @@ namespace OpenAccess.Sdk.Addin.BackendConfiguration
 					if(key.StartsWith("valvirel.jdbc"))
 					{
 						// "valvirel.jdbc" is tested first because "valvirel." also matches it. For
-						// example, "valvirel.jdbc.url" becomes "db.url" (prefix length 12) and
-						// "valvirel.x" becomes "x" (length 8); other keys are kept. If two keys map
+						// example, "valvirel.jdbc.url" becomes "db.url" (prefix length 13) and
+						// "valvirel.x" becomes "x" (length 9); other keys are kept. If two keys map
 						// to the same name, the one enumerated later wins.
-						key2 = "db" + key.Substring(12);
+						key2 = "db" + key.Substring(13);
 					}
 					else if(key.StartsWith("valvirel."))
 					{
-						key2 = key.Substring(8);
+						key2 = key.Substring(9);
 					}
 					result.put(key2, connProps.get(key));
 				}
