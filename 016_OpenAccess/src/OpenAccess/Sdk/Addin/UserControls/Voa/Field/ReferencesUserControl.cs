@@ -338,9 +338,14 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Field
 				this.DisplayUserControl();
 				return;
 			}
-			// Checking 1:n fires HandleRelationshipClick, which displays the panel. The
-			// category-based setup above is not applied on this path.
+			// Check 1:n without raising the radio handlers, then apply the category-based
+			// setup above, which displays the panel once.
+			this.RadioButtonNToM.CheckedChanged -= new System.EventHandler(this.RadioButtonNToM_CheckedChanged);
+			this.RadioButtonNTo1.CheckedChanged -= new System.EventHandler(this.RadioButtonNTo1_CheckedChanged);
 			this.RadioButtonNTo1.Checked = true;
+			this.RadioButtonNToM.CheckedChanged += new System.EventHandler(this.RadioButtonNToM_CheckedChanged);
+			this.RadioButtonNTo1.CheckedChanged += new System.EventHandler(this.RadioButtonNTo1_CheckedChanged);
+			this.ShowControlsForRelationshipNone();
 		}
 
 		private void RadioButtonNToM_CheckedChanged(object sender, System.EventArgs e)
@@ -415,6 +420,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Field
 				{
 					this.nToMUserControl.Visible = false;
 					this.nTo1NoLinktableUserControl.Visible = false;
+					bool saveFailed = false;
 
 					// Also delete the LinkTable for OneToMany_without_LinkTable if it is exist               
 					try 
@@ -437,6 +443,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Field
 						// runs.
 						labelErrorText.Text = ex.Message + ex.SuggestedFix;
 						labelErrorText.Visible = true ;
+						saveFailed = true;
 					}
 					if( this.CheckBoxJoinTable.Checked == true )
 					{
@@ -447,7 +454,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Field
 					if (this.nTo1WithLinktableUserControl.ErrorText == null)
 					{
 						this.nTo1WithLinktableUserControl.Visible=true;
-						this.labelErrorText.Visible = false;
+						this.labelErrorText.Visible = saveFailed;
 					}
 					else
 					{
