@@ -289,7 +289,11 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
             if (o is GenType)
             {
                 // Any GenType selection regenerates the code and mapping preview from the field;
-                // other items leave the preview unchanged.
+                // other items leave the preview unchanged. Only a type other than the field's (by
+                // text, as Select matches it) is written, so showing the field does not change it.
+                GenType current = this.field.getGenType();
+                if (current == null || !o.ToString().Equals(current.ToString()))
+                    this.field.setGenType((GenType)o);
                 this.richTextBoxFieldCode.Text = Helper.GetFieldCode(this.field, ReverseMainCtrl.PrintMeta);
             }
         }
