@@ -17,7 +17,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
 
         ListChangedEventHandler onListChanged = null;
         /// <summary>
-        /// Built once and never raised by this class itself; OnListChanged is the only path that
+        /// Built once and raised after sorting; OnListChanged is the only path that
         /// notifies listeners.
         /// </summary>
         ListChangedEventArgs resetEvent = new ListChangedEventArgs(ListChangedType.Reset, -1);
@@ -65,9 +65,9 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
 			// The inner list is reordered in place, so indexes from before the call point to
 			// different items afterwards.
 			InnerList.Sort(new PropertyComparer(property.Name, (direction == ListSortDirection.Descending)));
-            // No ListChanged event is raised after sorting, so a bound grid repaints the new order
-            // only if the caller refreshes it.
+            // A ListChanged reset is raised after sorting, so a bound grid repaints the new order.
             this.isSorted = true;
+            OnListChanged(resetEvent);
         }
 
 		/// Not implemented
