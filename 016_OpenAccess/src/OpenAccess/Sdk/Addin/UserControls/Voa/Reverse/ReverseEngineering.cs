@@ -547,6 +547,7 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
                 {
                     throw;
                 }
+                actions = null;
                 bool msgBoxOutput = true;
                 String msg;
                 Type exceptionType = ex.GetType();
@@ -628,14 +629,15 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
                 IMdValue mdPackageName = clazz._getPackageValue();
 
                 // The text is cut after packageValue.Length + 1 characters without checking that
-                // it starts with packageValue. It must be longer than that, or Substring throws.
+                // it starts with packageValue. A text no longer than packageValue gives an empty package.
                 String tablePackageName = mdPackageName.getText();
 
                 // if tablePackagename exists
                 if (tablePackageName != null && tablePackageName != "")
                 {
                     // remove defaultPackageName + '.' from packageName
-                    String overridePackageName = tablePackageName.Substring(packageValue.Length + 1);
+                    String overridePackageName = tablePackageName.Length > packageValue.Length
+                        ? tablePackageName.Substring(packageValue.Length + 1) : "";
                     mdPackageName.setText(overridePackageName);
                     clazz._setPackageValue(mdPackageName);
                 }
