@@ -276,13 +276,14 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
         {
             if (treeLevel2 != null)
             {
-                this.linkField = treeLevel2.getGenField();
-                if (this.linkField == null)
+                GenField field = treeLevel2.getGenField();
+                if (field == null)
                 {
                     // A node without a field is reported and the panel keeps its previous content.
                     Helper.Error("Field is null for tree node", treeLevel2);
                     return;
                 }
+                this.linkField = field;
                 CreateControls();
             }
         }
