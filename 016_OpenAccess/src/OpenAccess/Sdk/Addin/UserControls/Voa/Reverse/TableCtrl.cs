@@ -201,8 +201,8 @@ namespace OpenAccess.Sdk.Addin.UserControls.Voa.Reverse
           // The action written back is the same one, so the second pass only rebuilds the same
           // view.
           radioButtonIgnore.Checked = true;
-          // Only the ignore branch leaves the table name label untouched, so it keeps the text
-          // from whatever was shown before.
+          // The ignore branch also sets the table name label, so it shows the current table.
+          labelTableName.Text = Helper.GetNodeName(treeLevel2);
           this.mainForm.HelpNamespace = helpProvider1.HelpNamespace = Helper.HelpClassIgnoreCtrl;
         }
         else if (action == ActionClass) 
