@@ -718,6 +718,7 @@ namespace OpenAccess.Sdk.Addin.Wizards.EnableProject
 					{
 						checkBoxIntegratedSecurity_mssql.Checked = true ;
 					}
+					checkBoxIntegratedSecurity_mssql_CheckedChanged(null, null);
 					parms.Driver = null;
 				}
 				else
