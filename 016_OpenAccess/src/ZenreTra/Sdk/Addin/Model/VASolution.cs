@@ -601,8 +601,8 @@ namespace ZenreTra.Sdk.Addin.Model
 			{
 				scopeOperatorContained = true;
 			}
-			// When searchAllProjects is false this needs an active project, since GetActiveProject
-			// can return null.
+			// When searchAllProjects is false only the active project is searched, if there is
+			// one; otherwise the list stays empty.
 			if (searchAllProjects)
 			{
 				Projects prjs = dteSolution.Projects;
@@ -615,7 +615,10 @@ namespace ZenreTra.Sdk.Addin.Model
 			else
 			{
 				VAProject vaPrj = GetActiveProject();
-				vaPrj.FindTypeNameInAllNamespace(typeName, alreadySearchedNamespace, scopeOperatorContained, list);
+				if (vaPrj != null)
+				{
+					vaPrj.FindTypeNameInAllNamespace(typeName, alreadySearchedNamespace, scopeOperatorContained, list);
+				}
 			}
 			return list;
 		}
