@@ -192,7 +192,7 @@ namespace ZenreTra.Sdk.Addin.Model
 		}
 
 		/// <summary>
-		/// For module-kind classes and structs, attributes are collected from every part, because
+		/// For partial classes and structs, attributes are collected from every part, because
 		/// the element itself does not give the full set. Other kinds than class, struct, variable
 		/// and interface throw.
 		/// </summary>
@@ -203,7 +203,7 @@ namespace ZenreTra.Sdk.Addin.Model
 			{
 				case vsCMElement.vsCMElementClass:
 					if (codeElement is EnvDTE80.CodeClass2
-						&& ((EnvDTE80.CodeClass2)codeElement).DataTypeKind == EnvDTE80.vsCMDataTypeKind.vsCMDataTypeKindModule)
+						&& ((EnvDTE80.CodeClass2)codeElement).DataTypeKind == EnvDTE80.vsCMDataTypeKind.vsCMDataTypeKindPartial)
 					{
 						ArrayList u = new ArrayList();
 						EnvDTE80.CodeClass2 ce2 = (EnvDTE80.CodeClass2)codeElement;
@@ -222,7 +222,7 @@ namespace ZenreTra.Sdk.Addin.Model
 
 				case vsCMElement.vsCMElementStruct:
 					if (codeElement is EnvDTE80.CodeStruct2
-						&& ((EnvDTE80.CodeStruct2)codeElement).DataTypeKind == EnvDTE80.vsCMDataTypeKind.vsCMDataTypeKindModule)
+						&& ((EnvDTE80.CodeStruct2)codeElement).DataTypeKind == EnvDTE80.vsCMDataTypeKind.vsCMDataTypeKindPartial)
 					{
 						ArrayList u = new ArrayList();
 						EnvDTE80.CodeStruct2 ce2 = (EnvDTE80.CodeStruct2)codeElement;
