@@ -34,7 +34,10 @@ namespace ZenreTra.Sdk.Addin.Core
 				int index = a.IndexOf(',');
 				if (index > 0)
 					a = a.Substring(0, index);
-				return Assembly.LoadFrom(libPath + @"\" + a + ".dll");
+				string file = libPath + @"\" + a + ".dll";
+				if (!File.Exists(file))
+					return null;
+				return Assembly.LoadFrom(file);
 			}
 			return null;
 		}
