@@ -280,9 +280,11 @@ namespace com.valvirel.core.jdbc.sql.conv
 
 		public override System.Object @get(OpenAccess.RT.sql.ResultSet rs, int index, com.valvirel.core.jdbc.metadata.JdbcColumn col)
 		{
-			// The column must hold text the Guid constructor accepts; it throws on null or
-			// malformed strings.
-			System.Object o = new System.Guid(rs.getString(index));
+			// A null column value gives null; malformed text makes the Guid constructor throw.
+			System.String s = rs.getString(index);
+			if (s == null)
+				return null;
+			System.Object o = new System.Guid(s);
 			return o;
 		}
 		
