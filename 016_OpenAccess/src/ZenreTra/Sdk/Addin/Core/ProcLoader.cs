@@ -154,7 +154,10 @@ namespace ZenreTra.Sdk.Addin.Core
 					assemblyName = assemblyName.Substring(0, x);
 				}
 
-				return Assembly.LoadFrom(libPath + @"\" + assemblyName + ".dll");
+				string file = libPath + @"\" + assemblyName + ".dll";
+				if (!File.Exists(file))
+					return null;
+				return Assembly.LoadFrom(file);
 			}
 
 			return null;
