@@ -184,9 +184,12 @@ public partial class MdClass : com.valvirel.core.jdo.tools.workbench.model.MdCla
 	public virtual void removeConstraintDepClass(string e) 
 	{
 		if (this.constraintDep != null) this.constraintDep.removeField(e);
-		// The XML extension is removed once the last dependent class goes, but the constraintDep
-		// object stays.
-		if (this.constraintDep != null && this.constraintDep.getDepList().isEmpty()) com.valvirel.core.jdo.tools.workbench.model.XmlUtils.removeExtensions(this.element, EXT_CONSTRAINT_DEP);
+		// The XML extension and the constraintDep object are dropped once the last dependent
+		// class goes.
+		if (this.constraintDep != null && this.constraintDep.getDepList().isEmpty()) {
+			com.valvirel.core.jdo.tools.workbench.model.XmlUtils.removeExtensions(this.element, EXT_CONSTRAINT_DEP);
+			this.constraintDep = null;
+		}
 	}
 	/// <summary>
 	/// Returns a new empty list when there is no constraintDep, so callers never get null.
@@ -703,8 +706,8 @@ public partial class MdClass : com.valvirel.core.jdo.tools.workbench.model.MdCla
 	}
 	public virtual string getObjectIdClassStr() 
 	{
-		string result = this.cls.getAppIdClassName();
-		return result;
+		string result = this.element.getAttributeValue("objectid-class");
+		return result != null || this.cls == null ? result : this.cls.getAppIdClassName();
 	}
 	public virtual com.valvirel.core.jdo.tools.workbench.model.MdValue getObjectIdClass() 
 	{
