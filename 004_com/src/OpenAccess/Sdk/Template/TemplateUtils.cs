@@ -44,22 +44,25 @@ namespace OpenAccess.Sdk.Template
 					Console.Out.WriteLine("Error: no template dir specified");
 					return extraMapping;
 				}
-				// The properties file is looked up under the path up to and including the first
-				// "cs" (or else "vb"). With neither present, index is -1 and the prefix becomes
-				// the first character.
-				int index = templateDir.IndexOf("cs");
-				if (index == - 1)
+				// The properties file is looked up under the nearest enclosing "cs" (or "vb")
+				// folder. With neither present, the template dir itself is used.
+				System.String baseDir = templateDir;
+				for (java.io.File dir = new java.io.File(templateDir); dir != null; dir = dir.getParentFile())
 				{
-					index = templateDir.IndexOf("vb");
+					if (dir.getName().Equals("cs") || dir.getName().Equals("vb"))
+					{
+						baseDir = dir.getPath();
+						break;
+					}
 				}
 				
 				try
 				{
-					extraMapping.load(new java.io.FileInputStream(templateDir.Substring(0, index + 2) + "/templates/types.properties"));
+					extraMapping.load(new java.io.FileInputStream(baseDir + "/templates/types.properties"));
 				}
 				catch (java.io.IOException)
 				{
-					Console.Out.WriteLine("Error: extra mapping not found " + templateDir.Substring(0, index + 2) + "/templates/types.properties");
+					Console.Out.WriteLine("Error: extra mapping not found " + baseDir + "/templates/types.properties");
 				}
 			}
 			
