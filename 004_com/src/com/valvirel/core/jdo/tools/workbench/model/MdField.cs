@@ -330,10 +330,11 @@ namespace com.valvirel.core.jdo.tools.workbench.model
 			switch (category)
 			{
 				// Collections and maps have no column of their own; their values live in link
-				// tables or on the inverse side. Transactional and not-persistent fields are not
-				// stored at all.
+				// tables or on the inverse side. A poly reference gets its columns through
+				// MdJdbcRef. Transactional and not-persistent fields are not stored at all.
 				case CAT_COLLECTION:
 				case CAT_MAP:
+				case CAT_POLY_REFERENCE:
 				case CAT_ASSUMED_NOT_PERSISTENT:
 				case CAT_TRANSACTIONAL:
 					createCol = false;
