@@ -12,7 +12,7 @@ using ConfigurationException = OpenAccess.Exceptions.ConfigurationException;
 namespace Tests.Api
 {
     /// <summary>
-    /// J6, first half: a connection id and an openaccess configuration resolve, through
+    /// A connection id and an openaccess configuration resolve, through
     /// ConfigManager, ConfigFileReader, ConnectionParser, BackendConfigurationParser and
     /// ConnectionString, to the connection URL and the backend properties the runtime is opened
     /// with. The runtime itself (loaded by name after that) is not needed.

@@ -13,7 +13,7 @@ using ZenreTra.Sdk.Enhancer;
 namespace Tests.Enhancer
 {
     /// <summary>
-    /// J1 (VEnhance) and J2 (the MSBuild task): the front door up to the licence check, and the
+    /// VEnhance and the MSBuild task: the front door up to the licence check, and the
     /// enhancement the check guards, on a small assembly compiled here from a [Persistent] class.
     /// </summary>
     [Collection("Enhancer")]

@@ -30,7 +30,7 @@ namespace Tests.Runtime
     }
 
     /// <summary>
-    /// J10: an ObjectView over an ObjectProvider's OQL query, bound to a DataGridView in a real
+    /// An ObjectView over an ObjectProvider's OQL query, bound to a DataGridView in a real
     /// window (Xvfb under build/test.sh); edits in the grid are written by SaveAll, undone by
     /// CancelAll, and Refresh shows what the database holds.
     /// </summary>
@@ -165,7 +165,7 @@ namespace Tests.Runtime
         }
 
         /// <summary>
-        /// Providers sharing the context provider's scope (issue 2512): the first one placed in the
+        /// Providers sharing the context provider's scope: the first one placed in the
         /// container is the master and owns the transaction; a later one uses the master's scope
         /// and leaves the transaction to it, so the master's SaveAll stores what was changed
         /// through either.

@@ -8,7 +8,7 @@ using static Tests.Engine.Persistence.PersistenceModel;
 namespace Tests.Runtime
 {
     /// <summary>
-    /// J12: the Debug helpers answer from a live database: the connections of the opened
+    /// The Debug helpers answer from a live database: the connections of the opened
     /// Database, its pool and properties, evicting a type from its cache, the model of a scope
     /// and its check, and the state of objects.
     /// </summary>

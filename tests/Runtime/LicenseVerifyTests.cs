@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests.Runtime
 {
     /// <summary>
-    /// J14: a user program asks OpenAccess.Util.License.Verify for the licence; the runtime's
+    /// A user program asks OpenAccess.Util.License.Verify for the licence; the runtime's
     /// licence manager reads the registered key as the enhancer and VLicense do and refuses every
     /// key it cannot verify (none can be made here).
     /// </summary>

@@ -9,7 +9,7 @@ using static Tests.Engine.Persistence.PersistenceModel;
 namespace Tests.Runtime
 {
     /// <summary>
-    /// J11: the disconnected ObjectContainer. Objects are copied out of a scope with their
+    /// The disconnected ObjectContainer. Objects are copied out of a scope with their
     /// closure, changed and added to while no scope is open, the container travels serialized,
     /// and CopyTo writes its changes to the database.
     /// </summary>

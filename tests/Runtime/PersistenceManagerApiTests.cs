@@ -8,7 +8,7 @@ using static Tests.Engine.Persistence.PersistenceModel;
 namespace Tests.Runtime
 {
     /// <summary>
-    /// J13: the low-level persistence-manager API of OpenAccess.RT. A factory is made by
+    /// The low-level persistence-manager API of OpenAccess.RT. A factory is made by
     /// PersistenceManagerFactoryImp.getPersistenceManagerFactory from the properties the runtime
     /// gives its own factory (the model's metadata collected behind the licence check), and a
     /// persistent object is made, queried and deleted through PersistenceManager, Transaction,

@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests.License
 {
     /// <summary>
-    /// J3: the licence tool's options and its registration, which stores only a key that the
+    /// The licence tool's options and its registration, which stores only a key that the
     /// licence check verifies.
     /// </summary>
     public class LicenseToolTests

@@ -10,7 +10,7 @@ using static Tests.Addin.Forms.FormsHost;
 namespace Tests.Addin.Core
 {
     /// <summary>
-    /// The IDE add-in (J16, J17, J19, J25, J26, J27) loaded into the host stand-in
+    /// The IDE add-in loaded into the host stand-in
     /// (stubs/ide-host/Host) as the IDE loads it: OnConnection, the commands through
     /// QueryStatus/Exec, the host's build events, OnDisconnection. Its dialogs are read and
     /// closed by the host's DialogWatcher (needs an X display, as the Windows Forms tests do).
@@ -36,7 +36,7 @@ namespace Tests.Addin.Core
             return null;
         }
 
-        /// <summary>J16: connecting adds the menus, commands, toolbox tab and extenders; disconnecting takes them away.</summary>
+        /// <summary>Connecting adds the menus, commands, toolbox tab and extenders; disconnecting takes them away.</summary>
         [Fact]
         public void ConnectRegistersMenusToolboxAndExtenders_DisconnectRemovesThem()
         {
@@ -64,7 +64,7 @@ namespace Tests.Addin.Core
             }
         }
 
-        /// <summary>J16: without a project the project commands are off, and Enable Project says why.</summary>
+        /// <summary>Without a project the project commands are off, and Enable Project says why.</summary>
         [Fact]
         public void WithoutAProject_ProjectCommandsAreOff_EnableProjectSaysSo()
         {
@@ -86,7 +86,7 @@ namespace Tests.Addin.Core
             }
         }
 
-        /// <summary>J25: the persistent libraries the project references are written into its config file.</summary>
+        /// <summary>The persistent libraries the project references are written into its config file.</summary>
         [Fact]
         public void UpdateConfigReferences_WritesThePersistentLibraries()
         {
@@ -113,7 +113,7 @@ namespace Tests.Addin.Core
             }
         }
 
-        /// <summary>J25: a project that was never enabled is refused with the add-in's explanation.</summary>
+        /// <summary>A project that was never enabled is refused with the add-in's explanation.</summary>
         [Fact]
         public void UpdateConfigReferences_ProjectNotEnabledIsRefused()
         {
@@ -137,7 +137,7 @@ namespace Tests.Addin.Core
             }
         }
 
-        /// <summary>J17: a finished build of an enhancing project reaches the enhancer, whose licence check refuses.</summary>
+        /// <summary>A finished build of an enhancing project reaches the enhancer, whose licence check refuses.</summary>
         [Fact]
         public void BuildEvent_ReachesTheEnhancer()
         {
@@ -162,7 +162,7 @@ namespace Tests.Addin.Core
             }
         }
 
-        /// <summary>J17: a failed build, and a project that does not enhance, are left alone.</summary>
+        /// <summary>A failed build, and a project that does not enhance, are left alone.</summary>
         [Fact]
         public void BuildEvent_FailedBuildOrNotEnhancingIsLeftAlone()
         {
@@ -186,7 +186,7 @@ namespace Tests.Addin.Core
             }
         }
 
-        /// <summary>J19: Create Database is refused for a project whose UpdateDatabase setting is off.</summary>
+        /// <summary>Create Database is refused for a project whose UpdateDatabase setting is off.</summary>
         [Fact]
         public void CreateDatabase_UpdateDatabaseOffIsRefused()
         {
@@ -208,7 +208,7 @@ namespace Tests.Addin.Core
         }
 
         /// <summary>
-        /// J19: Create Database makes the schema of the sample's persistent class in MariaDB
+        /// Create Database makes the schema of the sample's persistent class in MariaDB
         /// (BACKEND_MYSQL, build/mariadb.sh); run again, it reports the table that exists (and the
         /// add-in unloads the schema task's domain); Update Database adds the column of a new field.
         /// </summary>
@@ -275,7 +275,7 @@ namespace Tests.Addin.Core
         }
 
         /// <summary>
-        /// J26: License Info shows the registered licence (none here) in the licence dialog, and
+        /// License Info shows the registered licence (none here) in the licence dialog, and
         /// Version Info the add-in's assemblies with the product version.
         /// </summary>
         [Fact]
@@ -301,7 +301,7 @@ namespace Tests.Addin.Core
             }
         }
 
-        /// <summary>J27: the package's About box texts, splash bitmap and icon are the entries 100-104, 300 and 400 of its VSPackage resources.</summary>
+        /// <summary>The package's About box texts, splash bitmap and icon are the entries 100-104, 300 and 400 of its VSPackage resources.</summary>
         [Fact]
         public void VsPackage_SplashAndAboutBoxFromItsResources()
         {

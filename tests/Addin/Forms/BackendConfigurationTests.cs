@@ -11,7 +11,7 @@ using static Tests.Addin.Forms.FormsHost;
 namespace Tests.Addin.Forms
 {
     /// <summary>
-    /// J21: the Backend Configuration dialog (BackendProperties.ShowBackendConfigProperties ->
+    /// The Backend Configuration dialog (BackendProperties.ShowBackendConfigProperties ->
     /// PropertiesManager/PropertySpec, PropertyTable -> BackendPropertiesForm, TypeMappingUIEditor)
     /// rewrites the backendconfiguration section of the project's config file.
     /// </summary>

@@ -16,7 +16,7 @@ using static Tests.Engine.Persistence.PersistenceModel;
 namespace Tests.Addin.Forms
 {
     /// <summary>
-    /// J28: the forms designer's parts of the runtime. Dragging an ObjectProvider or an
+    /// The forms designer's parts of the runtime. Dragging an ObjectProvider or an
     /// ObjectView from the toolbox onto a form (their ToolboxItems, as the designer host calls
     /// CreateComponents) opens FormObjectProvider / FormOV, which list the solution's scope
     /// providers and persistent classes (DesignTimeHelper through RuntimeSupport), and Finish

@@ -12,7 +12,7 @@ using static Tests.Addin.Forms.FormsHost;
 namespace Tests.Addin.Forms
 {
     /// <summary>
-    /// J18: the Enable Project wizard (VSHandler.enableprojectCEH -> Wizard, Page1-Page4 ->
+    /// The Enable Project wizard (VSHandler.enableprojectCEH -> Wizard, Page1-Page4 ->
     /// ProjectEnabler) as a real window, worked as a user does; Page3's Test Connection button
     /// opens TestConnection against MariaDB.
     /// </summary>

@@ -11,7 +11,7 @@ using static Tests.Addin.Forms.FormsHost;
 namespace Tests.Addin.Forms
 {
     /// <summary>
-    /// J24: Add DataForm and Add IObjectContext Provider (VSHandler.addDataFormCEH /
+    /// Add DataForm and Add IObjectContext Provider (VSHandler.addDataFormCEH /
     /// addObjectContextProviderCEH -> the item wizards) add a class made from the add-in's
     /// templates to the project, whose static ObjectScope() / GetNewObjectScope() an
     /// ObjectProvider finds.

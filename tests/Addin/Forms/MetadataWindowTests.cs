@@ -11,7 +11,7 @@ using static Tests.Addin.Forms.FormsHost;
 namespace Tests.Addin.Forms
 {
     /// <summary>
-    /// J20: the Metadata Properties tool window (ToolWindowManager -> MainUserControl with the
+    /// The Metadata Properties tool window (ToolWindowManager -> MainUserControl with the
     /// class and field user controls over the project's MdProject) shows what the class view
     /// selects and writes a change into the project: the mapping into its config file, the
     /// attributes into its source. The tool window is shown in a frame as the IDE shows it.

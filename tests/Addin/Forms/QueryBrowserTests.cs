@@ -12,7 +12,7 @@ using static Tests.Engine.Persistence.PersistenceModel;
 namespace Tests.Addin.Forms
 {
     /// <summary>
-    /// J23: the OQL query browser (queryTesterCEH -> OQLQueryBrowser.StartQueryBrowser) runs a
+    /// The OQL query browser (queryTesterCEH -> OQLQueryBrowser.StartQueryBrowser) runs a
     /// query typed into it against the project's MariaDB database and shows the objects and the
     /// SQL. The project's database is that of the persistence tests' model; the browser's
     /// Database is opened behind the runtime's licence check, as RuntimeDatabase opens it.

@@ -12,7 +12,7 @@ using static Tests.Addin.Forms.FormsHost;
 namespace Tests.Addin.Forms
 {
     /// <summary>
-    /// J22 and J4: reverse engineering of a MariaDB schema, in the IDE (ReverseEngineering.
+    /// Reverse engineering of a MariaDB schema, in the IDE (ReverseEngineering.
     /// ExecuteReverseEngineering -> MainForm with its class and tree views, SelectClassCtrl ->
     /// the generated classes added to the project, their mapping into its config) and from the
     /// command line (VReverse -> ReverseEngineering.Run).
@@ -126,7 +126,7 @@ namespace Tests.Addin.Forms
                 + " -sourceDir:" + dir + " -out:" + Path.Combine(dir, "settings.xml") + " -mapping:" + Path.Combine(dir, "mapping.config");
         }
 
-        /// <summary>J4: VReverse writes the classes, the mapping and the settings into the folder given (without a trailing separator).</summary>
+        /// <summary>VReverse writes the classes, the mapping and the settings into the folder given (without a trailing separator).</summary>
         [Fact]
         public void CommandLine_WritesClassesMappingAndSettings()
         {

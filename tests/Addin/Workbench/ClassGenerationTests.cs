@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests.Addin.Workbench
 {
     /// <summary>
-    /// J29: the class generation of the workbench turns a model of database tables into class
+    /// The class generation of the workbench turns a model of database tables into class
     /// source text through GenClass, GenField and the templates shipped in PCClassGeneration.
     /// </summary>
     public class ClassGenerationTests : IDisposable
@@ -226,7 +226,7 @@ namespace Tests.Addin.Workbench
         }
 
         /// <summary>
-        /// Issue 17: a mapping document is upgraded as the workbench reads it (MdJdoFile.upgrade):
+        /// A mapping document is upgraded as the workbench reads it (MdJdoFile.upgrade):
         /// extensions of the older vendor name get the current one, those of another vendor stay.
         /// </summary>
         [Fact]

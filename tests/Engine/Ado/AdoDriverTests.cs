@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.Engine.Ado
 {
     /// <summary>
-    /// J15: the ADO.NET driver assembly OpenAccess.Adonet, loaded by name as the runtime loads it,
+    /// The ADO.NET driver assembly OpenAccess.Adonet, loaded by name as the runtime loads it,
     /// registers its DBDriver with DriverManager, and DriverManager connects through it to the
     /// MariaDB that BACKEND_MYSQL names (build/mariadb.sh starts one).
     /// </summary>

@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests.Engine.Ado
 {
     /// <summary>
-    /// J15: the runtime pairs the ADO.NET driver with the SQL dialect of each backend.
+    /// The runtime pairs the ADO.NET driver with the SQL dialect of each backend.
     /// </summary>
     public class SqlDriverDialectTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.Engine.Metadata
 {
     /// <summary>
-    /// Issue 6: the metadata builder turns the mapping of two persistent classes (a purchase
+    /// The metadata builder turns the mapping of two persistent classes (a purchase
     /// referencing its customer, a customer holding a list of orders) into classes, fields,
     /// tables and columns for MySQL.
     /// </summary>

@@ -6,7 +6,7 @@ using static Tests.Engine.Persistence.PersistenceModel;
 namespace Tests.Engine.Persistence
 {
     /// <summary>
-    /// J6/J7: object scopes on the persistence manager, its state managers and the JDBC storage
+    /// Object scopes on the persistence manager, its state managers and the JDBC storage
     /// manager against the MariaDB of BACKEND_MYSQL. A customer holds a list of purchases, each
     /// purchase references its customer; they are stored, read back by id, changed, deleted and
     /// rolled back through scopes, and the rows are checked with SQL.

@@ -17,7 +17,7 @@ namespace Tests.Engine.Query
     public class QAddress { }
 
     /// <summary>
-    /// J8, the OQL chain behind the persistence manager: the backend's OQL parser and walkers turn
+    /// The OQL chain behind the persistence manager: the backend's OQL parser and walkers turn
     /// the text into query nodes and JdbcQueryCompiler turns these into SQL on the mapped tables.
     /// The SQL runs against the MariaDB that BACKEND_MYSQL names (build/mariadb.sh), with the
     /// parameters set by the compiled query. The model is a person with a reference to an

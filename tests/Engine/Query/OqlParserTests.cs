@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests.Engine.Query
 {
     /// <summary>
-    /// J8, the front of the OQL chain: OQLLexer and OQLParser turn the text into the tree the
+    /// The front of the OQL chain: OQLLexer and OQLParser turn the text into the tree the
     /// walkers read, and parseOQL turns lexical errors into the product's own query exception.
     /// </summary>
     public class OqlParserTests

@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests.Engine.Query
 {
     /// <summary>
-    /// J8 and J9 through the object scope: objects stored with J7 are found with
+    /// OQL and SQL queries through the object scope: objects stored through the scope are found with
     /// IObjectScope.GetOqlQuery and GetSqlQuery, the extent of a class (ExtentHelper) enumerates
     /// them all and the fetch plan of the scope decides which fields the query's select reads.
     /// The model is compiled and enhanced here, behind the enhancer's licence check, and the
@@ -81,7 +81,7 @@ namespace QSample {
             con.close();
             Db = Database.Get(Url);
 
-            // J7: the objects the queries look for.
+            // The objects the queries look for, stored through the scope.
             IObjectScope scope = Scope();
             scope.Transaction.Begin();
             object berlin = Activator.CreateInstance(Town, new object[] { "Berlin" });

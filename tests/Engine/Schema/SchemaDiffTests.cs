@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests.Engine.Schema
 {
     /// <summary>
-    /// Issue 10, the rules under schema migration: the diff of the model against the tables read
+    /// The rules under schema migration: the diff of the model against the tables read
     /// from the database, the fix script the driver writes from it, and the script parser that
     /// runs it statement by statement.
     /// </summary>

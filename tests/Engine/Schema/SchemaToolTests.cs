@@ -34,7 +34,7 @@ namespace Tests.Engine.Schema
     }
 
     /// <summary>
-    /// Issue 10 (J5): the schema tool against the MariaDB of BACKEND_MYSQL. Create schema writes
+    /// The schema tool against the MariaDB of BACKEND_MYSQL. Create schema writes
     /// the script and runs it with -direct, migrate adds the column of a field the table lacks,
     /// create database makes a new database. The schema adapter is reached as the IDE and the
     /// command line reach it, through the genie backend.
@@ -163,7 +163,7 @@ namespace Tests.Engine.Schema
         }
 
         /// <summary>
-        /// Issue 17 (J4, J5, J7): on tables of one's own (an AUTO_INCREMENT key, a foreign key)
+        /// On tables of one's own (an AUTO_INCREMENT key, a foreign key)
         /// the classes and the mapping VReverse writes map back onto them. With the mapping in
         /// the configuration the migration finds nothing to change, and an object stored through
         /// the classes (enhanced behind the licence check) lands in the tables' own columns, gets

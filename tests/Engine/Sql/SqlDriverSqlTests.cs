@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests.Engine.Sql
 {
     /// <summary>
-    /// Issue 6: the dialects write the DDL of a small model (person with an index, address with
+    /// The dialects write the DDL of a small model (person with an index, address with
     /// a foreign key to person) and the SELECT that fetches one object.
     /// </summary>
     public class SqlDriverSqlTests
