@@ -196,7 +196,7 @@ namespace OpenAccess
 						// Only providers placed before this one in the container are examined, so
 						// the first non-private provider with the same helper type becomes the
 						// master and later ones follow it.
-						if (op == this) break; //#2512 we need to store a previous OP as master.
+						if (op == this) break; // we need to store a previous OP as master.
 						if (!op.usePrivateObjectContext && op.ObjectContextProviderTypeName.Equals(this.ObjectContextProviderTypeName)) {
                             if (helper == null) {
                                 helper = op;
@@ -211,7 +211,7 @@ namespace OpenAccess
 				} else {
 					// A private provider always owns its transaction and has no master, even when
 					// shared providers with the same helper type exist.
-					if (!this.usePrivateObjectContext) { //#2512 if this is a non-private one, set master
+					if (!this.usePrivateObjectContext) { // if this is a non-private one, set master
 						// there are other op that share this object scope; this one must not commit.
 						useImplicitTransaction = false;
 						// The master is the first earlier non-private provider with the same
@@ -310,7 +310,7 @@ namespace OpenAccess
 						return objectContext;
 					}
 					if (objectContext == null) {
-						// cache objectContext for performance reasons (issue #2512)
+						// cache objectContext for performance reasons
 						if (!useImplicitTransaction && masterOP != null) {
 							objectContext = masterOP.ObjectContext;
 						} else {
@@ -395,7 +395,7 @@ namespace OpenAccess
 			System.Collections.IList existingList = oc.NamedList(resName);
 			if (existingList == null) {
 				// there is no such list (name), so fill it
-				//#3649: must call Apply since dotnet code and db client share code!!
+				// must call Apply since dotnet code and db client share code!!
 				ObjectContainer.ChangeSet list = null;
                 if (resType == ResultMethodType.Query) {
 					IFillerMethod f = new FillerMethodOQLQuery(OQLStatement);

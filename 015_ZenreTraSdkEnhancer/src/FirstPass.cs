@@ -221,7 +221,7 @@ namespace ZenreTra.Sdk.Enhancer
 
                     // if we have a leave instruction here and the jump destination
                     // did get changed, we should create an additional leave!
-                    // bug4754: If it is 'leave.s', convert it, too!
+                    // If it is 'leave.s', convert it, too!
                     if (ins.Code.Name.StartsWith("leave"))
                     {
                         // get the position the leave command is going to
