@@ -51,51 +51,51 @@ namespace OpenAccess.Sdk.CodeModelWrapper
 			{
 				return null;
 			}
-			string text = value.ToLower();
+			string lowerValue = value.ToLower();
 			// Matching is done on a lowercased copy, so "ApplicationIdentity", "TypeOf(" and
 			// "GetType(" are all found, but the result is cut from the original value, so the
 			// class name keeps its case.
-			int num = text.IndexOf("applicationidentity");
-			if (num == -1)
+			int keywordPos = lowerValue.IndexOf("applicationidentity");
+			if (keywordPos == -1)
 			{
 				return null;
 			}
-			int num2 = text.IndexOf("typeof(", num + "applicationidentity".Length);
-			int num3 = "typeof(".Length;
-			if (num2 == -1)
+			int operatorPos = lowerValue.IndexOf("typeof(", keywordPos + "applicationidentity".Length);
+			int operatorLength = "typeof(".Length;
+			if (operatorPos == -1)
 			{
-				num2 = text.IndexOf("gettype(", num + "applicationidentity".Length);
-				num3 = "gettype(".Length;
+				operatorPos = lowerValue.IndexOf("gettype(", keywordPos + "applicationidentity".Length);
+				operatorLength = "gettype(".Length;
 			}
-			if (num2 == -1)
+			if (operatorPos == -1)
 			{
 				return null;
 			}
-			bool flag = true;
+			bool onlySeparators = true;
 			// Only spaces, ':' and '=' may lie between the keyword and the type operator, so
 			// "ApplicationIdentity := typeof(X)" matches and "ApplicationIdentity, Foo(typeof(X))"
 			// yields null.
-			for (int i = num + "applicationidentity".Length; i < num2; i++)
+			for (int i = keywordPos + "applicationidentity".Length; i < operatorPos; i++)
 			{
-				char c = text[i];
+				char c = lowerValue[i];
 				if (c != ' ' && c != ':' && c != '=')
 				{
-					flag = false;
+					onlySeparators = false;
 					break;
 				}
 			}
-			if (!flag)
+			if (!onlySeparators)
 			{
 				return null;
 			}
-			int num4 = text.IndexOf(')', num2 + num3);
-			if (num4 == -1)
+			int closePos = lowerValue.IndexOf(')', operatorPos + operatorLength);
+			if (closePos == -1)
 			{
 				return null;
 			}
 			// Example: for "ApplicationIdentity=typeof( My.Id )" this returns "My.Id", trimmed of
 			// surrounding spaces.
-			return value.Substring(num2 + num3, num4 - (num2 + num3)).Trim();
+			return value.Substring(operatorPos + operatorLength, closePos - (operatorPos + operatorLength)).Trim();
 		}
 
 		private static bool CompareCaseInsensitive(CodeType codeType)
@@ -111,7 +111,7 @@ namespace OpenAccess.Sdk.CodeModelWrapper
 			}
 			CodeAttribute codeAttribute = null;
 			string name = null;
-			bool flag = false;
+			bool isGeneric = false;
 			try
 			{
 				CodeVariable codeVariable = getCodeVariable(codeType, fldName);
@@ -123,7 +123,7 @@ namespace OpenAccess.Sdk.CodeModelWrapper
 					if (codeTypeRef.IsGeneric)
 					{
 						name = codeTypeRef.AsFullName;
-						flag = true;
+						isGeneric = true;
 					}
 					else
 					{
@@ -135,13 +135,13 @@ namespace OpenAccess.Sdk.CodeModelWrapper
 			{
 				return emptyArr;
 			}
-			if (!flag && codeAttribute == null)
+			if (!isGeneric && codeAttribute == null)
 			{
 				return emptyArr;
 			}
 			string itemTypeValue = null;
-			string text = null;
-			if (!flag)
+			string secondItemType = null;
+			if (!isGeneric)
 			{
 				itemTypeValue = codeAttribute.Value;
 				if (itemTypeValue == null)
@@ -150,19 +150,19 @@ namespace OpenAccess.Sdk.CodeModelWrapper
 					// the shared emptyArr instead.
 					return new string[0];
 				}
-				text = null;
+				secondItemType = null;
 				// An ItemType value such as "typeof(K), typeof(V)" names a key and a value type.
 				// The text after the first comma becomes the second entry.
-				int num = itemTypeValue.IndexOf(',');
-				if (num != -1)
+				int commaPos = itemTypeValue.IndexOf(',');
+				if (commaPos != -1)
 				{
-					text = itemTypeValue.Substring(num + 1);
-					itemTypeValue = itemTypeValue.Substring(0, num);
+					secondItemType = itemTypeValue.Substring(commaPos + 1);
+					itemTypeValue = itemTypeValue.Substring(0, commaPos);
 				}
 				itemTypeValue = GetItemTypeName(itemTypeValue, codeAttribute.Language);
-				text = GetItemTypeName(text, codeAttribute.Language);
+				secondItemType = GetItemTypeName(secondItemType, codeAttribute.Language);
 			}
-			if (flag)
+			if (isGeneric)
 			{
 				string[] genericTypes = getGenericTypes(name);
 				if (genericTypes == null)
@@ -171,15 +171,15 @@ namespace OpenAccess.Sdk.CodeModelWrapper
 				}
 				// Index 0 holds the generic type name itself, so the item types start at index 1.
 				itemTypeValue = genericTypes[1];
-				text = ((genericTypes.Length >= 3) ? genericTypes[2] : null);
+				secondItemType = ((genericTypes.Length >= 3) ? genericTypes[2] : null);
 			}
 			itemTypeValue = getActualItemType(itemTypeValue);
-			text = getActualItemType(text);
+			secondItemType = getActualItemType(secondItemType);
 			if (itemTypeValue == null || itemTypeValue.Length == 0)
 			{
 				return new string[0];
 			}
-			if (text == null || text.Length == 0)
+			if (secondItemType == null || secondItemType.Length == 0)
 			{
 				return new string[]
 				{
@@ -189,7 +189,7 @@ namespace OpenAccess.Sdk.CodeModelWrapper
 			return new string[]
 			{
 				itemTypeValue,
-				text
+				secondItemType
 			};
 		}
 
@@ -259,10 +259,10 @@ namespace OpenAccess.Sdk.CodeModelWrapper
 			// get mapped.
 			if (itemTypeValue != null && !itemTypeValue.StartsWith("System."))
 			{
-				string text = (string) Utils.dataTypeAliasMap.get(itemTypeValue);
-				if (text != null)
+				string aliasedType = (string) Utils.dataTypeAliasMap.get(itemTypeValue);
+				if (aliasedType != null)
 				{
-					return text;
+					return aliasedType;
 				}
 			}
 			return itemTypeValue;
@@ -274,34 +274,34 @@ namespace OpenAccess.Sdk.CodeModelWrapper
 			{
 				return null;
 			}
-			int num = str.IndexOf("typeof(");
-			int num2 = "typeof(".Length;
-			int num3 = str.IndexOf(')');
-			if (num == -1)
+			int operatorPos = str.IndexOf("typeof(");
+			int operatorLength = "typeof(".Length;
+			int closePos = str.IndexOf(')');
+			if (operatorPos == -1)
 			{
-				num = str.IndexOf("gettype(");
-				num2 = "gettype(".Length;
+				operatorPos = str.IndexOf("gettype(");
+				operatorLength = "gettype(".Length;
 			}
-			if (num == -1)
+			if (operatorPos == -1)
 			{
 				return str;
 			}
-			if (num3 != -1)
+			if (closePos != -1)
 			{
-				return str.Substring(num + num2, num3 - (num + num2));
+				return str.Substring(operatorPos + operatorLength, closePos - (operatorPos + operatorLength));
 			}
-			return str.Substring(num + num2);
+			return str.Substring(operatorPos + operatorLength);
 		}
 
 		public static java.util.List GetAllAppIdClasses(CodeModel[] codeModels)
 		{
-			long num = java.lang.System.currentTimeMillis();
+			long now = java.lang.System.currentTimeMillis();
 			// A cache hit also moves cacheFillTime forward, so the 20000 ms lifetime is measured
 			// from the last read. Steady polling inside that window keeps returning the same list
 			// and never rescans the code models.
-			if (Utils.cache_allAppIdClasses != null && num < Utils.cacheFillTime + 20000L)
+			if (Utils.cache_allAppIdClasses != null && now < Utils.cacheFillTime + 20000L)
 			{
-				Utils.cacheFillTime = num;
+				Utils.cacheFillTime = now;
 				return Utils.cache_allAppIdClasses;
 			}
 			Hashtable hashtable = new Hashtable();
@@ -581,28 +581,28 @@ namespace OpenAccess.Sdk.CodeModelWrapper
 			{
 				return null;
 			}
-			string text = itemTypeValue;
-			string text2 = "typeof";
+			string typeName = itemTypeValue;
+			string typeOperator = "typeof";
 			// VB attributes write GetType(...), all other languages typeof(...). The search for
 			// the operator is case-sensitive.
 			if (attribLanguage.Equals("{B5E9BD33-6D3E-4B5D-925E-8A43B79820B4}"))
 			{
-				text2 = "GetType";
+				typeOperator = "GetType";
 			}
-			int num = itemTypeValue.IndexOf(text2);
-			if (num > -1)
+			int operatorPos = itemTypeValue.IndexOf(typeOperator);
+			if (operatorPos > -1)
 			{
-				int num2 = itemTypeValue.IndexOf("(");
-				int num3 = itemTypeValue.IndexOf(")");
+				int openPos = itemTypeValue.IndexOf("(");
+				int closePos = itemTypeValue.IndexOf(")");
 				// The type name is taken between the first '(' and the first ')'. If ')' comes
 				// first or is missing, the raw value is kept.
-				if (num3 > num2)
+				if (closePos > openPos)
 				{
-					int num4 = num3 - num2 - 1;
-					text = itemTypeValue.Substring(num2 + 1, num4);
+					int nameLength = closePos - openPos - 1;
+					typeName = itemTypeValue.Substring(openPos + 1, nameLength);
 				}
 			}
-			return Utils.TrimQuotesAndSpaces(text);
+			return Utils.TrimQuotesAndSpaces(typeName);
 		}
 
 		private static string TrimQuotesAndSpaces(string stringIn)
@@ -611,58 +611,58 @@ namespace OpenAccess.Sdk.CodeModelWrapper
 			string value = stringIn.Trim(chars);
 			// After the outer quotes are stripped, one inner quote is removed together with the
 			// character before it.
-			int num = value.IndexOf("\"");
-			if (num >= 0)
+			int quotePos = value.IndexOf("\"");
+			if (quotePos >= 0)
 			{
-				value = value.Remove(num - 1, 2);
+				value = value.Remove(quotePos - 1, 2);
 			}
 			return value.Trim();
 		}
 
 		public static string[] getGenericTypes(string name)
 		{
-			string[] array = null;
-			int num = -1;
+			string[] result = null;
+			int prefixLength = -1;
 			// Only System.Collections.Generic types and System.Nullable are parsed. Any other name
 			// returns null.
 			if (name.StartsWith("System.Collections.Generic"))
 			{
-				num = "System.Collections.Generic".Length;
+				prefixLength = "System.Collections.Generic".Length;
 			}
 			else if (name.StartsWith("System.Nullable"))
 			{
-				num = "System.Nullable".Length;
+				prefixLength = "System.Nullable".Length;
 			}
-			if (num > -1)
+			if (prefixLength > -1)
 			{
-				char c = '<';
-				char c2 = '>';
-				bool flag = false;
-				int num2 = name.IndexOf(c, num);
+				char openChar = '<';
+				char closeChar = '>';
+				bool isVbStyle = false;
+				int openPos = name.IndexOf(openChar, prefixLength);
 				// C# style uses angle brackets, for example
 				// "System.Collections.Generic.List<int>". VB style uses "(Of ...)", and then the
 				// "Of " prefix is skipped when taking the first argument.
-				if (num2 == -1)
+				if (openPos == -1)
 				{
-					c = '(';
-					c2 = ')';
-					num2 = name.IndexOf(c, num);
-					flag = num2 > 0;
+					openChar = '(';
+					closeChar = ')';
+					openPos = name.IndexOf(openChar, prefixLength);
+					isVbStyle = openPos > 0;
 				}
-				if (num2 > 0)
+				if (openPos > 0)
 				{
-					int num3 = name.IndexOf(c2, num2);
-					int num4 = flag ? name.IndexOf("Of ", num2) : -1;
-					int num5 = name.IndexOf(',', num2);
+					int closePos = name.IndexOf(closeChar, openPos);
+					int ofPos = isVbStyle ? name.IndexOf("Of ", openPos) : -1;
+					int commaPos = name.IndexOf(',', openPos);
 					// Example: for "System.Collections.Generic.Dictionary<string,int>" the result
 					// is { "System.Collections.Generic.Dictionary", "string", "int" }.
-					if (num5 > 0)
+					if (commaPos > 0)
 					{
-						array = new string[3];
-						array[0] = name.Substring(0, num2);
-						array[1] = Utils.TrimQuotesAndSpaces((num4 > -1) ? name.Substring(num4 + 3, num5 - num4 - 3) : name.Substring(num2 + 1, num5 - num2 - 1));
-						array[2] = Utils.TrimQuotesAndSpaces(name.Substring(num5 + 1, num3 - num5 - 1));
-						if (name.IndexOf(',', num5 + 1) > 0)
+						result = new string[3];
+						result[0] = name.Substring(0, openPos);
+						result[1] = Utils.TrimQuotesAndSpaces((ofPos > -1) ? name.Substring(ofPos + 3, commaPos - ofPos - 3) : name.Substring(openPos + 1, commaPos - openPos - 1));
+						result[2] = Utils.TrimQuotesAndSpaces(name.Substring(commaPos + 1, closePos - commaPos - 1));
+						if (name.IndexOf(',', commaPos + 1) > 0)
 						{
 							// A third type argument throws instead of being dropped.
 							throw new java.lang.RuntimeException("Currently unsupported: Generics with more than two type parameters.");
@@ -670,27 +670,27 @@ namespace OpenAccess.Sdk.CodeModelWrapper
 					}
 					else
 					{
-						array = new string[2];
-						array[0] = name.Substring(0, num2);
-						array[1] = Utils.TrimQuotesAndSpaces((num4 > -1) ? name.Substring(num4 + 3, num3 - num4 - 3) : name.Substring(num2 + 1, num3 - num2 - 1));
-						if (num == "System.Nullable".Length)
+						result = new string[2];
+						result[0] = name.Substring(0, openPos);
+						result[1] = Utils.TrimQuotesAndSpaces((ofPos > -1) ? name.Substring(ofPos + 3, closePos - ofPos - 3) : name.Substring(openPos + 1, closePos - openPos - 1));
+						if (prefixLength == "System.Nullable".Length)
 						{
 							// Only the Nullable argument is mapped through the alias table here.
 							// Collection arguments are mapped by the caller.
-							array[1] = Utils.getActualItemType(array[1]);
+							result[1] = Utils.getActualItemType(result[1]);
 						}
 					}
 				}
-				else if (num == "System.Collections.Generic".Length && (num2 = name.IndexOf('`', num)) > 0)
+				else if (prefixLength == "System.Collections.Generic".Length && (openPos = name.IndexOf('`', prefixLength)) > 0)
 				{
-					string s = name.Substring(num2 + 1);
+					string arityText = name.Substring(openPos + 1);
 					// parseInt needs the text after '`' to be digits only, otherwise it throws.
-					int num6 = java.lang.Integer.parseInt(s);
-					array = new string[num6 + 1];
-					array[0] = name.Substring(0, num2);
+					int typeParamCount = java.lang.Integer.parseInt(arityText);
+					result = new string[typeParamCount + 1];
+					result[0] = name.Substring(0, openPos);
 				}
 			}
-			return array;
+			return result;
 		}
 
 		public static IEnumerator getCodeTypeParts(CodeType codeType)
