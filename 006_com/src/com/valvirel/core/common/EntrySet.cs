@@ -166,12 +166,12 @@ namespace com.valvirel.core.common
 			private EntrySet.Entry getFirstHeadFrom(int index)
 			{
 				EntrySet.Entry result;
-				for (int num = index; num < this._outer_.m_keyTable.Length; num++)
+				for (int i = index; i < this._outer_.m_keyTable.Length; i++)
 				{
-					if (this._outer_.m_keyTable[num] != null)
+					if (this._outer_.m_keyTable[i] != null)
 					{
-						this.currentIndex = num + 1;
-						result = this._outer_.m_keyTable[num];
+						this.currentIndex = i + 1;
+						result = this._outer_.m_keyTable[i];
 						return result;
 					}
 				}
@@ -284,15 +284,15 @@ namespace com.valvirel.core.common
 				{
 					throw new java.util.NoSuchElementException();
 				}
-				EntrySet.Entry entry2 = entry.next;
+				EntrySet.Entry nextPending = entry.next;
 				EntrySet.Entry[] m_keyTable = this._outer_.m_keyTable;
-				int num = this.index;
-				while (entry2 == null && num > 0)
+				int slot = this.index;
+				while (nextPending == null && slot > 0)
 				{
-					entry2 = m_keyTable[--num];
+					nextPending = m_keyTable[--slot];
 				}
-				this.index = num;
-				this.pending = entry2;
+				this.index = slot;
+				this.pending = nextPending;
 				EntrySet.Entry result;
 				this.current = (result = entry);
 				return result;
@@ -386,27 +386,27 @@ namespace com.valvirel.core.common
 			// String keys are hashed with the Java string hash so that buckets match the Java
 			// hashing rules. Every other key uses GetHashCode. The same choice is repeated in get
 			// and in Entry.GetHashCode.
-			int num = (!((object)key is string)) ? ((object)key).GetHashCode() : StringImpl.hashCode((string)(object)key);
-			int num2 = EntrySet.indexFor(num, this.m_keyTable.Length);
+			int hash = (!((object)key is string)) ? ((object)key).GetHashCode() : StringImpl.hashCode((string)(object)key);
+			int bucketIndex = EntrySet.indexFor(hash, this.m_keyTable.Length);
 			object result;
-			for (EntrySet.Entry entry = this.m_keyTable[num2]; entry != null; entry = entry.next)
+			for (EntrySet.Entry entry = this.m_keyTable[bucketIndex]; entry != null; entry = entry.next)
 			{
 				// The stored hash is compared first as a cheap filter before eq is called. On a
 				// match the value and the direct flag are replaced in place, and the old value is
 				// returned.
-				if (entry.hash == num && EntrySet.eq(key, entry.key))
+				if (entry.hash == hash && EntrySet.eq(key, entry.key))
 				{
-					object value2 = entry.value;
+					object oldValue = entry.value;
 					entry.value = value;
 					entry.direct = direct;
-					result = value2;
+					result = oldValue;
 					return result;
 				}
 			}
 			// modCount is bumped only when a new entry is added, never on a replacement. A return
 			// value of null means the key was new.
 			this.modCount++;
-			this.addEntry(num, key, value, direct, num2);
+			this.addEntry(hash, key, value, direct, bucketIndex);
 			result = null;
 			return result;
 		}
@@ -436,11 +436,11 @@ namespace com.valvirel.core.common
 		/// </summary>
 		public EntrySet.Entry get(OID oid)
 		{
-			int num = (!((object)oid is string)) ? ((object)oid).GetHashCode() : StringImpl.hashCode((string)(object)oid);
+			int hash = (!((object)oid is string)) ? ((object)oid).GetHashCode() : StringImpl.hashCode((string)(object)oid);
 			EntrySet.Entry result;
-			for (EntrySet.Entry entry = this.m_keyTable[EntrySet.indexFor(num, this.m_keyTable.Length)]; entry != null; entry = entry.next)
+			for (EntrySet.Entry entry = this.m_keyTable[EntrySet.indexFor(hash, this.m_keyTable.Length)]; entry != null; entry = entry.next)
 			{
-				if (entry.hash == num && EntrySet.eq(oid, entry.key))
+				if (entry.hash == hash && EntrySet.eq(oid, entry.key))
 				{
 					result = entry;
 					return result;
@@ -476,11 +476,11 @@ namespace com.valvirel.core.common
 
 		public void resize(int newCapacity)
 		{
-			EntrySet.Entry[] array = this.m_keyTable;
-			int num = array.Length;
+			EntrySet.Entry[] oldTable = this.m_keyTable;
+			int oldCapacity = oldTable.Length;
 			// Once the table holds 1073741824 buckets it stops growing. Setting the threshold to
 			// int.MaxValue keeps addEntry from asking again.
-			if (num == 1073741824)
+			if (oldCapacity == 1073741824)
 			{
 				this.threshold = 2147483647;
 			}
@@ -491,9 +491,9 @@ namespace com.valvirel.core.common
 				{
 					throw new java.lang.NegativeArraySizeException();
 				}
-				EntrySet.Entry[] array2 = new EntrySet.Entry[newCapacity];
-				this.transfer(array2);
-				this.m_keyTable = array2;
+				EntrySet.Entry[] newTable = new EntrySet.Entry[newCapacity];
+				this.transfer(newTable);
+				this.m_keyTable = newTable;
 				// The new threshold is capacity times the load factor. For example, 32 buckets at
 				// 0.75 gives a threshold of 24.
 				this.threshold = Utilities.floatToInt((float)((int)newCapacity * this.loadFactor));
@@ -506,24 +506,24 @@ namespace com.valvirel.core.common
 		/// </summary>
 		public void transfer(EntrySet.Entry[] newTable)
 		{
-			EntrySet.Entry[] array = this.m_keyTable;
-			int num = newTable.Length;
-			for (int i = 0; i < array.Length; i++)
+			EntrySet.Entry[] oldTable = this.m_keyTable;
+			int newCapacity = newTable.Length;
+			for (int i = 0; i < oldTable.Length; i++)
 			{
-				EntrySet.Entry entry = array[i];
+				EntrySet.Entry entry = oldTable[i];
 				if (entry != null)
 				{
-					array[i] = null;
-					EntrySet.Entry entry2;
+					oldTable[i] = null;
+					EntrySet.Entry nextInChain;
 					do
 					{
-						entry2 = entry.next;
-						int num2 = EntrySet.indexFor(entry.hash, num);
-						entry.next = newTable[num2];
-						newTable[num2] = entry;
-						entry = entry2;
+						nextInChain = entry.next;
+						int bucketIndex = EntrySet.indexFor(entry.hash, newCapacity);
+						entry.next = newTable[bucketIndex];
+						newTable[bucketIndex] = entry;
+						entry = nextInChain;
 					}
-					while (entry2 != null);
+					while (nextInChain != null);
 				}
 			}
 		}
@@ -553,10 +553,10 @@ namespace com.valvirel.core.common
 		public void clear()
 		{
 			this.modCount++;
-			EntrySet.Entry[] array = this.m_keyTable;
-			for (int i = 0; i < array.Length; i++)
+			EntrySet.Entry[] table = this.m_keyTable;
+			for (int i = 0; i < table.Length; i++)
 			{
-				array[i] = null;
+				table[i] = null;
 			}
 			// The table keeps its current length, but the threshold goes back to the value for the
 			// initial capacity. A table that has grown therefore resizes again on the next add
