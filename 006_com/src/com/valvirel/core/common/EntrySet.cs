@@ -165,18 +165,15 @@ namespace com.valvirel.core.common
 
 			private EntrySet.Entry getFirstHeadFrom(int index)
 			{
-				EntrySet.Entry result;
 				for (int i = index; i < this._outer_.m_keyTable.Length; i++)
 				{
 					if (this._outer_.m_keyTable[i] != null)
 					{
 						this.currentIndex = i + 1;
-						result = this._outer_.m_keyTable[i];
-						return result;
+						return this._outer_.m_keyTable[i];
 					}
 				}
-				result = null;
-				return result;
+				return null;
 			}
 
 			public virtual object next()
@@ -293,9 +290,8 @@ namespace com.valvirel.core.common
 				}
 				this.index = slot;
 				this.pending = nextPending;
-				EntrySet.Entry result;
-				this.current = (result = entry);
-				return result;
+				this.current = entry;
+				return entry;
 			}
 
 			public virtual void remove()
@@ -388,7 +384,6 @@ namespace com.valvirel.core.common
 			// and in Entry.GetHashCode.
 			int hash = (!((object)key is string)) ? ((object)key).GetHashCode() : StringImpl.hashCode((string)(object)key);
 			int bucketIndex = EntrySet.indexFor(hash, this.m_keyTable.Length);
-			object result;
 			for (EntrySet.Entry entry = this.m_keyTable[bucketIndex]; entry != null; entry = entry.next)
 			{
 				// The stored hash is compared first as a cheap filter before eq is called. On a
@@ -399,16 +394,14 @@ namespace com.valvirel.core.common
 					object oldValue = entry.value;
 					entry.value = value;
 					entry.direct = direct;
-					result = oldValue;
-					return result;
+					return oldValue;
 				}
 			}
 			// modCount is bumped only when a new entry is added, never on a replacement. A return
 			// value of null means the key was new.
 			this.modCount++;
 			this.addEntry(hash, key, value, direct, bucketIndex);
-			result = null;
-			return result;
+			return null;
 		}
 
 		private void addEntry(int hash, OID key, State value, bool direct, int bucketIndex)
@@ -437,17 +430,14 @@ namespace com.valvirel.core.common
 		public EntrySet.Entry get(OID oid)
 		{
 			int hash = (!((object)oid is string)) ? ((object)oid).GetHashCode() : StringImpl.hashCode((string)(object)oid);
-			EntrySet.Entry result;
 			for (EntrySet.Entry entry = this.m_keyTable[EntrySet.indexFor(hash, this.m_keyTable.Length)]; entry != null; entry = entry.next)
 			{
 				if (entry.hash == hash && EntrySet.eq(oid, entry.key))
 				{
-					result = entry;
-					return result;
+					return entry;
 				}
 			}
-			result = null;
-			return result;
+			return null;
 		}
 
 		public java.util.Iterator iterator()
@@ -496,7 +486,7 @@ namespace com.valvirel.core.common
 				this.m_keyTable = newTable;
 				// The new threshold is capacity times the load factor. For example, 32 buckets at
 				// 0.75 gives a threshold of 24.
-				this.threshold = Utilities.floatToInt((float)((int)newCapacity * this.loadFactor));
+				this.threshold = Utilities.floatToInt((float)(newCapacity * this.loadFactor));
 			}
 		}
 
@@ -561,7 +551,7 @@ namespace com.valvirel.core.common
 			// The table keeps its current length, but the threshold goes back to the value for the
 			// initial capacity. A table that has grown therefore resizes again on the next add
 			// that reaches that threshold, even though it is already larger.
-			this.threshold = Utilities.floatToInt((float)((int)this.initCapacity * this.loadFactor));
+			this.threshold = Utilities.floatToInt((float)(this.initCapacity * this.loadFactor));
 			this.count = 0;
 		}
 
