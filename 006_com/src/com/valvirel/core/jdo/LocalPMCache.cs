@@ -665,13 +665,12 @@ namespace com.valvirel.core.jdo {
         public bool contains(OID oid)
         {
             LocalPMCache localPmCache = this;
-            int num;
+            int found;
             if (localPmCache.getValueByOid(oid) == null)
-                num = 0;
+                found = 0;
             else
-                num = 1;
-            int num2 = num;
-            return num2 != 0;
+                found = 1;
+            return found != 0;
         }
 
         public PCStateMan getByOID(OID oid, bool manage)
@@ -763,12 +762,12 @@ namespace com.valvirel.core.jdo {
             processList.clear();
             bl = 0;
             {
-                int num = createdSize;
-                if (num < 0)
+                int capacity = createdSize;
+                if (capacity < 0)
                     throw new java.lang.NegativeArraySizeException();
                 // The table goes back to its created size and threshold, so a cleared cache starts
                 // again from its first size.
-                this.m_keyTable = new PMCacheEntry[num];
+                this.m_keyTable = new PMCacheEntry[capacity];
                 threshold = createdThreshold;
             }
         }
@@ -831,13 +830,13 @@ namespace com.valvirel.core.jdo {
             for (int i = 0; i < m_KeyTable.Length; ++i)
             {
                 PMCacheEntry entry = m_KeyTable[i];
-                bool flag = true;
+                bool firstInBucket = true;
                 for (; entry != null; entry = entry.next)
                 {
-                    if (flag)
+                    if (firstInBucket)
                     {
                         java.lang.System.@out.println("j = " + i);
-                        flag = false;
+                        firstInBucket = false;
                     }
                     java.lang.System.@out.println("e = " + entry);
                 }
@@ -936,17 +935,16 @@ namespace com.valvirel.core.jdo {
         [JavaFlags(8)]
         public static bool eq(OID x, OID y)
         {
-            int num;
+            int equal;
             // Reference equality is tried first; x must not be null, because Equals is called on
             // it.
             if (x == y)
-                num = 1;
+                equal = 1;
             else if (x.Equals(y))
-                num = 1;
+                equal = 1;
             else
-                num = 0;
-            int num2 = num;
-            return num2 != 0;
+                equal = 0;
+            return equal != 0;
         }
 
         /// <summary>
@@ -960,8 +958,7 @@ namespace com.valvirel.core.jdo {
         {
             // Masking works only because the table length is a power of two; for example, a hash
             // of 37 with 16 buckets gives 37 & 15 = 5.
-            int num = h & (length - 1);
-            return num;
+            return h & (length - 1);
         }
 
         /// <summary>
@@ -971,8 +968,7 @@ namespace com.valvirel.core.jdo {
         /// <returns>The amount of key-value mappings in this table.</returns>
         public int size()
         {
-            int num = bl;
-            return num;
+            return bl;
         }
 
         /// <throws>CloneNotSupportedException</throws> 
