@@ -661,9 +661,9 @@ namespace com.valvirel.core.metadata {
                     // room because pos never exceeds size. Example: size 600, pos 590 and l 20
                     // give size 920.
                     this.size += l + 300;
-                    byte[] tmp2 = new byte[this.size];
-                    System.Array.Copy(this.tmp, 0, tmp2, 0, this.pos);
-                    this.tmp = tmp2;
+                    byte[] grown = new byte[this.size];
+                    System.Array.Copy(this.tmp, 0, grown, 0, this.pos);
+                    this.tmp = grown;
                 }
                 return l;
             }
