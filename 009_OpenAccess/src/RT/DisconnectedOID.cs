@@ -39,15 +39,14 @@ namespace OpenAccess.RT {
 			int i = str.IndexOf("#");
 			// The character right after '#' is read with no length check, so a trailing '#' throws
 			// IndexOutOfRangeException.
-			if(i >= 0 && str[i+1] != (char)'0') {
+			if(i >= 0 && str[i+1] != '0') {
 				int j = str.IndexOf(",",i);
 				if(j < 0) {
 					j = str.IndexOf(")",i);
 				}
                 // Replaces the text between '#' and the next ',' (or ')') with "0", e.g. "A#7,3)"
                 // becomes "A#0,3)".
-                string str1 = str.Substring(0, i + 1) + "0" + str.Substring(j);
-				str = str1;
+                str = str.Substring(0, i + 1) + "0" + str.Substring(j);
 			}
 		}
 
