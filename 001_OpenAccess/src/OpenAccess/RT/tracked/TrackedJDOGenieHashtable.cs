@@ -257,8 +257,7 @@ public TrackedJDOGenieHashtable(OpenAccess.SPI.dataobjects.PersistenceCapable  o
                       while(en.MoveNext()) 
                           arr[pos++] = new MapEntryImpl(en.Key, en.Value);
             
-                      System.Collections.ICollection array = arr;
-                      return array;
+                      return arr;
     }
 
     public object getOwner() {

@@ -314,8 +314,7 @@ namespace OpenAccess.Sdk.Template {
         }
         [vjcor.JavaFlags(4227073)]
         public override string ToString() {
-            string text = vjsharp.ObjectImpl.jloToString(this);
-            return text;
+            return vjsharp.ObjectImpl.jloToString(this);
         }
     }
 }

@@ -179,8 +179,7 @@ namespace OpenAccess.Sdk.Template {
         }
         [vjcor.JavaFlags(4227073)]
         public override string ToString() {
-            string text = vjsharp.ObjectImpl.jloToString(this);
-            return text;
+            return vjsharp.ObjectImpl.jloToString(this);
         }
         public class TemplateFileFilter : FilenameFilter {
             public virtual bool accept(File dir, string name) {
@@ -197,8 +196,7 @@ namespace OpenAccess.Sdk.Template {
             }
             [vjcor.JavaFlags(4227073)]
             public override string ToString() {
-                string text = vjsharp.ObjectImpl.jloToString(this);
-                return text;
+                return vjsharp.ObjectImpl.jloToString(this);
             }
         }
     }

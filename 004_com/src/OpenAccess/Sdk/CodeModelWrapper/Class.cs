@@ -1179,8 +1179,7 @@ namespace OpenAccess.Sdk.CodeModelWrapper
             if (this.codeTypeBehind != null) {
                 throw new java.lang.UnsupportedOperationException();
             }
-            object array = java.lang.reflect.Array.newInstance(this.classBehind, length);
-            return array;
+            return java.lang.reflect.Array.newInstance(this.classBehind, length);
         }
 
         public bool IsGenericType() {

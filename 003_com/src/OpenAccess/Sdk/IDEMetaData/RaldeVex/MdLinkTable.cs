@@ -46,14 +46,12 @@ namespace OpenAccess.Sdk.IDEMetaData.RaldeVex {
         }
         [vjcor.JavaFlags(4227073)]
         public override string ToString() {
-            string text = vjsharp.ObjectImpl.jloToString(this);
-            return text;
+            return vjsharp.ObjectImpl.jloToString(this);
         }
         public class JdbcDoNotCreateTableValue : OpenAccess.Sdk.IDEMetaData.IMdValue {
             private MdLinkTable linkTable;
             public virtual string getDefText() {
-                string text = "<not applicable>";
-                return text;
+                return "<not applicable>";
             }
             public virtual void setText(string str) {
             }
@@ -62,8 +60,7 @@ namespace OpenAccess.Sdk.IDEMetaData.RaldeVex {
                 return readOnly;
             }
             public virtual string getText() {
-                string text = "<not applicable>";
-                return text;
+                return "<not applicable>";
             }
             /// <summary>
             /// A new empty list on each call, so adding to it changes nothing held by this object.
@@ -90,8 +87,7 @@ namespace OpenAccess.Sdk.IDEMetaData.RaldeVex {
             }
             [vjcor.JavaFlags(4227073)]
             public override string ToString() {
-                string text = vjsharp.ObjectImpl.jloToString(this);
-                return text;
+                return vjsharp.ObjectImpl.jloToString(this);
             }
         }
         /// <summary>
@@ -101,8 +97,7 @@ namespace OpenAccess.Sdk.IDEMetaData.RaldeVex {
         public class JdbcUseJoinValue : OpenAccess.Sdk.IDEMetaData.IMdValue {
             private MdLinkTable linkTable;
             public virtual string getDefText() {
-                string text = "<not applicable>";
-                return text;
+                return "<not applicable>";
             }
             public virtual void setText(string str) {
             }
@@ -111,8 +106,7 @@ namespace OpenAccess.Sdk.IDEMetaData.RaldeVex {
                 return readOnly;
             }
             public virtual string getText() {
-                string text = "<not applicable>";
-                return text;
+                return "<not applicable>";
             }
             public virtual List getPickList() {
                 List pickList = new ArrayList();
@@ -134,8 +128,7 @@ namespace OpenAccess.Sdk.IDEMetaData.RaldeVex {
             }
             [vjcor.JavaFlags(4227073)]
             public override string ToString() {
-                string text = vjsharp.ObjectImpl.jloToString(this);
-                return text;
+                return vjsharp.ObjectImpl.jloToString(this);
             }
         }
         /// <summary>
@@ -144,8 +137,7 @@ namespace OpenAccess.Sdk.IDEMetaData.RaldeVex {
         public class JdbcConstraintValue : OpenAccess.Sdk.IDEMetaData.IMdValue {
             private MdLinkTable linkTable;
             public virtual string getDefText() {
-                string text = "<not applicable>";
-                return text;
+                return "<not applicable>";
             }
             public virtual void setText(string str) {
             }
@@ -154,8 +146,7 @@ namespace OpenAccess.Sdk.IDEMetaData.RaldeVex {
                 return readOnly;
             }
             public virtual string getText() {
-                string text = "<not applicable>";
-                return text;
+                return "<not applicable>";
             }
             public virtual List getPickList() {
                 List pickList = new ArrayList();
@@ -177,8 +168,7 @@ namespace OpenAccess.Sdk.IDEMetaData.RaldeVex {
             }
             [vjcor.JavaFlags(4227073)]
             public override string ToString() {
-                string text = vjsharp.ObjectImpl.jloToString(this);
-                return text;
+                return vjsharp.ObjectImpl.jloToString(this);
             }
         }
     }

@@ -148,8 +148,7 @@ namespace com.valvirel.core.jdo
 		}
 
 		public virtual bool isClosed() {
-			bool flag = closed;
-			return flag;
+			return closed;
 		}
 
 		public virtual DataStoreCache getDataStoreCache() {
@@ -318,8 +317,7 @@ namespace com.valvirel.core.jdo
 		}
 
 		public virtual Object getConnectionFactory() {
-			Object obj = null;
-			return obj;
+			return null;
 		}
 
 		public virtual void setConnectionFactory2Name(String connectionFactoryName) {
@@ -339,8 +337,7 @@ namespace com.valvirel.core.jdo
 		}
 
 		public virtual Object getConnectionFactory2() {
-			Object obj = null;
-			return obj;
+			return null;
 		}
 
 		public virtual void setMultithreaded(bool flag) {
@@ -350,8 +347,7 @@ namespace com.valvirel.core.jdo
 		}
 
 		public virtual bool getMultithreaded() {
-			bool flag = config.multithreaded;
-			return flag;
+			return config.multithreaded;
 		}
 
 		public virtual void setOptimistic(bool flag) {
@@ -361,8 +357,7 @@ namespace com.valvirel.core.jdo
 		}
 
 		public virtual bool getOptimistic() {
-			bool flag = config.optimistic;
-			return flag;
+			return config.optimistic;
 		}
 
 		public virtual void setRetainValues(bool flag) {
@@ -372,8 +367,7 @@ namespace com.valvirel.core.jdo
 		}
 
 		public virtual bool getRetainValues() {
-			bool flag = config.retainValues;
-			return flag;
+			return config.retainValues;
 		}
 
 		public virtual void setRestoreValues(bool flag) {
@@ -383,8 +377,7 @@ namespace com.valvirel.core.jdo
 		}
 
 		public virtual bool getRestoreValues() {
-			bool flag = config.restoreValues;
-			return flag;
+			return config.restoreValues;
 		}
 
 		public virtual void setNontransactionalRead(bool flag) {
@@ -394,8 +387,7 @@ namespace com.valvirel.core.jdo
 		}
 
 		public virtual bool getNontransactionalRead() {
-			bool flag = config.nontransactionalRead;
-			return flag;
+			return config.nontransactionalRead;
 		}
 
 		public virtual void setNontransactionalWrite(bool flag) {
@@ -405,8 +397,7 @@ namespace com.valvirel.core.jdo
 		}
 
 		public virtual bool getNontransactionalWrite() {
-			bool flag = config.nontransactionalWrite;
-			return flag;
+			return config.nontransactionalWrite;
 		}
 
 		public virtual void setIgnoreCache(bool flag) {
@@ -416,8 +407,7 @@ namespace com.valvirel.core.jdo
 		}
 
 		public virtual bool getIgnoreCache() {
-			bool flag = config.ignoreCache;
-			return flag;
+			return config.ignoreCache;
 		}
 
 		public virtual void setProperties(Properties properties) {
@@ -491,8 +481,7 @@ namespace com.valvirel.core.jdo
 		}
 
 		public virtual Object getUserObject() {
-			Object obj = userObject;
-			return obj;
+			return userObject;
 		}
 
 		public virtual void setRefreshPersNonTxInNewTx(bool refreshPNTs) {
@@ -500,13 +489,11 @@ namespace com.valvirel.core.jdo
 		}
 
 		public virtual bool isRefreshPersNonTxInNewTx() {
-			bool flag = refreshPersNontransactionalObjectsInNewTxn;
-			return flag;
+			return refreshPersNontransactionalObjectsInNewTxn;
 		}
 
 		public virtual bool isInterceptDfgFieldAccess() {
-			bool flag = config.interceptDfgFieldAccess;
-			return flag;
+			return config.interceptDfgFieldAccess;
 		}
 
 		public virtual void setInterceptDfgFieldAccess(bool interceptDfgFieldAccess) {
@@ -514,8 +501,7 @@ namespace com.valvirel.core.jdo
 		}
 
 		public virtual bool isAllowPmCloseWithTxOpen() {
-			bool flag = config.allowPmCloseWithOpenTx;
-			return flag;
+			return config.allowPmCloseWithOpenTx;
 		}
 
 		public virtual void setAllowPmCloseWithTxOpen(bool allowed) {
@@ -527,8 +513,7 @@ namespace com.valvirel.core.jdo
 		}
 
 		public virtual bool isCheckModelConsistencyOnCommit() {
-			bool flag = config.checkModelConsistencyOnCommit;
-			return flag;
+			return config.checkModelConsistencyOnCommit;
 		}
 
 		public virtual void setCheckModelConsistencyOnCommit(bool on) {
@@ -540,8 +525,7 @@ namespace com.valvirel.core.jdo
 		}
 
 		public virtual Object getServerUserObject() {
-			Object obj = getUserObject();
-			return obj;
+			return getUserObject();
 		}
 
 		public virtual void shutdown() {
@@ -612,8 +596,7 @@ namespace com.valvirel.core.jdo
 		}
 
 		public virtual bool isInCache(Object oid) {
-			bool flag = cache.contains(jmd.convertToOID(oid));
-			return flag;
+			return cache.contains(jmd.convertToOID(oid));
 		}
 
 		/// <keep-name />

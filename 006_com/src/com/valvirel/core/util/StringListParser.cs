@@ -360,8 +360,7 @@ namespace com.valvirel.core.util
 		/// </summary>
 		public bool hasNext()
 		{
-			bool flag = pos < slen;
-			return flag;
+			return pos < slen;
 		}
 		public void nextProperties(IntObjectHashMap map)
 		{

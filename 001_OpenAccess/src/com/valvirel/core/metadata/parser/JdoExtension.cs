@@ -186,15 +186,13 @@ public sealed class JdoExtension : JdoElement, JdoExtensionKeys
     {
         // Keys below 100 are the common ones; keys 100 to 199 are the JDBC ones (see isJdbc), so
         // the two ranges must not overlap.
-        bool flag = this.key < 100;
-        return flag;
+        return this.key < 100;
     }
 
     public bool isJdbc()
     {
         // Inclusive range 100..199 written in hex.
-        bool flag = this.key >= 0x64 && this.key <= 0xc7;
-        return flag;
+        return this.key >= 0x64 && this.key <= 0xc7;
     }
 
     /// <summary>
@@ -266,8 +264,7 @@ public sealed class JdoExtension : JdoElement, JdoExtensionKeys
     public bool isNoValue()
     {
         // A null value is never the {no} constant.
-        bool flag = this.value != null && StringImpl.equals(this.value, (object)"{no}");
-        return flag;
+        return this.value != null && StringImpl.equals(this.value, (object)"{no}");
     }
 
     /// <summary>
@@ -554,13 +551,11 @@ public sealed class JdoExtension : JdoElement, JdoExtensionKeys
                 JdoExtension jdoExtension1 = nested[i];
                 if (jdoExtension1.key != key)
                     continue;
-                bool flag = true;
-                return flag;
+                return true;
             }
 
         }
-        bool flag1 = false;
-        return flag1;
+        return false;
     }
 
     /// <summary>

@@ -33,8 +33,7 @@ namespace com.valvirel.core.jdbc.sql
         /// </summary>
         public virtual bool isPostInsertGenerator()
         {
-            bool flag = true;
-            return flag;
+            return true;
         }
 
         /// <summary>
@@ -42,8 +41,7 @@ namespace com.valvirel.core.jdbc.sql
         /// </summary>
         public virtual bool needsExtraPkDuringInsert()
         {
-            bool flag = true;
-            return flag;
+            return true;
         }
 
         /// <summary>
@@ -52,8 +50,7 @@ namespace com.valvirel.core.jdbc.sql
         /// </summary>
         public virtual bool isAutoIncPostInsertGenerator()
         {
-            bool flag = false;
-            return flag;
+            return false;
         }
 
         /// <summary>
@@ -101,8 +98,7 @@ namespace com.valvirel.core.jdbc.sql
         /// </summary>
         public virtual bool isRequiresOwnConnection()
         {
-            bool flag = false;
-            return flag;
+            return false;
         }
 
         [com.ms.vjsharp.cor.JavaFlags(4227076)]
@@ -110,8 +106,7 @@ namespace com.valvirel.core.jdbc.sql
         public virtual object MemberwiseClone()
         {
             com.ms.vjsharp.lang.ObjectImpl.clone(this);
-            object obj = base.MemberwiseClone();
-            return obj;
+            return base.MemberwiseClone();
         }
 
         [com.ms.vjsharp.cor.JavaFlags(4227073)]
@@ -131,8 +126,7 @@ namespace com.valvirel.core.jdbc.sql
             /// </summary>
             public virtual object createArgsBean()
             {
-                object obj = null;
-                return obj;
+                return null;
             }
 
             public virtual JdbcKeyGenerator createJdbcKeyGenerator(string className, com.valvirel.core.jdbc.metadata.JdbcTable classTable, object args)
@@ -146,8 +140,7 @@ namespace com.valvirel.core.jdbc.sql
             public virtual object MemberwiseClone()
             {
                 com.ms.vjsharp.lang.ObjectImpl.clone(this);
-                object obj = base.MemberwiseClone();
-                return obj;
+                return base.MemberwiseClone();
             }
 
             [com.ms.vjsharp.cor.JavaFlags(4227073)]

@@ -522,8 +522,7 @@ namespace com.valvirel.core.jdo.tools.workbench.model
                 setFilter(attr); // remove attribute and make it content
                 queryElement.removeAttribute("filter");
             }
-            System.String text = XmlUtils.getText(queryElement, "filter");
-            return text;
+            return XmlUtils.getText(queryElement, "filter");
         }
 
         public virtual void  setFilter(System.String filter)
