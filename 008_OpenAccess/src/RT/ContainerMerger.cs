@@ -592,8 +592,8 @@ namespace OpenAccess.RT
 				int[] res = (int[])slotNumsCache[pctype];
 				if (res == null) {
 					ArrayList ret = new ArrayList();
-					int num = 0;
-					collectFields(ret, pctype, ref num, typeof(OpenAccess.ObjectContainer.ObjectMergerProtectOverwrite), false);
+					int slotNumber = 0;
+					collectFields(ret, pctype, ref slotNumber, typeof(OpenAccess.ObjectContainer.ObjectMergerProtectOverwrite), false);
 					res = (int[]) ret.ToArray(typeof(int));
 					slotNumsCache[pctype] = res;
 				}

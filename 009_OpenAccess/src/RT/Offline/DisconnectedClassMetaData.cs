@@ -72,10 +72,10 @@ namespace OpenAccess.RT.Offline
     /// </summary>
     private static int CalculateFieldNamesRec(Class c, ArrayList withEmbedded, ArrayList managedFields)
     {
-      int num = 0;
+      int managedCount = 0;
       Class sc = PersistentClassesRegistry.getInstance().getPersistenceCapableSuperclass(c);
       if (sc != null) {
-        num = CalculateFieldNamesRec(sc, withEmbedded, managedFields);
+        managedCount = CalculateFieldNamesRec(sc, withEmbedded, managedFields);
       }
 
       String[] fn = PersistentClassesRegistry.getInstance().getFieldNames(c);
@@ -96,7 +96,7 @@ namespace OpenAccess.RT.Offline
         else
         {
           managedFields.Add(fn[i]);
-          num++;
+          managedCount++;
         }
       }
       for (int i = 0; i < fn.Length; i++)
@@ -121,7 +121,7 @@ namespace OpenAccess.RT.Offline
               //managed fields array did not change so we can  translate managed 
               //fields like this ..
               managedFields.Add(fieldName);
-              num++;
+              managedCount++;
             }
             else
             {
@@ -134,7 +134,7 @@ namespace OpenAccess.RT.Offline
                 {
                   managedFields.Add(fieldName);
                   isManaged = true;
-                  num++;
+                  managedCount++;
                   break;
                 }
               }
@@ -146,7 +146,7 @@ namespace OpenAccess.RT.Offline
           } // for j
         } // managedFields == null
       } // for i
-      return num;
+      return managedCount;
     }
 
     private void CalculateFieldNames()

@@ -391,8 +391,8 @@ namespace com.valvirel.core.common
 			// The wire order is a count, then for each entry a short tag, the OID, the state when
 			// present and the direct flag, and finally directOid. readExternal must read the
 			// fields in exactly this order.
-			int num = data.size();
-			out_Renamed.writeInt(num);
+			int count = data.size();
+			out_Renamed.writeInt(count);
 			java.util.Iterator iter = iterator();
 			while (iter.hasNext())
 			{

@@ -57,23 +57,23 @@ namespace com.valvirel.core.jdo
         public virtual bool contains(PMCacheEntry ce)
         {
             // The header counts as contained, so it can never be added as an element.
-            bool flag = this.header == ce;
-            int num;
-            if (!flag)
+            bool contained = this.header == ce;
+            int linked;
+            if (!contained)
             {
                 // Membership is read only from the entry's own links, not by searching; an entry
                 // linked into another list also reports true here.
                 if (ce.processListPrev == null && ce.processListNext == null)
                 {
-                    num = 0;
+                    linked = 0;
                 }
                 else
                 {
-                    num = 1;
+                    linked = 1;
                 }
-                flag = (num != 0);
+                contained = (linked != 0);
             }
-            return flag;
+            return contained;
         }
 
         public virtual void clear()

@@ -313,13 +313,13 @@ namespace com.valvirel.core.metadata
         {
             // A closed generic registered as such (the nullables) is found as it is; any other
             // closed generic is looked up by its generic type definition.
-            Integer num = (Integer) TYPE_CODE_MAP.get(cls);
-            if (num == null)
+            Integer code = (Integer) TYPE_CODE_MAP.get(cls);
+            if (code == null)
             {
-                num = (Integer) TYPE_CODE_MAP.get(OpenAccess.SPI.Util.DotNetMetaDataHelper.GetGenericTypeDefinition(cls));
+                code = (Integer) TYPE_CODE_MAP.get(OpenAccess.SPI.Util.DotNetMetaDataHelper.GetGenericTypeDefinition(cls));
             }
             // -1 means the class has no registered code.
-            return ((num != null) ? num.intValue() : -1);
+            return ((code != null) ? code.intValue() : -1);
         }
 
         public static string toTriStateString(int t)
