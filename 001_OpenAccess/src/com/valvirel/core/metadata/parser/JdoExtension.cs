@@ -273,18 +273,18 @@ public sealed class JdoExtension : JdoElement, JdoExtensionKeys
     /// </summary>
     public bool getBoolean()
     {
-        bool flag;
+        bool boolValue;
         // A bare extension with no value attribute counts as true, so only the literal "false"
         // gives false.
         if (this.value == null || StringImpl.equals(this.value, (object)"true")) {
-            flag = true;
+            boolValue = true;
         }
         else {
             if (!StringImpl.equals(this.value, (object)"false"))
                 throw com.valvirel.core.common.BindingSupportImpl.getInstance().runtime(new java.lang.StringBuffer().append("Expected 'true' or 'false' for ").append(this).append("\n").append(getContext()).ToString());
-            flag = false;
+            boolValue = false;
         }
-        return flag;
+        return boolValue;
     }
 
     /// <summary>
@@ -296,31 +296,30 @@ public sealed class JdoExtension : JdoElement, JdoExtensionKeys
     /// </summary>
     public int getEnum(java.util.Map map)
     {
-        int i1;
+        int enumValue;
         if (this.value == null) {
             // int.MinValue is the "not found" marker here, so a map that maps a string to
             // int.MinValue is also reported as invalid.
-            i1 = int.MinValue;
+            enumValue = int.MinValue;
         }
         else {
-            object obj = (object)(java.lang.Integer)map.get(this.value);
-            if (obj == null)
-                i1 = int.MinValue;
+            object mapped = (object)(java.lang.Integer)map.get(this.value);
+            if (mapped == null)
+                enumValue = int.MinValue;
             else
-                i1 = ((java.lang.Integer)map.get(this.value)).intValue();
+                enumValue = ((java.lang.Integer)map.get(this.value)).intValue();
         }
-        if (i1 != int.MinValue) {
-            int i2 = i1;
-            return i2;
+        if (enumValue != int.MinValue) {
+            return enumValue;
         }
         // Keys are sorted so the list of valid values in the error message comes out in a stable
         // order.
         java.util.ArrayList a = new java.util.ArrayList(map.size());
-        java.util.Iterator iterator1;
-        iterator1 = map.keySet().iterator();
-        while (iterator1.hasNext()) {
-            object obj1 = iterator1.next();
-            a.add(obj1);
+        java.util.Iterator keyIterator;
+        keyIterator = map.keySet().iterator();
+        while (keyIterator.hasNext()) {
+            object mapKey = keyIterator.next();
+            a.add(mapKey);
         }
         java.util.Collections.sort(a);
         java.lang.StringBuffer stringBuffer = new java.lang.StringBuffer();
@@ -578,7 +577,7 @@ public sealed class JdoExtension : JdoElement, JdoExtensionKeys
             // whose key is not in from are dropped.
             java.util.ArrayList arraylist = new java.util.ArrayList(to.Length);
             for (int i = 0; i < from.Length; i++) {
-                bool flag = false;
+                bool matched = false;
                 JdoExtension jdoExtension = from[i];
                 for (int j = 0; j < to.Length; j++) {
                     JdoExtension jdoExtension1 = to[j];
@@ -601,13 +600,13 @@ public sealed class JdoExtension : JdoElement, JdoExtensionKeys
                             jdoExtension1.value = jdoExtension.value;
                             break;
                     }
-                    flag = true;
+                    matched = true;
                     arraylist.add(jdoExtension1);
                     // Only the first to entry with a matching key is used.
                     break;
                 }
 
-                if (!flag)
+                if (!matched)
                     arraylist.add(jdoExtension);
             }
 
@@ -679,14 +678,14 @@ public sealed class JdoExtension : JdoElement, JdoExtensionKeys
                 // Ignored keys are skipped in from only; ignored entries already in to stay.
                 if (!ignore.isEmpty() && ignore.contains(JdoExtension.toKeyString(jdoExtension.key)))
                     continue;
-                bool flag = false;
+                bool matched = false;
                 if (to != null) {
                     for (int j = 0; j < to.Length; j++) {
                         JdoExtension jdoextension = to[j];
                         // Every to entry with a matching key is updated in place and its nested
                         // list is merged recursively.
                         if (jdoExtension.key == jdoextension.key) {
-                            flag = true;
+                            matched = true;
                             if (jdoExtension.value != null && !StringImpl.equals(jdoExtension.value, (object)jdoextension.value))
                                 jdoextension.value = jdoExtension.value;
                             jdoextension.nested = JdoExtension.synchronize4(jdoExtension.nested, jdoextension.nested, ignore);
@@ -694,7 +693,7 @@ public sealed class JdoExtension : JdoElement, JdoExtensionKeys
                     }
 
                 }
-                if (!flag)
+                if (!matched)
                     arraylist.add(jdoExtension);
             }
 
