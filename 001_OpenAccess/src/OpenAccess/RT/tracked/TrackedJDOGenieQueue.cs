@@ -297,20 +297,20 @@ public sealed class TrackedJDOGenieQueue : System.Collections.Queue, com.valvire
         if(col == null)
         throw new java.lang.NullPointerException();
       
-      System.Collections.ArrayList shitty = new System.Collections.ArrayList();
-      shitty.AddRange(this);
-      bool flag = true;
+      System.Collections.ArrayList elements = new System.Collections.ArrayList();
+      elements.AddRange(this);
+      bool allContained = true;
       java.util.Iterator iterator = col.iterator();
       while(iterator.hasNext()) 
       {
-          if(!shitty.Contains(iterator.next()))
+          if(!elements.Contains(iterator.next()))
           {
-              flag = false;
+              allContained = false;
               break;
           }
       }
 
-      return flag;
+      return allContained;
       
     }
 

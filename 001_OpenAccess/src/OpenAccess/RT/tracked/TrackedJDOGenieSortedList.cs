@@ -324,17 +324,16 @@ namespace OpenAccess.RT.tracked
         
         public bool isEmpty()
         {
-            int flag;
+            int empty;
             if (Count != 0)
             {
-                flag = 0;
+                empty = 0;
             }
             else
             {
-                flag = 1;
+                empty = 1;
             }
-            bool result = flag != 0;
-            return result;
+            return empty != 0;
         }
         
         public bool containsKey(object key)

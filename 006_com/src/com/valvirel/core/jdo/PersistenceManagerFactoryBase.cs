@@ -764,15 +764,15 @@ namespace com.valvirel.core.jdo
 		}
 
 		public virtual bool isEnlistedDataSource() {
-			bool flag;
+			bool enlisted;
 			// Enlisted connections apply only to a JDBC store, and otherwise the answer is always
 			// false.
 			if (! jdbc) {
-				flag = false;
+				enlisted = false;
 			} else {
-				flag = config.enlistedConnections;
+				enlisted = config.enlistedConnections;
 			}
-			return flag;
+			return enlisted;
 		}
 
 		// JDO2 methods

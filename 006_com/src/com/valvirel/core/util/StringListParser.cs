@@ -243,7 +243,7 @@ namespace com.valvirel.core.util
 		/// </summary>
 		public bool nextBoolean()
 		{
-			bool flag;
+			bool value;
 			if (!this.hasNext())
 			{
 				throw new java.lang.IllegalStateException("Expected boolean at end: " + s);
@@ -257,7 +257,7 @@ namespace com.valvirel.core.util
 			}
 			if (c == 'Y')
 			{
-				flag = true;
+				value = true;
 			}
 			else
 			{
@@ -265,9 +265,9 @@ namespace com.valvirel.core.util
 				{
 					throw new java.lang.IllegalStateException("Invalid boolean character '" + c + "' in " + s);
 				}
-				flag = false;
+				value = false;
 			}
-			return flag;
+			return value;
 		}
 		/// <summary>
 		/// Parse the next character as the start of a double as

@@ -992,18 +992,18 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen {
                         return result;
                     }
                 }
-                string str = getName();
-                string str2 = gen.getName();
-                if (((str == null) 
-                            && (str2 != null))) {
+                string nameString = getName();
+                string generatedNameString = gen.getName();
+                if (((nameString == null) 
+                            && (generatedNameString != null))) {
                     return -1;
                 }
-                if (((str2 == null) 
-                            && (str != null))) {
+                if (((generatedNameString == null) 
+                            && (nameString != null))) {
                     return 1;
                 }
-                if ((str != null)) {
-                    int result = StringImpl.compareTo(str, str2);
+                if ((nameString != null)) {
+                    int result = StringImpl.compareTo(nameString, generatedNameString);
                     return result;
                 }
             }
