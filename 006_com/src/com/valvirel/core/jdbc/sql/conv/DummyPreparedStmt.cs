@@ -522,9 +522,7 @@ namespace com.valvirel.core.jdbc.sql.conv
 		[JavaFlags(4227073)]
 		public override String ToString()
 		{
-			String text;
-			text = com.ms.vjsharp.lang.ObjectImpl.jloToString((Object)this);
-			return text;
+			return com.ms.vjsharp.lang.ObjectImpl.jloToString((Object)this);
 		}
 	}
 }
