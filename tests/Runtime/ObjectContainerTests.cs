@@ -66,19 +66,25 @@ namespace Tests.Runtime
             return (ObjectContainer)f.Deserialize(s);
         }
 
-        static void CopyTo(ObjectContainer container, ObjectContainer.Verify verify)
+        /// <summary>Runs the work in one transaction of a scope of its own.</summary>
+        static void InNewScope(Action<IObjectScope> work)
         {
             IObjectScope scope = OpenScope();
             try
             {
                 scope.Transaction.Begin();
-                container.CopyTo(scope, verify);
+                work(scope);
                 scope.Transaction.Commit();
             }
             finally
             {
                 RuntimeDatabase.Close(scope);
             }
+        }
+
+        static void CopyTo(ObjectContainer container, ObjectContainer.Verify verify)
+        {
+            InNewScope(scope => container.CopyTo(scope, verify));
         }
 
         [Fact]
@@ -155,17 +161,7 @@ namespace Tests.Runtime
         {
             IObjectId id = StoreCustomer("Oc-Gone");
             ObjectContainer container = CopyOut(id);
-            IObjectScope other = OpenScope();
-            try
-            {
-                other.Transaction.Begin();
-                other.Remove(other.GetObjectById(id));
-                other.Transaction.Commit();
-            }
-            finally
-            {
-                RuntimeDatabase.Close(other);
-            }
+            InNewScope(other => other.Remove(other.GetObjectById(id)));
 
             container.Transaction.Begin();
             Set(container.NamedList("customers")[0], "Rating", 9);
@@ -186,17 +182,7 @@ namespace Tests.Runtime
         {
             IObjectId id = StoreCustomer("Oc-Conflict");
             ObjectContainer container = CopyOut(id);
-            IObjectScope other = OpenScope();
-            try
-            {
-                other.Transaction.Begin();
-                Set(other.GetObjectById(id), "Rating", 4);
-                other.Transaction.Commit();
-            }
-            finally
-            {
-                RuntimeDatabase.Close(other);
-            }
+            InNewScope(other => Set(other.GetObjectById(id), "Rating", 4));
 
             container.Transaction.Begin();
             Set(container.NamedList("customers")[0], "Rating", 9);
