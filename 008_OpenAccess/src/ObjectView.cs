@@ -509,9 +509,9 @@ namespace OpenAccess
 				// removed from the list and the context.
 				if (o is RT.EditableObjectWrapper)
 					o = ((RT.EditableObjectWrapper)o).Value;
-				objectSource.Remove(o);
 				if((persistenceBehavior & (int)PersistenceBehaviorValues.markForDelete) != 0)
 					GetObjectContextExc().Remove(o);
+				objectSource.Remove(o);
 			}
 			OnListChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, index));
 		}

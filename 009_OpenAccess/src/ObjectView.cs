@@ -604,12 +604,11 @@ namespace OpenAccess {
 				if (mine is EditableObjectWrapper) {
 					mine = ((EditableObjectWrapper) mine).Value;
 				}
-				objectSource.Remove(mine);
-				// Deletion in the context runs after removal from the list; if there is no context
-				// this throws with the item already gone from the list.
+				// As with Add and Insert, a missing context throws before the list is changed.
 				if ((persistenceBehavior & (int) PersistenceBehaviorValues.markForDelete) != 0) {
 					GetObjectContextExc().Remove(mine);
 				}
+				objectSource.Remove(mine);
 			}
 			OnListChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, index));
 		}

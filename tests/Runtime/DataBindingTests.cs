@@ -165,6 +165,18 @@ namespace Tests.Runtime
         }
 
         /// <summary>
+        /// A view that marks removed rows for deletion but has no context refuses the removal and
+        /// keeps the row, as it refuses an added one.
+        /// </summary>
+        [Fact]
+        public void ARowRemovedWithoutAContextStaysInTheView()
+        {
+            ObjectView view = new ObjectView((IObjectContext)null, (IList)new ArrayList { New("Customer", "No-Context", 1) }, Model.GetType("PmModel.Customer"));
+            Assert.Throws<OpenAccessException>(() => view.RemoveAt(0));
+            Assert.Equal(1, view.Count);
+        }
+
+        /// <summary>
         /// Providers sharing the context provider's scope: the first one placed in the
         /// container is the master and owns the transaction; a later one uses the master's scope
         /// and leaves the transaction to it, so the master's SaveAll stores what was changed
