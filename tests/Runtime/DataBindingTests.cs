@@ -176,6 +176,29 @@ namespace Tests.Runtime
             Assert.Equal(1, view.Count);
         }
 
+        class AlwaysModifiable : OpenAccess.RT.IModifiable
+        {
+            public bool Modifiable { get { return true; } }
+        }
+
+        /// <summary>
+        /// A row added to a dictionary shown in a grid gets a key of the dictionary's key type not
+        /// taken yet and a value of its value type, and ending its edit stores them.
+        /// </summary>
+        [Fact]
+        public void ARowAddedToADictionaryHasAKeyAndValueOfItsTypes()
+        {
+            Hashtable dict = new Hashtable();
+            dict[0] = 5;
+            Type wrapper = typeof(ObjectView).Assembly.GetType("OpenAccess.RT.Wrapper4IDictionary");
+            System.ComponentModel.IBindingList rows = (System.ComponentModel.IBindingList)Activator.CreateInstance(wrapper,
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null,
+                new object[] { dict, typeof(int), typeof(int), new AlwaysModifiable() }, null);
+            ((System.ComponentModel.IEditableObject)rows.AddNew()).EndEdit();
+            Assert.Equal(5, dict[0]);
+            Assert.Equal(0, dict[1]);
+        }
+
         /// <summary>
         /// Providers sharing the context provider's scope: the first one placed in the
         /// container is the master and owns the transaction; a later one uses the master's scope

@@ -196,7 +196,7 @@ internal class Wrapper4IDictionary:IBindingList,IFinishNotification
       {
       object newKey = null;
 
-      // Every listed primitive key type gets the string "newKey", not a value of that type. Only
+      // A string key is "newKey"; every other listed primitive key type gets its default value. Only
       // other types are built through a constructor.
       switch(keyType.FullName)
         {
@@ -208,85 +208,85 @@ internal class Wrapper4IDictionary:IBindingList,IFinishNotification
         
         case "System.Boolean":
          {
-       	    newKey = "newKey";
+       	    newKey = Activator.CreateInstance(keyType);
        	    break;
           }
 
         case "System.Char":
           {
-          newKey = "newKey";
+          newKey = Activator.CreateInstance(keyType);
 	        break;
           }
 
         case "System.Byte":
           {
-           newKey = "newKey";
+           newKey = Activator.CreateInstance(keyType);
 		        break;
           }
 
         case "System.SByte":
           {
-           newKey = "newKey";
+           newKey = Activator.CreateInstance(keyType);
 	        break;
           }
 
         case "System.Int16":
           {
-    	    newKey = "newKey";
+    	    newKey = Activator.CreateInstance(keyType);
     	    break;
           }
 
         case "System.UInt16":
           {
-    	    newKey = "newKey";
+    	    newKey = Activator.CreateInstance(keyType);
 	        break;
           }
 
         case "System.Int32":
           {
-           newKey = "newKey";
+           newKey = Activator.CreateInstance(keyType);
 	        break;
           }
 
         case "System.UInt32":
           {
-         	    newKey = "newKey";
+         	    newKey = Activator.CreateInstance(keyType);
     	    break;
           }
 
         case "System.Int64":
           {
-           newKey = "newKey";
+           newKey = Activator.CreateInstance(keyType);
            break;
           }
 
         case "System.UInt64":
           {
-           newKey = "newKey";
+           newKey = Activator.CreateInstance(keyType);
           break;
           }
 
         case "System.Single":
           {
-           newKey = "newKey";
+           newKey = Activator.CreateInstance(keyType);
            break;
           }
 
         case "System.Double":
           {
-	        newKey = "newKey";
+	        newKey = Activator.CreateInstance(keyType);
 	        break;
           }
 
         case "System.DateTime":
           {
-	        newKey = "newKey";
+	        newKey = Activator.CreateInstance(keyType);
 	        break;
           }
 
         case "System.Guid":
           {
-           newKey = "newKey";
+           newKey = Activator.CreateInstance(keyType);
            break;
             }
         default:
@@ -305,12 +305,18 @@ internal class Wrapper4IDictionary:IBindingList,IFinishNotification
           }
         }
       
-        // When the key already exists it is replaced with "newKey1", "newKey2" and so on until one
-        // is free. This can also swap a constructed key for a string.
+        // When the key already exists a listed primitive, date or guid key takes the next value of
+        // its type; any other is replaced with "newKey1", "newKey2" and so on until one is free,
+        // which can also swap a constructed key for a string. Throws when no key is free.
         int i=1;
         while(originalDictionary.Contains(newKey)) 
           {
-          newKey = "newKey"+i;
+          if(i > originalDictionary.Count)
+            throw new NotSupportedException("No free key of type "+keyType.FullName+" in ObjectView!");
+          newKey = keyType.IsPrimitive ? Convert.ChangeType(i, keyType, System.Globalization.CultureInfo.InvariantCulture)
+            : keyType == typeof(DateTime) ? DateTime.MinValue.AddDays(i)
+            : keyType == typeof(Guid) ? Guid.NewGuid()
+            : (object) ("newKey"+i);
           i++;
           }
       return newKey;
@@ -320,8 +326,8 @@ internal class Wrapper4IDictionary:IBindingList,IFinishNotification
       {
       object newValue = null;
 
-      // Primitive value types likewise get the string "newValue". Other types need a parameterless
-      // constructor.
+      // A string value is "newValue"; the other listed primitive value types get their default
+      // value. Other types need a parameterless constructor.
       switch(valueType.FullName)
         {
         case "System.String": 
@@ -332,85 +338,85 @@ internal class Wrapper4IDictionary:IBindingList,IFinishNotification
         
         case "System.Boolean":
          {
-       	    newValue = "newValue";
+       	    newValue = Activator.CreateInstance(valueType);
        	    break;
           }
 
         case "System.Char":
           {
-          newValue = "newValue";
+          newValue = Activator.CreateInstance(valueType);
 	        break;
           }
 
         case "System.Byte":
           {
-           newValue = "newValue";
+           newValue = Activator.CreateInstance(valueType);
 		        break;
           }
 
         case "System.SByte":
           {
-           newValue = "newValue";
+           newValue = Activator.CreateInstance(valueType);
 	        break;
           }
 
         case "System.Int16":
           {
-    	    newValue = "newValue";
+    	    newValue = Activator.CreateInstance(valueType);
     	    break;
           }
 
         case "System.UInt16":
           {
-    	    newValue = "newValue";
+    	    newValue = Activator.CreateInstance(valueType);
 	        break;
           }
 
         case "System.Int32":
           {
-           newValue = "newValue";
+           newValue = Activator.CreateInstance(valueType);
 	        break;
           }
 
         case "System.UInt32":
           {
-         	    newValue = "newValue";
+         	    newValue = Activator.CreateInstance(valueType);
     	    break;
           }
 
         case "System.Int64":
           {
-           newValue = "newValue";
+           newValue = Activator.CreateInstance(valueType);
            break;
           }
 
         case "System.UInt64":
           {
-           newValue = "newValue";
+           newValue = Activator.CreateInstance(valueType);
           break;
           }
 
         case "System.Single":
           {
-           newValue = "newValue";
+           newValue = Activator.CreateInstance(valueType);
            break;
           }
 
         case "System.Double":
           {
-	        newValue = "newValue";
+	        newValue = Activator.CreateInstance(valueType);
 	        break;
           }
 
         case "System.DateTime":
           {
-	        newValue = "newValue";
+	        newValue = Activator.CreateInstance(valueType);
 	        break;
           }
 
         case "System.Guid":
           {
-           newValue = "newValue";
+           newValue = Activator.CreateInstance(valueType);
            break;
             }
         default:
