@@ -141,6 +141,26 @@ namespace Tests.Addin.Workbench
         }
 
         [Fact]
+        public void ObjectIdWithAStringKeyStillNullHashesAsEmpty()
+        {
+            TreeGenModel model = NewModel("cs");
+            JdbcTable product = Table("product",
+                Column("code", 12, "VARCHAR", 20, true),
+                Column("nr", 4, "INTEGER", 0, true));
+            string code = AddClass(model, product).getClassCode();
+
+            CompilerParameters p = new CompilerParameters();
+            p.GenerateInMemory = true;
+            p.ReferencedAssemblies.Add("System.dll");
+            p.ReferencedAssemblies.Add(typeof(OpenAccess.PersistentAttribute).Assembly.Location);
+            CompilerResults r = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(p, code);
+            Assert.False(r.Errors.HasErrors);
+            Type id = r.CompiledAssembly.GetType("Shop.Model.Product+ID");
+            // the default constructor leaves the key null; it equals "-0", so it hashes alike
+            Assert.Equal(Activator.CreateInstance(id, "-0").GetHashCode(), Activator.CreateInstance(id).GetHashCode());
+        }
+
+        [Fact]
         public void ForeignKeysBecomeReferencesAndLinkTablesLists()
         {
             TreeGenModel model = NewModel("cs");

@@ -167,7 +167,10 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen
 				}
 				else if (!type.isPrimitive() || type.Equals(java.lang.Double.TYPE) || type.Equals(java.lang.Float.TYPE))
 				{
-					hashcode.Append("result = 29 * result + ").Append("$(UNDERSCORE)").Append(field.name).Append(".GetHashCode()$EOL\r\n");
+					// A string or object field is null until set (default constructor); it hashes as "",
+					// the text ToString and so Equals give it.
+					bool mayBeNull = type.Equals(java.lang.Class.FromType(typeof(System.String))) || type.Equals(java.lang.Class.FromType(typeof(System.Object)));
+					hashcode.Append("result = 29 * result + ").Append(mayBeNull ? "System.String.Concat(" : "").Append("$(UNDERSCORE)").Append(field.name).Append(mayBeNull ? ", \"\")" : "").Append(".GetHashCode()$EOL\r\n");
 				}
 			}
 			return hashcode.ToString();
