@@ -265,5 +265,25 @@ namespace Tests.Addin.Workbench
             Assert.Equal("valvirel", ((org.jdom.Element)exts.get(0)).getAttributeValue("vendor-name"));
             Assert.Equal("other", ((org.jdom.Element)exts.get(1)).getAttributeValue("vendor-name"));
         }
+
+        /// <summary>
+        /// A query in the metadata given a candidate class the project does not have keeps its
+        /// class, as a query not yet in the metadata does.
+        /// </summary>
+        [Fact]
+        public void QueryGivenAnUnknownCandidateClassStaysInItsClass()
+        {
+            MdProject project = new MdProject(null, null);
+            MdClass order = new MdClass(project, null, "Order");
+            project.getAllClasses().add(order);
+            MdQuery query = new MdQuery(project, order, new MdElement("query"));
+            order.addMdQuery(query);
+
+            query.setCandidateClass("Missing");
+
+            Assert.Equal("Order", query.getCandidateClassStr());
+            Assert.True(query.isInMetaData());
+            Assert.Same(order.getElement(), query.getElement().getParentElement());
+        }
     }
 }

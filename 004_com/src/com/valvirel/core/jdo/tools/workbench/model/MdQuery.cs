@@ -184,11 +184,12 @@ namespace com.valvirel.core.jdo.tools.workbench.model
             if (isInMetaData())
             {
                 MdClass oldClass = project.findClass(candidateClass);
-                if (oldClass != null)
+                MdClass newClass = project.findClass(s);
+                // an unknown new class leaves us where we are
+                if (oldClass != null && newClass != null)
                 {
                     oldClass.removeMdQuery(this);
                 }
-                MdClass newClass = project.findClass(s);
 
                 if (newClass != null)
                 {
