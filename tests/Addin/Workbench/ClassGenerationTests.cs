@@ -161,6 +161,22 @@ namespace Tests.Addin.Workbench
         }
 
         [Fact]
+        public void KeyColumnOfTwoFieldsLinksEachToTheOtherWhateverTheirOrder()
+        {
+            TreeGenModel model = NewModel("cs");
+            JdbcTable customer = Table("customer", Column("id", 4, "INTEGER", 0, true));
+            GenClass genClass = AddClass(model, customer);
+            GenField first = (GenField)genClass.getFields().get(0);
+            GenField second = new GenField(genClass, "customerId", customer.cols[0]);
+
+            genClass.checkSharedCols();
+
+            Assert.True(first.isHidden() && second.isHidden());
+            Assert.Equal(new object[] { second }, first.getSharedFields().toArray());
+            Assert.Equal(new object[] { first }, second.getSharedFields().toArray());
+        }
+
+        [Fact]
         public void ForeignKeysBecomeReferencesAndLinkTablesLists()
         {
             TreeGenModel model = NewModel("cs");

@@ -410,8 +410,8 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen {
                                     && (fieldRefs.size() > 1))) {
                             field.setHidden(true);
                             // A hidden primary-key column field is recorded as shared on every
-                            // field mapping that column, including itself, before its own list is
-                            // cleared below.
+                            // field mapping that column, including itself, before it is taken out
+                            // of its own list below.
                             if (field.isPk()) {
                                 java.util.Iterator fieldIt;
                                 fieldIt = fieldRefs.iterator();
@@ -422,9 +422,9 @@ namespace com.valvirel.core.jdo.tools.workbench.classgeneration.codegen {
                             }
                         }
                     }
-                    // This clear runs after the primary-key links are added, so a field that is
-                    // itself among the references loses the link it just received.
-                    field.getSharedFields().clear();
+                    // Only the field's link to itself goes; the links other fields gave it stay,
+                    // whatever their order.
+                    field.getSharedFields().remove(field);
                 }
             }
             generate();
