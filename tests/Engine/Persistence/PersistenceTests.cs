@@ -1,4 +1,6 @@
 using System;
+using com.valvirel.core.common;
+using com.valvirel.core.jdo.sco;
 using OpenAccess;
 using Xunit;
 using static Tests.Engine.Persistence.PersistenceModel;
@@ -230,6 +232,24 @@ namespace Tests.Engine.Persistence
             scope.Transaction.Commit();
             Assert.Equal(new[] { "2" }, Column("SELECT stores FROM customer WHERE customer_id = ?", Key(ids[0])));
             scope.Dispose();
+        }
+
+        static java.util.HashSet Elements(params object[] values)
+        {
+            java.util.HashSet set = new java.util.HashSet();
+            foreach (object v in values)
+                set.add(v);
+            return set;
+        }
+
+        /// <summary>A loaded set that is cleared reads as empty; its diff replaces the stored elements.</summary>
+        [Fact]
+        public void ALoadedSetThatIsClearedIsEmptyAndItsDiffReplacesTheStoredElements()
+        {
+            SCOLazyHashSet set = new SCOLazyHashSet(null, null, null, null, Elements("a", "b"));
+            set.clear();
+            Assert.Empty(set.toArray());
+            Assert.Equal(CollectionDiff.STATUS_RECREATED, set.getCollectionDiff(null).status);
         }
     }
 }

@@ -225,10 +225,10 @@ namespace com.valvirel.core.jdo.sco
 
 
         /// <summary>
-        /// Once resolved, the diff is the full contents against beforeData. While unresolved with
-        /// provided data, every original value plus every local add (as an OID for persistent
-        /// elements) goes out as inserted, with status 1. A HashSet removes duplicates of items
-        /// that were already stored.
+        /// Once resolved, the diff is the full contents against beforeData, and after clear() they
+        /// replace the stored contents. While unresolved with provided data, every original value
+        /// plus every local add (as an OID for persistent elements) goes out as inserted, with
+        /// status 1. A HashSet removes duplicates of items that were already stored.
         /// </summary>
         public CollectionDiff getCollectionDiff(PersistenceContext pm)
         {
@@ -236,7 +236,7 @@ namespace com.valvirel.core.jdo.sco
             {
                 // All good - we can just use the backing list
                 var backingSetArr = backingSet.toArray();
-                return CollectionDiffUtil.getUnorderedCollectionDiff(fmd, pm, backingSetArr, backingSetArr.Length, beforeData != null ? beforeData : null);
+                return CollectionDiffUtil.getUnorderedCollectionDiff(fmd, pm, backingSetArr, backingSetArr.Length, beforeData != null ? beforeData : null, cleared);
             }
 
             if (fmd.isIncludeAllDataInDiff())
@@ -620,7 +620,7 @@ namespace com.valvirel.core.jdo.sco
         public override void clear()
         {
             makeDirty();
-            backingSet = null;
+            backingSet = new HashSet();
             beforeData = null;
             cleared = true;
             hcSet = null;
