@@ -1,6 +1,8 @@
 using System;
 using com.valvirel.core.common;
+using com.valvirel.core.jdo;
 using com.valvirel.core.jdo.sco;
+using com.valvirel.core.metadata;
 using OpenAccess;
 using Xunit;
 using static Tests.Engine.Persistence.PersistenceModel;
@@ -242,6 +244,15 @@ namespace Tests.Engine.Persistence
             return set;
         }
 
+        /// <summary>A state manager for a set whose data is all at hand: nothing is fetched.</summary>
+        class NothingToFetch : ValvirelStateManager
+        {
+            public void makeDirty(OpenAccess.SPI.dataobjects.PersistenceCapable pc, int managedFieldNo) { }
+            public StatesReturned fetchField(FieldMetaData fmd, bool fieldOnly) { throw new InvalidOperationException("fetch"); }
+            public OID getOID() { return null; }
+            public OpenAccess.SPI.dataobjects.PersistenceCapable getPersistenceCapable() { return null; }
+        }
+
         /// <summary>A loaded set that is cleared reads as empty; its diff replaces the stored elements.</summary>
         [Fact]
         public void ALoadedSetThatIsClearedIsEmptyAndItsDiffReplacesTheStoredElements()
@@ -250,6 +261,17 @@ namespace Tests.Engine.Persistence
             set.clear();
             Assert.Empty(set.toArray());
             Assert.Equal(CollectionDiff.STATUS_RECREATED, set.getCollectionDiff(null).status);
+        }
+
+        /// <summary>A loaded set that was saved counts each element once.</summary>
+        [Fact]
+        public void ALoadedSetThatWasSavedCountsEachElementOnce()
+        {
+            FieldMetaData fmd = new FieldMetaData();
+            fmd.setLazyScoElements(true);
+            SCOLazyHashSet set = new SCOLazyHashSet(null, fmd, new NothingToFetch(), null, Elements("a", "b"));
+            set.reset();
+            Assert.Equal(2, set.size());
         }
     }
 }

@@ -370,6 +370,7 @@ namespace com.valvirel.core.jdo.sco
 
                 beforeData = null;
                 hcSet = null;
+                backingSet = null;
                 resolved = false;
             }
             else if (providedSetData != null && backingSet != null && !backingSet.isEmpty())
