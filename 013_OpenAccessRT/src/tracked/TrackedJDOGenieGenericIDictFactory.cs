@@ -35,10 +35,11 @@ namespace OpenAccess.RT.tracked
 		{
 			StatesReturned sr = stateManager.fetchField ((FieldMetaData)fmd, false);
 			MapData mapdata = new MapData();
-			// Only keys come from the fetched state; values are resolved from those same keys, and
-			// entryCount is taken from the key array length.
-			mapdata.keys = (object[])(sr.get (sr.getDirectOID ())).getInternalObjectField (((FieldMetaData)fmd).stateFieldNo);
-			mapdata.values = Utils.getObjectsById (mapdata.keys, mapdata.keys.Length, pm, (FieldMetaData)fmd, fmd.isElementTypePC ());
+			// The fetched state holds the stored entries as MapEntries; keys are taken as they are,
+			// values are resolved from their own array, and entryCount is the key array length.
+			MapEntries entries = (MapEntries)(sr.get (sr.getDirectOID ())).getInternalObjectField (((FieldMetaData)fmd).stateFieldNo);
+			mapdata.keys = entries.keys;
+			mapdata.values = Utils.getObjectsById (entries.values, mapdata.keys.Length, pm, (FieldMetaData)fmd, fmd.isElementTypePC ());
 			mapdata.entryCount = mapdata.keys.Length;
 			return make (owner, stateManager, fmd, mapdata);
 		}
