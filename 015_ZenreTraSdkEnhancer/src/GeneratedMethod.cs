@@ -101,9 +101,9 @@ namespace ZenreTra.Sdk.Enhancer
 		public ILGenerator GetILGenerator()
 		{
 			// The generator is created only once; the Emit helpers need GetILGenerator called
-			// first, and it works only for methods, not constructors.
+			// first. A constructor wrapper takes it from its constructor builder.
 			if (ilGen == null)
-				ilGen = methodBuilder.GetILGenerator();
+				ilGen = methodBuilder != null ? methodBuilder.GetILGenerator() : constructorBuilder.GetILGenerator();
 
 			return ilGen;
 		}

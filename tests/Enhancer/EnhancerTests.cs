@@ -4,6 +4,7 @@ using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using Microsoft.Build.Framework;
 using Microsoft.Build.Utilities;
 using Microsoft.CSharp;
@@ -281,6 +282,21 @@ namespace Tests.Enhancer
             }
             Assert.Equal(1, enhancer.Errors);
             Assert.Contains("Unsupported field-type [System.Collections.Generic.List`1[System.String]] found for field [tags]", err.ToString());
+        }
+
+        [Fact]
+        public void GeneratedMethod_ConstructorWrapperEmitsTheConstructorBody()
+        {
+            TypeBuilder tb = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("genctor"), AssemblyBuilderAccess.Run)
+                .DefineDynamicModule("genctor").DefineType("C", TypeAttributes.Public);
+            ConstructorBuilder cb = tb.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, Type.EmptyTypes);
+            Type wrapper = typeof(EnhancerException).Assembly.GetType("ZenreTra.Sdk.Enhancer.GeneratedMethod");
+            object method = Activator.CreateInstance(wrapper, new object[] { cb, Type.EmptyTypes });
+            ILGenerator il = (ILGenerator)wrapper.GetMethod("GetILGenerator").Invoke(method, null);
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Call, typeof(object).GetConstructor(Type.EmptyTypes));
+            il.Emit(OpCodes.Ret);
+            Assert.NotNull(Activator.CreateInstance(tb.CreateType()));
         }
 
         class BuildEngine : IBuildEngine
