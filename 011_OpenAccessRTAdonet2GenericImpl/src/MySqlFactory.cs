@@ -825,8 +825,11 @@ namespace OpenAccess.RT.Adonet2Generic.Impl{
 					tuple[6] = TABLE_INDEX_OTHER;
 					tuple[7] = rs.GetString(rs.GetOrdinal("Seq_in_index"));
 					tuple[8] = rs.GetString(rs.GetOrdinal("Column_name"));
-					tuple[9] = rs.GetString(rs.GetOrdinal("Collation"));
-					tuple[10] = rs.GetString(rs.GetOrdinal("Cardinality"));
+					// A full-text, hash or unanalyzed index has NULL here, which GetString refuses.
+					int collationIdx = rs.GetOrdinal("Collation");
+					tuple[9] = rs.IsDBNull(collationIdx) ? null : rs.GetString(collationIdx);
+					int cardinalityIdx = rs.GetOrdinal("Cardinality");
+					tuple[10] = rs.IsDBNull(cardinalityIdx) ? null : rs.GetString(cardinalityIdx);
 					tuple[11] = "0";
 					tuple[12] = null;
 

@@ -207,6 +207,32 @@ namespace Tests.Engine.Ado
             }
         }
 
+        /// <summary>
+        /// A full-text index has neither a sort order nor a cardinality: SHOW INDEX gives NULL.
+        /// </summary>
+        [Fact]
+        public void IndexInfoListsAFullTextIndex()
+        {
+            Connection con = Connect(Database);
+            try
+            {
+                Recreate(con.createStatement(), "ado_text", "id INT NOT NULL PRIMARY KEY, body VARCHAR(100), FULLTEXT INDEX ft_body (body)");
+                ResultSet rs = con.getMetaData().getIndexInfo(null, null, "ado_text", false, false);
+                Assert.True(rs.next());
+                Assert.Equal("PRIMARY", rs.getString("INDEX_NAME"));
+                Assert.Equal("A", rs.getString("ASC_OR_DESC"));
+                Assert.True(rs.next());
+                Assert.Equal("ft_body", rs.getString("INDEX_NAME"));
+                Assert.Null(rs.getString("ASC_OR_DESC"));
+                Assert.Null(rs.getString("CARDINALITY"));
+                Assert.False(rs.next());
+            }
+            finally
+            {
+                con.close();
+            }
+        }
+
         [Fact]
         public void CommitKeepsAndRollbackUndoesTheWork()
         {
