@@ -84,13 +84,18 @@ namespace Tests.Addin.Workbench
             return genClass;
         }
 
-        static string Compile(string code)
+        static CompilerResults CompileInMemory(string code)
         {
             CompilerParameters p = new CompilerParameters();
             p.GenerateInMemory = true;
             p.ReferencedAssemblies.Add("System.dll");
             p.ReferencedAssemblies.Add(typeof(OpenAccess.PersistentAttribute).Assembly.Location);
-            CompilerResults r = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(p, code);
+            return CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(p, code);
+        }
+
+        static string Compile(string code)
+        {
+            CompilerResults r = CompileInMemory(code);
             string errors = "";
             foreach (CompilerError e in r.Errors)
                 if (!e.IsWarning)
@@ -129,11 +134,7 @@ namespace Tests.Addin.Workbench
                 Column("c", 4, "INTEGER", 0, true));
             string code = AddClass(model, line).getClassCode();
 
-            CompilerParameters p = new CompilerParameters();
-            p.GenerateInMemory = true;
-            p.ReferencedAssemblies.Add("System.dll");
-            p.ReferencedAssemblies.Add(typeof(OpenAccess.PersistentAttribute).Assembly.Location);
-            CompilerResults r = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(p, code);
+            CompilerResults r = CompileInMemory(code);
             Assert.False(r.Errors.HasErrors);
             Type id = r.CompiledAssembly.GetType("Shop.Model.Line+ID");
             // a negative first key and a middle key that is not at the start of the text
@@ -149,11 +150,7 @@ namespace Tests.Addin.Workbench
                 Column("nr", 4, "INTEGER", 0, true));
             string code = AddClass(model, product).getClassCode();
 
-            CompilerParameters p = new CompilerParameters();
-            p.GenerateInMemory = true;
-            p.ReferencedAssemblies.Add("System.dll");
-            p.ReferencedAssemblies.Add(typeof(OpenAccess.PersistentAttribute).Assembly.Location);
-            CompilerResults r = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(p, code);
+            CompilerResults r = CompileInMemory(code);
             Assert.False(r.Errors.HasErrors);
             Type id = r.CompiledAssembly.GetType("Shop.Model.Product+ID");
             // the default constructor leaves the key null; it equals "-0", so it hashes alike
